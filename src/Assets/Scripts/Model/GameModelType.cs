@@ -1,0 +1,21 @@
+using UnityEngine;
+namespace Assets.Scripts.Model
+{
+    /// <summary>
+    /// Story is 0, so an unset mode reads as Story.
+    /// </summary>
+    public enum GameModelType
+    {
+        /// <summary>
+        /// 剧情模式
+        /// </summary>
+        Story = 0,
+        /// <summary>
+        /// 肉鸽模式
+        /// </summary>
+        Roguelike = 1,
+
+
+    }
+
+}

@@ -1,0 +1,7 @@
+using UnityEngine;
+
+/// <summary>
+/// Empty marker component, found by type.
+/// </summary>
+public class BlockArtRoot : MonoBehaviour {
+}

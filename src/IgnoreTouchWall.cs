@@ -1,0 +1,7 @@
+using UnityEngine;
+
+/// <summary>
+/// A marker component that carries no behaviour.
+/// </summary>
+public class IgnoreTouchWall : MonoBehaviour {
+}

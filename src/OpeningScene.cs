@@ -1,0 +1,24 @@
+using Assets.Scripts.Model.DAL;
+using Assets.Scripts.Model.Logic;
+using Assets.Scripts.Sound;
+using Lemon;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+
+/// <summary>
+/// Scene behaviour with a completion flag. Start and Update do nothing.
+/// </summary>
+public class OpeningScene : MonoBehaviour
+{
+    bool IsAnimatorComplated = false;
+	// Use this for initialization
+	void Start ()
+    {
+	}
+	
+	// Update is called once per frame
+	void Update ()
+    {
+		
+	}
+}

@@ -1,0 +1,8 @@
+using UnityEngine;
+
+/// <summary>
+/// A marker component with no behaviour.
+/// </summary>
+public class TeachMonsterObj : MonoBehaviour
+{
+}
