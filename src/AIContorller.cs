@@ -682,7 +682,7 @@ public class AIContorller : MonoBehaviour
     /// <summary>
     /// Any state other than run or walk zeroes velocity immediately so the pose does not slide.
     /// </summary>
-    public void PlayMotion(NPCAnimatorState motionState)
+    public void PlayMotion(NPCAnimatorState motionState = NPCAnimatorState.Unknown)
     {
         this.imNPC.NPCAnimatorState = motionState;
         if (this.imNPC.NPCAnimatorState != NPCAnimatorState.NPCRun && this.imNPC.NPCAnimatorState != NPCAnimatorState.NPCWalk)
@@ -692,7 +692,7 @@ public class AIContorller : MonoBehaviour
         base.GetComponent<Animator>().SetInteger("NPCState", (int)this.imNPC.NPCAnimatorState);
     }
 
-    public void ForcePlayMotion(string motionName, NPCAnimatorState state, float? normalizedTime = null)
+    public void ForcePlayMotion(string motionName, NPCAnimatorState state = NPCAnimatorState.Unknown, float? normalizedTime = null)
     {
         Animator component = base.gameObject.GetComponent<Animator>();
         this.imNPC.NPCAnimatorState = state;

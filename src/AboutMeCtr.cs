@@ -1,10 +1,8 @@
 using UnityEngine;
-using UnityEngine.UI;
 using Assets.Scripts.Model.Logic;
 using Assets.Scripts.Model;
 using Assets.Scripts.Model.Entity;
 using System;
-using DG.Tweening;
 
 public class AboutMeCtr : MonoBehaviour
 {

@@ -1,6 +1,5 @@
 using System;
 using UnityEngine;
-using UnityEngine.UI;
 using System.Collections.Concurrent;
 
 using System.Diagnostics;
@@ -65,7 +64,7 @@ public class App : ObjectBase
         if (string.IsNullOrWhiteSpace(curJoystickName))
         {
             CurJoystickName = "";
-            Lemon.SingletonBase<Assets.Scripts.Model.DAL.OtherStatusManager>.Instance.OtherStatus.SetHandlePlan(0);
+            Lemon.SingletonBase<Lemon.OtherStatusManager>.Instance.OtherStatus.SetHandlePlan(0);
             return;
         }
         if (CurJoystickName != curJoystickName)
@@ -75,19 +74,19 @@ public class App : ObjectBase
             {
                 if (curJoystickName == "Controller (Xbox One For Windows)")
                 {
-                    Lemon.SingletonBase<Assets.Scripts.Model.DAL.OtherStatusManager>.Instance.OtherStatus.SetHandlePlan(2);
+                    Lemon.SingletonBase<Lemon.OtherStatusManager>.Instance.OtherStatus.SetHandlePlan(2);
                     return;
                 }
                 if (curJoystickName == "Wireless Controller")
                 {
-                    Lemon.SingletonBase<Assets.Scripts.Model.DAL.OtherStatusManager>.Instance.OtherStatus.SetHandlePlan(1);
+                    Lemon.SingletonBase<Lemon.OtherStatusManager>.Instance.OtherStatus.SetHandlePlan(1);
                     return;
 
                 }
-                Lemon.SingletonBase<Assets.Scripts.Model.DAL.OtherStatusManager>.Instance.OtherStatus.SetHandlePlan(2);
+                Lemon.SingletonBase<Lemon.OtherStatusManager>.Instance.OtherStatus.SetHandlePlan(2);
                 return;
             }
-            Lemon.SingletonBase<Assets.Scripts.Model.DAL.OtherStatusManager>.Instance.OtherStatus.SetHandlePlan(0);
+            Lemon.SingletonBase<Lemon.OtherStatusManager>.Instance.OtherStatus.SetHandlePlan(0);
         }
     }
 

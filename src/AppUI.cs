@@ -6,7 +6,6 @@ using System.Linq;
 using UnityEngine;
 using Assets.Scripts.Model.Logic;
 using UnityEngine.UI;
-using UnityEngine.Networking;
 using Newtonsoft.Json;
 
 public class AppUI : ObjectBase
@@ -15,7 +14,7 @@ public class AppUI : ObjectBase
 
     //第一个DialogName
     public string FirstPageName;
-    public string ServiceUrl = "http://203.0.113.10:8080/";
+    public string ServiceUrl = LConfig.GetValue("ServiceUrl");
 
     private Vector2 first = Vector2.zero;
     private Vector2 second = Vector2.zero;

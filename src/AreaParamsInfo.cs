@@ -1,4 +1,3 @@
-using Galaxy;
 
 /// <summary>
 /// Settings for one skill area. Comments are translated from the source.

@@ -1,20 +1,8 @@
 using System.Collections.Generic;
 using System.Linq;
-using Assets.Scripts.Gameplay;
-using Assets.Scripts.Gameplay.Skill;
-using Assets.Scripts.Gameplay.UCommon;
-using Assets.Scripts.GUI.UIEnd;
-using Assets.Scripts.Manager;
 using Assets.Scripts.Model;
-using Assets.Scripts.Model.Common;
 using Assets.Scripts.Model.Entity;
-using Assets.Scripts.Model.Entity.Buff_related;
-using Assets.Scripts.Model.Instance;
-using Assets.Scripts.Model.Interface;
 using Assets.Scripts.Model.Logic;
-using Assets.Scripts.Service;
-using Assets.Scripts.Utility;
-using DG.Tweening;
 using UnityEngine;
 
 ///弹道发射器

@@ -1,8 +1,5 @@
-using Assets.Scripts.Manager;
 using Assets.Scripts.Model;
 using Assets.Scripts.Model.Logic;
-using Assets.Scripts.Sociaty;
-using Assets.Scripts.Utility;
 using UnityEngine;
 using Random = UnityEngine.Random;
 

@@ -4,9 +4,7 @@ using Random = UnityEngine.Random;
 using Assets.Scripts.Model;
 using Assets.Scripts.Model.Entity;
 using Assets.Scripts.Model.InstanceModel;
-using Assets.Scripts.Model.Interface;
 using Assets.Scripts.Model.Logic;
-using Assets.Scripts.Utility;
 
 ///地图物件击碎逻辑
 public class BreakItemCtr : MonoBehaviour

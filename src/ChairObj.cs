@@ -1,11 +1,6 @@
 using UnityEngine;
 using Assets.Scripts.Model.InstanceModel;
-using Assets.Scripts.Common;
 using Assets.Scripts.Model.Logic;
-using Assets.Scripts.View.AppArch;
-using Assets.Scripts.Model.Define;
-using Assets.Scripts.Utility;
-using Assets.Scripts.View.GameControllers;
 
 /// <summary>
 /// Marks a chair in the level; other code sets IsBeTaken once it is in use.

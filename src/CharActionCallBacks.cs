@@ -1,9 +1,6 @@
 using Assets.Scripts;
 using Assets.Scripts.Model;
 using Assets.Scripts.Model.Logic;
-using Assets.Scripts.Model.Section;
-using Assets.Scripts.Property;
-using Assets.Scripts.Sound;
 using Newtonsoft.Json.Linq;
 using System;
 using System.Collections;

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 using Assets.Scripts;
 using Assets.Scripts.Model.Logic;
-using Assets.Scripts.Model.Section;
 
 
 /// <summary>

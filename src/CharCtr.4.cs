@@ -1,10 +1,8 @@
 using Assets.Scripts.Model;
 using Assets.Scripts.Model.Entity;
 using Assets.Scripts.Model.Logic;
-using Assets.Scripts.Model.Skill;
 using System;
 using UnityEngine;
-using UnityEngine.UI;
 
 /// <summary>
 /// 角色控制器

@@ -4,7 +4,6 @@ using Assets.Scripts.Model.DAL;
 using Assets.Scripts.Model.Entity;
 using Assets.Scripts.Model.InstanceModel;
 using Assets.Scripts.Model.Logic;
-using Assets.Scripts.Model.Protocol;
 using Lemon;
 using System;
 using System.Collections.Generic;
@@ -353,7 +352,7 @@ public partial class CharCtr : MonoBehaviour
     }
 
 
-    public void CharDead(GameObject attacker, Vector3 ForceDir, int Force, bool isForce = true)
+    public void CharDead(GameObject attacker = null, Vector3 ForceDir = default, int Force = 0, bool isForce = true)
     {
         // Death is skipped for a character with a death skill, one already dead, or one in the
         // middle of dying. IsInDeading blocks a second call in the same frame.

@@ -4,7 +4,6 @@ using Assets.Scripts.Model.DAL;
 using Assets.Scripts.Model.Entity;
 using Assets.Scripts.Model.InstanceModel;
 using Assets.Scripts.Model.Logic;
-using Assets.Scripts.Skill;
 using System;
 using System.Collections.Generic;
 using System.Linq;

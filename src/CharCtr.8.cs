@@ -2,8 +2,6 @@ using UnityEngine;
 using System.Collections.Generic;
 using System.Linq;
 using Assets.Scripts;
-using Assets.Scripts.Manager;
-using Assets.Scripts.Common;
 using Assets.Scripts.Model.InstanceModel;
 using Assets.Scripts.Model.Logic;
 using Assets.Scripts.Model;
@@ -16,7 +14,7 @@ public partial class CharCtr : MonoBehaviour
     /// starts the throw, then clears this character's grab state. Does nothing when no target is
     /// held, so calling it twice is harmless.
     /// </summary>
-    public void GraspTheCastEnd(GameObject actChar, string motionName, int interuptForce, float distance, float moveTime, float disableTime = 0f, string attForward = "None", bool isReflectForward = false)  
+    public void GraspTheCastEnd(GameObject actChar, string motionName, int interuptForce = 0, float distance = 0f, float moveTime = 0f, float disableTime = 0f, string attForward = "None", bool isReflectForward = false)  
     {  
         GameObject target = GraspTheCastTarget; //被抓的对象
 
@@ -465,7 +463,7 @@ public partial class CharCtr : MonoBehaviour
     }
 
     //add effect object to char recorder
-    public void AddEffect(int casterID, float delayTime, GameObject effObj, int type, bool skillEndDestroy)
+    public void AddEffect(int casterID, float delayTime, GameObject effObj, int type, bool skillEndDestroy = false)
     {
         EffectInfo eInfo = new EffectInfo();
         eInfo.effObj = effObj;

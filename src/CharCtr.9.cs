@@ -4,11 +4,6 @@ using Assets.Scripts.Model;
 using Assets.Scripts.Model.Entity;
 using Assets.Scripts.Model.Logic;
 using Assets.Scripts;
-using Model.Skill;
-using Assets.Scripts.Dat;
-using Assets.Scripts.Event;
-using Assets.Scripts.Editor;
-using Config;
 
 public partial class CharCtr : MonoBehaviour
 {
@@ -482,7 +477,7 @@ public partial class CharCtr : MonoBehaviour
     }
 
     //前方不是悬崖
-    public bool FrontIsNotCliff(float xfront)
+    public bool FrontIsNotCliff(float xfront = 0.1f)
     {
         if (roleEntity.Type == CharType.Boss)
             return true;
@@ -580,7 +575,7 @@ public partial class CharCtr : MonoBehaviour
     }
 
     //后方是财有墙壁
-    public bool BackIsWallOrCliff(float xback)
+    public bool BackIsWallOrCliff(float xback = 0.3f)
     {
         bool isForward = GetCharStateParams().IsCharForword;
         //X轴正方向为正

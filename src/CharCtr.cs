@@ -1,21 +1,12 @@
-using Assets.Scripts.Event;
-using Assets.Scripts.GameLogic;
-using Assets.Scripts.GameLogic.DataManager;
-using Assets.Scripts.GameLogic.GameplayModule.UIModel.Base.GameUILogic;
-using Assets.Scripts.GameLogic.GameplayModule.UIModel.InGame.GamePanel;
-using Assets.Scripts.GameLogic.UI.PopupPanel;
 using Assets.Scripts.Model;
 using Assets.Scripts.Model.Entity;
 using Assets.Scripts.Model.Logic;
-using Assets.Scripts.PluginSystem;
 using Assets.Scripts.UI;
 using Newtonsoft.Json;
 using System;
 using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
-using XInputDotNetPure;
-using Lemon.Utility;
 
 public partial class CharCtr : MonoBehaviour
 {

@@ -6,8 +6,6 @@ using Assets.Scripts.Model;
 using Assets.Scripts.Model.Entity;
 using Assets.Scripts.Model.InstanceModel;
 using Assets.Scripts.Model.Logic;
-using Assets.Scripts.UI.Panel;
-using Coffee.UIExtensions;
 using UnityEngine;
 
 /// <summary>

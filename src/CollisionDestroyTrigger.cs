@@ -5,7 +5,6 @@ using Assets.Scripts.Model.DAL;
 using Assets.Scripts.Model.Entity;
 using Assets.Scripts.Model.InstanceModel;
 using Assets.Scripts.Model.Logic;
-using Common;
 using Lemon;
 using UnityEngine;
 

@@ -3,7 +3,6 @@ using Assets.Scripts.Model;
 using Assets.Scripts.Model.DAL;
 using Assets.Scripts.Model.InstanceModel;
 using Assets.Scripts.Model.Logic;
-using DG.Tweening;
 using Lemon;
 using UnityEngine;
 using UnityEngine.SceneManagement;
@@ -161,7 +160,7 @@ public class Control_ArchiveItem : Control_ListViewItem
     /// <summary>
     /// zm is zero-based, so slot 0 is shown as number 1.
     /// </summary>
-    public void HaveRecord(string archiveID, string stageName, string name, string time, int diamon, float upgrade,
+    public void HaveRecord(string archiveID, string stageName, string name, string time, int diamon, double upgrade,
         string jobtitle, LicenseCupType cupType, GameModelType gameModel, int zm)
     {
         ArchiveID = archiveID;

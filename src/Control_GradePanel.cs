@@ -4,7 +4,7 @@ using Assets.Scripts.Model.Entity;
 using Assets.Scripts.Model.Logic;
 using UnityEngine;
 using UnityEngine.UI;
-using DAL = Assets.Scripts.Model.DAL;
+using DAL = Lemon;
 
 /// <summary>
 /// Achievement summary: farthest gate reached, kill and death totals, and the best licence earned.

@@ -6,7 +6,6 @@ using UnityEngine;
 using Assets.Scripts.Model.Logic;
 using UnityEngine.UI;
 using System.Linq;
-using DG.Tweening;
 
 /// <summary>
 /// Control_ListViewItem

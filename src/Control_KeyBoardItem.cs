@@ -6,6 +6,7 @@ using System.Linq;
 using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
+using Lemon;
 
 /// <summary>
 /// A keyboard rebinding row. The GameObject name must be an InputCode enum name, because LateUpdate

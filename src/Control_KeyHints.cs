@@ -3,9 +3,9 @@ using UnityEngine;
 using UnityEngine.UI;
 using Assets.Scripts.Model.DAL;
 using Assets.Scripts.Model.Logic;
-using Science.Unity.UI;
 using Assets.Scripts.Model.Entity;
 using Assets.Scripts.Model.InstanceModel;
+using Lemon;
 
 public class Control_KeyHints : ObjectBase
 {

@@ -1,7 +1,6 @@
 using UnityEngine;
 using UnityEngine.UI;
 using Assets.Scripts.Model.Logic;
-using Science.Unity.UI;
 using Assets.Scripts.Model.Entity;
 using Assets.Scripts.Model.InstanceModel;
 

@@ -1,7 +1,6 @@
 using Assets.Scripts;
 using System.Collections.Generic;
 using UnityEngine;
-using UnityEngine.UI;
 
 /// <summary>
 /// List bound to a data list by rebuilding all the child items under Content.

@@ -1,6 +1,5 @@
 using Assets.Scripts;
 using UnityEngine;
-using UnityEngine.UI;
 
 /// <summary>
 /// Base for list items. It stores the bound data and the selected flag, which subclasses use to

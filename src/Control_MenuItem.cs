@@ -1,11 +1,9 @@
 using UnityEngine;
 using UnityEngine.UI;
-using DG.Tweening;
 using Assets.Scripts.Model.Entity;
 using Assets.Scripts.Model;
 using Assets.Scripts.Model.InstanceModel;
 using Assets.Scripts.Model.Logic;
-using Science.Unity.Utility;
 using UnityEngine.SceneManagement;
 
 public class Control_MenuItem : Control_ListViewItem

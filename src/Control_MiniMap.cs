@@ -1,7 +1,5 @@
-using Science.Unity.UI;
 using UnityEngine;
 using UnityEngine.UI;
-using DG.Tweening;
 using Assets.Scripts.Model.Entity;
 using Assets.Scripts.Model;
 using Assets.Scripts.Model.InstanceModel;

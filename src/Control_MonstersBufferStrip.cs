@@ -1,7 +1,6 @@
 using Assets.Scripts.Model.Entity;
 using Assets.Scripts.Model.InstanceModel;
 using Assets.Scripts.Model.Logic;
-using DG.Tweening;
 using System;
 using System.Collections.Generic;
 using System.Linq;

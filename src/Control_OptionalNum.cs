@@ -1,7 +1,6 @@
 using Assets.Scripts;
 using Assets.Scripts.Model;
 using Assets.Scripts.Model.InstanceModel;
-using Assets.Scripts.Model.Room;
 using Assets.Scripts.Model.Logic;
 using UnityEngine;
 using UnityEngine.UI;

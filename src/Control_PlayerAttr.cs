@@ -3,14 +3,10 @@ using Assets.Scripts.Model;
 using Assets.Scripts.Model.Entity;
 using Assets.Scripts.Model.InstanceModel;
 using Assets.Scripts.Model.Logic;
-using Assets.Scripts.Model.Room;
-using Assets.Scripts.Net;
 using Lemon;
-using Lemon.Tool;
 using Newtonsoft.Json;
 using UnityEngine;
 using UnityEngine.UI;
-using DG.Tweening;
 
 /// <summary>
 /// Shows the current player's combat stats and refreshes them every tenth frame.

@@ -75,7 +75,7 @@ public class Effect
     /// <summary>
     /// 在视口的指定位置，按照视口坐标系播放特效。XY为视口坐标（0到1），从左下角开始计算。Z为和摄像机的距离
     /// </summary>
-    public static GameObject PlayEffectByViewPos(string EffPrefabName, Vector3 viewPos, GameObject Obj, bool IsUnScale, int skillID, float delayTime)
+    public static GameObject PlayEffectByViewPos(string EffPrefabName, Vector3 viewPos, GameObject Obj = null, bool IsUnScale = true, int skillID = 0, float delayTime = 0f)
     {
         //按照玩家坐标系放置特效
         Camera camera = LWeather.GetGateCamera().GetComponent<Camera>();
@@ -129,7 +129,7 @@ public class Effect
     /// 播放绑定在Obj上的特效
     /// IP记录 IP值顺便记下了
     /// </summary>
-    public static GameObject PlayEffectByBindObj(string EffPrefabName, GameObject GameObjectPos, bool IsFollow, bool IsUnScale,string pointName=null,int effType=0,int CasterID = 0,float delayTime =0.0f,bool showBoxTop = false,bool skillEndDestroy = false)
+    public static GameObject PlayEffectByBindObj(string EffPrefabName, GameObject GameObjectPos, bool IsFollow = true, bool IsUnScale = false,string pointName=null,int effType=0,int CasterID = 0,float delayTime =0.0f,bool showBoxTop = false,bool skillEndDestroy = false)
     {
         // "@Run" is a token that resolves to RoleName_Run_GroundType. When that prefab does not
         // load, it falls back to RoleName_Run_Default. Objects without CharCtr keep the literal
@@ -351,7 +351,7 @@ public class Effect
     /// <summary>
     /// 在三维场景中的特定位置播放特效
     /// </summary>
-    public static GameObject PlayEffectByWorldPos(string EffPrefabName, Vector3 worldPos, GameObject targetObj, bool IsUnScale, bool forword = true, int skillID = 0, float delayTime = 0f, bool isStatus = false)
+    public static GameObject PlayEffectByWorldPos(string EffPrefabName, Vector3 worldPos = default, GameObject targetObj = null, bool IsUnScale = false, bool forword = true, int skillID = 0, float delayTime = 0f, bool isStatus = false)
     {
         // When IsUnScale is true, the effect is treated as a player effect whatever the target is.
         // Otherwise the target's tag decides.

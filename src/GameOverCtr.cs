@@ -1,5 +1,4 @@
 using Assets.Scripts;
-using Assets.Scripts.Sound;
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
@@ -10,9 +9,7 @@ using Assets.Scripts.Model.InstanceModel;
 using Assets.Scripts.Model.Logic;
 using Assets.Scripts.Model;
 using Lemon;
-using Assets.Scripts.Model.Logic.UISystem;
 using UnityEngine.SceneManagement;
-using UnityStandardAssets.ImageEffects;
 
 /// <summary>
 /// Holds the game-over state and the way back to the start menu; the DLC flag tells whether the run

@@ -1,12 +1,7 @@
 using UnityEngine;
 using Assets.Scripts.Model.InstanceModel;
-using Assets.Scripts.Common;
 using Assets.Scripts.Model.Logic;
 using Assets.Scripts.Model.DAL;
-using Assets.Scripts.Utility;
-using Assets.Scripts.Model.Define;
-using Assets.Scripts.View.AppArch;
-using UnityEngine.Rendering;
 using XInputDotNetPure;
 using Lemon;
 

@@ -9,12 +9,9 @@ using Assets.Scripts.Model.Entity;
 using Assets.Scripts.Model.Logic;
 using Assets.Scripts.Model.InstanceModel;
 using UnityEngine;
-using UnityStandardAssets.ImageEffects;
 
 using UnityEngine.Rendering;
-using UnitySamples.Effects;
 using Assets.Scripts.Model;
-using UnityEngine.SceneManagement;
 
 /// <summary>
 /// Drives loading of one level and then, every 20 frames, turns scenery, break objects and NPC

@@ -3,8 +3,6 @@ using Assets.Scripts.Model.DAL;
 using Assets.Scripts.Model.Entity;
 using Assets.Scripts.Model.InstanceModel;
 using Assets.Scripts.Model.Logic;
-using Assets.Scripts.UI.Module.Main.ProcessUI;
-using DG.Tweening;
 using System;
 using System.Collections.Generic;
 using System.Linq;

@@ -1,11 +1,9 @@
 using Assets.Scripts;
-using Assets.Scripts.Control.ModelHandle;
 using Assets.Scripts.Model;
 using Assets.Scripts.Model.DAL;
 using Assets.Scripts.Model.Entity;
 using Assets.Scripts.Model.InstanceModel;
 using Assets.Scripts.Model.Logic;
-using Assets.Scripts.UI.Module.Main.ProcessUI;
 using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;

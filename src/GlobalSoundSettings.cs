@@ -2,6 +2,7 @@ using System.Collections;
 using Assets.Scripts.Model.Logic;
 using Assets.Scripts.Model.DAL;
 using Assets.Scripts.Model.Entity;
+using Lemon;
 using UnityEngine;
 
 public class GlobalSoundSettings : MonoBehaviour

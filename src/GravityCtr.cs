@@ -1,10 +1,7 @@
 using Assets.Scripts;
 using Assets.Scripts.Model;
-using Assets.Scripts.Model.Battle.RunTimeLauncher.Data;
-using Assets.Scripts.Model.Common;
 using Assets.Scripts.Model.Entity;
 using Assets.Scripts.Model.Logic;
-using Assets.Scripts.Model.Skill;
 using System;
 using System.Collections.Generic;
 using System.Linq;

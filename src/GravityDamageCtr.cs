@@ -1,12 +1,9 @@
 using System;
 using System.Collections.Generic;
 using Assets.Scripts;
-using Assets.Scripts.Gameplay;
 using Assets.Scripts.Model.Logic;
-using Assets.Scripts.Model.Skill;
 using Assets.Scripts.Model;
 using UnityEngine;
-using Assets.Scripts.Model.Common;
 
 /// <summary>
 /// 引力伤害控制

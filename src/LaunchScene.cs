@@ -1,5 +1,4 @@
 using Lemon;
-using Assets.Scripts.Sound;
 using UnityEngine;
 using UnityEngine.UI;
 using Assets.Scripts.InstanceModel;

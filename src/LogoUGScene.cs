@@ -1,6 +1,5 @@
 using UnityEngine;
 using UnityEngine.SceneManagement;
-using Galaxy;
 
 /// <summary>
 /// Second logo step that moves on to the GateLoading scene once OnComplated is called.

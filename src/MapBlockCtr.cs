@@ -1,6 +1,5 @@
 using Assets.Scripts.Model.DAL;
 using Assets.Scripts.Model.Logic;
-using Common;
 using UnityEngine;
 
 public class MapBlockCtr : MonoBehaviour

@@ -1,7 +1,6 @@
 using Assets.Scripts.Model;
 using Assets.Scripts.Model.DAL;
 using Assets.Scripts.Model.Logic;
-using Common;
 using UnityEngine;
 
 /// <summary>

@@ -4,7 +4,6 @@ using System.Linq;
 using Assets.Scripts;
 using Assets.Scripts.Model.DAL;
 using Assets.Scripts.Model.Logic;
-using Common;
 using Lemon;
 using UnityEngine;
 

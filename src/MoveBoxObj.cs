@@ -5,8 +5,6 @@ using Assets.Scripts.Model.DAL;
 using Assets.Scripts.Model.Entity;
 using Assets.Scripts.Model.InstanceModel;
 using Assets.Scripts.Model.Logic;
-using Common;
-using DG.Tweening;
 using UnityEngine;
 
 
@@ -66,7 +64,7 @@ public class MoveBoxObj : MonoBehaviour
         if (LMapStatus.IsHaveObjectStatus(gameObject.name, SaveStatus))
         {
             var objBase = LMapStatus.FindObjectStatus<IMStageMoveBox>(gameObject.name);
-            gameObject.transform.position = new Vector3(objBase.PositionX, objBase.PositionY, objBase.PositionZ);
+            gameObject.transform.position = new Vector3((float)objBase.PositionX, (float)objBase.PositionY, (float)objBase.PositionZ);
             if (!string.IsNullOrEmpty(objBase.ParentName))
             {
                 var target = GameObject.Find(objBase.ParentName);

@@ -4,7 +4,6 @@ using Assets.Scripts.Model.DAL;
 using Assets.Scripts.Model.Entity;
 using Assets.Scripts.Model.InstanceModel;
 using Assets.Scripts.Model.Logic;
-using DG.Tweening;
 using UnityEngine;
 
 /// <summary>

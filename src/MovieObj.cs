@@ -1,12 +1,7 @@
 using UnityEngine;
 using Assets.Scripts;
-using Assets.Scripts.Controller.G107;
 using Assets.Scripts.Model.DAL;
 using Assets.Scripts.Model.Logic;
-using Assets.Scripts.UI.Panel;
-using Common;
-using Framework;
-using DG.Tweening;
 public class MovieObj : MonoBehaviour
 {
     public MovieTexture movTexture;

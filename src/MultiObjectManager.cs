@@ -26,7 +26,7 @@ public class MultiObjectManager
     /// </summary>
     /// <param name="objName"></param>
     /// <returns></returns>
-    public static Transform Spawn(string objName, Transform parent)
+    public static Transform Spawn(string objName, Transform parent = null)
     {
         return UIMultiObjectManager.SpawnObject(objName, parent).transform;
     }

@@ -2,15 +2,8 @@ using System;
 using System.Linq;
 
 using UnityEngine;
-using Assets.Scripts.Model.Characters;
 using Assets.Scripts.Model.InstanceModel;
-using Assets.Scripts.Utility;
-using Assets.Scripts.Model.Define;
 using Assets.Scripts.Model.Logic;
-using XInputDotNetPure;
-using Assets.Scripts.View.AppArch;
-using Assets.Scripts.View.GameControllers.Fight;
-using Assets.Scripts.View.GameUis;
 
 
 /// <summary>

@@ -1,8 +1,5 @@
 using Assets.Scripts.Model.Logic;
-using Common;
-using Framework;
 using UnityEngine;
-using DG.Tweening;
 
 /// <summary>
 /// Holds what a character says, with sound and length; it has no behaviour of its own.

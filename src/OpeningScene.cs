@@ -1,9 +1,7 @@
 using Assets.Scripts.Model.DAL;
 using Assets.Scripts.Model.Logic;
-using Assets.Scripts.Sound;
 using Lemon;
 using UnityEngine;
-using UnityEngine.SceneManagement;
 
 /// <summary>
 /// Scene behaviour with a completion flag. Start and Update do nothing.

@@ -9,7 +9,6 @@ using Assets.Scripts.Model.Entity;
 using Assets.Scripts.Model;
 using Assets.Scripts.Model.InstanceModel;
 using Assets.Scripts.Model.Logic;
-using UnityEngine.EventSystems;
 /// <summary>
 /// 游戏战斗UI页面
 /// </summary>

@@ -1,7 +1,6 @@
 using System;
 using UnityEngine;
 using UnityEngine.UI;
-using DG.Tweening;
 using Assets.Scripts;
 using Assets.Scripts.Model;
 using Assets.Scripts.Model.InstanceModel;

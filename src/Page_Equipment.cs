@@ -2,7 +2,6 @@ using System.Linq;
 using Assets.Scripts.Model.DAL;
 using Assets.Scripts.Model.InstanceModel;
 using Assets.Scripts.Model.Logic;
-using DG.Tweening;
 
 /// <summary>
 /// 页面

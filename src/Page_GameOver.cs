@@ -85,7 +85,7 @@ public class Page_GameOver : ContentPage
             AppUI.Instance.UIBack.SetActive(true);//打开白色背景
             var gameStatusId = StatusManager.Instance.GStatus.ID;
             if (StatusManager.Instance.GStatus.GameModel == GameModelType.Roguelike)
-                LMapStatus.EnterGate("StarRiver town",gameStatusID: gameStatusId);//传送到原地
+                LMapStatus.EnterGate("StarRiver town",statusID: gameStatusId);//传送到原地
             else if (StatusManager.Instance.GStatus.GameModel == GameModelType.Story)
             {
 
@@ -117,7 +117,7 @@ public class Page_GameOver : ContentPage
                 }
 
                 //穿越到原地
-                LMapStatus.EnterGate(mapName, gameStatusID: gameStatusId, isBoss: isBoss);
+                LMapStatus.EnterGate(mapName, statusID: gameStatusId, needToBornPosition: isBoss);
 
             }
         }

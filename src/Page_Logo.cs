@@ -2,6 +2,7 @@ using System;
 using Assets.Scripts;
 using Assets.Scripts.Model.DAL;
 using Assets.Scripts.Model.Logic;
+using Lemon;
 using DG.Tweening;
 using UnityEngine;
 

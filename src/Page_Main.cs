@@ -1,6 +1,5 @@
 using Assets.Scripts.Model.Logic;
 using Lemon;
-using DG.Tweening;
 using UnityEngine; 
 
 /// <summary>

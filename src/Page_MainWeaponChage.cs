@@ -3,14 +3,10 @@ using Assets.Scripts.Model;
 using Assets.Scripts.Model.Entity;
 using Assets.Scripts.Model.Logic;
 using Assets.Scripts.UI;
-using DG.Tweening;
-using DG.Tweening.Core;
-using Kyub.AnimationBundle;
 using System;
 using System.Collections.Generic;
 using System.Linq;
 using Assets.Scripts.Model.InstanceModel;
-using Assets.Scripts.PhysicsEngine;
 using UnityEngine;
 using UnityEngine.UI;
 

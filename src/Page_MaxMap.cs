@@ -6,7 +6,6 @@ using Assets.Scripts.Model.Logic;
 using Assets.Scripts.Model.InstanceModel;
 using Lemon;
 using UnityEngine;
-using UnityEngine.Assertions;
 using UnityEngine.UI;
 
 /// <summary>

@@ -1,9 +1,7 @@
 using Assets.Scripts.Model.DAL;
 using Assets.Scripts.Model.Logic;
-using DG.Tweening;
 using System;
 using UnityEngine;
-using UnityEngine.UI;
 
 /// <summary>
 /// 休息处

@@ -3,7 +3,6 @@ using Assets.Scripts.Model.DAL;
 using Assets.Scripts.Model.Entity;
 using Assets.Scripts.Model.InstanceModel;
 using Assets.Scripts.Model.Logic;
-using DG.Tweening;
 using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;

@@ -1,9 +1,6 @@
 using UnityEngine;
 using Lemon;
-using Lemon.SimpleUI;
-using UnityEngine.UI;
 using UnityEngine.SceneManagement;
-using UnityEngine.Video;
 using Assets.Scripts.Model.Logic;
 
 public class Page_StartOP : ContentPage {

@@ -1,20 +1,14 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using Assets.Scripts;
+using Assets.Scripts.Model;
 using Assets.Scripts.Model.Entity;
-using Assets.Scripts.Model.Entity.Interface;
 using Assets.Scripts.Model.InstanceModel;
 using Assets.Scripts.Model.Logic;
 using DG.Tweening;
 using UnityEngine;
 using UnityEngine.UI;
-using Assets.Scripts.Common;
-using Assets.Scripts.EffectScript;
-using Assets.Scripts.Appplication;
-using Assets.Scripts.Model.DB;
-using Assets.Scripts.Common.Collections;
-using Assets.Scripts.ModelAdapter;
-using Assets.Scripts.EntityScript;
 
 
 public class Page_StrengthenDetail : ContentPage

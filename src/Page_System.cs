@@ -3,6 +3,7 @@ using UnityEngine;
 using Assets.Scripts;
 using Assets.Scripts.Model.DAL;
 using Assets.Scripts.Model.Logic;
+using Lemon;
 
 public class Page_System : ContentPage
 { 

@@ -7,7 +7,6 @@ using Assets.Scripts.Model.Entity;
 using Assets.Scripts.Model.InstanceModel;
 using Assets.Scripts.Model.Logic;
 using UnityEngine;
-using DG.Tweening;
 
 
 /// <summary>
@@ -330,7 +329,7 @@ public class PlayerController : MonoBehaviour
 
                 if (m_CharStatesParams.m_InSkill && m_CharStatesParams.m_FloatPara != 0)
                 {
-                    TheSkillCtr.OnSkillEnds(null, forceOnSkillEnds: true);
+                    TheSkillCtr.OnSkillEnds(null, isDestory: true);
                     m_CharStatesParams.JumpOneSkillChr = false;
                 }
             }
@@ -347,7 +346,7 @@ public class PlayerController : MonoBehaviour
                 {
                     if (m_CharStatesParams.m_InSkill)
                     {
-                        TheSkillCtr.OnSkillEnds(null, forceOnSkillEnds: true);
+                        TheSkillCtr.OnSkillEnds(null, isDestory: true);
                     }
 
                     m_CharStatesParams.SetJumping(true);
@@ -389,7 +388,7 @@ public class PlayerController : MonoBehaviour
 
                         if (m_CharStatesParams.m_InSkill && m_CharStatesParams.m_FloatPara != 0)
                         {
-                            TheSkillCtr.OnSkillEnds(null, forceOnSkillEnds: true);
+                            TheSkillCtr.OnSkillEnds(null, isDestory: true);
                             m_CharStatesParams.JumpOneSkillChr = false;
                         }
                     }
@@ -407,7 +406,7 @@ public class PlayerController : MonoBehaviour
 
                             if (m_CharStatesParams.m_InSkill)
                             {
-                                TheSkillCtr.OnSkillEnds(null, forceOnSkillEnds: true);
+                                TheSkillCtr.OnSkillEnds(null, isDestory: true);
                                 m_CharStatesParams.JumpOneSkillChr = false;
                             }
                         }
@@ -423,7 +422,7 @@ public class PlayerController : MonoBehaviour
                                 // runs.
                                 if (m_CharStatesParams.m_InSkill)
                                 {
-                                    TheSkillCtr.OnSkillEnds(null, forceOnSkillEnds: true);
+                                    TheSkillCtr.OnSkillEnds(null, isDestory: true);
                                 }
 
                                 TheCharCtr.SetJumpFromWallState(1);
@@ -1216,7 +1215,7 @@ public class PlayerController : MonoBehaviour
         return robatBall;
     }
 
-    public void ActiveRobotBall(bool isActive, UnityEngine.GameObject ball)
+    public void ActiveRobotBall(bool isActive = false, UnityEngine.GameObject ball = null)
     {
     }
 
@@ -1357,7 +1356,7 @@ public class PlayerController : MonoBehaviour
         {
             if (m_CharStatesParams.m_InSkill)
             {
-                TheSkillCtr.OnSkillEnds(null, forceOnSkillEnds: true);
+                TheSkillCtr.OnSkillEnds(null, isDestory: true);
             }
 
             m_CharStatesParams.SetJumping(true);

@@ -1,7 +1,6 @@
 using UnityEngine;
 using UnityStandardAssets.ImageEffects;
 using Assets.Scripts.Model.Logic;
-using Assets.Scripts.Components.UI;
 
 /// <summary>
 /// Story trigger: removed as soon as the player enters, and can freeze the player and NPCs for a

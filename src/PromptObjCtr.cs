@@ -31,9 +31,9 @@ public class PromptObjCtr : MonoBehaviour
         EPromptKey currentKey = null;
         foreach (var key in keyList)
         {
-            bool b1 = key.InputCode1 == KeyCode.None || InputManager.HaveInput(key.InputCode1, KeyPressType.Press, true);
-            bool b2 = key.InputCode2 == KeyCode.None || InputManager.HaveInput(key.InputCode2, KeyPressType.Press, true);
-            bool b3 = key.InputCode3 == KeyCode.None || InputManager.HaveInput(key.InputCode3, KeyPressType.Press, true);
+            bool b1 = key.InputCode1 == InputCode.None || InputManager.HaveInput(key.InputCode1, KeyPressType.Press, true);
+            bool b2 = key.InputCode2 == InputCode.None || InputManager.HaveInput(key.InputCode2, KeyPressType.Press, true);
+            bool b3 = key.InputCode3 == InputCode.None || InputManager.HaveInput(key.InputCode3, KeyPressType.Press, true);
             if (b1 && b2 && b3)
             {
                 // Only the first matching entry in list order fires, so entries whose keys are a

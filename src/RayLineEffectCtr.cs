@@ -1,3 +1,4 @@
+using Assets.Scripts;
 using Assets.Scripts.Model.Logic;
 using UnityEngine;
 

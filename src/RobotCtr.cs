@@ -7,7 +7,6 @@ using Lemon;
 using System;
 using System.Linq;
 using UnityEngine;
-using UnityEngine.UI;
 using static UnityEngine.UI.Dropdown;
 /// <summary>
 /// Drone that trails the current player, faces the same way as them, and switches between run and

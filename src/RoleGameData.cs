@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using UnityEngine;
-using DG.Tweening;
 
 //技能冷却时间信息
 public class SkillCoolTimeInfo

@@ -25,7 +25,7 @@ public class SceneTransitionWindow : WindowBase
 
 	public Control_TowerView TowerView;
 
-	public void Show(float transitionTime, Action beginEvent, Action endEvent, bool closeMusic, string colorCode)
+	public void Show(float transitionTime, Action beginEvent = null, Action endEvent = null, bool closeMusic = false, string colorCode = null)
 	{
 		TowerView.gameObject.SetActive(false);
 		TextProcess.text = "Loading...";

@@ -5,7 +5,6 @@ using Assets.Scripts.Model;
 using Assets.Scripts.Model.Logic;
 using Assets.Scripts.Model.Entity;
 using Assets.Scripts.Model.InstanceModel;
-using Assets.Scripts.Model.TreasureHunting;
 
 /// <summary>
 /// Animator state hook run on entry to a skill state: stops the body, marks the character in skill,

@@ -69,8 +69,8 @@ public partial class SkillEventsAct
             aimInstance.RoleStatus.CurMP += Change;
             // The value is clamped after the add, into [0, EnergyLimit]. Example: with CurMP 90,
             // Change 20 and a limit of 100, the result is 100.
-            aimInstance.RoleStatus.CurMP = Mathf.Min(aimInstance.RoleStatus.CurMP, aimInstance.RoleStatus.FightAttribute.EnergyLimit);
-            aimInstance.RoleStatus.CurMP = Mathf.Max(aimInstance.RoleStatus.CurMP, 0);
+            aimInstance.RoleStatus.CurMP = Mathf.Min((float)aimInstance.RoleStatus.CurMP, aimInstance.RoleStatus.FightAttribute.EnergyLimit);
+            aimInstance.RoleStatus.CurMP = Mathf.Max((float)aimInstance.RoleStatus.CurMP, 0);
         }
     }
 
@@ -296,7 +296,7 @@ public partial class SkillEventsAct
     /// Knockback falls back to Interuption for targets flagged m_IsIngoreBackAndDown, passing the
     /// same tolerance parameters.
     /// </summary>
-    public static void Knockback(GameObject Launcher, GameObject Receiver, int InteruptForce, float Distance, float DisableTime, float MoveTime,bool isIgnoreInvincible,float SpeedChange=0,bool isJudgeTorlence=true, bool isRelatedCombo = false, int MaxForce = 0, int MinForce = 0,string attackForward="None")
+    public static void Knockback(GameObject Launcher, GameObject Receiver, int InteruptForce, float Distance, float DisableTime, float MoveTime,bool isIgnoreInvincible,float SpeedChange=0,bool isJudgeTorlence=true, bool isRelatedCombo = false, int MaxForce = 0, int MinForce = 0,string attackForward="None", bool isNotify = true, bool isEmphasis = false, int playHitAniLayer = 0, int playHitAniLayerHpi = 0, string playHitAniLayerType = "None")
     {
         if (Receiver.layer != 8)
             return;
@@ -508,7 +508,7 @@ public partial class SkillEventsAct
     /// Knockdown becomes a knockback for air units and an interruption for the back-and-down immune
     /// flag. Here isIgnoreInvincible is always passed as false to Interuption.
     /// </summary>
-    public static void Knockdown(GameObject Launcher, GameObject Receiver, int InteruptForce, float Distance, float DisableTime, float MoveTime,bool isIgnoreInvincible,float SpeedChange=0,bool isJudgeTorlence=true,bool isRelatedCombo=false,int MaxForce=0,int MinForce=0,string attackForward="None")
+    public static void Knockdown(GameObject Launcher, GameObject Receiver, int InteruptForce, float Distance, float DisableTime, float MoveTime,bool isIgnoreInvincible = false,float SpeedChange=0,bool isJudgeTorlence=true,bool isRelatedCombo=false,int MaxForce=0,int MinForce=0,string attackForward="None", bool kn_isCurPos = false, float kn_invincibleTime = 0f, bool isNotify = true, bool isContinuity = false, int playHitAniLayer = 0, int playHitAniLayerHpi = 0, string playHitAniLayerType = "None")
     {
         if (Receiver.layer != 8)
             return;
@@ -758,7 +758,7 @@ public partial class SkillEventsAct
     /// isInvalidOfGroundNPC lets the launch work on ground units only when they are already
     /// floating.
     /// </summary>
-    public static void BoundFloat(GameObject Launcher, GameObject Receiver,float FloatForce, float Height,float LastTime,float Distance, float MoveTime,float SpeedChange=0, bool IsJudgeTorlence = true, bool isRelatedCombo = false, int MaxForce = 0, int MinForce = 0, string attackForward= "None", bool isInvalidOfGroundNPC = false)
+    public static void BoundFloat(GameObject Launcher, GameObject Receiver,float FloatForce, float Height,float LastTime,float Distance, float MoveTime,float SpeedChange=0, bool IsJudgeTorlence = true, bool isRelatedCombo = false, int MaxForce = 0, int MinForce = 0, string attackForward= "None", bool isInvalidOfGroundNPC = false, bool kn_isCurPos = false, bool isEmphasis = false, int playHitAniLayer = 0, int playHitAniLayerHpi = 0, string playHitAniLayerType = "None", bool isCanAirHit = false)
     {
         if (Receiver.layer != 8)
             return;

@@ -3,8 +3,6 @@ using Assets.Scripts;
 using Assets.Scripts.Model.Entity;
 using Assets.Scripts.Model.InstanceModel;
 using Assets.Scripts.Model.Logic;
-using Assets.WindowsUI;
-using DG.Tweening;
 using Lemon;
 using System;
 using System.Collections.Generic;
@@ -1211,7 +1209,7 @@ public partial class SkillEventsAct
                 {
                     for (int i = 0; i < ReceiveChar.Count; i++)
                     {
-                        Status.AddStatusToChar(ActChar, ReceiveChar[i], statusID, info.SkillID, overlaylayers: 0, lastTime: statusLastTime);
+                        Status.AddStatusToChar(ActChar, ReceiveChar[i], statusID, info.SkillID, PassiveSkillID: 0, lastTime: statusLastTime);
                     }
                     break;
                 }

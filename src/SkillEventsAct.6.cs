@@ -1,16 +1,12 @@
+using Assets.Scripts;
 using Assets.Scripts.Model;
 using Assets.Scripts.Model.Entity;
 using Assets.Scripts.Model.Logic;
 using Assets.Scripts.UI;
-using DG.Tweening;
-using Galaxy;
 using System;
 using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
-using UnityEngine.Rendering;
-using UnityEngine.UI;
-using UnityEngine.Serialization;
 
 public partial class SkillEventsAct
 {

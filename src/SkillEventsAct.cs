@@ -16,7 +16,7 @@ public partial class SkillEventsAct
 	/// for its owning character and the part object is kept as hitTarget for sound, effects and
 	/// numbers.
 	/// </summary>
-	public static void HPChange(GameObject launcher, GameObject receiverChar, bool isLast, int change, float changeScale, int skillID, float volumeRatio, string attMaterialType = "Blade", string specify = "Default#Default", GameObject ShootArea = null, List<GameObject> allReceviers = null, float loseHpDamageAddPer = 0f, float comboAttackAdd = 0f, int comboCount = 0, float comboAttackPerMax = 0f, bool isClearCombaCount = false, bool isCanNotDead = false, float lowestLifePer = 0f, bool IsTriggerCombo = true, int otherWeaponID = 0, bool isHeavyBlow = false, AreaDetectionCtr area = null, bool replaceDefaultEffect = true)
+	public static void HPChange(GameObject launcher, GameObject receiverChar, bool isLast, int change, float changeScale, int skillID, float volumeRatio = 1f, string hittype = "Blade", string hitvalue = "Default#Default", GameObject Area = null, List<GameObject> receives = null, float loseHpDamageAddPer = 0f, float comboAttackAdd = 0f, int comboCount = 0, float comboAttackPerMax = 0f, bool isClearCombaCount = false, bool isCanNotDead = false, float lowestLifePer = 0f, bool IsTriggerCombo = true, int otherWeaponId = 0, bool isHeavyBlow = false, AreaDetectionCtr isAreaDetection = null, bool replaceDefaultEffect = true, bool ignoreDamageHP = false, float greenHurtRadiationpercent = 0f, int greenHurtChangeNum = 0, float shadowDanceHitTimeSp = 0f, bool shadowDanceHitTimeSpOnce = false, bool bulletForTest = false, float test9th = 0f, bool cameraShakeFlag = true, bool isDataBaseLogic = true)
 	{
 		if (receiverChar.GetComponent<CharInstanceModel>() != null)
 		{
@@ -71,13 +71,13 @@ public partial class SkillEventsAct
 			int replisomeType = launcher.GetComponent<ReplisomeObj>().ReplisomeType;
 			if (replisomeType == 4)
 			{
-				attMaterialType = AttackType.Special.ToString();
+				hittype = AttackType.Special.ToString();
 				change = 0;
 				changeScale = 1f;
 			}
 			else if (replisomeType == 2 && !string.IsNullOrEmpty(launcher.GetComponent<ReplisomeObj>().ChangeAttackType))
 			{
-				attMaterialType = launcher.GetComponent<ReplisomeObj>().ChangeAttackType;
+				hittype = launcher.GetComponent<ReplisomeObj>().ChangeAttackType;
 			}
 		}
 		// The ChangeAttackType status is applied after the replisome override, so it wins when
@@ -87,7 +87,7 @@ public partial class SkillEventsAct
 			string changedAttackType = (string)Status.TriggerStatusByReturnValue(StatusFuncType.ChangeAttackType, launcher, null, null);
 			if (!string.IsNullOrEmpty(changedAttackType))
 			{
-				attMaterialType = changedAttackType;
+				hittype = changedAttackType;
 			}
 		}
 		// change and changeScale are adjusted by reference before any combo bonus is added.
@@ -111,9 +111,9 @@ public partial class SkillEventsAct
 		{
 			changeScale *= launcher.GetComponent<NetherCharStateCtr>().m_AttackPer;
 		}
-		// attMaterialType must name an AttackType member, or Enum.Parse throws. Damage is negated
+		// hittype must name an AttackType member, or Enum.Parse throws. Damage is negated
 		// here so that hpChange is negative for harm.
-		int hpChange = -LFight.Damage(launcher, receiverChar.gameObject, launcherModel.RoleStatus, receiverModel.RoleStatus, change, changeScale, (AttackType)Enum.Parse(typeof(AttackType), attMaterialType), out isHazy, skillID, otherWeaponID);
+		int hpChange = -LFight.Damage(launcher, receiverChar.gameObject, launcherModel.RoleStatus, receiverModel.RoleStatus, change, changeScale, (AttackType)Enum.Parse(typeof(AttackType), hittype), out isHazy, skillID, otherWeaponId);
 		// The part loses the unscaled amount. The owner then takes it times CurrentScale; for
 		// example -100 at scale 0.5 becomes -50.
 		if (charPartCtr != null)
@@ -121,9 +121,9 @@ public partial class SkillEventsAct
 			charPartCtr.ChangeLife(hpChange);
 			hpChange = (int)((float)hpChange * charPartCtr.CurrentScale);
 		}
-		// specify is "sound#effect". Both indexes 0 and 1 are read later, so a value without '#'
+		// hitvalue is "sound#effect". Both indexes 0 and 1 are read later, so a value without '#'
 		// fails at specifyParts[1].
-		string[] specifyParts = specify.Split(new char[]
+		string[] specifyParts = hitvalue.Split(new char[]
 		{
 			'#'
 		});
@@ -244,12 +244,12 @@ public partial class SkillEventsAct
 		}
 		if (launcherModel.IsHaveCurrentStatus(StatusFuncType.Hide))
 		{
-			hpChange = (int)((float)hpChange * Status.GetHideEffectPerent(launcher, receiverChar, skillID, attMaterialType, hpChange));
+			hpChange = (int)((float)hpChange * Status.GetHideEffectPerent(launcher, receiverChar, skillID, hittype, hpChange));
 		}
 		hpChange = Status.TriggerDamageDrate(launcher, receiverChar, hpChange, skillID);
 		if (receiverModel.IsHaveCurrentStatus(StatusFuncType.Hide))
 		{
-			Status.ClearHideStatus(receiverChar, launcher, attMaterialType, hpChange);
+			Status.ClearHideStatus(receiverChar, launcher, hittype, hpChange);
 		}
 		if (skill != null)
 		{
@@ -317,7 +317,7 @@ public partial class SkillEventsAct
 			}
 		}
 		// A TeachMonsterObj takes no damage unless the hit comes from another weapon.
-		if (otherWeaponID == 0 && receiverChar.GetComponent<TeachMonsterObj>())
+		if (otherWeaponId == 0 && receiverChar.GetComponent<TeachMonsterObj>())
 		{
 			hpChange = 0;
 		}
@@ -414,9 +414,9 @@ public partial class SkillEventsAct
 		if (receiverModel.RoleStatus.CurHP <= 0 || receiverCtr.GetCharStateParams().m_IsInDeadSkill)
 		{
 			Status.TriggerKillEnemy(launcher);
-			if (allReceviers != null && allReceviers.Count > 0)
+			if (receives != null && receives.Count > 0)
 			{
-				Status.TriggerKillEnemyBaseOnTorlence(launcher, receiverModel.gameObject, allReceviers);
+				Status.TriggerKillEnemyBaseOnTorlence(launcher, receiverModel.gameObject, receives);
 			}
 		}
 		if (receiverModel.RoleStatus.CurHP <= 0)
@@ -443,11 +443,11 @@ public partial class SkillEventsAct
 		{
 			if (charPartCtr != null)
 			{
-				Sound.PlaySoundByTag(specifyParts[0], attMaterialType, charPartCtr.CharPartEntity.MaterialType, hitTarget, volumeRatio, "SoundClips/HitSound/");
+				Sound.PlaySoundByTag(specifyParts[0], hittype, charPartCtr.CharPartEntity.MaterialType, hitTarget, volumeRatio, "SoundClips/HitSound/");
 			}
 			else
 			{
-				Sound.PlaySoundByTag(specifyParts[0], attMaterialType, receiverCtr.roleEntity.FightAttribute.ArmorType.ToString(), hitTarget, volumeRatio, "SoundClips/HitSound/");
+				Sound.PlaySoundByTag(specifyParts[0], hittype, receiverCtr.roleEntity.FightAttribute.ArmorType.ToString(), hitTarget, volumeRatio, "SoundClips/HitSound/");
 			}
 		}
 		receiverCtr.CancelForceMove(true, true);
@@ -462,11 +462,11 @@ public partial class SkillEventsAct
 		// specifyParts[1].
 		if (effectName == "None")
 		{
-			hitPoint = GetHitPoint(launcher, hitTarget, 4356, ShootArea);
+			hitPoint = GetHitPoint(launcher, hitTarget, 4356, Area);
 		}
 		else
 		{
-			hitPoint = GetHitPoint(launcher, hitTarget, 4352, ShootArea);
+			hitPoint = GetHitPoint(launcher, hitTarget, 4352, Area);
 			if (effectName.Contains("ShootHit<"))
 			{
 				effectName = specifyParts[1].Split(new char[]
@@ -485,7 +485,7 @@ public partial class SkillEventsAct
 			{
 				if (effectName == "Default")
 				{
-					Effect.AutoPlayOnHitEffect(attMaterialType, receiverModel.RoleStatus.FightAttribute.ArmorType.ToString(), hitPoint, hitTarget, isRight, isHeavyBlow);
+					Effect.AutoPlayOnHitEffect(hittype, receiverModel.RoleStatus.FightAttribute.ArmorType.ToString(), hitPoint, hitTarget, isRight, isHeavyBlow);
 				}
 				else if (replaceDefaultEffect)
 				{
@@ -493,7 +493,7 @@ public partial class SkillEventsAct
 				}
 				else
 				{
-					Effect.AutoPlayOnHitEffect(attMaterialType, receiverModel.RoleStatus.FightAttribute.ArmorType.ToString(), hitPoint, hitTarget, isRight, isHeavyBlow);
+					Effect.AutoPlayOnHitEffect(hittype, receiverModel.RoleStatus.FightAttribute.ArmorType.ToString(), hitPoint, hitTarget, isRight, isHeavyBlow);
 					Effect.PlayEffectByWorldPos(specifyParts[1], hitPoint, hitTarget, false, isRight, 0, 0f, false);
 				}
 			}
@@ -505,7 +505,7 @@ public partial class SkillEventsAct
 				}
 				// The self skill of a part fires only when the detection area's parent is a
 				// CharCtr.
-				if (area && area.transform.parent && area.transform.parent.GetComponent<CharCtr>() && !string.IsNullOrEmpty(charPartCtr.CharPartEntity.HitSelfSkillID))
+				if (isAreaDetection && isAreaDetection.transform.parent && isAreaDetection.transform.parent.GetComponent<CharCtr>() && !string.IsNullOrEmpty(charPartCtr.CharPartEntity.HitSelfSkillID))
 				{
 					OneEvent selfEvent = new OneEvent
 					{
@@ -533,7 +533,7 @@ public partial class SkillEventsAct
 			// replisomes.
 			if (roleBaseAttribute != null && roleBaseAttribute.m_DeadStatusID == 0 && receiverModel.RoleStatus.CurHP <= 0 && receiverModel.GetComponent<ReplisomeObj>() == null)
 			{
-				Effect.AutoPlayOnHitDeadEffect(attMaterialType, receiverModel.RoleStatus.FightAttribute.ArmorType.ToString(), hitPoint, hitTarget, isRight);
+				Effect.AutoPlayOnHitDeadEffect(hittype, receiverModel.RoleStatus.FightAttribute.ArmorType.ToString(), hitPoint, hitTarget, isRight);
 			}
 		}
 		// The enemy health bar is shown for non-player, non-Boss receivers. A dead or dying

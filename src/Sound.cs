@@ -8,7 +8,6 @@ using System.Threading;
 using Assets.Scripts;
 using Assets.Scripts.Model.InstanceModel;
 using Assets.Scripts.Model.Entity;
-using UnityEngine.SceneManagement;
 
 /// <summary>
 /// 系統工具
@@ -35,7 +34,7 @@ public class Sound
     }
 
     // 用一个obj来创建一个声音
-    public static GameObject PlaySoundEffect(string ResName, GameObject obj, bool repeatPlay, string LodeAddress = "SoundClips/", float x = 0, float y = 0, float z = 0f, float volumeRatio = 1f, bool needCharName = true,
+    public static GameObject PlaySoundEffect(string ResName, GameObject obj, bool repeatPlay = true, string LodeAddress = "SoundClips/", float x = 0, float y = 0, float z = 0f, float volumeRatio = 1f, bool needCharName = true,
         bool isLoop = false, float maxDistance = 0, float minDistance = -1f)
     {
         if (string.IsNullOrEmpty(ResName))
@@ -140,8 +139,8 @@ public class Sound
         return soundobj;
     }
 
-    public static void SetAudioSource(GameObject soundobj, string soundName, string address, bool repeatPlay, bool addSoundCtr,
-        bool isloop, float volumeRatio, bool fastfading, float maxDistance,float minDistance)
+    public static void SetAudioSource(GameObject soundobj, string soundName, string address, bool repeatPlay = true, bool addSoundCtr = true,
+        bool isloop = false, float volumeRatio = 1f, bool fastfading = false, float maxDistance = 0,float minDistance = -1f)
     {
         GlobalSoundSettings setting = GlobalSoundSettings.GetSoundSettings();
 
@@ -168,7 +167,7 @@ public class Sound
         }
 
         // Volume is main times effect times ratio, e.g. 0.8 × 0.5 × 1 = 0.4.
-        aSource.volume = GameSettingManager.Instance.GameSetting.MainVolume * GameSettingManager.Instance.GameSetting.EffetVolume * volumeRatio;
+        aSource.volume = (float)GameSettingManager.Instance.GameSetting.MainVolume * (float)GameSettingManager.Instance.GameSetting.EffetVolume * volumeRatio;
         aSource.panStereo = (null == setting) ? 0f : setting.StereoPan;
         aSource.pitch = (null == setting) ? 1f : setting.Pitch;
 
@@ -330,7 +329,7 @@ public class Sound
         if (null == aSource)
         {
             aSource = soundListener.AddComponent<AudioSource>();
-            aSource.volume = GameSettingManager.Instance.GameSetting.MainVolume * GameSettingManager.Instance.GameSetting.MusicVolume;
+            aSource.volume = (float)GameSettingManager.Instance.GameSetting.MainVolume * (float)GameSettingManager.Instance.GameSetting.MusicVolume;
             aSource.panStereo = 1;
             aSource.pitch = (null == setting) ? 1f : setting.Pitch;
             aSource.loop = true;
@@ -451,7 +450,7 @@ public class Sound
     }
 
     //播放UI声音 音效不随听者改变位置
-    public static GameObject PlayUISoundClip(string soundName, float soundTime, string address = "SoundClips/UISoundClips/", bool isLoop = false)
+    public static GameObject PlayUISoundClip(string soundName, float soundTime = 0, string address = "SoundClips/UISoundClips/", bool isLoop = false)
     {
         GameObject obj = AudioPoolManager.CreateAudio(address, soundName, true);
         if (!obj)

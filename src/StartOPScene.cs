@@ -2,7 +2,6 @@ using Assets.Scripts.Model.DAL;
 using Assets.Scripts.Model.Logic;
 using Lemon;
 using UnityEngine;
-using UnityEngine.SceneManagement;
 
 /// <summary>
 /// Opening sequence that enters the first gate after 30 seconds, or sooner when UIEnter is pressed.

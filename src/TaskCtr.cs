@@ -1,6 +1,4 @@
 using UnityEngine;
-using DG.Tweening;
-using UnityEngine.UI;
 using Assets.Scripts;
 using Assets.Scripts.Model;
 using Assets.Scripts.Model.Entity;

@@ -1,9 +1,7 @@
-using DG.Tweening;
 using UnityEngine;
 using Assets.Scripts.Model.Entity;
 using Assets.Scripts.Model.Logic;
 using Assets.Scripts.Model;
-using UnityEngine.UI;
 
 public class TextStory : MonoBehaviour
 {

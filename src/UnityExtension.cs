@@ -6,6 +6,14 @@ using System.Linq;
 /// </summary>
 public static class UnityExtension
 {
+    /// <summary>
+    /// Destroys the object at the end of the frame, as Object.Destroy does.
+    /// </summary>
+    public static void Destroy(this UnityEngine.Object obj)
+    {
+        UnityEngine.Object.Destroy(obj);
+    }
+
     public static List<TSource> MyOrderBy<TSource, TKey>(this IEnumerable<TSource> source, Func<TSource, TKey> keySelector)
     {
         return OrderBy<TSource, TKey>(source, keySelector, false);

@@ -1,5 +1,4 @@
 using UnityEngine;
-using UnityEngine.Rendering;
 
 /// <summary>
 /// This also runs in edit mode, so owner must be assigned before the object renders.

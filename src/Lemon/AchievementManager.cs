@@ -5,6 +5,7 @@ using System.Threading.Tasks;
 using Lemon.Security;
 using UnityEngine;
 using Newtonsoft.Json;
+using Assets.Scripts;
 using Assets.Scripts.Model.InstanceModel;
 
 namespace Lemon

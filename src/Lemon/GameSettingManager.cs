@@ -1,3 +1,4 @@
+using Assets.Scripts;
 using Assets.Scripts.Model.InstanceModel;
 using Assets.Scripts.Model.Logic;
 using Lemon.Security;
@@ -7,7 +8,6 @@ using System.IO;
 using System.Text;
 using System.Timers;
 using UnityEngine;
-using UnityEngine.SceneManagement;
 
 namespace Lemon
 {

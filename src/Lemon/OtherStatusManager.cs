@@ -1,3 +1,4 @@
+using Assets.Scripts;
 using Assets.Scripts.Model.InstanceModel;
 using Assets.Scripts.Model.Logic;
 using Lemon.Security;
@@ -8,7 +9,6 @@ using System.Linq;
 using System.Text;
 using System.Timers;
 using UnityEngine;
-using UnityEngine.SceneManagement;
 
 namespace Lemon
 {

@@ -1,10 +1,7 @@
 using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
-using Assets.Scripts.GameLogic;
-using Assets.Scripts.GameSystem.CameraSystem;
 using Assets.Scripts.UI;
-using Assets.Scripts.View;
 
 
 namespace Assets.Scripts

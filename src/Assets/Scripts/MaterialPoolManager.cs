@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using UnityEngine;
-using Assets.Scripts.GameLogic;
 using System;
 
 namespace Assets.Scripts

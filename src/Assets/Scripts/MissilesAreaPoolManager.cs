@@ -1,6 +1,5 @@
 using System.IO;
 using UnityEngine;
-using Assets.Scripts.GameLogic;
 
 
 namespace Assets.Scripts

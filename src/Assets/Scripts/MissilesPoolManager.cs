@@ -2,7 +2,6 @@ using System;
 using System.IO;
 using System.Reflection;
 using UnityEngine;
-using Assets.Scripts.GameLogic;
 using Assets.Scripts.Model.Logic;
 
 namespace Assets.Scripts

@@ -1,14 +1,8 @@
 using Assets.Scripts.GameObjects;
 using UnityEngine;
-using UnityEngine.UI;
-using UnityEngine.EventSystems;
-using Assets.Scripts.UI.ControlCenter;
 using Assets.Scripts.Model.Entity;
-using DG.Tweening;
-using Assets.Scripts.Model.Logic.EntityByDBManager;
 using Assets.Scripts.Controller;
 using Assets.Scripts.Model.Logic;
-using Assets.Scripts.Model.Enum;
 
 namespace Assets.Scripts
 {

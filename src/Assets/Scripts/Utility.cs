@@ -1,11 +1,11 @@
 using System;
+using System.Collections;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Text;
 using DG.Tweening;
 using UnityEngine;
-using UnityEngine.UI;
 
 namespace Assets.Scripts
 {
@@ -341,7 +341,7 @@ namespace Assets.Scripts
         /// <summary>
         /// 游戏物体飞到不同位置
         /// </summary>
-        public static void GameObjectFlyTo(GameObject obj, Vector3 toP, Action onComplated,float time=0.2f)
+        public static void GameObjectFlyTo(GameObject obj, Vector3 toP, Action onComplated = null,float time=0.2f)
         {
             // A copy flies while the original is hidden; the original shows again and the copy is
             // destroyed when the move ends.
@@ -401,7 +401,7 @@ namespace Assets.Scripts
         /// <summary>
         /// 碰撞忽略操作
         /// </summary>
-        public static void PhysicsIgnoreCollosion(GameObject target1, GameObject target2, bool isIgnore)
+        public static void PhysicsIgnoreCollosion(GameObject target1, GameObject target2, bool isIgnore = true)
         {
             foreach (var c1 in target1.GetComponents<Collider>())
             {

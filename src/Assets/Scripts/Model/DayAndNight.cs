@@ -1,6 +1,5 @@
 using Assets.Scripts.Model.Entity;
 using UnityEngine;
-using UnityEngine.SceneManagement;
 namespace Assets.Scripts.Model
 {
     public enum DayAndNight
@@ -11,5 +10,6 @@ namespace Assets.Scripts.Model
         FullDay = 0, //全天
         Day = 1, //白天
         Night = 2, // 夜晚
+        None = FullDay,
     }
 }

@@ -14,6 +14,11 @@ namespace Assets.Scripts.Model
         /// 肉鸽模式
         /// </summary>
         Roguelike = 1,
+        Normal = 2,
+        MultiPlayers = 3,
+        Elevator = 4,
+        Town = 5,
+        LevelChallenge = 6,
 
 
     }

@@ -12,5 +12,6 @@ namespace Assets.Scripts.Model
         Metal = 4,
         ShallowWater = 5,
         Grass = 6,
+        Normal = 7,
     }
 }

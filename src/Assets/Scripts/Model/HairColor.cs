@@ -10,6 +10,7 @@ namespace Assets.Scripts.Model
         Black = 2,
         Blue =3,
         Brown = 4,
-        Red = 5
+        Red = 5,
+        Default = Yellow,
     }
 }

@@ -10,5 +10,6 @@ namespace Assets.Scripts.Model
         Grass = 2,
         Metal = 3,
         Wood = 4,
+        Null = 5,
     }
 }

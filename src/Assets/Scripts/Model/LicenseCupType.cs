@@ -9,6 +9,7 @@ namespace Assets.Scripts.Model
         None = 0,
         Copper = 1,// 铜牌
         Silver = 2,// 银牌
-        Gold = 3 // 金牌
+        Gold = 3, // 金牌
+        Unknown = None,
     }
 }

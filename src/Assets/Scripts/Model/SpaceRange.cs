@@ -8,6 +8,7 @@ namespace Assets.Scripts.Model
         None = 255,
         Ground = 0,
         Air,
-        Sea
+        Sea,
+        S_Ground = 3,
     }
 }

@@ -31,7 +31,7 @@ namespace Assets.Scripts.Model
             {
                 // The request is fire-and-forget; its result is never read, and the values are
                 // inserted without URL encoding, so reserved characters change the query.
-                new WWW(string.Format("http://203.0.113.10:8088/Stat/SetIntStat?uid={0}&type={1}&intValue={2}&otherInfo={3}", guid, type, intValue, otherInfo));
+                new WWW(string.Format(Assets.Scripts.Model.Logic.LConfig.GetValue("WebServerUrl") + "Stat/SetIntStat?uid={0}&type={1}&intValue={2}&otherInfo={3}", guid, type, intValue, otherInfo));
             }
             catch (Exception e)
             {
@@ -47,7 +47,7 @@ namespace Assets.Scripts.Model
 
             try
             {
-                new WWW(string.Format("http://203.0.113.10:8088/Stat/SetFloatStat?uid={0}&type={1}&floatValue={2}&otherInfo={3}", guid, type, floatValue, otherInfo));
+                new WWW(string.Format(Assets.Scripts.Model.Logic.LConfig.GetValue("WebServerUrl") + "Stat/SetFloatStat?uid={0}&type={1}&floatValue={2}&otherInfo={3}", guid, type, floatValue, otherInfo));
             }
             catch (Exception e)
             {
@@ -63,7 +63,7 @@ namespace Assets.Scripts.Model
 
             try
             {
-                new WWW(string.Format("http://203.0.113.10:8088/Stat/SetStringStat?uid={0}&type={1}&stringValue={2}&otherInfo={3}", guid, type, stringValue, otherInfo));
+                new WWW(string.Format(Assets.Scripts.Model.Logic.LConfig.GetValue("WebServerUrl") + "Stat/SetStringStat?uid={0}&type={1}&stringValue={2}&otherInfo={3}", guid, type, stringValue, otherInfo));
             }
             catch (Exception e) {
                 Debug.Log("set stat error:" + e.StackTrace);

@@ -7,5 +7,6 @@ namespace Assets.Scripts.Model
         /// </summary>
         Tips = 0, // Tips提示
         Subtitles  = 1, // 字幕提示
+        ShowInGameScreen = 2,
     }
 }

@@ -1,4 +1,3 @@
-using Lemon.Csv;
 using System;
 using System.Collections.Generic;
 using System.Linq;

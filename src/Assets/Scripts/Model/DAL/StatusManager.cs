@@ -5,15 +5,11 @@ using System.Linq;
 using System.Text;
 using System.Timers;
 using UnityEngine;
-using UnityEngine.SceneManagement;
 using Lemon;
 using Assets.Scripts.Model;
 using Assets.Scripts.Model.InstanceModel;
 using Lemon.Security;
 using Assets.Scripts.Model.Logic;
-using DG.Tweening;
-using UnityEngine.Events;
-using UnityEngine.UI;
 using Newtonsoft.Json;
 
 namespace Assets.Scripts.Model.DAL

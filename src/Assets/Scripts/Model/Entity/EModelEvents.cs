@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using Assets.Scripts.Model.Defines;
 using Assets.Scripts.Model.Logic;
 using Lemon;
 using UnityEngine;

@@ -2,8 +2,6 @@ using Lemon;
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using Assets.Scripts.Common.Utils;
-using Assets.Scripts.GameSystem;
 using UnityEngine;
 namespace Assets.Scripts.Model.Entity
 {

@@ -10,5 +10,6 @@ namespace Assets.Scripts.Model.Entity
         Top,
         BoneNode,
         NoPriority, // 无优先级
+        Default = Bottom,
     }
 }

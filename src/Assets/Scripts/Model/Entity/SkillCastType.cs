@@ -1,8 +1,3 @@
-using Assets.Scripts.GameSystem;
-using Assets.Scripts.Manager;
-using Assets.Scripts.Model.Dictionary;
-using Assets.Scripts.PureMVC.Mgr;
-using ScriptableObjects;
 using UnityEngine;
 
 namespace Assets.Scripts.Model.Entity

@@ -173,6 +173,8 @@ namespace Assets.Scripts.Model.Entity
         BeAttackedAddBuff               = 145, // 受击增加buff
         ImmunePoisoning                 = 146, // 免疫中毒
         Combustion                      = 147, // 燃烧
+        StealHPOrHP                     = 148,
+        StealHPOrEnengy                 = 149,
     }
 
     /// <summary>

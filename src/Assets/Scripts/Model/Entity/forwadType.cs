@@ -1,6 +1,4 @@
 using Assets.Scripts.Model.Logic;
-using Assets.Scripts.PureMVC.Mgr;
-using ScriptableObjects.Status;
 
 namespace Assets.Scripts.Model.Entity
 {

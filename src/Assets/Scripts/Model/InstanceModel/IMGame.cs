@@ -1,6 +1,5 @@
 namespace Assets.Scripts.Model.InstanceModel { 
 using System;
-using Assets.Scripts.Common.IO;
 using System.Collections.Generic;
 using Assets.Scripts.Model.Logic;
 /// <summary>

@@ -1,4 +1,3 @@
-using Assets.Scripts.GameSystem;
 using Assets.Scripts.Model.Entity;
 using System;
 using UnityEngine;

@@ -1,10 +1,5 @@
-using Assets.Scripts.GameSystem;
-using Assets.Scripts.Manager;
 using System;
-using Assets.Scripts.Model.Dictionary;
-using Assets.Scripts.Common;
 using Newtonsoft.Json;
-using Assets.Scripts.Model.Interface;
 using UnityEngine;
 
 namespace Assets.Scripts.Model.InstanceModel
@@ -43,5 +38,6 @@ namespace Assets.Scripts.Model.InstanceModel
         Completed,
         GetRewards,
         Failure,
+        Accepted = Progress,
     }
 }

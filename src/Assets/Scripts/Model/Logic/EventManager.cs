@@ -260,7 +260,7 @@ namespace Assets.Scripts.Model.Logic
         /// <param name="eventList">事件列表</param>
         /// <param name="sender">事件发起者</param>
         /// <param name="pars">其他参数</param>
-        public static void ExcuteAllEvent<T>(List<T> eventList, GameObject sender,params object[] pars)
+        public static void ExcuteAllEvent<T>(List<T> eventList, GameObject sender = null,params object[] pars)
         {
             List<OneEvent> events = new List<OneEvent>();
 

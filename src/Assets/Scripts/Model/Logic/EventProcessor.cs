@@ -651,7 +651,7 @@ namespace Assets.Scripts.Model.Logic
             {
                 // Only healing is scaled by ReplyPropAddPercent. For example, a heal of 100 with a
                 // return of 0.2 becomes 120, then is truncated to int.
-                float percent = Status.TriggerStatusByReturnValue(StatusFuncType.ReplyPropAddPercent, charModel.gameObject);
+                float percent = (float)Status.TriggerStatusByReturnValue(StatusFuncType.ReplyPropAddPercent, charModel.gameObject);
                 changeValue += changeValue * percent;
 
                 charModel.RoleStatus.AddCurHP((int)changeValue);
@@ -1127,7 +1127,7 @@ namespace Assets.Scripts.Model.Logic
             chanageValue += charModel.RoleStatus.FightAttribute.EnergyLimit * changePer;
             if (chanageValue > 0)
             {
-                float percent = Status.TriggerStatusByReturnValue(StatusFuncType.ReplyPropAddPercent, oneEvent.Sender);
+                float percent = (float)Status.TriggerStatusByReturnValue(StatusFuncType.ReplyPropAddPercent, oneEvent.Sender);
                 chanageValue += chanageValue * percent;
             }
             if (charModel != null)
@@ -1145,7 +1145,7 @@ namespace Assets.Scripts.Model.Logic
                             // A positive ERChangeIntoLR return replaces the amount entirely rather
                             // than scaling it. The method then returns with energy and effects
                             // left unchanged.
-                            float percent = Status.TriggerStatusByReturnValue(StatusFuncType.ERChangeIntoLR, oneEvent.Sender);
+                            float percent = (float)Status.TriggerStatusByReturnValue(StatusFuncType.ERChangeIntoLR, oneEvent.Sender);
                             if (percent > 0)
                             {
                                 chanageValue = percent;
@@ -1158,8 +1158,8 @@ namespace Assets.Scripts.Model.Logic
                 }
                 // Energy is clamped to the range 0 to EnergyLimit after every change.
                 charModel.RoleStatus.CurMP += chanageValue;
-                charModel.RoleStatus.CurMP = Mathf.Min(charModel.RoleStatus.CurMP, charModel.RoleStatus.FightAttribute.EnergyLimit);
-                charModel.RoleStatus.CurMP = Mathf.Max(charModel.RoleStatus.CurMP, 0);
+                charModel.RoleStatus.CurMP = Mathf.Min((float)charModel.RoleStatus.CurMP, charModel.RoleStatus.FightAttribute.EnergyLimit);
+                charModel.RoleStatus.CurMP = Mathf.Max((float)charModel.RoleStatus.CurMP, 0);
 
                 PlayEffect(oneEvent.Sender, effectObjName, effectName);
             }
@@ -1933,7 +1933,7 @@ namespace Assets.Scripts.Model.Logic
             if (isUp)
             {
                 // 回血计算上增加回复百分比
-                float percent = Status.TriggerStatusByReturnValue(StatusFuncType.ReplyPropAddPercent, statu.StatusCaster);
+                float percent = (float)Status.TriggerStatusByReturnValue(StatusFuncType.ReplyPropAddPercent, statu.StatusCaster);
                 // The heal bonus is added to hpRandValue only after AddCurHP has already run, so
                 // it affects neither HP nor the floating number shown.
                 hpRandValue += (int)(hpRandValue * percent);

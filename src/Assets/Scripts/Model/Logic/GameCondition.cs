@@ -18,7 +18,7 @@ namespace Assets.Scripts.Model.Logic
         /// Parses each CompareType string case-insensitively; an unknown name makes Enum.Parse
         /// throw before any condition is checked.
         /// </summary>
-        public static bool AllConditionsAgreedEx(List<EGameCondition> conditionsList, GameObject sender)
+        public static bool AllConditionsAgreedEx(List<EGameCondition> conditionsList, GameObject sender = null)
         {
             var list = new List<OneConditions>();
             foreach (var oneConditions in conditionsList)
@@ -37,7 +37,7 @@ namespace Assets.Scripts.Model.Logic
         /// <summary>
         /// 判断所有条件是否都满足
         /// </summary>
-        public static bool AllConditionsAgreed(List<OneConditions> conditionsList, GameObject sender)
+        public static bool AllConditionsAgreed(List<OneConditions> conditionsList, GameObject sender = null)
         {
             // A null or empty list counts as all conditions met.
             if (conditionsList == null || conditionsList.Count == 0)

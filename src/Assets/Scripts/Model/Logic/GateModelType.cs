@@ -1,6 +1,3 @@
-using Assets.Scripts.Model.Dictionary;
-using Assets.Scripts.UI;
-using ScriptableObjects;
 
 namespace Assets.Scripts.Model.Logic
 {

@@ -40,5 +40,6 @@ namespace Assets.Scripts.Model.Logic
         UIDelete = 40,      // (try1/2)
         MapZoomOut = 41,    // (try1/2)
         MapZoomIn = 42,     // (try1/2)
+        NONE = None,
     }
 }

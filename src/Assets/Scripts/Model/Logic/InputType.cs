@@ -8,5 +8,7 @@ namespace Assets.Scripts.Model.Logic
         Key = 1,    // 键盘
         Button,     // 手柄按键
         Axis,       // 手柄
+        HandleAxis = Axis,
+        HandleKey = Button,
     }
 }

@@ -14,7 +14,7 @@ namespace Assets.Scripts.Model.Logic
         /// crit if either object is gone.
         /// </summary>
         public static int Damage(GameObject attackerObj, GameObject defenderObj, IMRole attackerIMRole, IMRole defenderIMRole,
-            int hp, float hpScale, AttackType attackType, out bool isCritical, int skillID, int otherWeaponID)
+            int hp, float hpScale, AttackType attackType, out bool isCritical, int skillID = 0, int otherWeaponID = 0)
         {
             if (!attackerObj || !defenderObj)
             {
@@ -64,7 +64,7 @@ namespace Assets.Scripts.Model.Logic
             // roll.
             if (defenderCtr.IsHaveCurrentStatus(StatusFuncType.BeRevengeMarker))
             {// 四号庄园希维儿受击加权
-                crit = attackerIMRole.FightAttribute.Critical;
+                crit = (float)attackerIMRole.FightAttribute.Critical;
             }
 
             // Reference comparison with the current player's status object; pc is assumed present
@@ -227,7 +227,7 @@ namespace Assets.Scripts.Model.Logic
             float defenderDefenseFloat = Mathf.Max(defenderIMRole.FightAttribute.Defend, 0);
             // Reduction is Defend / (Defend + coefficient) minus penetration, clamped to the
             // configured min and max. E.g. 100 / (100 + 100) - 0.1 = 0.4 before clamping.
-            float defenseValue = Mathf.Min(Mathf.Max(Mathf.Max(defenderDefenseFloat / (defenderDefenseFloat + LConfig.Damage_LevelDefendCoefficient) - attackerIMRole.FightAttribute.PenetrateScale, 0), LConfig.Damage_MinDerateScale), LConfig.Damage_MaxDerateScale);  // -穿透伤害
+            float defenseValue = Mathf.Min(Mathf.Max(Mathf.Max(defenderDefenseFloat / (defenderDefenseFloat + LConfig.Damage_LevelDefendCoefficient) - (float)attackerIMRole.FightAttribute.PenetrateScale, 0), LConfig.Damage_MinDerateScale), LConfig.Damage_MaxDerateScale);  // -穿透伤害
             return defenseValue;
         }
 
@@ -246,7 +246,7 @@ namespace Assets.Scripts.Model.Logic
             int strikeValue = UnityEngine.Random.Range(0, 100);
             if (strikeValue <= criticalStrikeOddsFloat * 100f)
             {
-                return attackerIMRole.FightAttribute.Critical;
+                return (float)attackerIMRole.FightAttribute.Critical;
             }
             else { return 0f; }
         }
@@ -254,8 +254,8 @@ namespace Assets.Scripts.Model.Logic
         // 四种攻击类型的加伤/减伤的修正值--成长属性部分
         private static float GetAttackTypeCorrection(IMRole attackerIMRole, IMRole defenderIMRole, AttackType attackType)
         {
-            var attackerAddAttackTypeValue = 0f;
-            var defenderReduceAttackTypeValue = 0f;
+            var attackerAddAttackTypeValue = 0.0;
+            var defenderReduceAttackTypeValue = 0.0;
 
             switch (attackType)
             {
@@ -279,7 +279,7 @@ namespace Assets.Scripts.Model.Logic
                     break;
             }
             // Positive favours the attacker; types not listed get zero correction.
-            return attackerAddAttackTypeValue - defenderReduceAttackTypeValue;
+            return (float)(attackerAddAttackTypeValue - defenderReduceAttackTypeValue);
         }
 
         // 伤害浮动

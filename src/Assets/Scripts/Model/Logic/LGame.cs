@@ -166,7 +166,7 @@ namespace Assets.Scripts.Model.Logic
         /// <summary>
         /// Only PauseSender, or a forceResume call, may end the pause; others are ignored.
         /// </summary>
-        public static void Resume(GameObject sender, bool effectFightUI = true, bool forceResume = false)
+        public static void Resume(GameObject sender = null, bool effectFightUI = true, bool forceResume = false)
         {
             if (!IsPaused)
             {

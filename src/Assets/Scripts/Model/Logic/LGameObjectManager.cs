@@ -2,8 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using Assets.Scripts.Model.Entity;
-using Assets.Scripts.Model.ScriptableObject;
-using Assets.Scripts.Serialize;
 using UnityEngine;
 
 namespace Assets.Scripts.Model.Logic

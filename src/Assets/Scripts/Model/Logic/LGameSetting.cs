@@ -4,8 +4,8 @@ using System.Text.RegularExpressions;
 using Assets.Scripts.Model;
 using Assets.Scripts.Model.DAL;
 using Assets.Scripts.Model.InstanceModel;
+using Lemon;
 using UnityEngine;
-using UnityEngine.UI;
 
 namespace Assets.Scripts.Model.Logic
 {

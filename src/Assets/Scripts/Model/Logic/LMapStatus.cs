@@ -3,18 +3,15 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
 using System.Threading.Tasks;
-using GameManager;
 using UnityEngine;
 using Assets.Scripts.GameObjects;
 using Assets.Scripts.Model.DAL;
 using Assets.Scripts.Model.Entity;
-using Assets.Scripts.Model.Entity.Condition;
 using Assets.Scripts.Model.InstanceModel;
 using Lemon;
-using Lemon.Extensions;
 using Newtonsoft.Json.Linq;
 using UnityEngine.SceneManagement;
-using Status = Assets.Scripts.Model.InstanceModel.Status;
+using Status = Assets.Scripts.Model.Logic.Status;
 using DramaTrigger = Assets.Scripts.GameObjects.DramaTrigger;
 
 
@@ -168,7 +165,7 @@ namespace Assets.Scripts.Model.Logic
         /// 进入关卡
         /// </summary>
         /// <param name="stageName"></param>
-        public static void EnterGate(string stageName, Vector3 targetPosition, string statusID = null, bool isPlayEffect = false,bool needToBornPosition = false)
+        public static void EnterGate(string stageName, Vector3 targetPosition = default, string statusID = null, bool isPlayEffect = false,bool needToBornPosition = false)
         {
             // InGateChange blocks ChangeGate until the new level resets it. The target position is
             // kept so LoadPlayer can place the player.
@@ -208,7 +205,7 @@ namespace Assets.Scripts.Model.Logic
         /// <summary>
         /// 传送门进入
         /// </summary>
-        public static void WarpGateStart(int gateID, Vector3 targetPosition, bool isPlayEffect, bool forceReplace, string statusId, string targetObjP)
+        public static void WarpGateStart(int gateID, Vector3 targetPosition, bool isPlayEffect, bool forceReplace, string statusId, string targetObjP = null)
         {
             WarpGateStatusID = statusId;
             WarpGateID = gateID;
@@ -1233,7 +1230,7 @@ namespace Assets.Scripts.Model.Logic
                                     var aiObj = LPlayerStatus.FindPlayerStatus(roleObj.name);
                                     if (aiObj != null)
                                     {
-                                        roleObj.transform.position = new Vector3(aiObj.PositionX, aiObj.PositionY, aiObj.PositionZ);
+                                        roleObj.transform.position = new Vector3((float)aiObj.PositionX, (float)aiObj.PositionY, (float)aiObj.PositionZ);
                                     }
                                 }
                             }
@@ -2170,7 +2167,7 @@ namespace Assets.Scripts.Model.Logic
         ///<summary>
         /// 保存游戏进度
         ///</summary>
-        public static void SaveGame(string id, string mapName)
+        public static void SaveGame(string id, string mapName = null)
         {
             // The save runs on a thread-pool task, off the Unity main thread. Errors are only
             // logged, and callers are not told whether it finished.

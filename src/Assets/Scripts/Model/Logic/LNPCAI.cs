@@ -426,7 +426,7 @@ namespace Assets.Scripts.Model.Logic
                 WarnDistanceY = prvFightAction.WarnDistanceY,
                 IgnoreObstacles = prvFightAction.IgnoreObstacles,
                 ChaseDistanceLimit = prvFightAction.ChaseDistanceLimit,
-                SkillList = (List<NPCSkillCommands>)findStep.SkillList.GetParametValue("list<skill>", new List<NPCSkillCommands>()),
+                SkillList = (List<NPCSkillCommands>)OneParamet.GetParametValue(findStep.SkillList, "list<skill>", new List<NPCSkillCommands>()),
                 FightBeforeMotion = findStep.BeforeFightMotion,
                 IsSelectedSkillByDistance = findStep.IsSelectedSkillByDistance,
             };

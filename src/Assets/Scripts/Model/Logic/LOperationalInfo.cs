@@ -24,7 +24,7 @@ namespace Assets.Scripts.Model.Logic
 
             } 
 
-           string url = "http://203.0.113.10:8010/OperationalInfo/Operating";
+           string url = LConfig.GetValue("OperationalInfoUrl") + "OperationalInfo/Operating";
             WWWForm form = new WWWForm();
             form.AddField("user", user);
             form.AddField("operating", operating);

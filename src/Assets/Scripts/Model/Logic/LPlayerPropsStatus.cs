@@ -4,7 +4,6 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using Assets.Scripts.Logic;
 using Assets.Scripts.Model.DAL;
 using Assets.Scripts.Model.Entity;
 using Assets.Scripts.Model.InstanceModel;

@@ -3,11 +3,11 @@
 using System;
 using System.Linq;
 using Assets.Scripts.Controller;
-using Assets.Scripts.GUI.InstanceUI;
 using Assets.Scripts.GUILogic;
 using Assets.Scripts.Model.DAL;
 using Assets.Scripts.Model.Entity;
 using Assets.Scripts.Model.InstanceModel;
+using Lemon;
 
 #endregion
 

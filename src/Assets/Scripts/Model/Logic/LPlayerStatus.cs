@@ -7,8 +7,6 @@ using System.Collections.Generic;
 using System;
 using Lemon;
 using System.Linq;
-using UnityEngine.UI;
-using Assets.Scripts.UI.System;
 
 namespace Assets.Scripts.Model.Logic
 {
@@ -729,7 +727,7 @@ namespace Assets.Scripts.Model.Logic
         /// <param name="roleEquipment">角色已装备的装备</param>
         /// <param name="backToBag">是否回到背包中</param>
         /// <returns>卸载出来的装备</returns>
-        public static IMRoleProps DemountEquipment(IMRoleEquipment roleEquipment, bool backToBag)
+        public static IMRoleProps DemountEquipment(IMRoleEquipment roleEquipment, bool backToBag = true)
         {
             IMRole playerStatus = GetCurrentPlayerStatus();
             // This uses the cached player object, not the one from GetCurrentPlayer.
@@ -1428,7 +1426,7 @@ namespace Assets.Scripts.Model.Logic
 
 
 
-        public static void CreatDropProps(GameObject obj, Dictionary<int, int> wordDropList, bool isCreateAsset, string dropModelName)
+        public static void CreatDropProps(GameObject obj, Dictionary<int, int> wordDropList, bool isCreateAsset = true, string dropModelName = "")
         {
             foreach (var kv in wordDropList)
             {
@@ -2025,7 +2023,7 @@ namespace Assets.Scripts.Model.Logic
             return null;
         }
 
-        public static GameObject CreateDropPropsModel(GameObject obj, int propid, int num, string dropModelName)
+        public static GameObject CreateDropPropsModel(GameObject obj, int propid, int num, string dropModelName = "")
         {
 
             GameObject propsObj = null;

@@ -39,7 +39,7 @@ namespace Assets.Scripts.Model.Logic
             var machineInfo = Environment.MachineName + "-" + Environment.UserName;
             var macaddress = GetMacByNetworkInterface();
             var clientSign = Utility.MakeSign(new string[] { machineInfo, macaddress });
-            var url = string.Format("http://203.0.113.10:8088/Visit/VisitLog?machineInfo={0}&macaddress={1}&clientSign={2}",
+            var url = string.Format(LConfig.GetValue("WebServerUrl") + "Visit/VisitLog?machineInfo={0}&macaddress={1}&clientSign={2}",
                 machineInfo, macaddress, clientSign);
 
             WWW www = new WWW(url);
@@ -74,7 +74,7 @@ namespace Assets.Scripts.Model.Logic
             var macaddress = GetMacByNetworkInterface();
             var clientSign = Utility.MakeSign(new string[] { code, randomNum, isDebug, machineInfo, macaddress });
 
-            var url = string.Format("http://203.0.113.10:8088/SerialNumber/Check?code={0}&randomNum={1}&isDebug={2}&machineInfo={3}&macaddress={4}&clientSign={5}"
+            var url = string.Format(LConfig.GetValue("WebServerUrl") + "SerialNumber/Check?code={0}&randomNum={1}&isDebug={2}&machineInfo={3}&macaddress={4}&clientSign={5}"
                 , code, randomNum, isDebug, machineInfo, macaddress, clientSign);
             Debug.Log(url.Split('?')[0]);
             WWW www = new WWW(url);
@@ -90,7 +90,7 @@ namespace Assets.Scripts.Model.Logic
                 var xyret = JsonConvert.DeserializeObject<XYResult>(www.text);
                 if (xyret.Code == 0)
                 {
-                    Assets.Scripts.Model.DAL.ConfigManager.IsCheckSerialNumber = true;
+                    Assets.Scripts.Model.InstanceModel.ConfigManager.IsCheckSerialNumber = true;
                     viewMode.CheckState = SerialNumberCheckState.Succeed;
                 }
                 else

@@ -1,4 +1,3 @@
-using Assets.Scripts.Common.BaseScript;
 using Assets.Scripts.Model.Entity;
 using System.Collections.Generic;
 

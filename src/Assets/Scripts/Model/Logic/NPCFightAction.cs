@@ -1,14 +1,9 @@
 using Assets.Scripts.Model.Entity;
 using Assets.Scripts.Model.InstanceModel;
-using Assets.Scripts.Model.Logic.BLogic;
-using Configs;
-using DG.Tweening;
-using GameData;
 using System;
 using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
-using UnityEngine.Rendering;
 namespace Assets.Scripts.Model.Logic
 {
     public class NPCFightAction : NPCAction

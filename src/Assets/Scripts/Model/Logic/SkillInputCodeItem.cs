@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using Assets.Scripts.Sfx;
 
 namespace Assets.Scripts.Model.Logic
 {

@@ -191,7 +191,7 @@ namespace Assets.Scripts.Model.Logic
 		/// The status IDs are separated by '|', and empty pieces are skipped. The owner is both
 		/// caster and receiver, so the facing check and caster damage are bypassed.
 		/// </summary>
-		public static void AddStatusForPassiveSkill(GameObject Recevier, int passiveSkillID, int propsId){
+		public static void AddStatusForPassiveSkill(GameObject Recevier, int passiveSkillID, int propsId = 0){
 			EPassiveSkills passiveSkill = LBase.Get<EPassiveSkills> (passiveSkillID);
 			string statusIDs = passiveSkill.CharStatusIDs;
 			string[] ids = statusIDs.Split ('|');

@@ -1,8 +1,5 @@
 using Assets.Scripts.Model.Entity;
 using Assets.Scripts.Model.InstanceModel;
-using Assets.Scripts.UI;
-using DG.Tweening;
-using NGUI.MiniGame.ChapterSelector;
 using Newtonsoft.Json.Linq;
 using System;
 using System.Collections.Generic;
@@ -14,7 +11,7 @@ namespace Assets.Scripts.Model.Logic
     public partial class Status
     {
         public static void PlayStatusEffect(GameObject Recevier, string EffectName, int statusID,
-            EffectPlayPositionType type, int layerCount,bool isHitEffect)
+            EffectPlayPositionType type, int layerCount = 1,bool isHitEffect = false)
         {
             // Nothing plays for an empty name or the literal "name".
             if (string.IsNullOrEmpty(EffectName) || EffectName == "name")
@@ -375,7 +372,7 @@ namespace Assets.Scripts.Model.Logic
             }
         }
 
-        public static object TriggerStatusByReturnValue(StatusFuncType type, GameObject Launcher, GameObject Recevier, List<object> paramets = null)
+        public static object TriggerStatusByReturnValue(StatusFuncType type, GameObject Launcher, GameObject Recevier = null, List<object> paramets = null)
         {
             object obj = null;
             switch (type)

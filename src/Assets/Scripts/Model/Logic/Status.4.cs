@@ -3,13 +3,7 @@ using System.Linq;
 using Assets.Scripts.Model;
 using Assets.Scripts.Model.Entity;
 using Assets.Scripts.Model.InstanceModel;
-using GameEntity.core.item.manager;
-using Lemon.Data;
 using UnityEngine;
-using DebugCollider;
-using Model.ConfigDatas;
-using Assets.Scripts.Model.GameCore;
-using Assets.Scripts.Model.InstanceRes;
 
 namespace Assets.Scripts.Model.Logic
 {
@@ -561,10 +555,10 @@ namespace Assets.Scripts.Model.Logic
                 // MP is clamped to 0 on the receiver and to EnergyLimit on the launcher. HP goes
                 // through AddCurHP, which does its own bounds handling.
                 recevierModel.RoleStatus.CurMP -= changeValue;
-                recevierModel.RoleStatus.CurMP = Mathf.Max(0, recevierModel.RoleStatus.CurMP);
+                recevierModel.RoleStatus.CurMP = Mathf.Max(0, (float)recevierModel.RoleStatus.CurMP);
 
                 launcherModel.RoleStatus.CurMP += changeValue;
-                launcherModel.RoleStatus.CurMP = Mathf.Min(launcherModel.RoleStatus.FightAttribute.EnergyLimit, launcherModel.RoleStatus.CurMP);
+                launcherModel.RoleStatus.CurMP = Mathf.Min(launcherModel.RoleStatus.FightAttribute.EnergyLimit, (float)launcherModel.RoleStatus.CurMP);
             }
             else if (type == StatusFuncType.StealHP)
             {

@@ -14,7 +14,7 @@ namespace Assets.Scripts.Model.Logic
         /// IsExecuteEvent. Events are grouped by target function type and status ID, and only the
         /// strongest entry per group is applied. The skillId parameter is not read here.
         /// </summary>
-        public static void GetStatusAddTime(GameObject Launcher, int skillId)
+        public static void GetStatusAddTime(GameObject Launcher, int skillId = 0)
         {
             CharInstanceModel component = Launcher.GetComponent<CharInstanceModel>();
             if (component == null)

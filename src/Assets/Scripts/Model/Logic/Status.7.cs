@@ -809,7 +809,7 @@ namespace Assets.Scripts.Model.Logic
         /// <para>3.角色等级添加状态</para>
         /// <para>4.获得素材添加状态</para>
         /// </summary>
-        public static void RoleStatusTrigger(GameObject Launcher, StatusFuncType type, bool isTrigger)
+        public static void RoleStatusTrigger(GameObject Launcher, StatusFuncType type, bool isTrigger = true)
         {
             if (Launcher == null)
             {

@@ -3,11 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using Assets.Scripts.Model;
 using Assets.Scripts.Model.Entity;
-using Assets.Scripts.Model.Entity.Lib;
 using Assets.Scripts.Model.InstanceModel;
-using Assets.Scripts.UtilityLib;
-using DG.Tweening;
-using Photon;
 using UnityEngine;
 
 namespace Assets.Scripts.Model.Logic

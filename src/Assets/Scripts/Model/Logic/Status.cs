@@ -1,14 +1,9 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using Assets.Scripts.Equipment;
-using Assets.Scripts.Manager;
 using Assets.Scripts.Model.InstanceModel;
 using Assets.Scripts.Model.Entity;
-using Assets.Scripts.Portal;
-using Assets.Scripts.Task;
 using Assets.Scripts.UI;
-using Assets.Scripts.UI.Control.Battle.SignalControl;
 using UnityEngine;
 using Random = UnityEngine.Random;
 

@@ -1,6 +1,5 @@
 using Assets.Scripts.Model.Entity;
 using Assets.Scripts.Model.InstanceModel;
-using Assets.Scripts.UI.SystemDialog;
 using System.Linq;
 using UnityEngine;
 

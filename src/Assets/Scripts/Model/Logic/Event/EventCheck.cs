@@ -1,5 +1,4 @@
 using Assets.Scripts.Model.InstanceModel;
-using Assets.Scripts.UI.SystemDialog;
 using System.Linq;
 
 namespace Assets.Scripts.Model.Logic.Event

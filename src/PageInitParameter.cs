@@ -1,0 +1,7 @@
+/// <summary>
+/// Index of a ShowPage parameter, for pages opened with (propsID, opener, isItForSale).
+/// </summary>
+public enum PageInitParameter
+{
+    IsItForSale = 2,
+}

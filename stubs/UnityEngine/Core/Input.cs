@@ -1,0 +1,174 @@
+// Stand-in for UnityEngine's Input (engine not available): keys, buttons, axes and mouse as fed by the host through InputFeed.
+using System;
+using System.Collections.Generic;
+using System.Linq;
+
+namespace UnityEngine
+{
+    /// <summary>Input state of the current frame; edges (Down/Up) against the previous frame.</summary>
+    public static class Input
+    {
+        internal static readonly HashSet<KeyCode> s_Held = new HashSet<KeyCode>(), s_TapKeys = new HashSet<KeyCode>();
+        internal static readonly HashSet<string> s_HeldButtons = new HashSet<string>(), s_TapButtons = new HashSet<string>();
+        internal static readonly Dictionary<string, float> s_Axes = new Dictionary<string, float>();
+        internal static string s_Typed = "";
+        internal static string[] s_Joysticks = new string[0];
+        private static HashSet<KeyCode> s_Now = new HashSet<KeyCode>(), s_Prev = new HashSet<KeyCode>();
+        private static HashSet<string> s_NowButtons = new HashSet<string>(), s_PrevButtons = new HashSet<string>();
+        private static string s_InputString = "";
+
+        private static readonly Dictionary<string, KeyCode[]> s_DefaultButtons = new Dictionary<string, KeyCode[]>
+        {
+            { "Submit", new[] { KeyCode.Return, KeyCode.KeypadEnter, KeyCode.JoystickButton0 } },
+            { "Cancel", new[] { KeyCode.Escape, KeyCode.JoystickButton1 } },
+            { "Jump", new[] { KeyCode.Space, KeyCode.JoystickButton3 } },
+            { "Fire1", new[] { KeyCode.LeftControl, KeyCode.Mouse0, KeyCode.JoystickButton0 } },
+            { "Fire2", new[] { KeyCode.LeftAlt, KeyCode.Mouse1, KeyCode.JoystickButton1 } },
+            { "Fire3", new[] { KeyCode.LeftShift, KeyCode.Mouse2, KeyCode.JoystickButton2 } },
+        };
+
+        internal static void BeginFrame()
+        {
+            s_Prev = s_Now;
+            s_Now = new HashSet<KeyCode>(s_Held);
+            s_PrevButtons = s_NowButtons;
+            s_NowButtons = new HashSet<string>(s_HeldButtons);
+            foreach (KeyCode k in s_TapKeys) s_Held.Remove(k);
+            foreach (string b in s_TapButtons) s_HeldButtons.Remove(b);
+            s_TapKeys.Clear();
+            s_TapButtons.Clear();
+            s_InputString = s_Typed;
+            s_Typed = "";
+        }
+
+        internal static void Reset()
+        {
+            s_Held.Clear();
+            s_TapKeys.Clear();
+            s_HeldButtons.Clear();
+            s_TapButtons.Clear();
+            s_Axes.Clear();
+            s_Now = new HashSet<KeyCode>();
+            s_Prev = new HashSet<KeyCode>();
+            s_NowButtons = new HashSet<string>();
+            s_PrevButtons = new HashSet<string>();
+            s_Typed = s_InputString = "";
+            s_Joysticks = new string[0];
+            mousePosition = Vector3.zero;
+        }
+
+        public static bool GetKey(KeyCode key) { return s_Now.Contains(key); }
+        public static bool GetKeyDown(KeyCode key) { return s_Now.Contains(key) && !s_Prev.Contains(key); }
+        public static bool GetKeyUp(KeyCode key) { return !s_Now.Contains(key) && s_Prev.Contains(key); }
+        public static bool GetKey(string name) { return GetKey(KeyFromName(name)); }
+        public static bool GetKeyDown(string name) { return GetKeyDown(KeyFromName(name)); }
+        public static bool GetKeyUp(string name) { return GetKeyUp(KeyFromName(name)); }
+
+        private static bool Button(HashSet<string> buttons, HashSet<KeyCode> keys, string name)
+        {
+            KeyCode[] defaults;
+            return buttons.Contains(name) || s_DefaultButtons.TryGetValue(name, out defaults) && defaults.Any(keys.Contains);
+        }
+
+        public static bool GetButton(string buttonName) { return Button(s_NowButtons, s_Now, buttonName); }
+        public static bool GetButtonDown(string buttonName) { return GetButton(buttonName) && !Button(s_PrevButtons, s_Prev, buttonName); }
+        public static bool GetButtonUp(string buttonName) { return !GetButton(buttonName) && Button(s_PrevButtons, s_Prev, buttonName); }
+
+        public static float GetAxis(string axisName)
+        {
+            float v;
+            if (s_Axes.TryGetValue(axisName, out v)) return v;
+            if (axisName == "Horizontal") return Dir(KeyCode.RightArrow, KeyCode.D) - Dir(KeyCode.LeftArrow, KeyCode.A);
+            if (axisName == "Vertical") return Dir(KeyCode.UpArrow, KeyCode.W) - Dir(KeyCode.DownArrow, KeyCode.S);
+            return 0f;
+        }
+
+        public static float GetAxisRaw(string axisName)
+        {
+            float v = GetAxis(axisName);
+            return v > 0f ? 1f : v < 0f ? -1f : 0f;
+        }
+
+        private static float Dir(KeyCode a, KeyCode b) { return s_Now.Contains(a) || s_Now.Contains(b) ? 1f : 0f; }
+
+        public static bool anyKey { get { return s_Now.Count > 0 || s_NowButtons.Count > 0; } }
+
+        public static bool anyKeyDown
+        {
+            get { return s_Now.Any(k => !s_Prev.Contains(k)) || s_NowButtons.Any(b => !s_PrevButtons.Contains(b)); }
+        }
+
+        public static Vector3 mousePosition { get; internal set; }
+        public static string inputString { get { return s_InputString; } }
+
+        public static bool GetMouseButton(int button) { return GetKey(KeyCode.Mouse0 + button); }
+        public static bool GetMouseButtonDown(int button) { return GetKeyDown(KeyCode.Mouse0 + button); }
+        public static bool GetMouseButtonUp(int button) { return GetKeyUp(KeyCode.Mouse0 + button); }
+
+        public static string[] GetJoystickNames() { return (string[])s_Joysticks.Clone(); }
+
+        /// <summary>The key for an engine key name ("a", "space", "left shift", "[1]", "joystick button 0", "mouse 0"...).</summary>
+        internal static KeyCode KeyFromName(string name)
+        {
+            string s = (name ?? "").Trim().ToLowerInvariant();
+            KeyCode k;
+            if (s.Length == 1 && char.IsDigit(s[0])) return KeyCode.Alpha0 + (s[0] - '0');
+            if (s.Length == 3 && s[0] == '[' && char.IsDigit(s[1])) return KeyCode.Keypad0 + (s[1] - '0');
+            switch (s)
+            {
+                case "up": return KeyCode.UpArrow;
+                case "down": return KeyCode.DownArrow;
+                case "left": return KeyCode.LeftArrow;
+                case "right": return KeyCode.RightArrow;
+                case "enter": return KeyCode.KeypadEnter;
+                case "left ctrl": return KeyCode.LeftControl;
+                case "right ctrl": return KeyCode.RightControl;
+            }
+            string compact = s.Replace(" ", "");
+            if (compact.StartsWith("mouse")) compact = "Mouse" + compact.Substring(5);
+            if (compact.StartsWith("joystick")) compact = "Joystick" + compact.Substring(8).Replace("button", "Button");
+            if (Enum.TryParse(compact, true, out k) && !char.IsDigit(compact[0])) return k;
+            throw new ArgumentException("Input Key named: " + name + " is unknown");
+        }
+    }
+
+    /// <summary>The host's and tests' input feed: what the player presses, for the next frames.</summary>
+    public static class InputFeed
+    {
+        public static void Press(KeyCode key) { Input.s_Held.Add(key); }
+        public static void Release(KeyCode key) { Input.s_Held.Remove(key); }
+
+        /// <summary>Down for exactly the next frame.</summary>
+        public static void Tap(KeyCode key)
+        {
+            Input.s_Held.Add(key);
+            Input.s_TapKeys.Add(key);
+        }
+
+        public static void PressButton(string name) { Input.s_HeldButtons.Add(name); }
+        public static void ReleaseButton(string name) { Input.s_HeldButtons.Remove(name); }
+
+        public static void TapButton(string name)
+        {
+            Input.s_HeldButtons.Add(name);
+            Input.s_TapButtons.Add(name);
+        }
+
+        public static void SetAxis(string name, float value) { Input.s_Axes[name] = value; }
+        public static void SetMousePosition(Vector3 position) { Input.mousePosition = position; }
+        public static void PressMouse(int button) { Press(KeyCode.Mouse0 + button); }
+        public static void ReleaseMouse(int button) { Release(KeyCode.Mouse0 + button); }
+
+        /// <summary>Text that Input.inputString returns during the next frame.</summary>
+        public static void TypeText(string text) { Input.s_Typed += text; }
+
+        public static void SetJoystickNames(params string[] names) { Input.s_Joysticks = names ?? new string[0]; }
+
+        public static void ReleaseAll()
+        {
+            Input.s_Held.Clear();
+            Input.s_HeldButtons.Clear();
+            Input.s_Axes.Clear();
+        }
+    }
+}

@@ -1,0 +1,26 @@
+// Stand-in for the pad wrapper, namespace XInputDotNetPure (native library not available): no pad is connected and rumble does nothing.
+namespace XInputDotNetPure
+{
+    public enum PlayerIndex
+    {
+        One = 0,
+        Two = 1,
+        Three = 2,
+        Four = 3
+    }
+
+    public struct GamePadState
+    {
+        public bool IsConnected { get; internal set; }
+    }
+
+    public static class GamePad
+    {
+        public static GamePadState GetState(PlayerIndex playerIndex)
+        {
+            return new GamePadState();
+        }
+
+        public static void SetVibration(PlayerIndex playerIndex, float leftMotor, float rightMotor) { }
+    }
+}
