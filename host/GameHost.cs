@@ -15,7 +15,7 @@ namespace Host
     {
         readonly TextWriter m_Out;
         readonly HashSet<Component> m_Shown = new HashSet<Component>();
-        Type m_WindowBase;
+        Type[] m_Shows;
 
         public GameHost(TextWriter output)
         {
@@ -27,11 +27,13 @@ namespace Host
         {
             EngineLoop.Reset();
             Scenes.Install();
-            m_WindowBase = Placeholders.GameType("WindowBase");
+            m_Shows = new[] { Placeholders.GameType("WindowBase"), Placeholders.GameType("PageBase") };
             SceneManager.sceneLoaded -= OnSceneLoaded;
             SceneManager.sceneLoaded += OnSceneLoaded;
             Text.TextChanged -= OnTextChanged;
             Text.TextChanged += OnTextChanged;
+            Application.logMessageReceived -= OnLog;
+            Application.logMessageReceived += OnLog;
             EngineLoop.FrameEnded -= OnFrameEnded;
             EngineLoop.FrameEnded += OnFrameEnded;
             SceneManager.LoadScene(scene);
@@ -43,6 +45,13 @@ namespace Host
             m_Out.WriteLine("[scene] " + scene.name);
         }
 
+        /// <summary>Stack traces of errors and exceptions go to standard error (what a player's log file holds).</summary>
+        static void OnLog(string condition, string stackTrace, LogType type)
+        {
+            if (type == LogType.Exception || type == LogType.Error || Environment.GetEnvironmentVariable("HOST_TRACE") != null)
+                Console.Error.WriteLine("  at " + condition + Environment.NewLine + (stackTrace ?? Environment.StackTrace));
+        }
+
         void OnTextChanged(Text text)
         {
             m_Out.WriteLine("[text] " + Placeholders.PathOf(text.transform) + ": " + text.text);
@@ -51,9 +60,7 @@ namespace Host
         /// <summary>Prints each page or window that became visible this frame.</summary>
         void OnFrameEnded()
         {
-            if (m_WindowBase == null)
-                return;
-            HashSet<Component> now = new HashSet<Component>(UnityEngine.Object.FindObjectsOfType(m_WindowBase).Cast<Component>());
+            HashSet<Component> now = new HashSet<Component>(m_Shows.SelectMany(t => UnityEngine.Object.FindObjectsOfType(t)).Cast<Component>());
             foreach (Component c in now)
                 if (!m_Shown.Contains(c))
                     m_Out.WriteLine("[show] " + c.name);

@@ -16,7 +16,7 @@ namespace Host
             { "Logo_fh", () => Logo("LogoScene") },
             { "Logo_ug", () => Logo("LogoUGScene") },
             { "AntiAddiction", () => Logo("AntiAddictionSence") },
-            { "GateLoading", () => { Placeholders.Make("GateLoadingCtr", null, "GateLoadingCtr"); LemonApp(); } },
+            { "GateLoading", () => { Placeholders.Make("GateLoadingCtr", null, "GateLoadingCtr"); LemonApp(Weather()); } },
             { "main", () => new GameObject("main") },
             { "startop", () => Placeholders.Make("StartOPScene", null, "StartOPScene") },
         };
@@ -53,6 +53,23 @@ namespace Host
         /// <summary>The app root prefab: App, AppUI with the PagesWindow holding every page, every window, MultiObjectManager.</summary>
         public static GameObject LemonApp()
         {
+            return LemonApp(null);
+        }
+
+        /// <summary>The weather object (a root that survives scene loads): sun, sun shafts, the gate camera and its listener.</summary>
+        static GameObject Weather()
+        {
+            GameObject weather = Placeholders.Make("WeatherObj", null);
+            Placeholders.Make("Sun", weather.transform, "UnityEngine.Light");
+            Placeholders.Make("SunShafts", weather.transform);
+            GameObject camera = Placeholders.Make("Main Camera", weather.transform, "UnityEngine.Camera", "GlobalFog", "ImageEffect_RadialBlur", "GamePlayCameraCtr");
+            Placeholders.Make("SoundListener", camera.transform, "UnityEngine.AudioListener", "UnityEngine.AudioSource");
+            Placeholders.Make("Player", camera.transform);
+            return weather;
+        }
+
+        static GameObject LemonApp(GameObject weather)
+        {
             GameObject root = Placeholders.MakeUI("LemonApp");
             GameObject ui = Placeholders.Make("AppUI", root.transform);
             Type windowBase = Placeholders.GameType("WindowBase"), pageBase = Placeholders.GameType("PageBase"), pagesWindow = Placeholders.GameType("PagesWindow");
@@ -82,6 +99,7 @@ namespace Host
             Placeholders.Fill(appUI, 1);
             Component app = root.AddComponent(Placeholders.GameType("App"));
             app.GetType().GetField("UI").SetValue(app, appUI);
+            app.GetType().GetField("WeatherObj").SetValue(app, weather ?? Weather());
             Placeholders.Fill(app, 1);
             return root;
         }

@@ -15,6 +15,7 @@ namespace UnityEngine
         private static readonly HttpClient s_Client = new HttpClient { Timeout = TimeSpan.FromSeconds(30) };
 
         private volatile bool m_Done;
+        private Task m_Request;
         private byte[] m_Bytes = new byte[0];
         private string m_Error;
         private Dictionary<string, string> m_ResponseHeaders = new Dictionary<string, string>();
@@ -40,7 +41,7 @@ namespace UnityEngine
             }
             else if (url != null && (url.StartsWith("http://", StringComparison.OrdinalIgnoreCase) || url.StartsWith("https://", StringComparison.OrdinalIgnoreCase)))
             {
-                Task.Run(() => SendAsync(url, postData, headers));
+                m_Request = Task.Run(() => SendAsync(url, postData, headers));
             }
             else
             {
@@ -88,7 +89,18 @@ namespace UnityEngine
             get { return m_Done && m_Error == null ? AssetBundle.Create(Path.GetFileNameWithoutExtension(url)) : null; }
         }
 
-        public override bool keepWaiting { get { return !m_Done; } }
+        /// <summary>While the answer is out, each frame that waits for it lasts up to 1/60 s of real time.</summary>
+        public override bool keepWaiting
+        {
+            get
+            {
+                if (!m_Done && m_Request != null)
+                {
+                    m_Request.Wait(TimeSpan.FromSeconds(1.0 / 60));
+                }
+                return !m_Done;
+            }
+        }
 
         /// <summary>The answer as a clip named after the file; its length from WAV data, else 1 s. Null after an error.</summary>
         public AudioClip GetAudioClip()
