@@ -92,6 +92,7 @@ namespace Host
                 }
             }
             Placeholders.Make("MultiObjectManager", root.transform);
+            Layouts.ApplyAll(ui);
             // Pages reach the hint box through UI.GetComponent, so it sits on the AppUI object itself.
             Placeholders.Fill(ui.AddComponent(Placeholders.GameType("HintBoxWindow")), 1);
             Component appUI = ui.AddComponent(Placeholders.GameType("AppUI"));

@@ -19,10 +19,10 @@ namespace Game.Tests
 
         public TableTests()
         {
+            DBase.UnLoad<ETips>();
             Directory.CreateDirectory(Path.Combine(m_Dir, "Resources", "csv"));
             EngineHost.AssetsPath = m_Dir;
             EngineLoop.Reset();
-            DBase.UnLoad<ETips>();
         }
 
         public void Dispose()
