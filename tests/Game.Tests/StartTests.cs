@@ -1,3 +1,5 @@
+using System.Net;
+using System.Net.Sockets;
 using Assets.Scripts.Model.Logic;
 using UnityEngine;
 using Xunit;
@@ -82,6 +84,28 @@ namespace Game.Tests
                 run.Do("type TextCode XYZ", "click ButtonEnter");
                 Assert.True(run.RunUntilShown("LbMsg: " + LLanguageInfo.GetValue("ui_60")));
                 Assert.Contains(run.Server.Lines, l => l.StartsWith("App/Check par0=XYZ"));
+            }
+        }
+    
+        [Fact]
+        public void SlowAnswerShowsTheLoadingWindow()
+        {
+            TcpListener silent = new TcpListener(IPAddress.Loopback, 0);
+            silent.Start();
+            try
+            {
+                using (HostRun run = new HostRun("GateLoading", server: false))
+                {
+                    run.Do("wait 30");
+                    AppUI.Instance.ServiceUrl = "http://127.0.0.1:" + ((IPEndPoint)silent.LocalEndpoint).Port + "/";
+                    AppUI.GetWindow<PagesWindow>().ShowPage("Page_CheckCode");
+                    run.Do("type TextCode XYZ", "click ButtonEnter");
+                    Assert.True(run.RunUntilShown("[show] DataLoadingWindow", 120));
+                }
+            }
+            finally
+            {
+                silent.Stop();
             }
         }
     }
