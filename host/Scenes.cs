@@ -32,15 +32,21 @@ namespace Host
         public static void Install()
         {
             EngineHost.BuildScenes = s_Builders.Keys.ToList();
+            EngineHost.ExecutionOrder = Characters.ExecutionOrder;
             EngineHost.SceneBuilder = name =>
             {
                 Action build;
                 if (!s_Builders.TryGetValue(name, out build))
-                    return false;
+                    return Gates.Build(name);
                 build();
                 return true;
             };
-            EngineHost.PrefabProvider = path => path == "LemonApp" ? EngineHost.BuildAsset(LemonApp) : null;
+            EngineHost.AssetProvider = Gates.Asset;
+            EngineHost.PrefabProvider = path => path == "LemonApp" ? EngineHost.BuildAsset(LemonApp)
+                : Gates.IsPrefab(path) ? Gates.Prefab(path)
+                : path.StartsWith("Prefabs/Props/") ? Layouts.PropModel(path)
+                : path.StartsWith("Prefabs/Effects/UI_") ? Layouts.UIEffect(path)
+                : path == "Prefabs/UI/3dText" ? Layouts.Text3D() : Characters.CombatPrefab(path);
         }
 
         /// <summary>A logo scene: its placeholder animation calls OnComplated when it ends.</summary>
@@ -62,7 +68,7 @@ namespace Host
             GameObject weather = Placeholders.Make("WeatherObj", null);
             Placeholders.Make("Sun", weather.transform, "UnityEngine.Light");
             Placeholders.Make("SunShafts", weather.transform);
-            GameObject camera = Placeholders.Make("Main Camera", weather.transform, "UnityEngine.Camera", "GlobalFog", "ImageEffect_RadialBlur", "GamePlayCameraCtr");
+            GameObject camera = Placeholders.Make("Main Camera", weather.transform, "UnityEngine.Camera", "UnityEngine.Animator", "GlobalFog", "ImageEffect_RadialBlur", "AmplifyOcclusionEffect", "GamePlayCameraCtr");
             Placeholders.Make("SoundListener", camera.transform, "UnityEngine.AudioListener", "UnityEngine.AudioSource");
             Placeholders.Make("Player", camera.transform);
             return weather;

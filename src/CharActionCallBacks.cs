@@ -4,6 +4,7 @@ using Assets.Scripts.Model.Logic;
 using Newtonsoft.Json.Linq;
 using System;
 using System.Collections;
+using System.Collections.Generic;
 using UnityEngine;
 
 /// <summary>
@@ -376,6 +377,13 @@ public class CharActionCallBacks : MonoBehaviour
 
     public void SkillEvent(string EventParams)
     {
+        SkillEventAnalysisInfo info = SkillEventsAct.EventParamsAnalysis(EventParams);
+        if (info == null)
+        {
+            Debug.Log("Faild to analysis params with str: " + EventParams);
+            return;
+        }
+        SkillEventsAct.ExecuteEvent(info, null, gameObject, this);
     }
 
     /// <summary>
@@ -452,16 +460,33 @@ public class CharActionCallBacks : MonoBehaviour
 
     public void BossEventBaseOnPart(string Param)
     {
+        // The area is put under the part named by the area's parent node.
+        SkillEventBaseOnArea(Param);
     }
 
     public void BossEvent(string EventParams)
     {
-       
+        SkillEvent(EventParams);
     }
 
     public void BossPartEvent(string EventParams)
     {
-       
+        SkillEventAnalysisInfo info = SkillEventsAct.EventParamsAnalysis(EventParams);
+        if (info == null)
+        {
+            Debug.Log("Faild to analysis params with str: " + EventParams);
+            return;
+        }
+        // The boss's living parts receive the event.
+        List<GameObject> parts = new List<GameObject>();
+        foreach (CharPartCtr part in GetComponentsInChildren<CharPartCtr>())
+        {
+            if (!part.IsDead)
+            {
+                parts.Add(part.gameObject);
+            }
+        }
+        SkillEventsAct.ExecuteEvent(info, parts, gameObject, this);
     }
 
   

@@ -1,6 +1,7 @@
 using Assets.Scripts.Model.Entity;
 using Assets.Scripts.Model.InstanceModel;
 using Assets.Scripts.Model.Logic;
+using System.Linq;
 using UnityEngine;
 
 /// <summary>
@@ -44,11 +45,33 @@ public class DialogBoxTrigger : MonoBehaviour
         }
     }
 
+    /// <summary>
+    /// As StoryTrigger: the player (not its ghost) fires it once, outside a story; the dialog
+    /// follows after LazyTime.
+    /// </summary>
     void OnTriggerEnter(Collider collider)
     {
+        if (IsTriggered || LGame.IsStop || LGame.InStory)
+            return;
+        if (collider.gameObject.tag != "Player" || collider.gameObject.name.Contains("_Goust"))
+            return;
+        IsTriggered = true;
+        Invoke("ShowDialog", LazyTime);
     }
 
+    /// <summary>
+    /// Plays the story named groupName and records the trigger as dead, so a saved game does not
+    /// fire it again (see CheckObjectTriggerLife in Start).
+    /// </summary>
     void ShowDialog()
     {
+        EStory story = LBase.ListAll<EStory>().FirstOrDefault(c => c.Name == groupName);
+        if (story == null)
+        {
+            Debug.Log("DialogBoxTrigger can not find story " + groupName);
+            return;
+        }
+        new GameObject { name = "StoryObj" }.AddComponent<StoryObj>().SetStory(story.ID);
+        LMapStatus.ChangeObjectStatus(new IMObjectBase { Name = gameObject.name, IsDead = true, IsTrigger = true }, SaveStatus, "_DialogBox" + groupName);
     }
 }

@@ -41,7 +41,11 @@ public class DialogBoxWindow : WindowBase
         }
     }
 
-    private void Update()
+    /// <summary>
+    /// Read after every Update, so the key that answers the box is not also taken by the list that
+    /// the answer unfreezes (Control_PressToMove.CanPressMove).
+    /// </summary>
+    private void LateUpdate()
     {
         if (Time.frameCount <= showFrame)
         {

@@ -65,7 +65,8 @@ public class LCharSkillExecutor
             CreateArea(info, caster, areaParent);
             return;
         }
-        SkillEventsAct.ExecuteEvent(info, new List<GameObject>(), actChar, behaviour, caster, collider);
+        // Events not based on an area have no receivers (null, as the other direct callers pass).
+        SkillEventsAct.ExecuteEvent(info, null, actChar, behaviour, caster, collider);
     }
 
     private static void SendEvent(CharActionCallBacks callBacks, EventFunctionType functionName, SkillEventAnalysisInfo info)

@@ -42,7 +42,7 @@ public class Page_GameEnd : ContentPage
         g.IMCampFavorabilityDictionary.Clear();
         g.GuideAlreadyList.Clear();
         // Saves after all status fields are reset and before the scene objects are torn down.
-        LMapStatus.SaveGame(g.ID);
+        LMapStatus.SaveGameTask(g.ID, null);
 
         var sharedBattleCtr = SharedBattleCtr.GetSharedBattleCtr();
         if (sharedBattleCtr)

@@ -1215,8 +1215,12 @@ public class PlayerController : MonoBehaviour
         return robatBall;
     }
 
-    public void ActiveRobotBall(bool isActive = false, UnityEngine.GameObject ball = null)
+    public void ActiveRobotBall(bool isActive = true, UnityEngine.GameObject ball = null)
     {
+        if (ball != null)
+            robatBall = ball;
+        if (robatBall != null)
+            robatBall.SetActive(isActive);
     }
 
     /// <summary>
@@ -1334,10 +1338,12 @@ public class PlayerController : MonoBehaviour
 
     public void EnterBridge()
     {
+        changForwad = false;
     }
 
     public void ExitBridge()
     {
+        changForwad = true;
     }
 
     /// <summary>

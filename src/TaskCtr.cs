@@ -106,5 +106,6 @@ public class TaskCtr : MonoBehaviour
 
     public static void OpenSaveGame()
     {
+        AppUI.GetWindow<PagesWindow>().ShowPage("Page_Archive", false, StatusManager.Instance.GStatus.ID);
     }
 }

@@ -1,4 +1,6 @@
+using System.Linq;
 using UnityEngine;
+using Assets.Scripts.Model.Entity;
 using Assets.Scripts.Model.Logic;
 
 /// <summary>
@@ -39,5 +41,31 @@ public class TransportTrigger : MonoBehaviour
     {
         if (LGame.IsStop)
             return;
+    }
+
+    void OnTriggerEnter(Collider other)
+    {
+        if (LGame.IsStop || LMapStatus.InGateChange)
+            return;
+        GameObject player = LPlayerStatus.GetCurrentPlayer();
+        if (other.gameObject != player && (m_OnlyPlayer || other.GetComponent<CharCtr>() == null))
+            return;
+        if (m_SameStage)
+        {
+            if (m_TargetPoint == null)
+                return;
+            if (other.gameObject == player)
+                LMapStatus.WarpGateStart(LMapStatus.GetCurrentGate().ID, m_TargetPoint.position, false, false, null);
+            else
+                other.transform.position = m_TargetPoint.position;
+        }
+        else if (other.gameObject == player)
+        {
+            // m_TargetMap is "map:gate"; the gate part names the EGate.
+            string gateName = m_TargetMap.Substring(m_TargetMap.IndexOf(':') + 1);
+            EGate gate = LBase.ListAll<EGate>().FirstOrDefault(c => c.Name == gateName);
+            if (gate != null)
+                LMapStatus.WarpGateStart(gate.ID, m_TargetPos, false, false, null);
+        }
     }
 }

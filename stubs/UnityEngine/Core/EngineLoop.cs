@@ -116,8 +116,16 @@ namespace UnityEngine
 
         private static void RunMessage(string name)
         {
-            foreach (Component c in Engine.LiveComponents())
+            foreach (Component c in Ordered(Engine.LiveComponents()))
                 if (c is MonoBehaviour && c.m_Started && c.m_EnabledState && !c.m_Destroyed) Engine.Message(c, name);
+        }
+
+        /// <summary>The project's script execution order: lower orders first, creation order within one order.</summary>
+        private static IEnumerable<Component> Ordered(Component[] components)
+        {
+            Func<Type, int> order = EngineHost.ExecutionOrder;
+            if (order == null) return components;
+            return System.Linq.Enumerable.OrderBy(components, c => order(c.GetType()));
         }
 
         private static void RunEngine(bool fixedStep)
@@ -166,6 +174,9 @@ namespace UnityEngine
 
         /// <summary>Where Debug log lines are written; null (the default) = the console; TextWriter.Null silences them.</summary>
         public static TextWriter LogOutput;
+
+        /// <summary>The project's script execution order: a script type's order (0 = default; lower runs first), or null.</summary>
+        public static Func<Type, int> ExecutionOrder;
 
         /// <summary>What Application.systemLanguage answers.</summary>
         public static SystemLanguage SystemLanguage = SystemLanguage.English;

@@ -25,6 +25,12 @@ namespace UnityEngine
             { "Fire1", new[] { KeyCode.LeftControl, KeyCode.Mouse0, KeyCode.JoystickButton0 } },
             { "Fire2", new[] { KeyCode.LeftAlt, KeyCode.Mouse1, KeyCode.JoystickButton1 } },
             { "Fire3", new[] { KeyCode.LeftShift, KeyCode.Mouse2, KeyCode.JoystickButton2 } },
+            // The game's input settings name each pad button as a virtual button too.
+            { "JoystickButton0", new[] { KeyCode.JoystickButton0 } }, { "JoystickButton1", new[] { KeyCode.JoystickButton1 } },
+            { "JoystickButton2", new[] { KeyCode.JoystickButton2 } }, { "JoystickButton3", new[] { KeyCode.JoystickButton3 } },
+            { "JoystickButton4", new[] { KeyCode.JoystickButton4 } }, { "JoystickButton5", new[] { KeyCode.JoystickButton5 } },
+            { "JoystickButton6", new[] { KeyCode.JoystickButton6 } }, { "JoystickButton7", new[] { KeyCode.JoystickButton7 } },
+            { "JoystickButton8", new[] { KeyCode.JoystickButton8 } }, { "JoystickButton9", new[] { KeyCode.JoystickButton9 } },
         };
 
         internal static void BeginFrame()

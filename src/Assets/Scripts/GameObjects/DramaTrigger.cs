@@ -112,6 +112,14 @@ namespace Assets.Scripts.GameObjects
 
 	    private void ExcuteTask()
 	    {
+            // As a tip's events and TipsEventSay do: this object talks to the player, then the
+            // task sweep counts the drama.
+            LGame.CurrentTipsObj = gameObject;
+            LGame.CurrentTargetObj = LPlayerStatus.GetCurrentPlayer();
+            AppUI.GetWindow<SpeakBoxWindow>("").Show(LBase.Get<EDrama>(m_DramaID));
+            var taskContent = new TaskContext();
+            taskContent.SetParamsValue(TaskExcuteType.DramaHappened.ToString(), m_DramaID);
+            LPlayerTaskStatus.TaskExcuteSweep(taskContent, TaskExcuteType.DramaHappened);
 	    }
     
     }

@@ -339,12 +339,17 @@ namespace UnityEngine
                     {
                         continue;
                     }
+                    // A box already sunk into a solid one from a side (e.g. moved by its transform) goes no deeper.
                     if (delta > 0f)
                     {
                         float gap = other.Min[axis] - mine.Max[axis];
                         if (gap >= -ContactSlop && gap < allowed)
                         {
                             allowed = Math.Max(gap, 0f);
+                        }
+                        else if (gap < -ContactSlop && mine.Min[axis] < other.Min[axis])
+                        {
+                            allowed = 0f;
                         }
                     }
                     else
@@ -353,6 +358,10 @@ namespace UnityEngine
                         if (gap <= ContactSlop && gap > allowed)
                         {
                             allowed = Math.Min(gap, 0f);
+                        }
+                        else if (gap > ContactSlop && mine.Max[axis] > other.Max[axis])
+                        {
+                            allowed = 0f;
                         }
                     }
                 }

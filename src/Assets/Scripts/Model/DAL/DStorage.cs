@@ -98,7 +98,7 @@ namespace Assets.Scripts.Model.DAL
         public static string GetRealPath(Type type, bool create)
         {
             string filename = type.Name.TrimStart('E');
-            string dir = Environment.CurrentDirectory + DBDir;
+            string dir = Environment.CurrentDirectory + DBDir.Replace('\\', Path.DirectorySeparatorChar);
             dir += filename;
             dir += ".csv";
             // With create set, an empty file and any missing folders are made so that the

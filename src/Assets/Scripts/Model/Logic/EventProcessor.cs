@@ -1285,8 +1285,31 @@ namespace Assets.Scripts.Model.Logic
             }
         }
         //等待移动进行剧情
+        /// <summary>
+        /// Walks an object to "x*y*z" as StoryAction does (0 object, 1 target, 2 MoveType, may be
+        /// empty), then begins story 3 once the move has ended.
+        /// </summary>
         public static void BeginStoryAfterMove(OneEvent oneEvent)
         {
+            string actChar = oneEvent.GetParamsValue<string>(0);
+            string target = oneEvent.GetParamsValue<string>(1);
+            MoveType moveType = MoveType.None;
+            if (!string.IsNullOrEmpty(oneEvent.GetParamsValue<string>(2)))
+            {
+                moveType = (MoveType)Enum.Parse(typeof(MoveType), oneEvent.GetParamsValue<string>(2));
+            }
+            int storyID = oneEvent.GetParamsValue<int>(3);
+            GameObject obj = GameObject.Find(actChar);
+            if (obj == null)
+            {
+                Debug.Log("BeginStoryAfterMove Can not find Obj " + actChar);
+                return;
+            }
+            AIContorller.ObjAction(obj, "WalkTo", target, moveType, oneEvent.ID, false, true, () =>
+            {
+                SharedBattleCtr.GetSharedBattleCtr().BeginStoryID = storyID;
+                SharedBattleCtr.GetSharedBattleCtr().BeginStory();
+            });
         }
         public static void CameraPlay(OneEvent oneEvent)
         {

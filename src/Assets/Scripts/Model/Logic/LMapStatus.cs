@@ -322,11 +322,10 @@ namespace Assets.Scripts.Model.Logic
             // The current gate must be switched before UnLoadGates, because unloading keeps only
             // the new gate's neighbours.
             SetCurrentStage(stageName);
+            SetCurrentStageController();
 
             UnLoadGates();
 
-            // GetCurrentGateController is not refreshed by SetCurrentStage, so this still refers
-            // to the controller set earlier.
             LoadAroundGate(GetCurrentGateController(), 0f, null);
 
             EGate gate = LBase.ListAll<EGate>().FirstOrDefault(c => c.Name == CurrentGateName);
@@ -516,7 +515,9 @@ namespace Assets.Scripts.Model.Logic
             loaddtime = DateTime.Now;
 
             //加载玩家
-            LoadPlayer(gateController);
+            // A neighbour loaded around the current gate leaves the player where it is.
+            if (gateController.name == CurrentGateName)
+                LoadPlayer(gateController);
 
             Utility.DebugLog("LoadPlayer耗时:" + (DateTime.Now - loaddtime).TotalMilliseconds);
 

@@ -1789,7 +1789,7 @@ namespace Assets.Scripts.Model.Logic
                 {
                     continue;
                 }
-                LPlayerStatus.DemountEquipment(roleEquipment);
+                LPlayerStatus.DemountEquipment(roleEquipment, false);
                 IMRoleProps roleProps = GetProps(next.ID, 1);
                 // Anything that is not an MChip is equipped into the Weapon slot.
                 EquipmentSlot slot = EquipmentSlot.Weapon;

@@ -427,7 +427,19 @@ namespace Assets.Scripts.Model.Logic
         /// <param name="exp">经验值</param>
         public static bool ChangeExp(string name, int exp, CharInstanceModel charInstanceModel)
         {
-            return false;
+            IMRole roleStatus = charInstanceModel != null && charInstanceModel.RoleStatus != null ? charInstanceModel.RoleStatus : FindPlayerStatus(name);
+            if (roleStatus == null || exp <= 0)
+            {
+                return false;
+            }
+            // Experience is a running total; each level's Exp is the total needed to reach it.
+            roleStatus.Experience += exp;
+            bool upgraded = false;
+            while (PlayerUpgrade(roleStatus, charInstanceModel))
+            {
+                upgraded = true;
+            }
+            return upgraded;
         }
 
         /// <summary>

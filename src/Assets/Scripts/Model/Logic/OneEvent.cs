@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using System.Linq;
 using UnityEngine;
 
 namespace Assets.Scripts.Model.Logic
@@ -12,7 +11,7 @@ namespace Assets.Scripts.Model.Logic
     public class OneEvent
     {
         /// <summary>
-        /// Separator of the parameters in the text form (as typed on the debug command line).
+        /// Separator of the parameters in their text form (as typed on the debug command line).
         /// </summary>
         private const char ParamsSeparator = ' ';
 
@@ -64,15 +63,11 @@ namespace Assets.Scripts.Model.Logic
         }
 
         /// <summary>
-        /// Parameters from their text form: separated by spaces, as GetParamsToString writes
-        /// them. A single value (e.g. a door name) gives one parameter.
+        /// An event with one parameter (e.g. the name of the door to open), kept whole.
         /// </summary>
-        public OneEvent(string pars) : this()
+        public OneEvent(string par) : this()
         {
-            if (pars != null)
-            {
-                Params = pars.Split(ParamsSeparator).ToList();
-            }
+            Params.Add(par);
         }
 
         /// <summary>

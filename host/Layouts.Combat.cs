@@ -1,0 +1,64 @@
+// The engine's part for combat: the combat gates' terrain and positions (the scene's layout).
+using UnityEngine;
+using UnityEngine.UI;
+
+namespace Host
+{
+    public static partial class Layouts
+    {
+        /// <summary>
+        /// The battle UI's boss bar, and the combat templates of the app's MultiObjectManager: the floating damage number
+        /// (DamageNumber3D) and a monster's HP strip (MonstersBloodStrip with its "Line" image); the strips place
+        /// themselves through the app UI's Canvas.
+        /// </summary>
+        static void BossHP(GameObject go)
+        {
+            Transform ui = go.transform.root.Find("AppUI");
+            if (ui.GetComponent<Canvas>() == null)
+                ui.gameObject.AddComponent<Canvas>();
+            Transform pool = go.transform.root.Find("MultiObjectManager");
+            if (pool.Find("DamageNumber3D") == null)
+                Placeholders.Make("DamageNumber3D", pool, "DamageNumberCtr").SetActive(false);
+            if (pool.Find("MonstersBloodStrip") == null)
+            {
+                GameObject strip = Placeholders.MakeUI("MonstersBloodStrip", "Control_MonstersBloodStrip");
+                strip.transform.SetParent(pool, false);
+                Placeholders.Make("Line", strip.transform, "UnityEngine.UI.Image");
+                strip.SetActive(false);
+            }
+        }
+
+        /// <summary>A monster's status icon strip (prefab UI/MonstersBufferStrip): the hidden icon template inside.</summary>
+        public static GameObject MonstersBufferStrip()
+        {
+            return EngineHost.BuildAsset(() =>
+            {
+                GameObject strip = Placeholders.MakeUI("MonstersBufferStrip", "Control_MonstersBufferStrip");
+                strip.GetComponent<Control_MonstersBufferStrip>().Templated.gameObject.SetActive(false);
+                return strip;
+            });
+        }
+
+        /// <summary>Combat_Field: ground from x -20 to 60 with its top at y 0, walls at x -10 and x 40.</summary>
+        static void Gate_Combat_Field(GameObject gate)
+        {
+            Transform terrain = gate.transform.parent.Find("ActiveGameObjects");
+            Gates.Solid("Ground", terrain, new Vector3(20, -1, 0), new Vector3(80, 2, 6));
+            Gates.Solid("WallLeft", terrain, new Vector3(-10.5f, 5, 0), new Vector3(1, 10, 6));
+            Gates.Solid("WallRight", terrain, new Vector3(40.5f, 5, 0), new Vector3(1, 10, 6));
+            Area(gate, new Vector3(15, 10, 0), new Vector3(60, 40, 10));
+            Block(gate, "CF_Block1", "1", new Vector2(-20, -10), new Vector2(60, 30));
+        }
+
+        static void Gate_CF_PlayerBorn(GameObject go)
+        {
+            go.transform.position = new Vector3(0, 0.05f, 0);
+        }
+
+        /// <summary>The monster appears 6 units in front of the player's start.</summary>
+        static void Gate_CF_MonsterBorn(GameObject go)
+        {
+            go.transform.position = new Vector3(6, 0.05f, 0);
+        }
+    }
+}

@@ -1,0 +1,176 @@
+using System.Collections.Generic;
+using System.Linq;
+using System.Reflection;
+using Assets.Scripts;
+using Assets.Scripts.Model;
+using Assets.Scripts.Model.Entity;
+using Assets.Scripts.Model.InstanceModel;
+using Assets.Scripts.Model.Logic;
+using UnityEngine;
+using Xunit;
+
+namespace Game.Tests
+{
+    /// <summary>Skills, hits and damage, death and drops, AI, missiles, status effects, bosses (J10-J13, J24).</summary>
+    public class CombatTests
+    {
+        /// <summary>
+        /// Enters Combat_Field (its NPCBorn spawns Monster_Dummy 6 units in front of the player) and runs until the
+        /// monster stands there. The game's pools are static, so they are emptied first (their templates die with
+        /// each run's objects).
+        /// </summary>
+        static HostRun EnterField(out GameObject monster)
+        {
+            BindingFlags flags = BindingFlags.Static | BindingFlags.NonPublic | BindingFlags.Public;
+            typeof(MultiObjectManager).GetField("IsLoaded", flags).SetValue(null, false);
+            typeof(MultiObjectManager).GetField("UIMultiObjectManager", flags).SetValue(null, new ObjectPoolManager());
+            SkillAreaPoolManager.IsLoadComplated = false;
+            typeof(SkillAreaPoolManager).GetField("SkillAreaPool", flags).SetValue(null, new ObjectPoolManager());
+            typeof(MissilesPoolManager).GetField("pool", flags).SetValue(null, new ObjectPoolManager());
+            Control_MonstersBufferStrip.BufferStripManage.Clear();
+            HostRun run = GateRun.Enter("Combat_Field");
+            GameObject found = null;
+            Assert.True(EngineLoop.RunUntil(() => (found = GameObject.FindGameObjectsWithTag("NPC").FirstOrDefault(n => n.GetComponent<AIContorller>() != null)) != null, 120));
+            monster = found;
+            return run;
+        }
+
+        public static List<string> Trace = new List<string>();
+
+        static IMRole Status(GameObject character)
+        {
+            return character.GetComponent<CharInstanceModel>().RoleStatus;
+        }
+
+        /// <summary>Exceptions of the run outside the map marks (GateMapMarkCtr/GateMapBlockCtr have no map art).</summary>
+        static List<System.Exception> Faults()
+        {
+            return EngineLoop.Exceptions.Where(e => !e.ToString().Contains("GateMap")).ToList();
+        }
+
+        [Fact]
+        public void AttacksKillAMonsterThatAttacksBackAndItDropsAProp()
+        {
+            using (HostRun run = EnterField(out GameObject monster))
+            {
+                IMRole player = Status(GateRun.Player), enemy = Status(monster);
+                int experience = player.Experience;
+                Trace.Clear();
+                for (int i = 0; i < 10 && !enemy.IsDead; i++)
+                {
+                    run.Do("key J 2", "wait 70");
+                    Trace.Add(i + " P hp=" + player.CurHP + " fwd=" + GateRun.Player.GetComponent<CharCtr>().GetCharStateParams().IsCharForword + " x=" + GateRun.Player.transform.position + " clip=" + GateRun.Player.GetComponent<CharCtr>().GetCurrentPlayingAnimationClip() + " M hp=" + enemy.CurHP + " x=" + monster.transform.position + " clip=" + monster.GetComponent<CharCtr>().GetCurrentPlayingAnimationClip());
+                }
+                Assert.True(enemy.IsDead, "monster alive with HP " + enemy.CurHP);
+                Assert.True(player.CurHP < player.FightAttribute.LifeLimit, "the monster never hit back");
+                Assert.Contains("BattleHeader/TextBoold: " + player.CurHP + "/100", run.Output);
+                Assert.Equal(4007, Object.FindObjectsOfType<PropsTrigger>().Single().PropsID);
+                Assert.Equal(experience + LObjectIndex.GetRoleByRoleName("Monster_Dummy").DeadExperience, player.Experience);
+                Assert.True(EngineLoop.RunUntil(() => !monster.activeInHierarchy, 120), "the dead monster stayed");
+                Assert.Empty(Faults());
+            }
+        }
+
+        [Fact]
+        public void ADartFliesToTheMonsterHitsAndStunsItThenTheStunWearsOff()
+        {
+            using (HostRun run = EnterField(out GameObject monster))
+            {
+                IMRole enemy = Status(monster);
+                CharInstanceModel model = monster.GetComponent<CharInstanceModel>();
+                run.Do("key K 2");
+                Assert.True(EngineLoop.RunUntil(() => Object.FindObjectsOfType<GameObjectBase>().Any(), 30), "no dart");
+                GameObjectBase dart = Object.FindObjectsOfType<GameObjectBase>().Single();
+                Assert.Equal("Lachesis_Dart", dart.GetMissleInfo().ObjectName);
+                float start = dart.transform.position.x, reached = start;
+                Assert.True(EngineLoop.RunUntil(() =>
+                {
+                    if (dart)
+                        reached = dart.transform.position.x;
+                    return enemy.CurHP < enemy.FightAttribute.LifeLimit;
+                }, 60), "the dart missed");
+                Assert.True(reached > start + 1f, "the dart did not fly");
+                Assert.True(model.IsHaveCurrentStatus(StatusFuncType.Paralysis));
+                run.Do("wait 2");
+                Assert.Empty(Object.FindObjectsOfType<GameObjectBase>());
+                Animator animator = monster.GetComponent<Animator>();
+                float frozen = animator.GetCurrentAnimatorStateInfo(0).normalizedTime;
+                run.Do("wait 10");
+                Assert.Equal(frozen, animator.GetCurrentAnimatorStateInfo(0).normalizedTime);
+                Transform icons = Control_MonstersBufferStrip.BufferStripManage.Single().transform;
+                Assert.NotNull(icons.Find("3001"));
+                Assert.True(EngineLoop.RunUntil(() => !model.IsHaveCurrentStatus(StatusFuncType.Paralysis), 70), "the stun lasted");
+                run.Do("wait 2");
+                Assert.NotEqual(frozen, animator.GetCurrentAnimatorStateInfo(0).normalizedTime);
+                Assert.Null(icons.Find("3001"));
+                Assert.Empty(Faults());
+            }
+        }
+
+        /// <summary>A bare fighter: a named object with the role Monster_Dummy's status (no skills, no statuses).</summary>
+        static GameObject Fighter(string name)
+        {
+            GameObject go = new GameObject(name);
+            go.AddComponent<CharInstanceModel>().RoleStatus = new IMRole { Name = name, RoleID = 2001, Level = 1 };
+            return go;
+        }
+
+        static int Hit(GameObject attacker, GameObject defender, out bool critical)
+        {
+            return LFight.Damage(attacker, defender, Status(attacker), Status(defender), 0, 1f, AttackType.Blade, out critical);
+        }
+
+        [Fact]
+        public void DamageIsAttackLessDefenceRaisedByCriticalAndTypeAndAtLeastOne()
+        {
+            using (HostRun run = new HostRun("GateLoading", server: false))
+            {
+                EConfig spread = LBase.ListAll<EConfig>().First(c => c.Name == "Damage_RandomRange");
+                string keep = spread.Value;
+                spread.Value = "0";
+                try
+                {
+                    GameObject attacker = Fighter("CombatAttacker"), defender = Fighter("CombatDefender");
+                    IMRoleAttribute a = Status(attacker).FightAttribute, d = Status(defender).FightAttribute;
+                    a.Attack = 100;
+                    d.Defend = 100;
+                    d.ArmorType = ArmorType.Body;
+                    bool critical;
+                    // Defence 100 against the coefficient 100 takes half.
+                    Assert.Equal(50, Hit(attacker, defender, out critical));
+                    Assert.False(critical);
+                    // A sure critical strike of 0.5 adds half.
+                    a.CriticalStrikeOdds = 1;
+                    a.Critical = 0.5;
+                    Assert.Equal(75, Hit(attacker, defender, out critical));
+                    Assert.True(critical);
+                    a.CriticalStrikeOdds = 0;
+                    a.Critical = 0;
+                    // Blade against armour counts half (EAttackTypeBonus), a sword bonus of 0.2 adds a fifth.
+                    d.ArmorType = ArmorType.Armor;
+                    Assert.Equal(25, Hit(attacker, defender, out critical));
+                    a.SwordDamageAdd = 0.2;
+                    Assert.Equal(30, Hit(attacker, defender, out critical));
+                    // No attack still hurts by 1.
+                    a.Attack = 0;
+                    Assert.Equal(1, Hit(attacker, defender, out critical));
+                }
+                finally
+                {
+                    spread.Value = keep;
+                }
+            }
+        }
+
+        [Fact]
+        public void DropModelsGiveTheirMustDropPropsAndNothingForAnUnknownModel()
+        {
+            using (HostRun run = new HostRun("GateLoading", server: false))
+            {
+                Dictionary<int, int> drops = LPlayerStatus.OneModelDropProps("Monster_Dummy_Drop");
+                Assert.Equal(new Dictionary<int, int> { { 4007, 1 } }, drops);
+                Assert.Empty(LPlayerStatus.OneModelDropProps("no_such_model"));
+            }
+        }
+    }
+}

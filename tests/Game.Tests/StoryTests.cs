@@ -1,0 +1,549 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using Assets.Scripts.Model;
+using Assets.Scripts.Model.DAL;
+using Assets.Scripts.Model.Entity;
+using Assets.Scripts.Model.InstanceModel;
+using Assets.Scripts.Model.Logic;
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+
+namespace Game.Tests
+{
+    /// <summary>Dramas and stories, guide and teach gate, game over/pass/end, debug console, table editing (J22, J23, J25, J31, J32).</summary>
+    public class StoryTests : IDisposable
+    {
+        /// <summary>The pause, drama, story and stop flags a test may leave set (a drama left open) are cleared after it.</summary>
+        public void Dispose()
+        {
+            LGame.IsPaused = LGame.InDrama = LGame.InStory = LGame.IsStop = LGame.IsUIOpen = false;
+            LGame.PauseSender = LGame.CurrentTipsObj = LGame.CurrentTargetObj = null;
+            LGame.StoryID = 0;
+            AudioListener.volume = 1f;
+        }
+
+        /// <summary>
+        /// Tables of the test's own: the current directory (where DStorage writes) and the assets folder (where tables
+        /// are read) both point at a temp folder, so the repo's tables stay untouched.
+        /// </summary>
+        sealed class TempTables : IDisposable
+        {
+            readonly string m_Dir = Path.Combine(Path.GetTempPath(), "story-tables-" + Guid.NewGuid().ToString("N"));
+            readonly string m_SavedAssets = EngineHost.AssetsPath;
+            readonly string m_SavedCwd = Environment.CurrentDirectory;
+            readonly Type[] m_Types;
+
+            public TempTables(params Type[] types)
+            {
+                LBase.ListAll<EConfig>().ToList();
+                m_Types = types;
+                Directory.CreateDirectory(CsvDir);
+                Environment.CurrentDirectory = m_Dir;
+                EngineHost.AssetsPath = Path.Combine(m_Dir, "Assets");
+                UnLoad();
+            }
+
+            string CsvDir
+            {
+                get { return Path.Combine(m_Dir, "Assets", "Csv", "Resources", "csv"); }
+            }
+
+            public void Write(string table, string text)
+            {
+                File.WriteAllText(Path.Combine(CsvDir, table + ".csv"), text);
+            }
+
+            public string[] Lines(string table)
+            {
+                return File.ReadAllLines(Path.Combine(CsvDir, table + ".csv"));
+            }
+
+            /// <summary>Drops the cached tables and indexes, so the next read comes from the files.</summary>
+            public void UnLoad()
+            {
+                EngineLoop.Reset();
+                foreach (Type t in m_Types)
+                    typeof(DBase).GetMethod("UnLoad").MakeGenericMethod(t).Invoke(null, null);
+                LObjectIndex.ClearAll();
+            }
+
+            public void Dispose()
+            {
+                Environment.CurrentDirectory = m_SavedCwd;
+                EngineHost.AssetsPath = m_SavedAssets;
+                UnLoad();
+                Directory.Delete(m_Dir, true);
+            }
+        }
+
+        /// <summary>
+        /// The save list starts empty; the test's saves are removed and the list put back after. Landed waits (in real
+        /// time, as saves are written on a worker thread) for a save in the list that matches.
+        /// </summary>
+        sealed class SaveSandbox : IDisposable
+        {
+            readonly string m_Dir = Application.persistentDataPath + "/PlayerPrefs/";
+            readonly byte[] m_Table;
+
+            public SaveSandbox()
+            {
+                if (File.Exists(m_Dir + "GameStatusTable.prefs"))
+                {
+                    m_Table = File.ReadAllBytes(m_Dir + "GameStatusTable.prefs");
+                    File.Delete(m_Dir + "GameStatusTable.prefs");
+                }
+            }
+
+            public bool Landed(Func<IMGameTable, bool> match)
+            {
+                return EngineLoop.RunUntil(() =>
+                {
+                    System.Threading.Thread.Sleep(5);
+                    return StatusManager.Instance.GetGameList().Any(match);
+                }, 300);
+            }
+
+            public void Dispose()
+            {
+                foreach (IMGameTable game in StatusManager.Instance.GetGameList())
+                    File.Delete(m_Dir + game.ID + "_GStatus.prefs");
+                File.Delete(m_Dir + "GameStatusTable.prefs");
+                if (m_Table != null)
+                    File.WriteAllBytes(m_Dir + "GameStatusTable.prefs", m_Table);
+            }
+        }
+
+        static int[] Ids<T>() where T : EBase
+        {
+            return LBase.ListAll<T>().Select(c => c.ID).ToArray();
+        }
+
+        static OneEvent Event(GameEventType name, params string[] pars)
+        {
+            OneEvent e = new OneEvent { Name = name };
+            e.Params.AddRange(pars);
+            return e;
+        }
+
+        /// <summary>Lines of the output after the last line holding marker.</summary>
+        static string After(HostRun run, string marker)
+        {
+            string output = run.Output;
+            int at = output.LastIndexOf(marker, StringComparison.Ordinal);
+            return at < 0 ? "" : output.Substring(at + marker.Length);
+        }
+
+        static void Teleport(float x)
+        {
+            GateRun.Player.transform.position = new Vector3(x, 0, 0);
+        }
+
+        [Fact]
+        public void DramaNearItsTriggerTypesItsLinesAndRunsTheChosenItemsEvents()
+        {
+            using (HostRun run = GateRun.Enter("Story_Hall"))
+            {
+                Teleport(7);
+                Assert.True(run.RunUntilShown("[show] SpeakBoxWindow", 10));
+                Assert.Contains("SpeakBoxWindow/TextSpeakName: Guide", run.Output);
+                Assert.True(LGame.IsPaused && LGame.InDrama);
+                run.Do("wait 5");
+                Assert.Contains("SpeakBoxWindow/TextSpeakContent: We\n", run.Output);
+                Text content = AppUI.GetWindow<SpeakBoxWindow>().TextSpeakContent;
+                Assert.NotEqual("Welcome, traveller.", content.text);
+                run.Do("key Return");
+                Assert.Equal("Welcome, traveller.", content.text);
+                run.Do("key Return", "key Return");
+                Assert.Contains("SpeakBoxWindow/TextSpeakContent: Will you help us?", run.Output);
+                Assert.Contains("SelectItems/6001/Text: Yes", run.Output);
+                Assert.Contains("SelectItems/6002/Text: No", run.Output);
+                run.Do("key S", "key Return");
+                Assert.Equal(107.0, LPlayerStatus.GetCurrentPlayerStatus().Gold);
+                Assert.False(AppUI.GetWindow<SpeakBoxWindow>().gameObject.activeSelf);
+                Assert.False(LGame.IsPaused || LGame.InDrama);
+            }
+        }
+
+        [Fact]
+        public void DramaWhoseConditionFailsIsNotShown()
+        {
+            using (HostRun run = GateRun.Enter("Story_Hall"))
+            {
+                Teleport(47);
+                run.Do("wait 10");
+                EventManager.ExcuteEvent(Event(GameEventType.TipsEventSay, "6003"));
+                run.Do("wait 2");
+                Assert.DoesNotContain("[show] SpeakBoxWindow", run.Output);
+                LPlayerStatus.GetCurrentPlayerStatus().Gold = 100000;
+                EventManager.ExcuteEvent(Event(GameEventType.TipsEventSay, "6003"));
+                Assert.True(run.RunUntilShown("[show] SpeakBoxWindow", 5));
+                Assert.Contains("TextSpeakContent: Come back when you are rich.", run.Output);
+            }
+        }
+
+        [Fact]
+        public void TipShowsNearItAndInteractingOpensItsDrama()
+        {
+            using (HostRun run = GateRun.Enter("Story_Hall"))
+            {
+                Teleport(15);
+                Assert.True(run.RunUntilShown("TipsBoxWindow/TipsContent: Talk", 10));
+                Assert.Contains("[show] TipsBoxWindow", run.Output);
+                run.Do("key R");
+                Assert.True(run.RunUntilShown("[show] SpeakBoxWindow", 5));
+                Assert.False(AppUI.GetWindow<TipsBoxWindow>().gameObject.activeSelf);
+                Assert.Contains("TextSpeakName: Guide", run.Output);
+            }
+        }
+
+        [Fact]
+        public void StoryTriggerHoldsTheGameWhileItsStoryRunsOnce()
+        {
+            using (HostRun run = GateRun.Enter("Story_Hall"))
+            {
+                Teleport(24);
+                Assert.True(run.RunUntilShown("StoryBoxWindow/LbMsg: Narrator:Hello there", 60));
+                Assert.True(LGame.InStory && LGame.IsPaused);
+                Assert.False(GateRun.Player.GetComponent<PlayerController>().enabled);
+                Assert.True(run.RunUntilShown("StoryBoxWindow/LbMsg: The end", 150));
+                Assert.False(LGame.InStory || LGame.IsPaused);
+                Assert.Null(LMapStatus.GetCurrentGateController().allObjList["SH_Story"].GetComponent<StoryTrigger>());
+            }
+        }
+
+        [Fact]
+        public void DialogBoxPlaysItsStoryAfterItsDelayAndNotAgainOnTheNextVisit()
+        {
+            using (HostRun run = GateRun.Enter("Story_Hall"))
+            {
+                Teleport(40);
+                run.Do("wait 20");
+                Assert.DoesNotContain("A voice from the box", run.Output);
+                Assert.True(run.RunUntilShown("StoryBoxWindow/LbMsg: A voice from the box", 60));
+                Assert.True(LMapStatus.FindObjectStatus<IMObjectBase>("SH_Dialog", "_DialogBoxstory_6002").IsDead);
+                run.Do("wait 120");
+                LMapStatus.EnterGate("Story_Hall");
+                Assert.True(EngineLoop.RunUntil(() => LMapStatus.InGateChange, 10));
+                Assert.True(EngineLoop.RunUntil(() => !LMapStatus.InGateChange, 600));
+                Assert.Null(LMapStatus.GetCurrentGateController().allObjList["SH_Dialog"].GetComponent<DialogBoxTrigger>());
+            }
+        }
+
+        [Fact]
+        public void TeachGateLendsAStrongerRoleUntilItsTaskIsDone()
+        {
+            GateRun.ResetStatics();
+            using (HostRun run = new HostRun("GateLoading", server: false))
+            {
+                Assert.True(run.RunUntilShown("[show] Page_Main"));
+                StatusManager.Instance.CreateNewStatus();
+                string stage = "Story_Hall";
+                LTeachGate.Instance.OpenTeachGate(ref stage, 6001, null);
+                Assert.Equal("Teach01", stage);
+                LMapStatus.EnterGate(stage);
+                Assert.True(run.RunUntilShown("[show] Page_BattleUI", 900));
+                Assert.True(EngineLoop.RunUntil(() => !LMapStatus.InGateChange, 300));
+                IMRole own = LPlayerStatus.GetCurrentPlayerStatus();
+                Assert.True(EngineLoop.RunUntil(() => LPlayerStatus.GetCurrentPlayerStatus() != own, 60));
+                IMRole lent = LPlayerStatus.GetCurrentPlayerStatus();
+                Assert.True(LTeachGate.Instance.InTeach);
+                Assert.Equal(1000000, lent.MasteryNum);
+                Assert.Contains(lent.SkillCastList, c => c.SkillID == 3002 && c.CommandID == (int)InputCode.Skill2);
+                Assert.Equal(6001, lent.TaskList.Single().TaskTemplateID);
+                Assert.NotNull(GateRun.Player.GetComponent<CharHPLock>());
+                Assert.DoesNotContain(own, StatusManager.Instance.GStatus.RoleStatusList);
+
+                Teleport(7);
+                Assert.True(run.RunUntilShown("TipsBoxWindow/TipsContent: Examine", 60));
+                run.Do("key R", "wait 1");
+                Assert.False(LTeachGate.Instance.InTeach);
+                Assert.Equal(1, StatusManager.Instance.GStatus.TeachGateIndex);
+                Assert.Same(own, LPlayerStatus.GetCurrentPlayerStatus());
+                Assert.Same(own, GateRun.Player.GetComponent<CharInstanceModel>().RoleStatus);
+                Assert.Null(GateRun.Player.GetComponent<CharHPLock>());
+                Assert.True(GateRun.Player.GetComponent<Animator>().GetCurrentAnimatorStateInfo(0).IsName("Warp_in"));
+            }
+        }
+
+        [Fact]
+        public void PlayerDeathShowsTheGameOverPageAndCancelGoesBackToTheTitle()
+        {
+            using (SaveSandbox saves = new SaveSandbox())
+            using (HostRun run = GateRun.Enter("Story_Hall"))
+            {
+                EventManager.ExcuteEvent(Event(GameEventType.CharDead, LPlayerStatus.CurrentPlayer));
+                Assert.True(run.RunUntilShown("[show] Page_GameOver", 600));
+                Assert.Contains("Page_GameOver/ArrivalsAddress: Story_Hall(", run.Output);
+                Assert.Contains("Page_GameOver/KilledNum: 0", run.Output);
+                Assert.Contains("Page_GameOver/CurrentGold: 100", run.Output);
+                Assert.Equal(0f, AudioListener.volume);
+                run.Do("wait 5", "key Escape");
+                Assert.True(run.RunUntilShown("[scene] main", 10));
+                Assert.Contains("[show] Page_Main", After(run, "[show] Page_GameOver"));
+                Assert.False(LGateShare.Instance.IsOpened);
+                Assert.Equal(1f, AudioListener.volume);
+                Assert.True(saves.Landed(g => g.MapName == "StarRiver town"));
+            }
+        }
+
+        [Fact]
+        public void RetryAfterGameOverGoesOnFromTheResetRunAtStarRiverTown()
+        {
+            using (SaveSandbox saves = new SaveSandbox())
+            using (HostRun run = GateRun.Enter("Story_Hall"))
+            {
+                string id = StatusManager.Instance.GStatus.ID;
+                StatusManager.Instance.GStatus.GameModel = GameModelType.Story;
+                EventManager.ExcuteEvent(Event(GameEventType.CharDead, LPlayerStatus.CurrentPlayer));
+                Assert.True(run.RunUntilShown("[show] Page_GameOver", 600));
+                Assert.True(saves.Landed(g => g.ID == id && g.MapName == "StarRiver town" && g.Gold == 50));
+                run.Do("key Return");
+                Assert.True(run.RunUntilShown("[scene] StarRiver town", 600));
+                Assert.True(EngineLoop.RunUntil(() => !LMapStatus.InGateChange && GateRun.Player != null, 600));
+                Assert.Equal(id, StatusManager.Instance.GStatus.ID);
+                Assert.Equal(50.0, LPlayerStatus.GetCurrentPlayerStatus().Gold);
+
+                StatusManager.Instance.GStatus.GameModel = GameModelType.Roguelike;
+                EventManager.ExcuteEvent(Event(GameEventType.CharDead, LPlayerStatus.CurrentPlayer));
+                Assert.True(EngineLoop.RunUntil(() => After(run, "[scene] StarRiver town").Contains("[show] Page_GameOver"), 600));
+                Assert.True(saves.Landed(g => g.ID == id && g.Gold == 25));
+                run.Do("key Return");
+                Assert.True(EngineLoop.RunUntil(() => After(run, "[show] Page_GameOver").Contains("[show] Page_BattleUI"), 600));
+                Assert.Equal("StarRiver town", LMapStatus.CurrentGateName);
+                Assert.Equal(25.0, LPlayerStatus.GetCurrentPlayerStatus().Gold);
+            }
+        }
+
+        [Fact]
+        public void GameEndStartsANewCycleThatBeginsAtStarRiverTown()
+        {
+            using (SaveSandbox saves = new SaveSandbox())
+            using (HostRun run = GateRun.Enter("Story_Hall"))
+            {
+                IMGame game = StatusManager.Instance.GStatus;
+                game.GuideAlreadyList.Add("FirstGetSkill");
+                EventManager.ExcuteEvent(Event(GameEventType.GameOver));
+                Assert.True(run.RunUntilShown("[show] Page_GameEnd", 5));
+                Assert.True(run.RunUntilShown("[show] Page_Archive", 300));
+                IMGameTable saved = StatusManager.Instance.GetGameList().Single();
+                Assert.Equal(game.ID, saved.ID);
+                Assert.Equal(1, saved.WeeklyNum);
+                Assert.True(string.IsNullOrEmpty(saved.MapName));
+                Assert.True(game.ReStart);
+                Assert.Empty(game.GuideAlreadyList);
+                run.Do("wait 30", "key Return");
+                Assert.True(run.RunUntilShown("[scene] startop", 60));
+                run.Do("wait 10", "key Return");
+                Assert.True(run.RunUntilShown("[scene] StarRiver town", 600));
+                Assert.Equal(1, StatusManager.Instance.GStatus.WeeklyNum);
+            }
+        }
+
+        [Fact]
+        public void GamePassGoesBackToTheTitleOnAnyKey()
+        {
+            using (HostRun run = new HostRun("GateLoading", server: false))
+            {
+                Assert.True(run.RunUntilShown("[show] Page_Main"));
+                EventManager.ExcuteEvent(Event(GameEventType.GameEndScene));
+                Assert.True(run.RunUntilShown("[show] Page_GamePass", 5));
+                run.Do("wait 10");
+                Assert.DoesNotContain("[show] Page_Main", After(run, "[show] Page_GamePass"));
+                run.Do("key Space");
+                Assert.True(EngineLoop.RunUntil(() => After(run, "[show] Page_GamePass").Contains("[show] Page_Main"), 5));
+            }
+        }
+
+        [Fact]
+        public void ConsoleRunsTheTypedEventOnEnterAndAnEmptyLineJustClosesIt()
+        {
+            using (HostRun run = GateRun.Enter("Story_Hall"))
+            {
+                InputFeed.Press(KeyCode.P);
+                run.Do("key F1");
+                InputFeed.Release(KeyCode.P);
+                Assert.Contains("[show] CommandLineWindow", run.Output);
+                Assert.True(LGame.IsStop);
+                Assert.False(GateRun.Player.GetComponent<PlayerController>().enabled);
+                Assert.Contains(UnityEngine.Object.FindObjectsOfType<TextMesh>(), t => t.text == "SH_Drama");
+                run.Do("type CommandInput GetGold 100", "key Return");
+                Assert.Equal(200.0, LPlayerStatus.GetCurrentPlayerStatus().Gold);
+                Assert.False(AppUI.GetWindow<CommandLineWindow>().gameObject.activeSelf);
+                Assert.False(LGame.IsStop);
+                Assert.True(GateRun.Player.GetComponent<PlayerController>().enabled);
+                run.Do("wait 1");
+                Assert.Empty(UnityEngine.Object.FindObjectsOfType<TextMesh>());
+
+                InputFeed.Press(KeyCode.P);
+                run.Do("key F1");
+                InputFeed.Release(KeyCode.P);
+                run.Do("key Return");
+                Assert.False(AppUI.GetWindow<CommandLineWindow>().gameObject.activeSelf);
+                Assert.Equal(200.0, LPlayerStatus.GetCurrentPlayerStatus().Gold);
+            }
+        }
+
+        [Fact]
+        public void TeachPopupShowsItsTitleAndTheNamedPicture()
+        {
+            using (HostRun run = new HostRun("GateLoading", server: false))
+            {
+                run.Do("wait 1");
+                EventManager.ExcuteEvent(Event(GameEventType.OpenTeachUI, "0.5", "say_guide", "Teach_Jump"));
+                Assert.Contains("TeachUI/Title: Guide", run.Output);
+                Transform content = TeachUI.Instance.ContentGroup;
+                Assert.True(content.Find("Teach_Jump").gameObject.activeSelf);
+                Assert.False(content.Find("Teach_Move").gameObject.activeSelf);
+                Assert.Equal(0f, TeachUI.Instance.transform.localScale.x);
+                run.Do("wait 50");
+                Assert.Equal(1f, TeachUI.Instance.transform.localScale.x);
+                EventManager.ExcuteEvent(Event(GameEventType.CloseTeachUI));
+                Assert.False(TeachUI.Instance.gameObject.activeSelf);
+            }
+        }
+
+        [Fact]
+        public void GuideSignsAreRecordedOnceOutsideDramasAndSavedWithTheGame()
+        {
+            using (SaveSandbox saves = new SaveSandbox())
+            using (HostRun run = new HostRun("GateLoading", server: false))
+            {
+                StatusManager.Instance.CreateNewStatus();
+                IMGame game = StatusManager.Instance.GStatus;
+                LGuide.Guide("FirstGetSkill", "");
+                LGuide.Guide("FirstGetSkill", "");
+                LGame.InDrama = true;
+                LGuide.Guide("InDrama", "");
+                LGuide.AddGuide("InDrama", "");
+                LGame.InDrama = false;
+                game.NotNeedGuide = true;
+                LGuide.Guide("GuidesOff", "");
+                LGuide.AddGuide("Added", "");
+                Assert.Equal(new[] { "FirstGetSkill", "Added" }, game.GuideAlreadyList);
+                Assert.False(LGuide.IsGuide("GuidesOff"));
+
+                LPlayerStatus.player = null;
+                new GameObject(LPlayerStatus.CurrentPlayer);
+                GameObject box = new GameObject("box");
+                box.transform.position = new Vector3(2.9f, 1.9f, 0);
+                Assert.False(LGuide.MeetGuide(box, "PullBox", ""));
+                Assert.True(LGuide.IsGuide("PullBox"));
+                game.NotNeedGuide = false;
+                Assert.True(LGuide.MeetGuide(box, "PullBox2", ""));
+                box.transform.position = new Vector3(3, 0, 0);
+                Assert.False(LGuide.MeetGuide(box, "FarBox", ""));
+
+                StatusManager.Instance.SaveAllStatus(new IMGameTable { ID = game.ID });
+                StatusManager.Instance.CreateNewStatus();
+                StatusManager.Instance.LoadAllStatus(game.ID);
+                Assert.Equal(new[] { "FirstGetSkill", "Added", "PullBox", "PullBox2" }, StatusManager.Instance.GStatus.GuideAlreadyList);
+                LPlayerStatus.player = null;
+            }
+        }
+
+        [Fact]
+        public void ScratchGate()
+        {
+            using (HostRun run = GateRun.Enter("Story_Hall"))
+            {
+                GameObject player = GateRun.Player;
+                string log = "start " + player.transform.position + "\n";
+                EventManager.ExcuteEvent(Event(GameEventType.BeginStoryAfterMove, LPlayerStatus.CurrentPlayer, "4*0*0", "", "6002"));
+                for (int i = 0; i < 20; i++) { run.Do("wait 10"); log += player.transform.position + " story " + LGame.InStory + " pc " + player.GetComponent<PlayerController>().enabled + " ai " + (player.GetComponent<AIContorller>() != null) + "\n"; }
+                System.IO.File.WriteAllText("/tmp/story/scratch.txt", log + run.Output + "\n" + string.Join("\n", EngineLoop.Exceptions));
+            }
+        }
+
+        [Fact]
+        public void StoryEventsRunFrameByFrameAndTheClosingOnesAtTheEnd()
+        {
+            using (HostRun run = new HostRun("GateLoading", server: false))
+            {
+                run.Do("wait 30");
+                EventManager.ExcuteEvent(Event(GameEventType.BeginEvents, "6001"));
+                Assert.True(run.RunUntilShown("StoryBoxWindow/LbMsg: Narrator:Hello there", 5));
+                Assert.True(run.RunUntilShown("StoryBoxWindow/LbMsg: The end", 130));
+                Assert.Equal(2, run.Output.Split('\n').Count(l => l.StartsWith("[show] StoryBoxWindow")));
+                run.Do("wait 120");
+                Assert.False(AppUI.GetWindow<StoryBoxWindow>().gameObject.activeSelf);
+                Assert.Null(GameObject.Find("EventsObj"));
+            }
+        }
+
+        [Fact]
+        public void TestSceneLoadsAllTablesTwiceAndLogsBothTimes()
+        {
+            List<string> logs = new List<string>();
+            Application.LogCallback log = (c, s, t) => logs.Add(c);
+            Application.logMessageReceived += log;
+            try
+            {
+                using (HostRun run = new HostRun("GateLoading", server: false))
+                {
+                    new GameObject("test").AddComponent<test>();
+                    run.Do("wait 1");
+                    Assert.Equal(2, logs.Count(l => l.StartsWith("LoadAllDataToCache total:")));
+                }
+            }
+            finally
+            {
+                Application.logMessageReceived -= log;
+            }
+        }
+
+        [Fact]
+        public void DeletedDramaTakesItsItemsEventsAndConditionsAndIsReadBack()
+        {
+            using (TempTables t = new TempTables(typeof(EDrama), typeof(EDramaItem), typeof(EGateGameEvent), typeof(EGateGameCondition)))
+            {
+                t.Write("Drama", "ID,TalkNickName,Content,NextID,NotEndDrama\n1,a,hello,2,false\n2,b,\"a, \"\"b\"\"\",0,true\n");
+                t.Write("DramaItem", "ID,DramaID,Content\n10,1,yes\n11,1,no\n12,2,ok\n");
+                t.Write("GateGameEvent", "ID,IndexID,Type,OwnerID,EventName\n20,1,Drama,1,GamePause\n21,1,DramaItem,10,GamePause\n22,1,Drama,2,GamePause\n");
+                t.Write("GateGameCondition", "ID,Type,OwnerID,SystemVariable\n30,Drama,1,None\n31,DramaItem,11,None\n");
+
+                LDrama.DeleteDaramsObj(LBase.Get<EDrama>(1));
+
+                Assert.Null(LBase.Get<EDrama>(1));
+                Assert.Equal("ID,TalkMan,TalkNickName,TalkName,Content,NextID,NotEndDrama", t.Lines("Drama")[0].TrimStart('\uFEFF'));
+                t.UnLoad();
+                Assert.Equal(new[] { 2 }, Ids<EDrama>());
+                Assert.Equal("a, \"b\"", LBase.Get<EDrama>(2).Content);
+                Assert.True(LBase.Get<EDrama>(2).NotEndDrama);
+                Assert.Equal(new[] { 12 }, Ids<EDramaItem>());
+                Assert.Equal(new[] { 22 }, Ids<EGateGameEvent>());
+                Assert.Empty(Ids<EGateGameCondition>());
+            }
+        }
+
+        [Fact]
+        public void DeletedRoleTakesItsSkillsAndEventsAlong()
+        {
+            using (TempTables t = new TempTables(typeof(ERole), typeof(ESkills), typeof(EModelEvents), typeof(ERoleSkillCast), typeof(EGameEvent), typeof(EGameCondition)))
+            {
+                t.Write("Role", "ID,RoleName\n1,Hero\n2,Other\n");
+                t.Write("Skills", "ID,CharName,EventID\n40,Hero,\"50,51\"\n41,Other,52\n");
+                t.Write("ModelEvents", "ID,FunctionName\n50,a\n51,b\n52,c\n");
+                t.Write("RoleSkillCast", "ID,RoleName\n60,Hero\n61,Other\n");
+                t.Write("GameEvent", "ID,IndexID,Type,OwnerID,EventName\n70,1,Role,1,GamePause\n71,1,Role,2,GamePause\n");
+                t.Write("GameCondition", "ID,Type,OwnerID,SystemVariable\n80,Role,1,None\n");
+
+                LRole.DeleteRole(1);
+                LEventsAndConditons.DeleteEvents(ModelType.Role, 1);
+                LEventsAndConditons.DeleteConditons(ModelType.Role, 1);
+
+                Assert.DoesNotContain("FightAttribute", t.Lines("Role")[0]);
+                t.UnLoad();
+                Assert.Equal(new[] { 2 }, Ids<ERole>());
+                Assert.Equal("Other", LBase.Get<ERole>(2).RoleName);
+                Assert.Equal(new[] { 41 }, Ids<ESkills>());
+                Assert.Equal(new[] { 52 }, Ids<EModelEvents>());
+                Assert.Equal(new[] { 61 }, Ids<ERoleSkillCast>());
+                Assert.Equal(new[] { 71 }, Ids<EGameEvent>());
+                Assert.Empty(Ids<EGameCondition>());
+            }
+        }
+    }
+}
