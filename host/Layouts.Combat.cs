@@ -7,12 +7,16 @@ namespace Host
     public static partial class Layouts
     {
         /// <summary>
-        /// The battle UI's boss bar, and the combat templates of the app's MultiObjectManager: the floating damage number
+        /// The battle UI's boss bar (its lost-HP chunk template is a hidden image), and the combat templates of the app's MultiObjectManager: the floating damage number
         /// (DamageNumber3D) and a monster's HP strip (MonstersBloodStrip with its "Line" image); the strips place
         /// themselves through the app UI's Canvas.
         /// </summary>
         static void BossHP(GameObject go)
         {
+            Control_BossHP bar = go.GetComponent<Control_BossHP>();
+            if (bar.LostHPTemplate.GetComponent<Image>() == null)
+                bar.LostHPTemplate.AddComponent<Image>();
+            bar.LostHPTemplate.SetActive(false);
             Transform ui = go.transform.root.Find("AppUI");
             if (ui.GetComponent<Canvas>() == null)
                 ui.gameObject.AddComponent<Canvas>();
@@ -50,9 +54,49 @@ namespace Host
             Block(gate, "CF_Block1", "1", new Vector2(-20, -10), new Vector2(60, 30));
         }
 
+        /// <summary>Boss_Field: the same ground and walls as Combat_Field.</summary>
+        static void Gate_Boss_Field(GameObject gate)
+        {
+            Gate_Combat_Field(gate);
+        }
+
+        static void Gate_BF_PlayerBorn(GameObject go)
+        {
+            go.transform.position = new Vector3(0, 0.05f, 0);
+        }
+
+        /// <summary>The boss stands 6 units in front of the player's start.</summary>
+        static void Gate_BF_Boss(GameObject go)
+        {
+            go.transform.position = new Vector3(6, 0.05f, 0);
+        }
+
+        /// <summary>Trap_Field: the same ground and walls as Combat_Field.</summary>
+        static void Gate_Trap_Field(GameObject gate)
+        {
+            Gate_Combat_Field(gate);
+        }
+
+        static void Gate_TF_PlayerBorn(GameObject go)
+        {
+            go.transform.position = new Vector3(0, 0.05f, 0);
+        }
+
+        /// <summary>The rocks come from 6 units above the player's start.</summary>
+        static void Gate_TF_RockBorn(GameObject go)
+        {
+            go.transform.position = new Vector3(0, 6, 0);
+        }
+
         static void Gate_CF_PlayerBorn(GameObject go)
         {
             go.transform.position = new Vector3(0, 0.05f, 0);
+        }
+
+        /// <summary>The lair's trigger, 5 units behind the player's start (its monsters come out at x -8).</summary>
+        static void Gate_CF_MonsterLair(GameObject go)
+        {
+            Gates.Trigger(go, new Vector3(-5, 1, 0), new Vector3(1, 2, 2));
         }
 
         /// <summary>The monster appears 6 units in front of the player's start.</summary>

@@ -1,5 +1,6 @@
 // The engine's part: the town's event objects as the scene holds them (positions, trigger boxes, the animated
-// switch and doors, the scripts placed in the editor: rest points, transmission points, transport triggers).
+// switch and doors, the scripts placed in the editor: rest points, transmission points, transport triggers), the gate
+// EV_Outpost beside the town, and the map pages' layouts (rest point list, minimap).
 using UnityEngine;
 
 namespace Host

@@ -121,6 +121,9 @@ namespace Host
             }
         }
 
+        /// <summary>Layer of the dropped prop models (no layer the code names).</summary>
+        const int PropLayer = 30;
+
         /// <summary>
         /// The placeholder of a prop model ("Prefabs/Props/..."): a small falling body and the PropIcon
         /// sprite the drop code sets.
@@ -128,6 +131,9 @@ namespace Host
         public static GameObject PropModel(string path)
         {
             GameObject model = new GameObject(path.Substring(path.LastIndexOf('/') + 1));
+            // The project's collision matrix: dropped props pass through characters (they fall beside the player).
+            model.layer = PropLayer;
+            Physics.IgnoreLayerCollision(PropLayer, (int)LayerType.Player);
             // Heavy enough that the drop code's push (7000 up) pops it about a unit and a half.
             model.AddComponent<Rigidbody>().mass = 20f;
             BoxCollider box = model.AddComponent<BoxCollider>();

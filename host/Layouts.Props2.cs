@@ -59,6 +59,8 @@ namespace Host
         static void Page_ClothesChange(GameObject go)
         {
             Control_PressToMove list = go.GetComponent<Page_ClothesChange>().ClothesList;
+            if (list.ContentObj != null && list.ContentObj != list.gameObject)
+                Object.DestroyImmediate(list.ContentObj);
             list.ContentObj = list.gameObject;
             string[] colours = System.Enum.GetNames(typeof(HairColor)).Where(n => n != "Default").ToArray();
             for (int i = 0; i < 26; i++)
@@ -84,6 +86,47 @@ namespace Host
             if (box.JtObj.GetComponent<Image>() == null)
                 box.JtObj.gameObject.AddComponent<Image>();
             PropsInfoBoxes(go);
+        }
+
+        /// <summary>
+        /// Props_Yard: ground from x -20 to 40 with its top at y 0, walls at x -10 and x 30; the reward door at x -6;
+        /// in a slash's reach of the start a crate (BreakItem_1, x 1.4) and a barrel (x 2.3).
+        /// </summary>
+        static void Gate_Props_Yard(GameObject gate)
+        {
+            Transform terrain = gate.transform.parent.Find("ActiveGameObjects");
+            Gates.Solid("Ground", terrain, new Vector3(10, -1, 0), new Vector3(60, 2, 6));
+            Gates.Solid("WallLeft", terrain, new Vector3(-10.5f, 5, 0), new Vector3(1, 10, 6));
+            Gates.Solid("WallRight", terrain, new Vector3(30.5f, 5, 0), new Vector3(1, 10, 6));
+            Area(gate, new Vector3(10, 10, 0), new Vector3(60, 40, 10));
+            Block(gate, "PY_Block1", "1", new Vector2(-20, -10), new Vector2(40, 30));
+        }
+
+        static void Gate_PY_PlayerBorn(GameObject go)
+        {
+            go.transform.position = new Vector3(0, 0.05f, 0);
+        }
+
+        static void Gate_PY_Door(GameObject go)
+        {
+            Door(go, new Vector3(-6, 0, 0));
+        }
+
+        /// <summary>A crate on the ground (layer 13, solid) that breaks into pieces (FracturedObject).</summary>
+        static void Gate_BreakItem_1(GameObject go)
+        {
+            go.transform.position = new Vector3(1.4f, 0.5f, 0);
+            go.layer = 13;
+            Gates.Box(go, Vector3.zero, Vector3.one);
+            go.AddComponent<FracturedObject>();
+        }
+
+        /// <summary>A barrel on the ground that breaks at once and drops from "PY_Barrel_Drop".</summary>
+        static void Gate_PY_Barrel(GameObject go)
+        {
+            go.transform.position = new Vector3(2.3f, 0.3f, 0);
+            Gates.Box(go, Vector3.zero, new Vector3(0.6f, 0.6f, 1f));
+            go.AddComponent<BreakObject>().DropModelName = "PY_Barrel_Drop";
         }
 
         /// <summary>

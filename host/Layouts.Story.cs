@@ -13,7 +13,8 @@ namespace Host
 
         /// <summary>
         /// Story_Hall: ground from x -20 to 80 with its top at y 0, a wall at x -10; the player starts at x 0; drama at
-        /// x 8, tip at 16, story box at 24, greeting at 32, dialog box at 40, the drama whose condition fails at 48.
+        /// x 8, tip at 16, story box at 24, greeting at 32, dialog box at 40, the drama whose condition fails at 48, the
+        /// character group at 56, the guide NPC at x -4.
         /// </summary>
         static void Gate_Story_Hall(GameObject gate)
         {
@@ -28,6 +29,8 @@ namespace Host
             StoryPlace(gate, "SH_Greeting", 32);
             Gates.Trigger(gate.transform.Find("SH_Dialog").gameObject, new Vector3(40, 1.5f, 0), new Vector3(2, 3, 4));
             StoryPlace(gate, "SH_LockedDrama", 48);
+            StoryPlace(gate, "SH_Guide", -4);
+            StoryPlace(gate, "SH_Group", 56);
         }
 
         /// <summary>Teach01 (the teach gate): ground from x -20 to 40, the player starts at x 0 inside the box that begins the teaching, the task's tip at x 8.</summary>

@@ -67,14 +67,14 @@ public class Page_MainWeaponChage : ContentPage
                IMRole info = LPlayerStatus.GetCurrentPlayerStatus();
                 if (dropPropsTriggerObj)
                     Utility.Destroy(dropPropsTriggerObj);
-                LPlayerStatus.ChangeEquipment(LPlayerPropsStatus.GetProps(dropPropsEntity.ID, 1).ID, EquipmentSlot.Weapon);
                 
                 GameObject obj = LPlayerStatus.GetCurrentPlayer();
                 // The old weapon is demounted and taken off the props list before a drop model is
                 // spawned at the player, so it exists only as the dropped copy.
                 IMRoleProps propsModel = LPlayerStatus.DemountEquipment(propsStatus);
                 info.PropsList.Remove(propsModel);
-                LPlayerStatus.CreateDropPropsModel(obj, propsModel.PropID, 1);
+                dropPropsTriggerObj = LPlayerStatus.CreateDropPropsModel(obj, propsModel.PropID, 1);
+                LPlayerStatus.ChangeEquipment(LPlayerPropsStatus.GetProps(dropPropsEntity.ID, 1).ID, EquipmentSlot.Weapon);
                 // Both icons fly in opposite directions; only the second carries the UpdataPageUI
                 // callback, so the refresh runs once.
                 Utility.GameObjectFlyTo(DropPropInfo.ImageIcon.gameObject, ic.ImageIcon.transform.position, null, 0.2f);

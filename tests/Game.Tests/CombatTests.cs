@@ -3,6 +3,7 @@ using System.Linq;
 using System.Reflection;
 using Assets.Scripts;
 using Assets.Scripts.Model;
+using Assets.Scripts.Model.DAL;
 using Assets.Scripts.Model.Entity;
 using Assets.Scripts.Model.InstanceModel;
 using Assets.Scripts.Model.Logic;
@@ -14,12 +15,19 @@ namespace Game.Tests
     /// <summary>Skills, hits and damage, death and drops, AI, missiles, status effects, bosses (J10-J13, J24).</summary>
     public class CombatTests
     {
-        /// <summary>
-        /// Enters Combat_Field (its NPCBorn spawns Monster_Dummy 6 units in front of the player) and runs until the
-        /// monster stands there. The game's pools are static, so they are emptied first (their templates die with
-        /// each run's objects).
-        /// </summary>
+        /// <summary>Enters Combat_Field (its NPCBorn spawns Monster_Dummy 6 units in front of the player) until the monster is there.</summary>
         static HostRun EnterField(out GameObject monster)
+        {
+            ResetPools();
+            HostRun run = GateRun.Enter("Combat_Field");
+            GameObject found = null;
+            Assert.True(EngineLoop.RunUntil(() => (found = GameObject.FindGameObjectsWithTag("NPC").FirstOrDefault(n => n.GetComponent<AIContorller>() != null)) != null, 120));
+            monster = found;
+            return run;
+        }
+
+        /// <summary>The game's pools are static: their templates die with each run's objects, so they are emptied.</summary>
+        static void ResetPools()
         {
             BindingFlags flags = BindingFlags.Static | BindingFlags.NonPublic | BindingFlags.Public;
             typeof(MultiObjectManager).GetField("IsLoaded", flags).SetValue(null, false);
@@ -28,14 +36,7 @@ namespace Game.Tests
             typeof(SkillAreaPoolManager).GetField("SkillAreaPool", flags).SetValue(null, new ObjectPoolManager());
             typeof(MissilesPoolManager).GetField("pool", flags).SetValue(null, new ObjectPoolManager());
             Control_MonstersBufferStrip.BufferStripManage.Clear();
-            HostRun run = GateRun.Enter("Combat_Field");
-            GameObject found = null;
-            Assert.True(EngineLoop.RunUntil(() => (found = GameObject.FindGameObjectsWithTag("NPC").FirstOrDefault(n => n.GetComponent<AIContorller>() != null)) != null, 120));
-            monster = found;
-            return run;
         }
-
-        public static List<string> Trace = new List<string>();
 
         static IMRole Status(GameObject character)
         {
@@ -55,12 +56,9 @@ namespace Game.Tests
             {
                 IMRole player = Status(GateRun.Player), enemy = Status(monster);
                 int experience = player.Experience;
-                Trace.Clear();
+                // A skill takes a second; a key pressed before its end is dropped, as the last step of a combo.
                 for (int i = 0; i < 10 && !enemy.IsDead; i++)
-                {
                     run.Do("key J 2", "wait 70");
-                    Trace.Add(i + " P hp=" + player.CurHP + " fwd=" + GateRun.Player.GetComponent<CharCtr>().GetCharStateParams().IsCharForword + " x=" + GateRun.Player.transform.position + " clip=" + GateRun.Player.GetComponent<CharCtr>().GetCurrentPlayingAnimationClip() + " M hp=" + enemy.CurHP + " x=" + monster.transform.position + " clip=" + monster.GetComponent<CharCtr>().GetCurrentPlayingAnimationClip());
-                }
                 Assert.True(enemy.IsDead, "monster alive with HP " + enemy.CurHP);
                 Assert.True(player.CurHP < player.FightAttribute.LifeLimit, "the monster never hit back");
                 Assert.Contains("BattleHeader/TextBoold: " + player.CurHP + "/100", run.Output);
@@ -170,6 +168,72 @@ namespace Game.Tests
                 Dictionary<int, int> drops = LPlayerStatus.OneModelDropProps("Monster_Dummy_Drop");
                 Assert.Equal(new Dictionary<int, int> { { 4007, 1 } }, drops);
                 Assert.Empty(LPlayerStatus.OneModelDropProps("no_such_model"));
+            }
+        }
+
+        [Fact]
+        public void ABossFightStartsWithTheBossAndItsDeathGivesTheLicence()
+        {
+            ResetPools();
+            using (HostRun run = GateRun.Enter("Boss_Field"))
+            {
+                GameObject boss = GameObject.Find("BF_Boss");
+                IMRole enemy = Status(boss), player = Status(GateRun.Player);
+                Control_BossHP bar = AppUI.GetPage<Page_BattleUI>().BossHP;
+                Assert.True(EngineLoop.RunUntil(() => StatusManager.Instance.GStatus.InBoosBattle, 120), "no boss battle");
+                Assert.Equal(boss, bar.BossCtr.gameObject);
+                // Only its shell can be hit, and a hit there counts twice.
+                CharPartCtr shell = boss.GetComponentInChildren<CharPartCtr>();
+                Assert.Equal("Boss_Dummy_Shell", shell.CharPartEntity.Name);
+                Assert.False(boss.GetComponent<CharCtr>().roleEntity.MainBodyCanBeHit);
+                for (int i = 0; i < 10 && enemy.CurHP == enemy.FightAttribute.LifeLimit; i++)
+                    run.Do("key J 2", "wait 70");
+                int lost = enemy.FightAttribute.LifeLimit - enemy.CurHP;
+                Assert.True(lost >= 30, "a shell hit took " + lost);
+                for (int i = 0; i < 10 && !enemy.IsDead; i++)
+                    run.Do("key J 2", "wait 70");
+                Assert.True(enemy.IsDead);
+                Assert.False(StatusManager.Instance.GStatus.InBoosBattle);
+                Assert.Null(bar.BossCtr);
+                Assert.Contains(player.LicenseList, l => l.LicenseID == 3001);
+                Assert.True(run.RunUntilShown("BossBattleEnd/TimeInfo: Time:0:", 180));
+                Assert.Empty(Faults());
+                // The panel keeps the game paused until a key shows the licence; the pause is static game state.
+                LGame.Resume(null, true, true);
+            }
+        }
+
+        [Fact]
+        public void WalkingIntoTheLairBringsOutItsMonsters()
+        {
+            using (HostRun run = EnterField(out GameObject monster))
+            {
+                run.Do("key A 90");
+                // The field's monster and the lair's two, which come out near x -8.
+                Assert.True(EngineLoop.RunUntil(() => Object.FindObjectsOfType<AIContorller>().Length == 3, 120), "no monsters from the lair");
+                Assert.Equal(2, Object.FindObjectsOfType<AIContorller>().Count(a => a.transform.position.x < -6));
+                Assert.All(Object.FindObjectsOfType<AIContorller>(), a => Assert.Equal("Monster_Dummy", a.GetComponent<CharCtr>().m_RoleName));
+                Assert.Empty(Faults());
+            }
+        }
+
+        [Fact]
+        public void ARockFallsFromItsSpawnerOntoThePlayer()
+        {
+            ResetPools();
+            using (HostRun run = GateRun.Enter("Trap_Field"))
+            {
+                IMRole player = Status(GateRun.Player);
+                GameObjectBase rock = null;
+                Assert.True(EngineLoop.RunUntil(() => (rock = Object.FindObjectsOfType<GameObjectBase>().FirstOrDefault()) != null, 240), "no rock");
+                Assert.Equal("Falling_Rock", rock.GetMissleInfo().ObjectName);
+                float top = rock.transform.position.y;
+                Assert.True(EngineLoop.RunUntil(() => player.CurHP < 100, 120), "the rock missed");
+                Assert.True(!rock || rock.transform.position.y < top - 3f);
+                run.Do("wait 2");
+                Assert.False(rock);
+                // The game's shared caster of scene missiles has a CharCtr but no Animator: its LateUpdate fails each frame.
+                Assert.Empty(Faults().Where(e => !e.ToString().Contains("CharCtr.LateUpdate")));
             }
         }
     }

@@ -1,6 +1,7 @@
 using System;
 using System.IO;
 using System.Linq;
+using System.Runtime.CompilerServices;
 using Assets.Scripts.Model.Entity;
 using Assets.Scripts.Model.Logic;
 using Host;
@@ -9,6 +10,16 @@ using UnityEngine;
 
 namespace Game.Tests
 {
+    static class TestData
+    {
+        /// <summary>Each test run saves under a folder of its own.</summary>
+        [ModuleInitializer]
+        internal static void Init()
+        {
+            Environment.SetEnvironmentVariable("GAME_DATA_PATH", Path.Combine(Path.GetTempPath(), "game-tests-" + Environment.ProcessId));
+        }
+    }
+
     /// <summary>
     /// The program run as the host runs it: a scene loaded through the frame loop, script lines fed, the output kept.
     /// With a server, the game's addresses point at an in-process server stand-in on a free port.

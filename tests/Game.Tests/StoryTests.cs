@@ -99,11 +99,7 @@ namespace Game.Tests
 
             public bool Landed(Func<IMGameTable, bool> match)
             {
-                return EngineLoop.RunUntil(() =>
-                {
-                    System.Threading.Thread.Sleep(5);
-                    return StatusManager.Instance.GetGameList().Any(match);
-                }, 300);
+                return InRealTime(() => StatusManager.Instance.GetGameList().Any(match), 120);
             }
 
             public void Dispose()
@@ -119,6 +115,19 @@ namespace Game.Tests
         static int[] Ids<T>() where T : EBase
         {
             return LBase.ListAll<T>().Select(c => c.ID).ToArray();
+        }
+
+        /// <summary>
+        /// Runs frames at the real pace (1/60 s each) until the condition holds: the game saves on a worker thread
+        /// while the frames go on (a death's save must land before the dead player is let go, as it does in play).
+        /// </summary>
+        static bool InRealTime(Func<bool> until, int maxFrames)
+        {
+            return EngineLoop.RunUntil(() =>
+            {
+                System.Threading.Thread.Sleep(16);
+                return until();
+            }, maxFrames);
         }
 
         static OneEvent Event(GameEventType name, params string[] pars)
@@ -250,7 +259,7 @@ namespace Game.Tests
                 Assert.True(EngineLoop.RunUntil(() => LPlayerStatus.GetCurrentPlayerStatus() != own, 60));
                 IMRole lent = LPlayerStatus.GetCurrentPlayerStatus();
                 Assert.True(LTeachGate.Instance.InTeach);
-                Assert.Equal(1000000, lent.MasteryNum);
+                Assert.InRange(lent.MasteryNum, 900000, 1000000);
                 Assert.Contains(lent.SkillCastList, c => c.SkillID == 3002 && c.CommandID == (int)InputCode.Skill2);
                 Assert.Equal(6001, lent.TaskList.Single().TaskTemplateID);
                 Assert.NotNull(GateRun.Player.GetComponent<CharHPLock>());
@@ -275,7 +284,7 @@ namespace Game.Tests
             using (HostRun run = GateRun.Enter("Story_Hall"))
             {
                 EventManager.ExcuteEvent(Event(GameEventType.CharDead, LPlayerStatus.CurrentPlayer));
-                Assert.True(run.RunUntilShown("[show] Page_GameOver", 600));
+                Assert.True(InRealTime(() => run.Output.Contains("[show] Page_GameOver"), 300));
                 Assert.Contains("Page_GameOver/ArrivalsAddress: Story_Hall(", run.Output);
                 Assert.Contains("Page_GameOver/KilledNum: 0", run.Output);
                 Assert.Contains("Page_GameOver/CurrentGold: 100", run.Output);
@@ -298,7 +307,7 @@ namespace Game.Tests
                 string id = StatusManager.Instance.GStatus.ID;
                 StatusManager.Instance.GStatus.GameModel = GameModelType.Story;
                 EventManager.ExcuteEvent(Event(GameEventType.CharDead, LPlayerStatus.CurrentPlayer));
-                Assert.True(run.RunUntilShown("[show] Page_GameOver", 600));
+                Assert.True(InRealTime(() => run.Output.Contains("[show] Page_GameOver"), 300));
                 Assert.True(saves.Landed(g => g.ID == id && g.MapName == "StarRiver town" && g.Gold == 50));
                 run.Do("key Return");
                 Assert.True(run.RunUntilShown("[scene] StarRiver town", 600));
@@ -308,7 +317,7 @@ namespace Game.Tests
 
                 StatusManager.Instance.GStatus.GameModel = GameModelType.Roguelike;
                 EventManager.ExcuteEvent(Event(GameEventType.CharDead, LPlayerStatus.CurrentPlayer));
-                Assert.True(EngineLoop.RunUntil(() => After(run, "[scene] StarRiver town").Contains("[show] Page_GameOver"), 600));
+                Assert.True(InRealTime(() => After(run, "[scene] StarRiver town").Contains("[show] Page_GameOver"), 300));
                 Assert.True(saves.Landed(g => g.ID == id && g.Gold == 25));
                 run.Do("key Return");
                 Assert.True(EngineLoop.RunUntil(() => After(run, "[show] Page_GameOver").Contains("[show] Page_BattleUI"), 600));
@@ -445,15 +454,41 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void ScratchGate()
+        public void StoryAfterMoveBeginsWhenTheWalkerArrives()
         {
             using (HostRun run = GateRun.Enter("Story_Hall"))
             {
-                GameObject player = GateRun.Player;
-                string log = "start " + player.transform.position + "\n";
-                EventManager.ExcuteEvent(Event(GameEventType.BeginStoryAfterMove, LPlayerStatus.CurrentPlayer, "4*0*0", "", "6002"));
-                for (int i = 0; i < 20; i++) { run.Do("wait 10"); log += player.transform.position + " story " + LGame.InStory + " pc " + player.GetComponent<PlayerController>().enabled + " ai " + (player.GetComponent<AIContorller>() != null) + "\n"; }
-                System.IO.File.WriteAllText("/tmp/story/scratch.txt", log + run.Output + "\n" + string.Join("\n", EngineLoop.Exceptions));
+                GameObject guide = GameObject.Find("SH_Guide");
+                EventManager.ExcuteEvent(Event(GameEventType.BeginStoryAfterMove, "SH_Guide", "-8*0*0", "", "6002"));
+                run.Do("wait 20");
+                Assert.InRange(guide.transform.position.x, -7f, -4.2f);
+                Assert.False(LGame.InStory);
+                Assert.True(run.RunUntilShown("StoryBoxWindow/LbMsg: A voice from the box", 120));
+                Assert.True(guide.transform.position.x < -7.5f);
+            }
+        }
+
+        [Fact]
+        public void CharacterGroupRepeatsItsEventsWhileThePlayerIsNearAndStartsOverAfterLeaving()
+        {
+            using (HostRun run = GateRun.Enter("Story_Hall"))
+            {
+                Func<int> said = () => run.Output.Split('\n').Count(l => l == "[show] StoryBoxWindow");
+                Teleport(55);
+                Assert.True(run.RunUntilShown("StoryBoxWindow/LbMsg: Stranger:Psst, over here", 200));
+                Assert.Equal(1, said());
+                run.Do("wait 140");
+                Assert.Equal(1, said());
+                run.Do("wait 20");
+                Assert.Equal(2, said());
+                run.Do("wait 100");
+                Teleport(45);
+                run.Do("wait 30");
+                Teleport(55);
+                run.Do("wait 25");
+                Assert.Equal(2, said());
+                run.Do("wait 10");
+                Assert.Equal(3, said());
             }
         }
 

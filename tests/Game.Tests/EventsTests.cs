@@ -1,0 +1,309 @@
+using System.Collections.Generic;
+using System.Linq;
+using System.Reflection;
+using Assets.Scripts.Model;
+using Assets.Scripts.Model.DAL;
+using Assets.Scripts.Model.Entity;
+using Assets.Scripts.Model.InstanceModel;
+using Assets.Scripts.Model.Logic;
+using UnityEngine;
+using Xunit;
+
+namespace Game.Tests
+{
+    /// <summary>Game events and conditions, tasks, doors and switches, rest points, warps, the map (J19, J20, J21).</summary>
+    public class EventsTests
+    {
+        /// <summary>The town (StarRiver town) entered with a new game, the UI list pools made afresh.</summary>
+        static HostRun Town()
+        {
+            BindingFlags flags = BindingFlags.Static | BindingFlags.NonPublic;
+            typeof(MultiObjectManager).GetField("IsLoaded", flags).SetValue(null, false);
+            typeof(MultiObjectManager).GetField("UIMultiObjectManager", flags).SetValue(null, new ObjectPoolManager());
+            return GateRun.Enter("StarRiver town");
+        }
+
+        static GameObject Obj(string name)
+        {
+            return LMapStatus.GetCurrentGateController().allObjList[name];
+        }
+
+        /// <summary>The x of a town place: x units right of the town's start.</summary>
+        static float At(float x)
+        {
+            return Obj("ST_PlayerBorn").transform.position.x + x;
+        }
+
+        /// <summary>Puts the player on the ground x units right of the town's start and lets the camera and the objects near it catch up.</summary>
+        static void Teleport(HostRun run, float x)
+        {
+            GateRun.Player.transform.position = new Vector3(At(x), 0.05f, 0);
+            run.Do("wait 60");
+        }
+
+        /// <summary>A new game whose current player has a status (RoleID 540) and, with body, an object in the scene.</summary>
+        static IMRole NewPlayer(bool body)
+        {
+            StatusManager.Instance.CreateNewStatus();
+            IMRole role = new IMRole { Name = LPlayerStatus.CurrentPlayer, RoleID = 540 };
+            StatusManager.Instance.GStatus.RoleStatusList.Add(role);
+            LPlayerStatus.player = null;
+            if (body)
+                new GameObject(LPlayerStatus.CurrentPlayer);
+            return role;
+        }
+
+        static EGateGameEvent Event(int index, GameEventType name, string par)
+        {
+            return new EGateGameEvent { IndexID = index, EventName = name, Paramet1 = par };
+        }
+
+        [Fact]
+        public void ALeverTurnsTheSwitchThatOpensTheDoorBehindIt()
+        {
+            using (HostRun run = Town())
+            {
+                IMRole role = LPlayerStatus.GetCurrentPlayerStatus();
+                double gold = role.Gold;
+                Assert.Contains(StatusManager.Instance.GStatus.RandomLockList, l => l.EntityID == 5001 && new[] { l.Num1, l.Num2, l.Num3, l.Num4 }.All(n => n >= 0 && n <= 9));
+                run.Do("key D 60", "wait 5", "key R", "wait 90");
+                Assert.Equal(1, Obj("EV_Switch1").GetComponent<SwitchObjCtr>().CurrentStep);
+                Assert.Equal(1, Obj("EV_Door1").GetComponent<DoorObj>().CurrentStep);
+                Assert.Equal(gold + 25, role.Gold);
+                Assert.Contains("BottomNotificationBox/LbMsg: item_1+25##", run.Output);
+                Assert.Equal(1, LMapStatus.FindObjectStatus<IMObjectBase>("EV_Door1").Tag);
+                run.Do("wait 30", "key R", "wait 90");
+                Assert.Equal(1, Obj("EV_Switch1").GetComponent<SwitchObjCtr>().CurrentStep);
+                Assert.Equal(gold + 25, role.Gold);
+                Assert.Empty(EngineLoop.Exceptions);
+            }
+        }
+
+        [Fact]
+        public void ATaskIsTakenCountedAndRewardedAtItsGiver()
+        {
+            using (HostRun run = Town())
+            {
+                IMRole role = LPlayerStatus.GetCurrentPlayerStatus();
+                double gold = role.Gold;
+                run.Do("key D 20", "wait 5", "key R", "wait 5");
+                IMRoleTask task = role.TaskList.Single(t => t.TaskTemplateID == 5001);
+                Assert.Equal(IMRoleTaskState.Progress, task.State);
+                Obj("EV_Dummy").GetComponent<CharCtr>().CharDead(GateRun.Player);
+                run.Do("wait 30");
+                Assert.Equal(IMRoleTaskState.Completed, task.State);
+                Assert.Equal(1, task.ExcuteList.Single().TargetNum);
+                Assert.Equal(gold, role.Gold);
+                run.Do("key R", "wait 5");
+                Assert.Equal(IMRoleTaskState.GetRewards, task.State);
+                Assert.Equal(gold + 100, role.Gold);
+                run.Do("wait 30", "key R", "wait 5");
+                Assert.Equal(gold + 100, role.Gold);
+                Assert.Single(role.TaskList, t => t.TaskTemplateID == 5001);
+            }
+        }
+
+        [Fact]
+        public void TheArchiveEventOpensTheArchivePage()
+        {
+            using (HostRun run = new HostRun("GateLoading", server: false))
+            {
+                Assert.True(run.RunUntilShown("[show] Page_Main"));
+                EventManager.ExcuteEvent(new OneEvent { Name = GameEventType.OpenSaveGame });
+                Assert.True(run.RunUntilShown("[show] Page_Archive", 10));
+            }
+        }
+
+        [Fact]
+        public void ARestPointOpensTheRestMenuWhoseTransferWarpsToTheOtherRestPoint()
+        {
+            using (HostRun run = Town())
+            {
+                GameObject player = GateRun.Player;
+                // The town's first rest door was opened on an earlier visit.
+                EventProcessor.OpenTheDoor(new OneEvent("ST_Door1"));
+                Teleport(run, 68);
+                Assert.True(player.GetComponent<PlayerController>().InRestPoint);
+                int from = run.Output.Length;
+                run.Do("key R", "wait 5");
+                Assert.Contains("[show] Page_Rest", run.Output.Substring(from));
+                Assert.Equal(1, Obj("EV_RestDoor2").GetComponent<DoorObj>().CurrentStep);
+                Assert.Contains(LMapStatus.GetCurrentStageStatus().ObjectStatusList, o => o.Name == "EV_RestDoor2" && o.Tag == 1 && o.Value == "rest_3");
+                run.Do("key S", "key S", "key S", "key Return", "wait 5");
+                string shown = run.Output.Substring(from);
+                Assert.Contains("[show] Page_SelectRest", shown);
+                Assert.Contains("/StarRiver town*rest__43000021/Bg/Text: (1)", shown);
+                Assert.Contains("/starriver town*ST_Door1/Bg/Text: (2)", shown);
+                run.Do("key S", "key Return");
+                Assert.True(EngineLoop.RunUntil(() => Mathf.Abs(player.transform.position.x - At(40)) < 0.1f, 300), "at " + player.transform.position);
+                run.Do("wait 90");
+                Assert.False(LGame.IsPaused);
+                Assert.True(player.GetComponent<PlayerController>().enabled);
+                Assert.Empty(EngineLoop.Exceptions);
+            }
+        }
+
+        [Fact]
+        public void TheMapShowsTheBlockPansZoomsAndTeleportsBetweenTheRestDoors()
+        {
+            using (HostRun run = Town())
+            {
+                GameObject player = GateRun.Player;
+                EventProcessor.OpenTheDoor(new OneEvent("ST_Door1"));
+                EventProcessor.OpenTheDoor(new OneEvent("EV_RestDoor2"));
+                Teleport(run, 38);
+                Assert.Contains("Page_BattleUI/MiniMap/TextMapName: " + LLanguageInfo.GetValue("ui_3") + ":(1)", run.Output);
+                List<IMMapGrid> grids = LMapStatus.GetCurrentStageStatus().MapGridList;
+                Assert.Contains(grids, g => g.HaveBeenTo && g.StartX <= At(38) && At(38) < g.StartX + g.Width);
+                Assert.DoesNotContain(grids, g => g.HaveBeenTo && g.StartX > At(60));
+
+                EventManager.ExcuteEvent(new OneEvent { Name = GameEventType.OpenPage, Params = { "Page_MaxMap" } });
+                Assert.True(run.RunUntilShown("[show] Page_MaxMap", 10));
+                Camera map = LWeather.GetGateCamera().GetComponent<GamePlayCameraCtr>().MaxMapCamera;
+                Assert.Equal(At(38), map.transform.position.x, 1);
+                run.Do("key J 2");
+                Assert.Equal(At(18), map.transform.position.x, 1);
+                run.Do("key O 3");
+                Assert.Equal(22f, map.orthographicSize);
+                run.Do("key P 10");
+                Assert.Equal(20f, map.orthographicSize);
+                run.Do("key Return");
+                Assert.True(EngineLoop.RunUntil(() => !LGame.IsPaused && Mathf.Abs(player.transform.position.x - At(70)) < 0.1f, 300), "at " + player.transform.position);
+                Assert.Contains("[show] Page_BattleUI", run.Output.Substring(run.Output.LastIndexOf("[show] Page_MaxMap")));
+                Assert.Empty(EngineLoop.Exceptions);
+            }
+        }
+
+        [Fact]
+        public void TransportTriggersSendThePlayerWithinTheTownAndToAnotherGate()
+        {
+            using (HostRun run = Town())
+            {
+                GameObject player = GateRun.Player;
+                Teleport(run, 18);
+                run.Do("key D 30");
+                Assert.True(EngineLoop.RunUntil(() => !LGame.IsPaused && Mathf.Abs(player.transform.position.x - At(50)) < 0.1f, 300), "at " + player.transform.position);
+                Teleport(run, 22.5f);
+                run.Do("key D 20");
+                Assert.True(EngineLoop.RunUntil(() => LMapStatus.CurrentGateName == "Silent_Creek" && !LMapStatus.InGateChange, 600));
+                Assert.Equal(5f, player.transform.position.x, 1);
+                Assert.False(LGame.IsPaused);
+                Assert.Empty(EngineLoop.Exceptions);
+            }
+        }
+
+        [Fact]
+        public void WalkingIntoTheNextGateMakesItCurrentLoadsItsNeighboursAndUnloadsTheFarOnes()
+        {
+            using (HostRun run = GateRun.Enter("EV_Outpost"))
+            {
+                GameObject player = GateRun.Player;
+                // Only ChangeGate loads neighbours in the code: the first ones are loaded here.
+                LMapStatus.LoadAroundGate(LMapStatus.GetCurrentGateController(), 0f, null);
+                Assert.True(EngineLoop.RunUntil(() => LMapStatus.LoadedGateList.Contains("StarRiver town"), 600));
+                run.Do("wait 60");
+                Assert.Equal(306f, player.transform.position.x, 1);
+                Assert.Equal("EV_Outpost", LMapStatus.CurrentGateName);
+
+                run.Do("key A 150");
+                Assert.Equal("StarRiver town", LMapStatus.CurrentGateName);
+                Assert.Equal("StarRiver town", LMapStatus.GetCurrentGateController().name);
+                Assert.True(EngineLoop.RunUntil(() => LMapStatus.LoadedGateList.Contains("Silent_Creek"), 600));
+                run.Do("wait 10");
+                Assert.Null(GameObject.Find("EV_Outpost_Root"));
+                Assert.Equal(new[] { "Silent_Creek", "StarRiver town" }, LMapStatus.LoadingAndLoadedGateList.OrderBy(n => n).ToArray());
+                Assert.Contains("[scene] Silent_Creek", run.Output);
+                Assert.True(player.transform.position.x < 300);
+                Assert.Empty(EngineLoop.Exceptions);
+            }
+        }
+
+        [Fact]
+        public void EventsRunInIndexOrderAndAFailingOneDoesNotStopTheRest()
+        {
+            using (HostRun run = new HostRun("GateLoading", server: false))
+            {
+                IMRole role = NewPlayer(false);
+                List<EGateGameEvent> events = new List<EGateGameEvent>
+                {
+                    Event(3, GameEventType.TasksFailed, "5001"),
+                    Event(1, GameEventType.ReceiveTasks, "5001"),
+                    Event(2, GameEventType.OpenTheDoor, ""),
+                    Event(4, GameEventType.GetGold, "50"),
+                };
+                List<string> errors = new List<string>();
+                Application.LogCallback log = (text, trace, type) => { if (type == LogType.Error) errors.Add(text); };
+                Application.logMessageReceived += log;
+                EventManager.ExcuteAllEvent(events, null);
+                Application.logMessageReceived -= log;
+                Assert.Equal(IMRoleTaskState.Failure, role.TaskList.Single().State);
+                Assert.Equal(350.0, role.Gold);
+                Assert.StartsWith("执行游戏事件出错:OpenTheDoor", errors.Single());
+            }
+        }
+
+        [Fact]
+        public void AConditionThatFailsFailsTheList()
+        {
+            using (HostRun run = new HostRun("GateLoading", server: false))
+            {
+                List<EGameCondition> conditions = new List<EGameCondition>
+                {
+                    new EGameCondition { SystemVariable = SystemParams.UnreceivedTask, CompareType = "contains", TargetValue = "5001" },
+                    new EGameCondition { SystemVariable = SystemParams.PlayerGold, CompareType = "GreaterAndEqual", TargetValue = "500" },
+                };
+                NewPlayer(false);
+                Assert.False(ConditionsManager.AllConditionsAgreedEx(conditions));
+                NewPlayer(true).Gold = 500;
+                Assert.True(ConditionsManager.AllConditionsAgreedEx(conditions));
+                LPlayerTaskStatus.TaskReceive(LBase.Get<ETask>(5001));
+                Assert.False(ConditionsManager.AllConditionsAgreedEx(conditions));
+                Assert.True(ConditionsManager.AllConditionsAgreed(new List<OneConditions>()));
+            }
+        }
+
+        [Fact]
+        public void AKillStepIsCountedOncePerKillOfItsMonster()
+        {
+            using (HostRun run = new HostRun("GateLoading", server: false))
+            {
+                IMRole role = NewPlayer(false);
+                ETask task = LBase.Get<ETask>(5001);
+                LPlayerTaskStatus.TaskReceive(task);
+                LPlayerTaskStatus.TaskReceive(task);
+                IMRoleTaskExcute step = role.TaskList.Single().ExcuteList.Single();
+                foreach (string killed in new[] { "Monster_Other", "Monster_Dummy", "monster_dummy" })
+                {
+                    TaskContext context = new TaskContext();
+                    context.SetParamsValue(TaskExcuteType.KillMonster.ToString(), killed);
+                    LPlayerTaskStatus.TaskExcuteSweep(context, TaskExcuteType.KillMonster);
+                }
+                Assert.Equal(1, step.TargetNum);
+                Assert.Equal("Monster_Dummy", step.TargetValue);
+                Assert.Equal(IMRoleTaskState.Progress, role.TaskList.Single().State);
+            }
+        }
+
+        [Fact]
+        public void ObjectStatesAreKeptWhenTheGateLoadsAgain()
+        {
+            using (HostRun run = Town())
+            {
+                IMRole role = LPlayerStatus.GetCurrentPlayerStatus();
+                EventProcessor.OpenTheDoor(new OneEvent("EV_Door1"));
+                run.Do("wait 90");
+                double gold = role.Gold;
+                Obj("EV_Totem").GetComponent<ObjStatus>().Die();
+                LMapStatus.EnterGate("StarRiver town");
+                Assert.True(EngineLoop.RunUntil(() => LMapStatus.InGateChange, 300));
+                Assert.True(EngineLoop.RunUntil(() => !LMapStatus.InGateChange, 600));
+                run.Do("wait 90");
+                DoorObj door = Obj("EV_Door1").GetComponent<DoorObj>();
+                Assert.Equal(1, door.CurrentStep);
+                Assert.Equal(gold, role.Gold);
+                Assert.False(Obj("EV_Totem"));
+                Assert.Equal(0, Obj("EV_Switch1").GetComponent<SwitchObjCtr>().CurrentStep);
+            }
+        }
+    }
+}

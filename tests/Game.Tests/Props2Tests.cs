@@ -1,0 +1,447 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Text.RegularExpressions;
+using Assets.Scripts;
+using Assets.Scripts.Model;
+using Assets.Scripts.Model.DAL;
+using Assets.Scripts.Model.Entity;
+using Assets.Scripts.Model.InstanceModel;
+using Assets.Scripts.Model.Logic;
+using Lemon;
+using UnityEngine;
+using Xunit;
+
+namespace Game.Tests
+{
+    /// <summary>
+    /// Chips, weapons, clothes and the prop info box in a gate, breaking objects, skill and weapon strengthening,
+    /// equipment intensifying and skill mastery (J14 to J16, J18), through the program's pages and objects. The gate is
+    /// Props_Yard (a crate and a barrel in a slash's reach of the start, a door behind it).
+    /// </summary>
+    public class Props2Tests
+    {
+        /// <summary>Enters Props_Yard; the pick-ups of earlier runs (a static list their OnDestroy empties) are let go.</summary>
+        static HostRun Enter()
+        {
+            PropsTests.ResetUIPool();
+            PropsTrigger.AllPropsTrigger.Clear();
+            return GateRun.Enter("Props_Yard");
+        }
+
+        /// <summary>Exceptions of the run outside the map marks (GateMapMarkCtr has no map art).</summary>
+        static List<Exception> Faults()
+        {
+            return EngineLoop.Exceptions.Where(e => !e.ToString().Contains("GateMap")).ToList();
+        }
+
+        static IMRole Status
+        {
+            get { return LPlayerStatus.GetCurrentPlayerStatus(); }
+        }
+
+        static int[] Chips()
+        {
+            return Status.ListMChips().Select(c => c.PropsID).ToArray();
+        }
+
+        static PropsTrigger[] Dropped(int propsID)
+        {
+            return PropsTrigger.AllPropsTrigger.Where(c => c && c.PropsID == propsID).ToArray();
+        }
+
+        static void Install(int propsID)
+        {
+            LPlayerStatus.ChangeEquipment(LPlayerPropsStatus.GetProps(propsID, 1).ID, EquipmentSlot.MChip);
+        }
+
+        /// <summary>Runs until the output holds text once more than now (false after maxFrames).</summary>
+        static bool ShownAgain(HostRun run, string text, Action act, int maxFrames = 150)
+        {
+            int count = Regex.Matches(run.Output, Regex.Escape(text)).Count;
+            act();
+            return EngineLoop.RunUntil(() => Regex.Matches(run.Output, Regex.Escape(text)).Count > count, maxFrames);
+        }
+
+        /// <summary>Drops a prop at the player's feet and runs until it has fallen back there with its info box shown.</summary>
+        static PropsTrigger DropAtPlayer(HostRun run, int propsID, bool forSale = false)
+        {
+            GameObject drop = LPlayerStatus.CreateDropPropsModel(GateRun.Player, propsID, 1);
+            drop.GetComponent<PropsTrigger>().IsItForSale = forSale;
+            PropInfoBoxWindow box = AppUI.GetWindow<PropInfoBoxWindow>();
+            run.Do("wait 90");
+            Assert.True(EngineLoop.RunUntil(() => drop.transform.position.y < 0.3f && box.gameObject.activeSelf && box.TargetObj == drop, 60), "no info box for " + propsID);
+            return drop.GetComponent<PropsTrigger>();
+        }
+
+        static void Event(GameEventType name, params string[] pars)
+        {
+            EventManager.ExcuteEvent(new OneEvent { Name = name, Params = pars.ToList() });
+        }
+
+        [Fact]
+        public void AChipIsUninstalledFromTheMenuAndDropped()
+        {
+            using (HostRun run = Enter())
+            {
+                Install(4003);
+                Install(4005);
+                run.Do("key Escape");
+                Assert.True(run.RunUntilShown("[show] Page_PlayerInfo", 10));
+                run.Do("key Return");
+                Assert.True(run.RunUntilShown("[show] Page_Mchip", 10));
+                run.Do("wait 2");
+                Assert.Contains("Page_Mchip/MagicChipTotalPow: 8/10", run.Output);
+                run.Do("key Return", "wait 2");
+                Assert.Contains("TextContent: ui_61", run.Output);
+                run.Do("key Return", "wait 20");
+                Assert.Equal(new[] { 4005 }, Chips());
+                Assert.Single(Dropped(4003));
+                Assert.DoesNotContain(Status.PropsList, c => c.PropID == 4003);
+                Assert.Contains("Page_Mchip/TextPowTJ: 5/10", run.Output);
+                Assert.Empty(Faults());
+            }
+        }
+
+        [Fact]
+        public void ADroppedChipIsInstalledWithinThePowerLimit()
+        {
+            using (HostRun run = Enter())
+            {
+                Install(4003);
+                DropAtPlayer(run, 4013);
+                run.Do("key R 2");
+                Assert.True(run.RunUntilShown("[show] Page_MchipChage", 10), string.Join("\n", Faults()));
+                // The new chip's place: 3 + 9 is past the limit of 10.
+                run.Do("wait 2", "key Return", "wait 2");
+                Assert.Contains("LbMsg: ui_58", run.Output);
+                Assert.Equal(new[] { 4003 }, Chips());
+                // In place of the installed one: 9 fits.
+                run.Do("key A", "key Return", "wait 2");
+                Assert.Contains("TextContent: ui_62", run.Output);
+                run.Do("key Return", "wait 30");
+                Assert.Equal(new[] { 4013 }, Chips());
+                Assert.Empty(Dropped(4013));
+                Assert.Single(Dropped(4003));
+                Assert.False(LGame.IsStop);
+                Assert.Empty(Faults());
+            }
+        }
+
+        [Fact]
+        public void AChipForSaleIsBoughtOnlyWithTheGold()
+        {
+            using (HostRun run = Enter())
+            {
+                Status.Gold = 50;
+                DropAtPlayer(run, 4005, true);
+                run.Do("key R 2", "wait 2");
+                Assert.Contains("LbMsg: ui_1181", run.Output);
+                Assert.DoesNotContain("[show] Page_MchipChage", run.Output);
+
+                Status.Gold = 100;
+                run.Do("key R 2");
+                Assert.True(run.RunUntilShown("[show] Page_MchipChage", 10));
+                run.Do("wait 2", "key Return", "wait 30");
+                Assert.Equal(new[] { 4005 }, Chips());
+                Assert.Equal(40, Status.Gold);
+                Assert.Empty(Dropped(4005));
+                Assert.Empty(Faults());
+            }
+        }
+
+        [Fact]
+        public void HoldingTheKeySellsADropAndATapPicksItUp()
+        {
+            using (HostRun run = Enter())
+            {
+                double gold = Status.Gold;
+                DropAtPlayer(run, 4003);
+                // A fifth of the price (50) after 1.3 s.
+                run.Do("key R 90", "wait 2");
+                Assert.Equal(gold + 10, Status.Gold);
+                Assert.Empty(Dropped(4003));
+                Assert.Contains("LbMsg: item_1 +10", run.Output);
+                Assert.DoesNotContain(Status.PropsList, c => c.PropID == 4003);
+
+                DropAtPlayer(run, 4007);
+                run.Do("key R 2", "wait 2");
+                Assert.Equal(1, Status.PropsList.Single(c => c.PropID == 4007).Num);
+                Assert.Empty(Dropped(4007));
+                Assert.Equal(gold + 10, Status.Gold);
+                Assert.Empty(Faults());
+            }
+        }
+
+        [Fact]
+        public void SideWeaponsFillAnEmptySlotOrSwapTheOldOneOut()
+        {
+            using (HostRun run = Enter())
+            {
+                DropAtPlayer(run, 4010);
+                run.Do("key R 2");
+                Assert.True(run.RunUntilShown("[show] Page_WeaponChage", 10));
+                run.Do("wait 2", "key Return", "wait 30");
+                Assert.Equal(new[] { 4010, 0 }, Status.OtherWeaponList.Select(c => c.PropsID).ToArray());
+                Assert.Empty(Dropped(4010));
+                Assert.False(LGame.IsStop);
+
+                DropAtPlayer(run, 4011);
+                Assert.True(ShownAgain(run, "[show] Page_WeaponChage", () => run.Do("key R 2"), 10));
+                run.Do("wait 2", "key Return", "wait 2");
+                Assert.Contains("TextContent: ui_116", run.Output);
+                run.Do("key Return", "wait 30");
+                Assert.Equal(new[] { 4011, 0 }, Status.OtherWeaponList.Select(c => c.PropsID).ToArray());
+                Assert.Empty(Dropped(4011));
+                Assert.Single(Dropped(4010));
+                Assert.Empty(Faults());
+            }
+        }
+
+        [Fact]
+        public void TheMainWeaponIsSwappedAndTheOldOneDropped()
+        {
+            using (HostRun run = Enter())
+            {
+                DropAtPlayer(run, 4002);
+                Event(GameEventType.OpenPage, "Page_MainWeaponChage");
+                Assert.True(run.RunUntilShown("[show] Page_MainWeaponChage", 10));
+                run.Do("wait 2", "key Return", "wait 2");
+                Assert.Contains("TextContent: ui_116", run.Output);
+                run.Do("key Return", "wait 30");
+                Assert.Equal(4002, Status.EquipmentList.Single(c => c.Slot == EquipmentSlot.Weapon).PropsID);
+                Assert.Empty(Dropped(4002));
+                Assert.Single(Dropped(118));
+                Assert.DoesNotContain(Status.PropsList, c => c.PropID == 118 || c.PropID == 4002);
+                Assert.False(GateRun.Player.transform.Find("Lachesis_weapon_GP01").gameObject.activeSelf);
+                Assert.Empty(Faults());
+            }
+        }
+
+        [Fact]
+        public void TheEquipmentPageShowsTheShortcutAndTheWeapons()
+        {
+            using (HostRun run = Enter())
+            {
+                LPlayerStatus.EquipmentOtherWeapon(Status, 4010);
+                run.Do("key Escape");
+                Assert.True(run.RunUntilShown("[show] Page_PlayerInfo", 10));
+                run.Do("key S", "key Return");
+                Assert.True(run.RunUntilShown("[show] Page_Equipment", 10));
+                run.Do("wait 2");
+                Assert.Contains("Page_Equipment/Prop1Info/TextName: item_6", run.Output);
+                Assert.Contains("Page_Equipment/Prop2Info/TextName: Props_118", run.Output);
+                Assert.Contains("Page_Equipment/Prop3Info/TextName: item_4010", run.Output);
+                Assert.DoesNotContain("Prop4Info/TextName", run.Output);
+                Assert.Empty(Faults());
+            }
+        }
+
+        [Fact]
+        public void ClothesAndHairColourChangeOnTheClothesPage()
+        {
+            using (HostRun run = Enter())
+            {
+                Transform player = GateRun.Player.transform;
+                Assert.True(player.Find("Lachesis_Hair_lachesis_hair_01").gameObject.activeSelf);
+                Event(GameEventType.OpenPage, "Page_ClothesChange");
+                Assert.True(run.RunUntilShown("[show] Page_ClothesChange", 10));
+                // Hair row: the second owned hair (396); colour row below it: purple; outfit row below: 395.
+                run.Do("wait 2", "key D", "key Return", "wait 2");
+                Assert.Equal(396, Status.EquipmentList.Single(c => c.Slot == EquipmentSlot.Hair).PropsID);
+                Assert.True(player.Find("Lachesis_Hair_lachesis_hair_horn").gameObject.activeSelf);
+                Assert.False(player.Find("Lachesis_Hair_lachesis_hair_01").gameObject.activeSelf);
+                run.Do("key S", "key Return", "wait 2");
+                Assert.Equal(HairColor.Purple, Status.HairColor);
+                Color hair = player.Find("Lachesis_Hair_lachesis_hair_horn").GetComponent<SkinnedMeshRenderer>().materials[0].GetColor("_Color");
+                Assert.Equal(new Color(161 / 255f, 4 / 255f, 153 / 255f, 1), hair);
+                run.Do("key S", "key Return", "wait 2");
+                Assert.Equal(395, Status.EquipmentList.Single(c => c.Slot == EquipmentSlot.Fashion).PropsID);
+                Assert.True(player.Find("Lachesis_Fashion_lachesis_clothes_penguin").gameObject.activeSelf);
+                Assert.True(Status.PropsList.Any(c => c.PropID == 393) && Status.PropsList.Any(c => c.PropID == 394));
+                run.Do("key Escape", "wait 2");
+                Assert.False(GateRun.Player.GetComponent<CharCtr>().IsPause);
+                Assert.Empty(Faults());
+            }
+        }
+
+        [Fact]
+        public void APickedRewardOpensItsDoor()
+        {
+            using (HostRun run = Enter())
+            {
+                DoorObj door = LMapStatus.GetCurrentGateController().allObjList["PY_Door"].GetComponent<DoorObj>();
+                // A material is dropped at the player.
+                Event(GameEventType.OpenMchipSelect, "4007|4003", "PY_Door");
+                Assert.True(run.RunUntilShown("[show] Page_MchipSelectOne", 10));
+                Assert.True(LGame.IsStop);
+                run.Do("wait 2", "key Return", "wait 2");
+                Assert.Single(Dropped(4007));
+                Assert.Equal(1, door.CurrentStep);
+                Assert.False(LGame.IsStop);
+
+                // A chip goes to the chip page; the door opens once it is installed.
+                door.Step(0);
+                Assert.True(ShownAgain(run, "[show] Page_MchipSelectOne", () => Event(GameEventType.OpenMchipSelect, "4007|4003", "PY_Door"), 10));
+                run.Do("wait 2", "key S", "key Return");
+                Assert.True(run.RunUntilShown("[show] Page_MchipChage", 10));
+                Assert.Equal(0, door.CurrentStep);
+                run.Do("wait 2", "key Return", "wait 30");
+                Assert.Equal(new[] { 4003 }, Chips());
+                Assert.Equal(1, door.CurrentStep);
+                Assert.False(LGame.IsStop);
+                Assert.Empty(Faults());
+            }
+        }
+
+        [Fact]
+        public void SlashesBreakTheCrateAndTheBarrelWhichDrop()
+        {
+            using (HostRun run = Enter())
+            {
+                GateController gate = LMapStatus.GetCurrentGateController();
+                GameObject crate = gate.allObjList["BreakItem_1"], barrel = gate.allObjList["PY_Barrel"];
+                // The slash breaks scene items up to break level 1.
+                EModelEvents slash = LBase.Get<EModelEvents>(3001);
+                int level = slash.RangeParam5;
+                slash.RangeParam5 = 1;
+                try
+                {
+                    run.Do("key J 2", "wait 70");
+                    Assert.False(barrel);
+                    Assert.Single(Dropped(4007));
+                    Assert.True(crate);
+                    Assert.Equal(1, crate.GetComponent<BreakItemCtr>().HP);
+                    run.Do("key J 2", "wait 70");
+                    Assert.False(crate);
+                    Assert.Equal(3, Dropped(4007).Length);
+                    Assert.True(LMapStatus.FindObjectStatus<IMObjectBase>("PY_Barrel", "").IsDead);
+                    Assert.Equal(0, LMapStatus.FindObjectStatus<IMObjectBase>("BreakItem_1", "").Tag);
+                    Assert.Empty(Faults());
+                }
+                finally
+                {
+                    slash.RangeParam5 = level;
+                }
+            }
+        }
+
+        [Fact]
+        public void SkillsAndWeaponsAreStrengthenedWithGold()
+        {
+            using (HostRun run = Enter())
+            {
+                IMRole status = Status;
+                LPlayerStatus.ChangeEquipment(LPlayerPropsStatus.GetProps(4002, 1).ID, EquipmentSlot.Weapon);
+                IMRoleSkillCast skill = new IMRoleSkillCast { SkillID = 4001, IsInherentSkills = true, CurrentUse = 49 };
+                status.SkillCastList.Add(skill);
+                IMRoleEquipmentUpgrade sword = status.EquipmentUpgradeList.Single(c => c.PropsSignal == "sword");
+                sword.CurrentUse = 199;
+                status.Gold = 10;
+                int attack = status.FightAttribute.Attack;
+                UIUtility.OpenWindow(true);
+                AppUI.GetWindow<PagesWindow>().ShowPage("Page_Strengthen", false);
+                run.Do("wait 1", "key S", "key Return");
+                Assert.True(run.RunUntilShown("[show] Page_StrengthenDetail", 10));
+                // Level 1 of the skill costs 50: the press spends the last one.
+                run.Do("wait 2", "key Return", "wait 2");
+                Assert.Equal(1, skill.Level);
+                Assert.Equal(9, status.Gold);
+                Assert.Contains("Page_StrengthenDetail/BFB: 20.00%", run.Output);
+
+                // The weapons' entry (opened as its menu item does: the key that opens a page again also reaches it).
+                run.Do("key Escape", "wait 2");
+                Assert.True(ShownAgain(run, "[show] Page_StrengthenDetail", () => AppUI.GetWindow<PagesWindow>().ShowPage("Page_StrengthenDetail", false, "equipmen"), 10));
+                // Level 2 of the sword costs 200 and adds a quarter of the weapon's attack (14).
+                run.Do("wait 2", "key Return", "wait 2");
+                Assert.Equal(2, sword.Level);
+                Assert.Equal(0.25f, sword.AttackAddition);
+                Assert.Equal(attack + 3, status.FightAttribute.Attack);
+                Assert.Equal(8, status.Gold);
+                UIUtility.CloseWindow(true);
+                Assert.Empty(Faults());
+            }
+        }
+
+        [Fact]
+        public void IntensifyingNeedsGoldAndMaterialsAndStopsAtLevelSeven()
+        {
+            using (HostRun run = Enter())
+            {
+                IMRole status = Status;
+                IMRoleEquipment sword = LPlayerStatus.ChangeEquipment(LPlayerPropsStatus.GetProps(4002, 1).ID, EquipmentSlot.Weapon);
+                LPlayerPropsStatus.GetProps(4007, 1);
+                // Level 1: 2 materials and 100 gold (price 100 x 0.5 x 2^1).
+                status.Gold = 500;
+                LPlayerPropsStatus.IntensifyEquipment(true, null, sword, 4007);
+                Assert.Equal(0, sword.Level);
+                LPlayerPropsStatus.GetProps(4007, 1);
+                status.Gold = 99;
+                LPlayerPropsStatus.IntensifyEquipment(true, null, sword, 4007);
+                Assert.Equal(0, sword.Level);
+                status.Gold = 100;
+                int attack = sword.Attribute.Attack;
+                LPlayerPropsStatus.IntensifyEquipment(true, null, sword, 4007);
+                Assert.Equal(1, sword.Level);
+                Assert.Equal(0, status.Gold);
+                Assert.DoesNotContain(status.PropsList, c => c.PropID == 4007);
+                Assert.Equal(attack + 2, sword.Attribute.Attack);
+                Assert.Equal(new[] { "Sunder" }, sword.IntensifyLevelMaterialLog.ToArray());
+
+                // Level 2: 4 materials and 200 gold.
+                LPlayerPropsStatus.GetProps(4007, 6);
+                status.Gold = 300;
+                LPlayerPropsStatus.IntensifyEquipment(true, null, sword, 4007);
+                Assert.Equal(2, sword.Level);
+                Assert.Equal(100, status.Gold);
+                Assert.Equal(2, status.PropsList.Single(c => c.PropID == 4007).Num);
+
+                sword.Level = 7;
+                LPlayerPropsStatus.GetProps(4007, 20);
+                status.Gold = 100000;
+                LPlayerPropsStatus.IntensifyEquipment(true, null, sword, 4007);
+                Assert.Equal(7, sword.Level);
+                Assert.Equal(100000, status.Gold);
+                Assert.Empty(Faults());
+            }
+        }
+
+        [Fact]
+        public void MasteriesOpenWithPointsInOrderAndAreReclaimed()
+        {
+            using (HostRun run = Enter())
+            {
+                IMRole status = Status;
+                int attack = status.FightAttribute.Attack;
+                int points = status.MasteryNum;
+                Event(GameEventType.ChangeMastery, "4");
+                Assert.Equal(points + 4, status.MasteryNum);
+                Assert.Equal(4, AchievementManager.Instance.AchievementData.GameMasteryNum[StatusManager.Instance.GStatus.ID]);
+                status.MasteryNum = 4;
+
+                // 4502 needs 4501 first; 4501 (2 points) adds skill 4001 and 5 attack.
+                Assert.False(LSkillMastery.OpenMastery(status, 4502));
+                Assert.True(LSkillMastery.OpenMastery(status, 4501));
+                Assert.False(LSkillMastery.OpenMastery(status, 4501));
+                Assert.Equal(2, status.MasteryNum);
+                Assert.True(status.SkillCastList.Single(c => c.SkillID == 4001).IsEnable);
+                Assert.Equal(attack + 5, status.FightAttribute.Attack);
+                // 4502 costs 3.
+                Assert.False(LSkillMastery.OpenMastery(status, 4502));
+                LPlayerStatus.ChangeMastery(1);
+                Assert.True(LSkillMastery.OpenMastery(status, 4502));
+                Assert.Equal(0, status.MasteryNum);
+                Assert.True(status.CanTwiceJump);
+                Assert.Equal(1, GateRun.Player.GetComponent<CharCtr>().m_ExtraJumpingLimit);
+
+                Event(GameEventType.ReclaimOneMastery, "1");
+                Assert.Equal(5, status.MasteryNum);
+                Assert.Empty(status.OpenMasteryList);
+                Assert.False(status.SkillCastList.Single(c => c.SkillID == 4001).IsEnable);
+                Assert.False(status.CanTwiceJump);
+                Assert.Equal(attack, status.FightAttribute.Attack);
+                Assert.Empty(Faults());
+            }
+        }
+    }
+}
