@@ -70,8 +70,8 @@ namespace Host
         /// <summary>
         /// Skill-area prefabs (Prefabs/SkillArea/&lt;name&gt;): a trigger box at the owner's front (2.5 wide, 2 high), or
         /// around the parent for a name ending in "_Hit" (missile hits); missile prefabs (Prefabs/Missiles/MissileObjs/
-        /// &lt;name&gt;): an object with GameObjectBase for the EGameObject row of that ObjectName; UI/MonstersBufferStrip. Null for
-        /// other paths.
+        /// &lt;name&gt;): an object with GameObjectBase for the EGameObject row of that ObjectName; UI/MonstersBufferStrip.
+        /// Null for other paths.
         /// </summary>
         public static GameObject CombatPrefab(string path)
         {

@@ -1,4 +1,4 @@
-// The engine's part for combat: the combat gates' terrain and positions (the scene's layout).
+// The engine's part for combat: the battle UI's combat templates, and the combat gates' terrain and positions.
 using UnityEngine;
 using UnityEngine.UI;
 
@@ -7,9 +7,9 @@ namespace Host
     public static partial class Layouts
     {
         /// <summary>
-        /// The battle UI's boss bar (its lost-HP chunk template is a hidden image), and the combat templates of the app's MultiObjectManager: the floating damage number
-        /// (DamageNumber3D) and a monster's HP strip (MonstersBloodStrip with its "Line" image); the strips place
-        /// themselves through the app UI's Canvas.
+        /// The battle UI's boss bar (its lost-HP chunk template is a hidden image), and the combat templates of the
+        /// app's MultiObjectManager: the floating damage number (DamageNumber3D) and a monster's HP strip
+        /// (MonstersBloodStrip with its "Line" image); the strips place themselves through the app UI's Canvas.
         /// </summary>
         static void BossHP(GameObject go)
         {
@@ -86,6 +86,18 @@ namespace Host
         static void Gate_TF_RockBorn(GameObject go)
         {
             go.transform.position = new Vector3(0, 6, 0);
+        }
+
+        /// <summary>A trigger 10 units right of the start; its spawn point (TF_TriggeredBorn, its child) is at x 14.</summary>
+        static void Gate_TF_BornTrigger(GameObject go)
+        {
+            Gates.Trigger(go, new Vector3(10, 1, 0), new Vector3(1, 2, 2));
+        }
+
+        static void Gate_TF_TriggeredBorn(GameObject go)
+        {
+            go.transform.SetParent(go.transform.parent.Find("TF_BornTrigger"), false);
+            go.transform.position = new Vector3(14, 0.05f, 0);
         }
 
         static void Gate_CF_PlayerBorn(GameObject go)

@@ -164,7 +164,13 @@ public class GameObjectBase : MonoBehaviour
         isDestroying = true;
         if (!isInterrupt)
         {
+            List<Transform> before = transform.Cast<Transform>().ToList();
             RunEvents(-1);
+            // Areas of the end events stay where the missile ended.
+            foreach (Transform child in transform.Cast<Transform>().Where(c => !before.Contains(c)).ToList())
+            {
+                child.SetParent(null);
+            }
         }
         EndMissile();
         MissilesPoolManager.Destroy(gameObject);

@@ -218,7 +218,7 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void ARockFallsFromItsSpawnerOntoThePlayer()
+        public void ARockFallsFromItsSpawnerAndCrashesOnThePlayer()
         {
             ResetPools();
             using (HostRun run = GateRun.Enter("Trap_Field"))
@@ -227,12 +227,33 @@ namespace Game.Tests
                 GameObjectBase rock = null;
                 Assert.True(EngineLoop.RunUntil(() => (rock = Object.FindObjectsOfType<GameObjectBase>().FirstOrDefault()) != null, 240), "no rock");
                 Assert.Equal("Falling_Rock", rock.GetMissleInfo().ObjectName);
-                float top = rock.transform.position.y;
-                Assert.True(EngineLoop.RunUntil(() => player.CurHP < 100, 120), "the rock missed");
-                Assert.True(!rock || rock.transform.position.y < top - 3f);
-                run.Do("wait 2");
-                Assert.False(rock);
+                float top = rock.transform.position.y, reached = top;
+                // It falls until its collision trigger meets the player, then its crash (the end event) hurts.
+                Assert.True(EngineLoop.RunUntil(() =>
+                {
+                    if (!rock)
+                        return true;
+                    reached = rock.transform.position.y;
+                    return false;
+                }, 120), "the rock did not end");
+                Assert.True(reached < top - 3f, "the rock did not fall");
+                Assert.True(EngineLoop.RunUntil(() => player.CurHP < 100, 10), "the crash missed");
                 // The game's shared caster of scene missiles has a CharCtr but no Animator: its LateUpdate fails each frame.
+                Assert.Empty(Faults().Where(e => !e.ToString().Contains("CharCtr.LateUpdate")));
+            }
+        }
+
+        [Fact]
+        public void WalkingIntoABornTriggerMakesItsSpawnPointBringAMonster()
+        {
+            ResetPools();
+            using (HostRun run = GateRun.Enter("Trap_Field"))
+            {
+                run.Do("wait 30");
+                Assert.Empty(Object.FindObjectsOfType<AIContorller>());
+                run.Do("key D 120");
+                Assert.True(EngineLoop.RunUntil(() => Object.FindObjectsOfType<AIContorller>().Length == 1, 120), "no monster");
+                Assert.Equal("Monster_Dummy", Object.FindObjectOfType<AIContorller>().GetComponent<CharCtr>().m_RoleName);
                 Assert.Empty(Faults().Where(e => !e.ToString().Contains("CharCtr.LateUpdate")));
             }
         }

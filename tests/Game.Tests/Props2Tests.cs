@@ -111,7 +111,7 @@ namespace Game.Tests
                 Install(4003);
                 DropAtPlayer(run, 4013);
                 run.Do("key R 2");
-                Assert.True(run.RunUntilShown("[show] Page_MchipChage", 10), string.Join("\n", Faults()));
+                Assert.True(run.RunUntilShown("[show] Page_MchipChage", 10));
                 // The new chip's place: 3 + 9 is past the limit of 10.
                 run.Do("wait 2", "key Return", "wait 2");
                 Assert.Contains("LbMsg: ui_58", run.Output);

@@ -155,8 +155,10 @@ namespace Game.Tests
         {
             using (HostRun run = GateRun.Enter("Story_Hall"))
             {
+                LPlayerTaskStatus.TaskReceive(LBase.Get<ETask>(6002));
                 Teleport(7);
                 Assert.True(run.RunUntilShown("[show] SpeakBoxWindow", 10));
+                Assert.Equal(IMRoleTaskState.Completed, LPlayerStatus.GetCurrentPlayerStatus().TaskList.Single(t => t.TaskTemplateID == 6002).State);
                 Assert.Contains("SpeakBoxWindow/TextSpeakName: Guide", run.Output);
                 Assert.True(LGame.IsPaused && LGame.InDrama);
                 run.Do("wait 5");
