@@ -70,7 +70,8 @@ namespace Host
         /// <summary>
         /// Skill-area prefabs (Prefabs/SkillArea/&lt;name&gt;): a trigger box at the owner's front (2.5 wide, 2 high), or
         /// around the parent for a name ending in "_Hit" (missile hits); missile prefabs (Prefabs/Missiles/MissileObjs/
-        /// &lt;name&gt;): an object with GameObjectBase for the EGameObject row of that ObjectName; UI/MonstersBufferStrip.
+        /// &lt;name&gt;): an object with GameObjectBase for the EGameObject row of that ObjectName and a small trigger box (what
+        /// GravityDamageCtr meets); UI/MonstersBufferStrip.
         /// Null for other paths.
         /// </summary>
         public static GameObject CombatPrefab(string path)
@@ -102,6 +103,7 @@ namespace Host
                     missile.layer = SkillAreaLayer;
                     missile.transform.position = new Vector3(0.6f, 1f, 0);
                     missile.AddComponent<GameObjectBase>().MissileID = row.ID;
+                    Gates.Box(missile, Vector3.zero, new Vector3(0.5f, 0.5f, 1f), true);
                     return missile;
                 });
             }

@@ -79,6 +79,7 @@ namespace Host
             if (role.Type == CharType.Player)
             {
                 Placeholders.Make("weapon_knife_01", go.transform);
+                Placeholders.Make("Point038", Placeholders.Make("Point033", go.transform).transform);
                 Placeholders.Make(role.RoleName + "_weapon_GP01", go.transform);
                 Layouts.PlayerOutfits(go, role.RoleName);
             }

@@ -46,7 +46,7 @@ namespace Host
                 : Gates.IsPrefab(path) ? Gates.Prefab(path)
                 : path.StartsWith("Prefabs/Props/") ? Layouts.PropModel(path)
                 : path.StartsWith("Prefabs/Effects/UI_") ? Layouts.UIEffect(path)
-                : path == "Prefabs/UI/3dText" ? Layouts.Text3D() : Characters.CombatPrefab(path);
+                : path == "Prefabs/UI/3dText" ? Layouts.Text3D() : Layouts.Combat2Prefab(path) ?? Characters.CombatPrefab(path);
         }
 
         /// <summary>A logo scene: its placeholder animation calls OnComplated when it ends.</summary>

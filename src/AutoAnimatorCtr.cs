@@ -3,7 +3,7 @@ using UnityEngine;
 
 /// <summary>
 /// One-shot animation object: when the animator's current state has played to its end,
-/// OnCompleated runs once and the object is destroyed.
+/// OnCompleated runs once and this controller removes itself (the object stays: its caller keeps it).
 /// </summary>
 public class AutoAnimatorCtr : MonoBehaviour
 {
@@ -37,6 +37,6 @@ public class AutoAnimatorCtr : MonoBehaviour
         {
             OnCompleated();
         }
-        Destroy(gameObject);
+        Destroy(this);
     }
 }

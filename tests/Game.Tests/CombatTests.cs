@@ -16,7 +16,7 @@ namespace Game.Tests
     public class CombatTests
     {
         /// <summary>Enters Combat_Field (its NPCBorn spawns Monster_Dummy 6 units in front of the player) until the monster is there.</summary>
-        static HostRun EnterField(out GameObject monster)
+        internal static HostRun EnterField(out GameObject monster)
         {
             ResetPools();
             HostRun run = GateRun.Enter("Combat_Field");
@@ -27,7 +27,7 @@ namespace Game.Tests
         }
 
         /// <summary>The game's pools are static: their templates die with each run's objects, so they are emptied.</summary>
-        static void ResetPools()
+        internal static void ResetPools()
         {
             BindingFlags flags = BindingFlags.Static | BindingFlags.NonPublic | BindingFlags.Public;
             typeof(MultiObjectManager).GetField("IsLoaded", flags).SetValue(null, false);
@@ -44,7 +44,7 @@ namespace Game.Tests
         }
 
         /// <summary>Exceptions of the run outside the map marks (GateMapMarkCtr/GateMapBlockCtr have no map art).</summary>
-        static List<System.Exception> Faults()
+        internal static List<System.Exception> Faults()
         {
             return EngineLoop.Exceptions.Where(e => !e.ToString().Contains("GateMap")).ToList();
         }

@@ -41,6 +41,8 @@ namespace Game.Tests
                 LBase.ListAll<EConfig>().First(c => c.Name == name).Value = server ? Server.BaseUrl : "http://127.0.0.1:9/";
             Host = new GameHost(m_Out);
             Host.Start(scene);
+            // Damage rolls, criticals and drops draw from the engine's Random: the same draws each run.
+            UnityEngine.Random.InitState(1);
         }
 
         public string Output

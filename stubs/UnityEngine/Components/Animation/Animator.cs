@@ -129,6 +129,17 @@ namespace UnityEngine
 
         public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layerIndex)
         {
+            if (layerIndex == 0 && (m_Layers.Count == 0 || m_Layers[0].Name == null))
+            {
+                // Before its first step the animator is in its default state (the first clip), as the engine's is once enabled.
+                AnimationClip[] clips = Clips();
+                if (clips.Length > 0 && clips[0] != null)
+                {
+                    AnimationClip first = clips[0];
+                    return new AnimatorStateInfo(StringToHash("Base Layer." + first.name), StringToHash(first.name), 0f,
+                        first.length > 0f ? first.length : PlaceholderClipLength, speed, first.isLooping);
+                }
+            }
             if (layerIndex < 0 || layerIndex >= m_Layers.Count || m_Layers[layerIndex].Name == null)
             {
                 return default(AnimatorStateInfo);
