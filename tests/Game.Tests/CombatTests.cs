@@ -43,10 +43,10 @@ namespace Game.Tests
             return character.GetComponent<CharInstanceModel>().RoleStatus;
         }
 
-        /// <summary>Exceptions of the run outside the map marks (GateMapMarkCtr/GateMapBlockCtr have no map art).</summary>
+        /// <summary>Exceptions thrown by the game's scripts during the run.</summary>
         internal static List<System.Exception> Faults()
         {
-            return EngineLoop.Exceptions.Where(e => !e.ToString().Contains("GateMap")).ToList();
+            return EngineLoop.Exceptions.ToList();
         }
 
         [Fact]
@@ -239,7 +239,7 @@ namespace Game.Tests
                 Assert.True(reached < top - 3f, "the rock did not fall");
                 Assert.True(EngineLoop.RunUntil(() => player.CurHP < 100, 10), "the crash missed");
                 // The game's shared caster of scene missiles has a CharCtr but no Animator: its LateUpdate fails each frame.
-                Assert.Empty(Faults().Where(e => !e.ToString().Contains("CharCtr.LateUpdate")));
+                Assert.DoesNotContain(Faults(), e => !e.ToString().Contains("CharCtr.LateUpdate"));
             }
         }
 
@@ -254,7 +254,7 @@ namespace Game.Tests
                 run.Do("key D 120");
                 Assert.True(EngineLoop.RunUntil(() => Object.FindObjectsOfType<AIContorller>().Length == 1, 120), "no monster");
                 Assert.Equal("Monster_Dummy", Object.FindObjectOfType<AIContorller>().GetComponent<CharCtr>().m_RoleName);
-                Assert.Empty(Faults().Where(e => !e.ToString().Contains("CharCtr.LateUpdate")));
+                Assert.DoesNotContain(Faults(), e => !e.ToString().Contains("CharCtr.LateUpdate"));
             }
         }
     }

@@ -29,10 +29,10 @@ namespace Game.Tests
             return GateRun.Enter("Props_Yard");
         }
 
-        /// <summary>Exceptions of the run outside the map marks (GateMapMarkCtr has no map art).</summary>
+        /// <summary>Exceptions thrown by the game's scripts during the run.</summary>
         static List<Exception> Faults()
         {
-            return EngineLoop.Exceptions.Where(e => !e.ToString().Contains("GateMap")).ToList();
+            return EngineLoop.Exceptions.ToList();
         }
 
         static IMRole Status
