@@ -102,6 +102,8 @@ namespace Host
         {
             if (type == typeof(UnityEngine.Object) && path.StartsWith("SoundClips"))
                 return AudioClip.Create(path.Substring(path.LastIndexOf('/') + 1), 44100, 1, 44100, false);
+            if (type == typeof(UnityEngine.Object) && path == "DynamicArtRes/testmm")
+                return Layouts.IllusionMaterial();
             return null;
         }
 
