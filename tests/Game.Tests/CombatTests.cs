@@ -29,9 +29,8 @@ namespace Game.Tests
         /// <summary>The game's pools are static: their templates die with each run's objects, so they are emptied.</summary>
         internal static void ResetPools()
         {
+            PropsTests.ResetUIPool();
             BindingFlags flags = BindingFlags.Static | BindingFlags.NonPublic | BindingFlags.Public;
-            typeof(MultiObjectManager).GetField("IsLoaded", flags).SetValue(null, false);
-            typeof(MultiObjectManager).GetField("UIMultiObjectManager", flags).SetValue(null, new ObjectPoolManager());
             SkillAreaPoolManager.IsLoadComplated = false;
             typeof(SkillAreaPoolManager).GetField("SkillAreaPool", flags).SetValue(null, new ObjectPoolManager());
             typeof(MissilesPoolManager).GetField("pool", flags).SetValue(null, new ObjectPoolManager());

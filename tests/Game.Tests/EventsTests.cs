@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using System.Linq;
-using System.Reflection;
 using Assets.Scripts.Model;
 using Assets.Scripts.Model.DAL;
 using Assets.Scripts.Model.Entity;
@@ -17,9 +16,7 @@ namespace Game.Tests
         /// <summary>The town (StarRiver town) entered with a new game, the UI list pools made afresh.</summary>
         static HostRun Town()
         {
-            BindingFlags flags = BindingFlags.Static | BindingFlags.NonPublic;
-            typeof(MultiObjectManager).GetField("IsLoaded", flags).SetValue(null, false);
-            typeof(MultiObjectManager).GetField("UIMultiObjectManager", flags).SetValue(null, new ObjectPoolManager());
+            PropsTests.ResetUIPool();
             return GateRun.Enter("StarRiver town");
         }
 
