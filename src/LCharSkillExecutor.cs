@@ -13,11 +13,6 @@ using UnityEngine;
 public class LCharSkillExecutor
 {
     /// <summary>
-    /// Event rows by "role|clip|emphasisID"; the skill's ID is kept with them.
-    /// </summary>
-    private static readonly Dictionary<string, KeyValuePair<int, List<EModelEvents>>> eventCache = new Dictionary<string, KeyValuePair<int, List<EModelEvents>>>();
-
-    /// <summary>
     /// Sends the events of the role's clip at frame to the character of callBacks.
     /// </summary>
     public static void Executor(CharActionCallBacks callBacks, string roleName, string clipName, int emphasisID, int frame, int otherWeaponID = 0)
@@ -154,12 +149,6 @@ public class LCharSkillExecutor
 
     private static KeyValuePair<int, List<EModelEvents>> GetModelEvents(string roleName, string clipName, int emphasisID)
     {
-        string key = roleName + "|" + clipName + "|" + emphasisID;
-        KeyValuePair<int, List<EModelEvents>> cached;
-        if (eventCache.TryGetValue(key, out cached))
-        {
-            return cached;
-        }
         List<EModelEvents> events = new List<EModelEvents>();
         int skillID = 0;
         ESkills skill = LObjectIndex.ListSkillByCharName(roleName).FirstOrDefault(c => c.ClipName == clipName);
@@ -186,9 +175,7 @@ public class LCharSkillExecutor
                 }
             }
         }
-        cached = new KeyValuePair<int, List<EModelEvents>>(skillID, events);
-        eventCache[key] = cached;
-        return cached;
+        return new KeyValuePair<int, List<EModelEvents>>(skillID, events);
     }
 
     private static List<int> SplitIDs(string ids)
