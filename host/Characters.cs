@@ -76,6 +76,7 @@ namespace Host
             aware.tag = "EnvironmentAware";
             aware.layer = go.layer;
             Gates.Box(aware, new Vector3(0, 1f, 0), new Vector3(0.5f, 0.5f, 0.5f), true);
+            Placeholders.Make("Bip001 Spine2", go.transform).transform.localPosition = new Vector3(0, 1.2f, 0);
             if (role.Type == CharType.Player)
             {
                 Placeholders.Make("weapon_knife_01", go.transform);

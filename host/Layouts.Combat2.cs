@@ -11,7 +11,7 @@ namespace Host
         /// Prefabs of the gravity and hook skills: the field's effect (EffectCtr: it lasts 3 s), its mask (a 14-wide
         /// trigger that captures characters), its core (a 3-wide trigger on a kinematic body, so missiles without a
         /// body meet it), the core's blast, a 6-long wave (a skill area on the code's skill-area layer 9), the hook
-        /// (an effect). Null for other paths.
+        /// (an effect), the end of a life connection's line (LighteningScript). Null for other paths.
         /// </summary>
         public static GameObject Combat2Prefab(string path)
         {
@@ -24,6 +24,10 @@ namespace Host
                     return effect;
                 case "Prefabs/Effects/JN_Sling":
                     return new GameObject(name);
+                case "Prefabs/Effects/Bone point/Node":
+                    GameObject node = new GameObject(name);
+                    node.AddComponent<LighteningScript>();
+                    return node;
                 case "Prefabs/SkillArea/JN_Gravity_Mask":
                     return Area(name, Characters.SkillAreaLayer, new Vector3(0, 1, 0), new Vector3(14, 3, 2));
                 case "Prefabs/SkillArea/JN_Gravity_Damage":

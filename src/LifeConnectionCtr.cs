@@ -46,9 +46,9 @@ public class LifeConnectionCtr : MonoBehaviour
                     //更新连线的位置
                     Vector3 tempPos = Utility.FindChild(m_TargetObjs[i].transform, PointName).position;
                     // The lines reach the targets when currentConnTime reaches connTime, at which
-                    // point Lerp's t clamps to 1 and the distance becomes 0.
+                    // point Lerp's t clamps to 1 and the line's end is at the target (within rounding).
                     m_ConnNode[i].transform.position = Vector3.Lerp(OriginNode.transform.position, tempPos, currentConnTime / connTime);
-                    if (Vector3.Distance(m_ConnNode[i].transform.position, tempPos) > 0)
+                    if (m_ConnNode[i].transform.position != tempPos)
                     {
                         isFinish = false;
                     }

@@ -8,7 +8,7 @@ using Xunit;
 
 namespace Game.Tests
 {
-    /// <summary>Gravity fields, launchers, hooks, copies, the robot ball (J12), passive and level statuses, frozen and sleep (J13), the gravity core (J27).</summary>
+    /// <summary>Gravity fields, launchers, hooks, copies, the robot ball (J12), passive and level statuses, frozen and sleep (J13), the gravity core and the life equality (J27).</summary>
     public class Combat2Tests
     {
         static IMRole Status(GameObject character)
@@ -189,6 +189,34 @@ namespace Game.Tests
                 Assert.False(ball.activeSelf);
                 EventManager.ExcuteEvent(new OneEvent { Name = GameEventType.ShowRobot });
                 Assert.True(ball.activeSelf);
+                Assert.Empty(CombatTests.Faults());
+            }
+        }
+
+        [Fact]
+        public void ALifeEqualityLinksTheMonstersSharesTheirHealthAndItsLinesDrawBack()
+        {
+            using (HostRun run = CombatTests.EnterField(out GameObject monster))
+            {
+                run.Do("key A 90");
+                Assert.True(EngineLoop.RunUntil(() => Object.FindObjectsOfType<AIContorller>().Length == 3, 120), "no monsters from the lair");
+                IMRole[] others = Object.FindObjectsOfType<AIContorller>().Where(a => a.gameObject != monster).Select(a => Status(a.gameObject)).ToArray();
+                IMRole caster = Status(monster);
+                int limit = caster.FightAttribute.LifeLimit;
+                caster.ChangeCurHP(1);
+                others[1].ChangeCurHP(limit / 2);
+                Assert.True(monster.GetComponent<CharSkillCtr>().SkillBreak(3507, true, isCasted: false), "skill 3507 not cast");
+                LifeConnectionCtr link = null;
+                Assert.True(EngineLoop.RunUntil(() => (link = monster.GetComponent<LifeConnectionCtr>()) != null, 40), "no link");
+                Assert.Equal(2, Object.FindObjectsOfType<LighteningScript>().Length);
+                // When the lines reach the others (0.5 s), the caster gains their health over three and they are set to it.
+                int share = (limit + limit / 2) / 3;
+                Assert.True(EngineLoop.RunUntil(() => others[0].CurHP == share, 40), "health not shared");
+                Assert.Equal(share, others[1].CurHP);
+                Assert.Equal(1 + share, caster.CurHP);
+                // The lines draw back over 3 s, then the link ends.
+                Assert.True(EngineLoop.RunUntil(() => !link, 200), "the link stayed");
+                Assert.Empty(Object.FindObjectsOfType<LighteningScript>());
                 Assert.Empty(CombatTests.Faults());
             }
         }

@@ -313,7 +313,7 @@ namespace Game.Tests
                         run.Do("key J 2", "wait 70");
                     Assert.False(barrel);
                     Assert.False(crate);
-                    Assert.True(slashes >= 2);
+                    Assert.Equal(2, slashes);
                     Assert.Equal(3, Dropped(4007).Length);
                     Assert.True(LMapStatus.FindObjectStatus<IMObjectBase>("PY_Barrel", "").IsDead);
                     Assert.Equal(0, LMapStatus.FindObjectStatus<IMObjectBase>("BreakItem_1", "").Tag);
