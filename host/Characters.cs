@@ -114,8 +114,10 @@ namespace Host
 
         /// <summary>
         /// The controller's transitions as the movement code expects them (parameters set in CharCtr.LateUpdate):
-        /// Climbing → Climbing; Float (in the air) → Float after a jump; Float off → Landing1; Moving 1/2 → Run/Walk
-        /// from standing; Moving 0 → StandBy from Run/Walk; a finished state played once → StandBy.
+        /// Climbing → Climbing; PushPara (at a move box) → PushBox/PullBox while that bool is set, else PushPara, and
+        /// StandBy when it ends; Float (in the air) → Float after a jump; Float off → Landing1; an NPC's NPCState ending
+        /// in "End" → that state from its loop (e.g. NPCSitDown → NPCSitDownEnd), held while NPCState stays; Moving 1/2 →
+        /// Run/Walk from standing; Moving 0 → StandBy from Run/Walk; a finished state played once → StandBy.
         /// </summary>
         public static void Transitions(Animator a)
         {
@@ -127,6 +129,13 @@ namespace Host
             bool ended = !s.loop && s.normalizedTime >= 1f;
             bool standing = s.IsName("StandBy") || s.IsName("NPCStandBy") || s.IsName("Run") || s.IsName("Walk") || s.IsName("Landing1");
             bool jumping = s.IsName("Jump1") || s.IsName("Jump2") || s.IsName("Jump3") || s.IsName("Jump4") || s.IsName("JumpFromWall");
+            string npc = ((Assets.Scripts.Model.Logic.NPCAnimatorState)a.GetInteger("NPCState")).ToString();
+            if (npc.EndsWith("End") && (s.IsName(npc) || s.IsName(npc.Substring(0, npc.Length - 3))))
+            {
+                if (!s.IsName(npc))
+                    a.Play(npc, 0, 0f);
+                return;
+            }
             if (a.GetInteger("Climbing") > 0)
             {
                 if (!s.IsName("Climbing"))
@@ -134,6 +143,18 @@ namespace Host
                 return;
             }
             if (s.IsName("Climbing"))
+            {
+                a.Play("StandBy", 0, 0f);
+                return;
+            }
+            if (a.GetInteger("PushPara") > 0)
+            {
+                string box = a.GetBool("PushBox") ? "PushBox" : a.GetBool("PullBox") ? "PullBox" : "PushPara";
+                if (!s.IsName(box))
+                    a.Play(box, 0, 0f);
+                return;
+            }
+            if (s.IsName("PushPara") || s.IsName("PushBox") || s.IsName("PullBox"))
             {
                 a.Play("StandBy", 0, 0f);
                 return;

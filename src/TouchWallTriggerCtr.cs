@@ -148,6 +148,13 @@ public class TouchWallTriggerCtr : MonoBehaviour
             return;
         }
 
+        // A move box in reach is the character's NearMoveBox until the stamp is 10 frames old (Update).
+        if (collider.gameObject.GetComponent<MoveBoxObj>() != null)
+        {
+            LastMoveBoxEnterFrame = Time.frameCount;
+            charCtr.NearMoveBox = collider.gameObject;
+        }
+
         if (collider.gameObject.layer == (int)LayerType.SkillObstacle)
         {
             SkillObstacleCtr so = collider.GetComponent<SkillObstacleCtr>();

@@ -51,7 +51,7 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void NpcWalksToAFreeChairAndSitsOnIt()
+        public void NpcWalksToAFreeChairSitsOnItAndStandsUp()
         {
             using (HostRun run = GateRun.Enter())
             {
@@ -63,11 +63,14 @@ namespace Game.Tests
                 Assert.InRange(sitter.transform.position.x, 54f, 56f);
                 AnimatorStateInfo state = sitter.GetComponent<Animator>().GetCurrentAnimatorStateInfo(0);
                 Assert.True(state.IsName("NPCSitDownBegin") || state.IsName("NPCSitDown"));
+                // After its 10 s it stands up (the end state played through) and frees the chair.
+                Assert.True(EngineLoop.RunUntil(() => !chair.IsBeTaken, 700), "never stood up");
+                Assert.True(sitter.GetComponent<Animator>().GetCurrentAnimatorStateInfo(0).IsName("NPCSitDownEnd"));
             }
         }
 
         [Fact]
-        public void NpcWalksToAFreeBedAndLiesOnIt()
+        public void NpcWalksToAFreeBedLiesOnItAndGetsUp()
         {
             using (HostRun run = GateRun.Enter())
             {
@@ -79,6 +82,9 @@ namespace Game.Tests
                 Assert.InRange(sleeper.transform.position.x, 78f, 80f);
                 AnimatorStateInfo state = sleeper.GetComponent<Animator>().GetCurrentAnimatorStateInfo(0);
                 Assert.True(state.IsName("NPCLayDownBegin") || state.IsName("NPCLayDown"));
+                // After its 3 s it gets up (the end state played through) and frees the bed.
+                Assert.True(EngineLoop.RunUntil(() => !bed.IsBeTaken, 300), "never got up");
+                Assert.True(sleeper.GetComponent<Animator>().GetCurrentAnimatorStateInfo(0).IsName("NPCLayDownEnd"));
             }
         }
 

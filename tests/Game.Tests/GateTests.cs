@@ -254,6 +254,20 @@ namespace Game.Tests
                 GateRun.Teleport(run, 134);
                 Assert.Equal(0.5f, box.transform.position.y, 1);
                 Assert.Equal(0.5, LMapStatus.FindObjectStatus<IMStageMoveBox>("SC_MoveBox").PositionY, 1);
+                // Walked into and held with the interaction key, it is pushed the way she faces and pulled the other way.
+                run.Do("key D 40");
+                InputFeed.Press(KeyCode.R);
+                InputFeed.Press(KeyCode.D);
+                run.Do("wait 60");
+                float pushed = box.transform.position.x;
+                Assert.True(pushed > 136.5f, "not pushed: " + pushed);
+                Assert.True(player.GetComponent<Animator>().GetCurrentAnimatorStateInfo(0).IsName("PushBox"));
+                InputFeed.Release(KeyCode.D);
+                InputFeed.Press(KeyCode.A);
+                run.Do("wait 40");
+                Assert.True(box.transform.position.x < pushed - 0.3f, "not pulled");
+                Assert.Equal(1f, box.transform.position.x - player.transform.position.x, 1);
+                InputFeed.ReleaseAll();
 
                 GameObject arena = LMapStatus.GetCurrentGateController().allObjList["SC_Arena"];
                 GateRun.Teleport(run, 150);
