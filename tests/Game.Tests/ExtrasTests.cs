@@ -50,42 +50,39 @@ namespace Game.Tests
             }
         }
 
-        [Fact]
-        public void NpcWalksToAFreeChairSitsOnItAndStandsUp()
+        /// <summary>
+        /// From x from, the gate's NPC walks to the single piece of furniture (taken tells whether it is in use), uses it
+        /// near atX (motion's begin or loop state), then plays motion's end state and frees it within usedFrames.
+        /// </summary>
+        static void NpcUsesItAndGetsUp(float from, System.Func<GateController, System.Func<bool>> furniture, string npcName, float atX, string motion, int usedFrames)
         {
             using (HostRun run = GateRun.Enter())
             {
-                GateRun.Teleport(run, 40);
+                GateRun.Teleport(run, from);
                 GateController gate = LMapStatus.GetCurrentGateController();
-                ChairObj chair = Assert.Single(gate.GateChairs);
-                GameObject sitter = gate.allObjList["SC_ChairSitter"];
-                Assert.True(EngineLoop.RunUntil(() => chair.IsBeTaken, 600), "never sat:\n" + string.Join("\n", EngineLoop.Exceptions));
-                Assert.InRange(sitter.transform.position.x, 54f, 56f);
-                AnimatorStateInfo state = sitter.GetComponent<Animator>().GetCurrentAnimatorStateInfo(0);
-                Assert.True(state.IsName("NPCSitDownBegin") || state.IsName("NPCSitDown"));
-                // After its 10 s it stands up (the end state played through) and frees the chair.
-                Assert.True(EngineLoop.RunUntil(() => !chair.IsBeTaken, 700), "never stood up");
-                Assert.True(sitter.GetComponent<Animator>().GetCurrentAnimatorStateInfo(0).IsName("NPCSitDownEnd"));
+                System.Func<bool> taken = furniture(gate);
+                Animator npc = gate.allObjList[npcName].GetComponent<Animator>();
+                Assert.True(EngineLoop.RunUntil(taken, 600), "never used:\n" + string.Join("\n", EngineLoop.Exceptions));
+                Assert.InRange(npc.transform.position.x, atX - 1f, atX + 1f);
+                AnimatorStateInfo state = npc.GetCurrentAnimatorStateInfo(0);
+                Assert.True(state.IsName(motion + "Begin") || state.IsName(motion));
+                Assert.True(EngineLoop.RunUntil(() => !taken(), usedFrames), "never got up");
+                Assert.True(npc.GetCurrentAnimatorStateInfo(0).IsName(motion + "End"));
             }
+        }
+
+        [Fact]
+        public void NpcWalksToAFreeChairSitsOnItAndStandsUp()
+        {
+            // It sits for 10 s.
+            NpcUsesItAndGetsUp(40, gate => { ChairObj chair = Assert.Single(gate.GateChairs); return () => chair.IsBeTaken; }, "SC_ChairSitter", 55, "NPCSitDown", 700);
         }
 
         [Fact]
         public void NpcWalksToAFreeBedLiesOnItAndGetsUp()
         {
-            using (HostRun run = GateRun.Enter())
-            {
-                GateRun.Teleport(run, 70);
-                GateController gate = LMapStatus.GetCurrentGateController();
-                BedObj bed = Assert.Single(gate.GateBeds);
-                GameObject sleeper = gate.allObjList["SC_BedSleeper"];
-                Assert.True(EngineLoop.RunUntil(() => bed.IsBeTaken, 600), "never lay down:\n" + string.Join("\n", EngineLoop.Exceptions));
-                Assert.InRange(sleeper.transform.position.x, 78f, 80f);
-                AnimatorStateInfo state = sleeper.GetComponent<Animator>().GetCurrentAnimatorStateInfo(0);
-                Assert.True(state.IsName("NPCLayDownBegin") || state.IsName("NPCLayDown"));
-                // After its 3 s it gets up (the end state played through) and frees the bed.
-                Assert.True(EngineLoop.RunUntil(() => !bed.IsBeTaken, 300), "never got up");
-                Assert.True(sleeper.GetComponent<Animator>().GetCurrentAnimatorStateInfo(0).IsName("NPCLayDownEnd"));
-            }
+            // It lies for 3 s.
+            NpcUsesItAndGetsUp(70, gate => { BedObj bed = Assert.Single(gate.GateBeds); return () => bed.IsBeTaken; }, "SC_BedSleeper", 79, "NPCLayDown", 300);
         }
 
         [Fact]
