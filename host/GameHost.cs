@@ -22,9 +22,13 @@ namespace Host
             m_Out = output;
         }
 
-        /// <summary>Resets the engine, sets the host hooks and loads the first scene.</summary>
+        /// <summary>
+        /// Resets the engine, sets the host hooks and loads the first scene. As the engine does, the program runs in the
+        /// folder that holds the Assets it reads (where the game's table editing writes).
+        /// </summary>
         public void Start(string scene)
         {
+            Directory.SetCurrentDirectory(Path.GetDirectoryName(EngineHost.AssetsPath));
             EngineLoop.Reset();
             Scenes.Install();
             m_Shows = new[] { Placeholders.GameType("WindowBase"), Placeholders.GameType("PageBase") };

@@ -7,6 +7,7 @@ using Assets.Scripts.Model.DAL;
 using Assets.Scripts.Model.Entity;
 using Assets.Scripts.Model.InstanceModel;
 using Assets.Scripts.Model.Logic;
+using Host;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
@@ -26,14 +27,13 @@ namespace Game.Tests
         }
 
         /// <summary>
-        /// Tables of the test's own: the current directory (where DStorage writes) and the assets folder (where tables
-        /// are read) both point at a temp folder, so the repo's tables stay untouched.
+        /// Tables of the test's own: the assets folder (where tables are read) is a temp folder, and the host, started
+        /// again, runs beside it (where DStorage writes), so the repo's tables stay untouched.
         /// </summary>
         sealed class TempTables : IDisposable
         {
             readonly string m_Dir = Path.Combine(Path.GetTempPath(), "story-tables-" + Guid.NewGuid().ToString("N"));
             readonly string m_SavedAssets = EngineHost.AssetsPath;
-            readonly string m_SavedCwd = Environment.CurrentDirectory;
             readonly Type[] m_Types;
 
             public TempTables(params Type[] types)
@@ -41,7 +41,6 @@ namespace Game.Tests
                 LBase.ListAll<EConfig>().ToList();
                 m_Types = types;
                 Directory.CreateDirectory(CsvDir);
-                Environment.CurrentDirectory = m_Dir;
                 EngineHost.AssetsPath = Path.Combine(m_Dir, "Assets");
                 UnLoad();
             }
@@ -61,10 +60,10 @@ namespace Game.Tests
                 return File.ReadAllLines(Path.Combine(CsvDir, table + ".csv"));
             }
 
-            /// <summary>Drops the cached tables and indexes, so the next read comes from the files.</summary>
+            /// <summary>Starts the host again and drops the cached tables and indexes, so the next read comes from the files.</summary>
             public void UnLoad()
             {
-                EngineLoop.Reset();
+                new GameHost(TextWriter.Null).Start("main");
                 foreach (Type t in m_Types)
                     typeof(DBase).GetMethod("UnLoad").MakeGenericMethod(t).Invoke(null, null);
                 LObjectIndex.ClearAll();
@@ -72,7 +71,6 @@ namespace Game.Tests
 
             public void Dispose()
             {
-                Environment.CurrentDirectory = m_SavedCwd;
                 EngineHost.AssetsPath = m_SavedAssets;
                 UnLoad();
                 Directory.Delete(m_Dir, true);
