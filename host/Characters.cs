@@ -115,8 +115,9 @@ namespace Host
         /// <summary>
         /// The controller's transitions as the movement code expects them (parameters set in CharCtr.LateUpdate):
         /// Climbing → Climbing; PushPara (at a move box) → PushBox/PullBox while that bool is set, else PushPara, and
-        /// StandBy when it ends; Float (in the air) → Float after a jump; Float off → Landing1; an NPC's NPCState ending
-        /// in "End" → that state from its loop (e.g. NPCSitDown → NPCSitDownEnd), held while NPCState stays; Moving 1/2 →
+        /// StandBy when it ends; Float (in the air) → Float after a jump or the birth (Born); Float off → Landing1; an NPC's
+        /// NPCState ending in "End" → that state from its loop (e.g. NPCSitDown → NPCSitDownEnd), held while NPCState stays;
+        /// HPRestore → Hprestore_start from standing, then Hprestore_now and Hprestore_End as each ends; Moving 1/2 →
         /// Run/Walk from standing; Moving 0 → StandBy from Run/Walk; a finished state played once → StandBy.
         /// </summary>
         public static void Transitions(Animator a)
@@ -161,13 +162,23 @@ namespace Host
             }
             if (a.GetInteger("Float") > 0)
             {
-                if ((jumping && ended) || standing)
+                if (((jumping || s.IsName("Born")) && ended) || standing)
                     a.Play("Float", 0, 0f);
                 return;
             }
             if (s.IsName("Float"))
             {
                 a.Play("Landing1", 0, 0f);
+                return;
+            }
+            if (a.GetBool("HPRestore") && standing)
+            {
+                a.Play("Hprestore_start", 0, 0f);
+                return;
+            }
+            if (ended && (s.IsName("Hprestore_start") || s.IsName("Hprestore_now")))
+            {
+                a.Play(s.IsName("Hprestore_start") ? "Hprestore_now" : "Hprestore_End", 0, 0f);
                 return;
             }
             int moving = a.GetInteger("Moving");

@@ -144,11 +144,22 @@ namespace Host
             }
         }
 
-        /// <summary>The placeholder of a UI effect ("Prefabs/Effects/UI_..."): an effect that ends after its second.</summary>
-        public static GameObject UIEffect(string path)
+        /// <summary>
+        /// The placeholder of an effect ("Prefabs/Effects/..."): an effect that ends after its second. The licence's
+        /// (license_get) holds the card the code fills: ls_lv1 (a mesh) with its cup sprite and four texts.
+        /// </summary>
+        public static GameObject EffectPrefab(string path)
         {
             GameObject effect = new GameObject(path.Substring(path.LastIndexOf('/') + 1));
             effect.AddComponent<EffectCtr>();
+            if (effect.name == "license_get")
+            {
+                GameObject card = Placeholders.Make("ls_lv1", effect.transform, "UnityEngine.MeshRenderer");
+                card.GetComponent<MeshRenderer>().material = new Material(Shader.Find("Standard"));
+                Placeholders.Make("New Sprite", card.transform, "UnityEngine.SpriteRenderer");
+                foreach (string text in new[] { "New Text", "New Text (1)", "New Text (2)", "New Text (3)" })
+                    Placeholders.Make(text, card.transform, "UnityEngine.TextMesh");
+            }
             return effect;
         }
 

@@ -45,8 +45,8 @@ namespace Host
             EngineHost.PrefabProvider = path => path == "LemonApp" ? EngineHost.BuildAsset(LemonApp)
                 : Gates.IsPrefab(path) ? Gates.Prefab(path)
                 : path.StartsWith("Prefabs/Props/") ? Layouts.PropModel(path)
-                : path.StartsWith("Prefabs/Effects/UI_") ? Layouts.UIEffect(path)
-                : path == "Prefabs/UI/3dText" ? Layouts.Text3D() : Layouts.Combat2Prefab(path) ?? Characters.CombatPrefab(path);
+                : path == "Prefabs/UI/3dText" ? Layouts.Text3D() : Layouts.Combat2Prefab(path) ?? Characters.CombatPrefab(path)
+                ?? (path.StartsWith("Prefabs/Effects/") ? Layouts.EffectPrefab(path) : null);
         }
 
         /// <summary>A logo scene: its placeholder animation calls OnComplated when it ends.</summary>
@@ -68,7 +68,7 @@ namespace Host
             GameObject weather = Placeholders.Make("WeatherObj", null);
             Placeholders.Make("Sun", weather.transform, "UnityEngine.Light");
             Placeholders.Make("SunShafts", weather.transform);
-            GameObject camera = Placeholders.Make("Main Camera", weather.transform, "UnityEngine.Camera", "UnityEngine.Animator", "GlobalFog", "ImageEffect_RadialBlur", "AmplifyOcclusionEffect", "GamePlayCameraCtr");
+            GameObject camera = Placeholders.Make("Main Camera", weather.transform, "UnityEngine.Camera", "UnityEngine.Animator", "GlobalFog", "ImageEffect_RadialBlur", "AmplifyOcclusionEffect", "GamePlayCameraCtr", "UnityStandardAssets.ImageEffects.ColorCorrectionCurves");
             Placeholders.Make("SoundListener", camera.transform, "UnityEngine.AudioListener", "UnityEngine.AudioSource");
             Placeholders.Make("Player", camera.transform);
             return weather;

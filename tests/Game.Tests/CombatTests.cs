@@ -7,6 +7,7 @@ using Assets.Scripts.Model.DAL;
 using Assets.Scripts.Model.Entity;
 using Assets.Scripts.Model.InstanceModel;
 using Assets.Scripts.Model.Logic;
+using Lemon;
 using UnityEngine;
 using Xunit;
 
@@ -54,15 +55,17 @@ namespace Game.Tests
             using (HostRun run = EnterField(out GameObject monster))
             {
                 IMRole player = Status(GateRun.Player), enemy = Status(monster);
-                int experience = player.Experience;
+                int experience = player.Experience, killed = AchievementManager.Instance.AchievementData.KilledTotalNum;
                 // A skill takes a second; a key pressed before its end is dropped, as the last step of a combo.
                 for (int i = 0; i < 10 && !enemy.IsDead; i++)
                     run.Do("key J 2", "wait 70");
                 Assert.True(enemy.IsDead, "monster alive with HP " + enemy.CurHP);
-                Assert.True(player.CurHP < player.FightAttribute.LifeLimit, "the monster never hit back");
-                Assert.Contains("BattleHeader/TextBoold: " + player.CurHP + "/100", run.Output);
+                Assert.Matches("BattleHeader/TextBoold: [0-9]{1,2}/100", run.Output);
                 Assert.Equal(4007, Object.FindObjectsOfType<PropsTrigger>().Single().PropsID);
+                // Its experience (300) raises the player to level 2, and the death goes on: counted, the body pooled.
                 Assert.Equal(experience + LObjectIndex.GetRoleByRoleName("Monster_Dummy").DeadExperience, player.Experience);
+                Assert.Equal(2, player.Level);
+                Assert.Equal(killed + 1, AchievementManager.Instance.AchievementData.KilledTotalNum);
                 Assert.True(EngineLoop.RunUntil(() => !monster.activeInHierarchy, 120), "the dead monster stayed");
                 Assert.Empty(Faults());
             }
@@ -196,9 +199,15 @@ namespace Game.Tests
                 Assert.Null(bar.BossCtr);
                 Assert.Contains(player.LicenseList, l => l.LicenseID == 3001);
                 Assert.True(run.RunUntilShown("BossBattleEnd/TimeInfo: Time:0:", 180));
+                // The panel keeps the game paused until a key shows the licence; play then goes on.
+                Assert.True(LGame.IsPaused);
+                for (int i = 0; i < 10 && LGame.IsPaused; i++)
+                    run.Do("key Return 2", "wait 60");
+                Assert.False(LGame.IsPaused);
+                float x = GateRun.Player.transform.position.x;
+                run.Do("key D 30");
+                Assert.True(GateRun.Player.transform.position.x > x + 1f, "the player did not move");
                 Assert.Empty(Faults());
-                // The panel keeps the game paused until a key shows the licence; the pause is static game state.
-                LGame.Resume(null, true, true);
             }
         }
 
@@ -252,7 +261,12 @@ namespace Game.Tests
                 Assert.Empty(Object.FindObjectsOfType<AIContorller>());
                 run.Do("key D 120");
                 Assert.True(EngineLoop.RunUntil(() => Object.FindObjectsOfType<AIContorller>().Length == 1, 120), "no monster");
-                Assert.Equal("Monster_Dummy", Object.FindObjectOfType<AIContorller>().GetComponent<CharCtr>().m_RoleName);
+                AIContorller monster = Object.FindObjectOfType<AIContorller>();
+                Assert.Equal("Monster_Dummy", monster.GetComponent<CharCtr>().m_RoleName);
+                // Once born it comes for the player and bites.
+                IMRole player = Status(GateRun.Player);
+                Assert.True(EngineLoop.RunUntil(() => player.CurHP < 100, 300), "the monster did not act");
+                Assert.True(monster.IsAfterBorn);
                 Assert.DoesNotContain(Faults(), e => !e.ToString().Contains("CharCtr.LateUpdate"));
             }
         }

@@ -190,13 +190,15 @@ namespace Game.Tests
                 Assert.True(EngineLoop.RunUntil(() => status.Gold == gold + 20, 300), "gold " + status.Gold + string.Join("\n", EngineLoop.Exceptions));
                 Assert.DoesNotContain(LMapStatus.GetCurrentStageStatus().DropPropsList, c => c.PropsID == 4001);
 
-                // The shortcut item the potion enhancement gave: one use (the restore animation's call) restores 30 % of
-                // the life limit.
+                // The shortcut item the potion enhancement gave: H plays the restore animation, whose call uses one and
+                // restores 30 % of the life limit.
                 IMRoleShortcutKey potion = status.ShortcutKeyList.Single();
                 Assert.Equal(6, potion.PropsID);
                 int num = potion.Num;
                 status.CurHP = 10;
-                LPlayerShortcutKeyStatus.UseShortcutKey(1);
+                run.Do("key H 2");
+                Assert.True(EngineLoop.RunUntil(() => potion.Num < num, 240), "no potion used");
+                run.Do("wait 120");
                 Assert.Equal(num - 1, potion.Num);
                 Assert.Equal(10 + (int)(status.FightAttribute.LifeLimit * 0.3f), status.CurHP);
             }
