@@ -97,13 +97,18 @@ namespace Host
             return go;
         }
 
-        /// <summary>Untyped loads of sound clips (SoundClips*/...: the gate music, scene sounds) give a blank AudioClip.</summary>
+        /// <summary>
+        /// Untyped loads of sound clips (SoundClips*/...: the gate music, scene sounds) give a blank AudioClip, those of
+        /// materials (Materials/..., DynamicArtRes/...) a blank Material.
+        /// </summary>
         public static UnityEngine.Object Asset(string path, Type type)
         {
             if (type == typeof(UnityEngine.Object) && path.StartsWith("SoundClips"))
                 return AudioClip.Create(path.Substring(path.LastIndexOf('/') + 1), 44100, 1, 44100, false);
             if (type == typeof(UnityEngine.Object) && path == "DynamicArtRes/testmm")
                 return Layouts.IllusionMaterial();
+            if (type == typeof(UnityEngine.Object) && (path.StartsWith("Materials/") || path.StartsWith("DynamicArtRes/")))
+                return new Material { name = path.Substring(path.LastIndexOf('/') + 1) };
             return null;
         }
 
