@@ -23,21 +23,9 @@ namespace Galaxy.Api
             achievements.Add(name);
         }
 
-        public virtual void GetAchievement(string name, ref bool unlocked, ref uint unlockTime)
-        {
-            unlocked = achievements.Contains(name);
-        }
-
         public virtual void SetStatInt(string name, int value)
         {
             intStats[name] = value;
-        }
-
-        public virtual int GetStatInt(string name)
-        {
-            int value;
-            intStats.TryGetValue(name, out value);
-            return value;
         }
 
         public virtual void StoreStatsAndAchievements() { }

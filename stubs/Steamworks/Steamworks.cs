@@ -19,21 +19,11 @@ namespace Steamworks
         {
             m_AppId = value;
         }
-
-        public static explicit operator uint(AppId_t that)
-        {
-            return that.m_AppId;
-        }
     }
 
     public struct CGameID
     {
         public ulong m_GameID;
-
-        public CGameID(ulong GameID)
-        {
-            m_GameID = GameID;
-        }
 
         public CGameID(AppId_t nAppID)
         {
@@ -61,7 +51,6 @@ namespace Steamworks
     public struct UserAchievementStored_t
     {
         public ulong m_nGameID;
-        public bool m_bGroupAchievement;
         public string m_rgchAchievementName;
         public uint m_nCurProgress;
         public uint m_nMaxProgress;
@@ -85,11 +74,6 @@ namespace Steamworks
         public static Callback<T> Create(DispatchDelegate func)
         {
             return new Callback<T>(func);
-        }
-
-        public void Unregister()
-        {
-            registered.Remove(this);
         }
 
         internal static void Dispatch(T param)

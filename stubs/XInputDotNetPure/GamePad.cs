@@ -9,18 +9,8 @@ namespace XInputDotNetPure
         Four = 3
     }
 
-    public struct GamePadState
-    {
-        public bool IsConnected { get; internal set; }
-    }
-
     public static class GamePad
     {
-        public static GamePadState GetState(PlayerIndex playerIndex)
-        {
-            return new GamePadState();
-        }
-
         public static void SetVibration(PlayerIndex playerIndex, float leftMotor, float rightMotor) { }
     }
 }

@@ -44,18 +44,7 @@ namespace UnityEngine
         public static string streamingAssetsPath { get { return dataPath + "/StreamingAssets"; } }
         public static bool isEditor { get { return false; } }
         public static bool isPlaying { get { return true; } }
-        public static RuntimePlatform platform
-        {
-            get
-            {
-                return OperatingSystem.IsWindows() ? RuntimePlatform.WindowsPlayer
-                    : OperatingSystem.IsMacOS() ? RuntimePlatform.OSXPlayer : RuntimePlatform.LinuxPlayer;
-            }
-        }
         public static SystemLanguage systemLanguage { get { return EngineHost.SystemLanguage; } }
-        public static string version { get; set; } = "1.0";
-        public static int targetFrameRate { get; set; } = -1;
-        public static bool runInBackground { get; set; }
 
         public static void Quit() { Quit(0); }
 

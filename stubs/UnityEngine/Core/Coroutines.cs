@@ -30,43 +30,6 @@ namespace UnityEngine
         public virtual void Reset() { }
     }
 
-    /// <summary>Resumes a coroutine after the given unscaled time.</summary>
-    public class WaitForSecondsRealtime : CustomYieldInstruction
-    {
-        private double m_WaitUntil = -1;
-        public float waitTime { get; set; }
-        public WaitForSecondsRealtime(float time) { waitTime = time; }
-
-        public override bool keepWaiting
-        {
-            get
-            {
-                if (m_WaitUntil < 0) m_WaitUntil = Time.s_Unscaled + waitTime;
-                bool wait = Time.s_Unscaled < m_WaitUntil - 1e-7;
-                if (!wait) m_WaitUntil = -1;
-                return wait;
-            }
-        }
-
-        public override void Reset() { m_WaitUntil = -1; }
-    }
-
-    /// <summary>Waits until the predicate is true.</summary>
-    public sealed class WaitUntil : CustomYieldInstruction
-    {
-        private readonly Func<bool> m_Predicate;
-        public WaitUntil(Func<bool> predicate) { m_Predicate = predicate; }
-        public override bool keepWaiting { get { return !m_Predicate(); } }
-    }
-
-    /// <summary>Waits while the predicate is true.</summary>
-    public sealed class WaitWhile : CustomYieldInstruction
-    {
-        private readonly Func<bool> m_Predicate;
-        public WaitWhile(Func<bool> predicate) { m_Predicate = predicate; }
-        public override bool keepWaiting { get { return m_Predicate(); } }
-    }
-
     /// <summary>A running coroutine (what StartCoroutine returns; can be yielded to wait for it).</summary>
     public sealed class Coroutine : YieldInstruction
     {
@@ -89,14 +52,7 @@ namespace UnityEngine
 
         public bool isDone { get { return m_IsDone; } }
         public float progress { get { return m_IsDone ? 1f : m_Progress; } }
-        public int priority { get; set; }
         public bool allowSceneActivation { get; set; } = true;
-
-        public event Action<AsyncOperation> completed
-        {
-            add { if (m_IsDone) value(this); else m_Completed += value; }
-            remove { m_Completed -= value; }
-        }
 
         /// <summary>Marks the operation done and raises completed.</summary>
         internal void Complete()
@@ -220,13 +176,6 @@ namespace UnityEngine
         {
             foreach (InvokeEntry e in s_Invokes)
                 if (e.Owner == (object)owner && (name == null || e.Name == name)) e.Cancelled = true;
-        }
-
-        internal static bool IsInvoking(MonoBehaviour owner, string name)
-        {
-            foreach (InvokeEntry e in s_Invokes)
-                if (!e.Cancelled && e.Owner == (object)owner && (name == null || e.Name == name)) return true;
-            return false;
         }
 
         internal static void TickInvokes()

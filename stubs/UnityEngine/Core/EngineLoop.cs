@@ -75,8 +75,6 @@ namespace UnityEngine
             for (int i = 0; i < n && !HasQuit; i++) Step();
         }
 
-        public static void RunSeconds(float seconds) { RunFrames((int)Math.Ceiling(seconds / FrameDelta - 1e-4)); }
-
         /// <summary>Steps until the condition holds (checked before each frame); returns whether it did.</summary>
         public static bool RunUntil(Func<bool> condition, int maxFrames)
         {

@@ -137,21 +137,7 @@ namespace UnityEngine
             return null;
         }
 
-        public bool TryGetComponent<T>(out T component)
-        {
-            component = GetComponent<T>();
-            return component != null;
-        }
-
         public T[] GetComponents<T>() { return Live(typeof(T)).Cast<T>().ToArray(); }
-
-        public Component[] GetComponents(Type type) { return Live(type).ToArray(); }
-
-        public void GetComponents<T>(List<T> results)
-        {
-            results.Clear();
-            results.AddRange(GetComponents<T>());
-        }
 
         /// <summary>This object and its descendants, depth first.</summary>
         internal IEnumerable<GameObject> Tree(bool includeInactive)
@@ -170,8 +156,6 @@ namespace UnityEngine
             return (T)(object)GetComponentInChildren(typeof(T), includeInactive);
         }
 
-        public Component GetComponentInChildren(Type type) { return GetComponentInChildren(type, false); }
-
         public Component GetComponentInChildren(Type type, bool includeInactive)
         {
             return Tree(includeInactive).SelectMany(g => g.Live(type)).FirstOrDefault();
@@ -184,51 +168,11 @@ namespace UnityEngine
             return Tree(includeInactive).SelectMany(g => g.Live(typeof(T))).Cast<T>().ToArray();
         }
 
-        public void GetComponentsInChildren<T>(bool includeInactive, List<T> result)
-        {
-            result.Clear();
-            result.AddRange(GetComponentsInChildren<T>(includeInactive));
-        }
-
-        public void GetComponentsInChildren<T>(List<T> results) { GetComponentsInChildren(false, results); }
-
         public Component[] GetComponentsInChildren(Type type) { return GetComponentsInChildren(type, false); }
 
         public Component[] GetComponentsInChildren(Type type, bool includeInactive)
         {
             return Tree(includeInactive).SelectMany(g => g.Live(type)).ToArray();
-        }
-
-        private IEnumerable<GameObject> Ancestry(bool includeInactive)
-        {
-            for (Transform t = transform; t != null; t = t.m_Parent)
-                if (includeInactive || t.m_GameObject.activeInHierarchy) yield return t.m_GameObject;
-        }
-
-        public T GetComponentInParent<T>() { return GetComponentInParent<T>(false); }
-
-        public T GetComponentInParent<T>(bool includeInactive)
-        {
-            return (T)(object)GetComponentInParent(typeof(T), includeInactive);
-        }
-
-        public Component GetComponentInParent(Type type) { return GetComponentInParent(type, false); }
-
-        public Component GetComponentInParent(Type type, bool includeInactive)
-        {
-            return Ancestry(includeInactive).SelectMany(g => g.Live(type)).FirstOrDefault();
-        }
-
-        public T[] GetComponentsInParent<T>() { return GetComponentsInParent<T>(false); }
-
-        public T[] GetComponentsInParent<T>(bool includeInactive)
-        {
-            return Ancestry(includeInactive).SelectMany(g => g.Live(typeof(T))).Cast<T>().ToArray();
-        }
-
-        public Component[] GetComponentsInParent(Type type, bool includeInactive = false)
-        {
-            return Ancestry(includeInactive).SelectMany(g => g.Live(type)).ToArray();
         }
 
         // ---- messages ----
@@ -242,28 +186,6 @@ namespace UnityEngine
         public void SendMessage(string methodName, object value, SendMessageOptions options)
         {
             Engine.SendMessage(new[] { this }, methodName, value, options);
-        }
-
-        public void BroadcastMessage(string methodName) { BroadcastMessage(methodName, null, SendMessageOptions.RequireReceiver); }
-
-        public void BroadcastMessage(string methodName, object parameter) { BroadcastMessage(methodName, parameter, SendMessageOptions.RequireReceiver); }
-
-        public void BroadcastMessage(string methodName, SendMessageOptions options) { BroadcastMessage(methodName, null, options); }
-
-        public void BroadcastMessage(string methodName, object parameter, SendMessageOptions options)
-        {
-            Engine.SendMessage(Tree(false).ToArray(), methodName, parameter, options);
-        }
-
-        public void SendMessageUpwards(string methodName) { SendMessageUpwards(methodName, null, SendMessageOptions.RequireReceiver); }
-
-        public void SendMessageUpwards(string methodName, object value) { SendMessageUpwards(methodName, value, SendMessageOptions.RequireReceiver); }
-
-        public void SendMessageUpwards(string methodName, SendMessageOptions options) { SendMessageUpwards(methodName, null, options); }
-
-        public void SendMessageUpwards(string methodName, object value, SendMessageOptions options)
-        {
-            Engine.SendMessage(Ancestry(true).ToArray(), methodName, value, options);
         }
 
         // ---- static find ----
@@ -283,8 +205,6 @@ namespace UnityEngine
             }
             return null;
         }
-
-        public static GameObject FindWithTag(string tag) { return FindGameObjectWithTag(tag); }
 
         public static GameObject FindGameObjectWithTag(string tag)
         {

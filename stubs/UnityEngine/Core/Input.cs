@@ -66,9 +66,6 @@ namespace UnityEngine
         public static bool GetKey(KeyCode key) { return s_Now.Contains(key); }
         public static bool GetKeyDown(KeyCode key) { return s_Now.Contains(key) && !s_Prev.Contains(key); }
         public static bool GetKeyUp(KeyCode key) { return !s_Now.Contains(key) && s_Prev.Contains(key); }
-        public static bool GetKey(string name) { return GetKey(KeyFromName(name)); }
-        public static bool GetKeyDown(string name) { return GetKeyDown(KeyFromName(name)); }
-        public static bool GetKeyUp(string name) { return GetKeyUp(KeyFromName(name)); }
 
         private static bool Button(HashSet<string> buttons, HashSet<KeyCode> keys, string name)
         {
@@ -78,7 +75,6 @@ namespace UnityEngine
 
         public static bool GetButton(string buttonName) { return Button(s_NowButtons, s_Now, buttonName); }
         public static bool GetButtonDown(string buttonName) { return GetButton(buttonName) && !Button(s_PrevButtons, s_Prev, buttonName); }
-        public static bool GetButtonUp(string buttonName) { return !GetButton(buttonName) && Button(s_PrevButtons, s_Prev, buttonName); }
 
         public static float GetAxis(string axisName)
         {
@@ -87,12 +83,6 @@ namespace UnityEngine
             if (axisName == "Horizontal") return Dir(KeyCode.RightArrow, KeyCode.D) - Dir(KeyCode.LeftArrow, KeyCode.A);
             if (axisName == "Vertical") return Dir(KeyCode.UpArrow, KeyCode.W) - Dir(KeyCode.DownArrow, KeyCode.S);
             return 0f;
-        }
-
-        public static float GetAxisRaw(string axisName)
-        {
-            float v = GetAxis(axisName);
-            return v > 0f ? 1f : v < 0f ? -1f : 0f;
         }
 
         private static float Dir(KeyCode a, KeyCode b) { return s_Now.Contains(a) || s_Now.Contains(b) ? 1f : 0f; }
@@ -105,37 +95,8 @@ namespace UnityEngine
         }
 
         public static Vector3 mousePosition { get; internal set; }
-        public static string inputString { get { return s_InputString; } }
-
-        public static bool GetMouseButton(int button) { return GetKey(KeyCode.Mouse0 + button); }
-        public static bool GetMouseButtonDown(int button) { return GetKeyDown(KeyCode.Mouse0 + button); }
-        public static bool GetMouseButtonUp(int button) { return GetKeyUp(KeyCode.Mouse0 + button); }
 
         public static string[] GetJoystickNames() { return (string[])s_Joysticks.Clone(); }
-
-        /// <summary>The key for an engine key name ("a", "space", "left shift", "[1]", "joystick button 0", "mouse 0"...).</summary>
-        internal static KeyCode KeyFromName(string name)
-        {
-            string s = (name ?? "").Trim().ToLowerInvariant();
-            KeyCode k;
-            if (s.Length == 1 && char.IsDigit(s[0])) return KeyCode.Alpha0 + (s[0] - '0');
-            if (s.Length == 3 && s[0] == '[' && char.IsDigit(s[1])) return KeyCode.Keypad0 + (s[1] - '0');
-            switch (s)
-            {
-                case "up": return KeyCode.UpArrow;
-                case "down": return KeyCode.DownArrow;
-                case "left": return KeyCode.LeftArrow;
-                case "right": return KeyCode.RightArrow;
-                case "enter": return KeyCode.KeypadEnter;
-                case "left ctrl": return KeyCode.LeftControl;
-                case "right ctrl": return KeyCode.RightControl;
-            }
-            string compact = s.Replace(" ", "");
-            if (compact.StartsWith("mouse")) compact = "Mouse" + compact.Substring(5);
-            if (compact.StartsWith("joystick")) compact = "Joystick" + compact.Substring(8).Replace("button", "Button");
-            if (Enum.TryParse(compact, true, out k) && !char.IsDigit(compact[0])) return k;
-            throw new ArgumentException("Input Key named: " + name + " is unknown");
-        }
     }
 
     /// <summary>The host's and tests' input feed: what the player presses, for the next frames.</summary>
@@ -144,29 +105,10 @@ namespace UnityEngine
         public static void Press(KeyCode key) { Input.s_Held.Add(key); }
         public static void Release(KeyCode key) { Input.s_Held.Remove(key); }
 
-        /// <summary>Down for exactly the next frame.</summary>
-        public static void Tap(KeyCode key)
-        {
-            Input.s_Held.Add(key);
-            Input.s_TapKeys.Add(key);
-        }
-
         public static void PressButton(string name) { Input.s_HeldButtons.Add(name); }
         public static void ReleaseButton(string name) { Input.s_HeldButtons.Remove(name); }
 
-        public static void TapButton(string name)
-        {
-            Input.s_HeldButtons.Add(name);
-            Input.s_TapButtons.Add(name);
-        }
-
         public static void SetAxis(string name, float value) { Input.s_Axes[name] = value; }
-        public static void SetMousePosition(Vector3 position) { Input.mousePosition = position; }
-        public static void PressMouse(int button) { Press(KeyCode.Mouse0 + button); }
-        public static void ReleaseMouse(int button) { Release(KeyCode.Mouse0 + button); }
-
-        /// <summary>Text that Input.inputString returns during the next frame.</summary>
-        public static void TypeText(string text) { Input.s_Typed += text; }
 
         public static void SetJoystickNames(params string[] names) { Input.s_Joysticks = names ?? new string[0]; }
 

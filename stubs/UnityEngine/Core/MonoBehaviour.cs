@@ -7,8 +7,6 @@ namespace UnityEngine
     /// <summary>Base of game scripts; message methods (Awake, Start, Update...) are found by reflection.</summary>
     public class MonoBehaviour : Behaviour
     {
-        public static void print(object message) { Debug.Log(message); }
-
         public Coroutine StartCoroutine(IEnumerator routine)
         {
             if (routine == null) throw new NullReferenceException("routine is null");
@@ -19,35 +17,6 @@ namespace UnityEngine
             }
             return Scheduler.Start(this, routine, null);
         }
-
-        public Coroutine StartCoroutine(string methodName) { return StartCoroutine(methodName, null); }
-
-        public Coroutine StartCoroutine(string methodName, object value)
-        {
-            var m = Engine.FindMethod(GetType(), methodName, value != null ? 1 : 0)
-                ?? Engine.FindMethod(GetType(), methodName, value != null ? 0 : 1);
-            if (m == null || !typeof(IEnumerator).IsAssignableFrom(m.ReturnType))
-            {
-                Debug.LogError("Coroutine '" + methodName + "' couldn't be started!");
-                return null;
-            }
-            if (m_GameObject == null || !m_GameObject.activeInHierarchy || m_Destroyed)
-            {
-                Debug.LogError("Coroutine couldn't be started because the the game object '" + name + "' is inactive!");
-                return null;
-            }
-            object[] args = m.GetParameters().Length == 1 ? new[] { value } : null;
-            var routine = (IEnumerator)Engine.Call(this, m, args, false);
-            return routine == null ? null : Scheduler.Start(this, routine, methodName);
-        }
-
-        public void StopCoroutine(IEnumerator routine) { Scheduler.Stop(this, c => c.Routine == routine); }
-
-        public void StopCoroutine(Coroutine routine) { Scheduler.Stop(this, c => c == routine); }
-
-        public void StopCoroutine(string methodName) { Scheduler.Stop(this, c => c.MethodName == methodName); }
-
-        public void StopAllCoroutines() { Scheduler.Stop(this, c => true); }
 
         public void Invoke(string methodName, float time) { Scheduler.AddInvoke(this, methodName, time, -1f); }
 
@@ -60,10 +29,6 @@ namespace UnityEngine
         public void CancelInvoke() { Scheduler.CancelInvoke(this, null); }
 
         public void CancelInvoke(string methodName) { Scheduler.CancelInvoke(this, methodName); }
-
-        public bool IsInvoking() { return Scheduler.IsInvoking(this, null); }
-
-        public bool IsInvoking(string methodName) { return Scheduler.IsInvoking(this, methodName); }
     }
 
     /// <summary>Error raised by engine calls.</summary>
@@ -71,18 +36,11 @@ namespace UnityEngine
     {
         public UnityException() { }
         public UnityException(string message) : base(message) { }
-        public UnityException(string message, Exception inner) : base(message, inner) { }
     }
 
     /// <summary>Base of engine-made assets that hold data (created with CreateInstance).</summary>
     public class ScriptableObject : Object
     {
-        public static ScriptableObject CreateInstance(string className)
-        {
-            Type t = Engine.FindType(className);
-            return t == null ? null : CreateInstance(t);
-        }
-
         public static ScriptableObject CreateInstance(Type type)
         {
             var so = (ScriptableObject)Activator.CreateInstance(type, true);

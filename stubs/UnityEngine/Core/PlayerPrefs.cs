@@ -39,30 +39,10 @@ namespace UnityEngine
             return Values.TryGetValue(key, out v) && v.Length > 1 && v[0] == kind ? v.Substring(2) : null;
         }
 
-        public static void SetInt(string key, int value) { Values[key] = "i:" + value.ToString(CultureInfo.InvariantCulture); }
-        public static void SetFloat(string key, float value) { Values[key] = "f:" + value.ToString("R", CultureInfo.InvariantCulture); }
         public static void SetString(string key, string value) { Values[key] = "s:" + (value ?? ""); }
-
-        public static int GetInt(string key) { return GetInt(key, 0); }
-        public static int GetInt(string key, int defaultValue)
-        {
-            string v = Get(key, 'i');
-            return v == null ? defaultValue : int.Parse(v, CultureInfo.InvariantCulture);
-        }
-
-        public static float GetFloat(string key) { return GetFloat(key, 0f); }
-        public static float GetFloat(string key, float defaultValue)
-        {
-            string v = Get(key, 'f');
-            return v == null ? defaultValue : float.Parse(v, CultureInfo.InvariantCulture);
-        }
 
         public static string GetString(string key) { return GetString(key, ""); }
         public static string GetString(string key, string defaultValue) { return Get(key, 's') ?? defaultValue; }
-
-        public static bool HasKey(string key) { return Values.ContainsKey(key); }
-        public static void DeleteKey(string key) { Values.Remove(key); }
-        public static void DeleteAll() { Values.Clear(); }
 
         public static void Save()
         {

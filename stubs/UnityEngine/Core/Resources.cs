@@ -34,8 +34,6 @@ namespace UnityEngine
             }
         }
 
-        public long dataSize { get { return m_Bytes.LongLength; } }
-
         public override string ToString() { return text; }
     }
 
@@ -153,8 +151,6 @@ namespace UnityEngine
 
         public static Object[] LoadAll(string path) { return LoadAll(path, typeof(Object)); }
 
-        public static T[] LoadAll<T>(string path) where T : Object { return LoadAll(path, typeof(T)).Cast<T>().ToArray(); }
-
         public static Object[] LoadAll(string path, Type systemTypeInstance)
         {
             Type type = systemTypeInstance ?? typeof(Object);
@@ -176,10 +172,6 @@ namespace UnityEngine
             }
             return found.ToArray();
         }
-
-        public static ResourceRequest LoadAsync(string path) { return LoadAsync(path, typeof(Object)); }
-
-        public static ResourceRequest LoadAsync<T>(string path) where T : Object { return LoadAsync(path, typeof(T)); }
 
         public static ResourceRequest LoadAsync(string path, Type type)
         {

@@ -13,12 +13,6 @@ namespace UnityEngine.SceneManagement
         Additive = 1
     }
 
-    public enum UnloadSceneOptions
-    {
-        None = 0,
-        UnloadAllEmbeddedSceneObjects = 1
-    }
-
     /// <summary>Record of one loaded scene.</summary>
     internal sealed class SceneData
     {
@@ -38,24 +32,11 @@ namespace UnityEngine.SceneManagement
 
         public int handle { get { return m_Data == null ? 0 : m_Data.Handle; } }
         public string name { get { return m_Data == null ? null : m_Data.Name; } }
-        public string path { get { return m_Data == null ? "" : "Assets/Scenes/" + m_Data.Name + ".unity"; } }
-        public int buildIndex { get { return m_Data == null ? -1 : m_Data.BuildIndex; } }
-        public bool isLoaded { get { return m_Data != null && m_Data.Loaded; } }
-        public bool isDirty { get { return false; } }
-        public int rootCount { get { return GetRootGameObjects().Length; } }
-
-        public bool IsValid() { return m_Data != null; }
 
         public GameObject[] GetRootGameObjects()
         {
             SceneData d = m_Data;
             return GameObject.AllLive().Where(g => g.m_Scene == d && g.transform.m_Parent == null).ToArray();
-        }
-
-        public void GetRootGameObjects(List<GameObject> rootGameObjects)
-        {
-            rootGameObjects.Clear();
-            rootGameObjects.AddRange(GetRootGameObjects());
         }
 
         public static bool operator ==(Scene lhs, Scene rhs) { return lhs.m_Data == rhs.m_Data; }
@@ -100,18 +81,6 @@ namespace UnityEngine.SceneManagement
 
         internal static SceneData DontDestroyScene { get { return s_DontDestroy; } }
 
-        public static int sceneCount { get { return s_Loaded.Count; } }
-        public static int sceneCountInBuildSettings { get { return EngineHost.BuildScenes.Count; } }
-
-        public static Scene GetActiveScene() { return new Scene(s_Active); }
-
-        public static bool SetActiveScene(Scene scene)
-        {
-            if (scene.m_Data == null || !scene.m_Data.Loaded || !s_Loaded.Contains(scene.m_Data)) return false;
-            SetActive(scene.m_Data);
-            return true;
-        }
-
         private static void SetActive(SceneData d)
         {
             if (d == s_Active) return;
@@ -121,54 +90,19 @@ namespace UnityEngine.SceneManagement
             if (e != null) e(old, new Scene(d));
         }
 
-        public static Scene GetSceneAt(int index) { return new Scene(s_Loaded[index]); }
-        public static Scene GetSceneByName(string name) { return new Scene(s_Loaded.FirstOrDefault(s => s.Name == name)); }
-        public static Scene GetSceneByBuildIndex(int buildIndex) { return new Scene(s_Loaded.FirstOrDefault(s => s.BuildIndex == buildIndex)); }
-
-        private static string NameOf(int buildIndex)
-        {
-            if (buildIndex >= 0 && buildIndex < EngineHost.BuildScenes.Count) return EngineHost.BuildScenes[buildIndex];
-            Debug.LogError("Cannot load scene: Invalid scene index " + buildIndex);
-            return null;
-        }
-
         public static void LoadScene(string sceneName) { LoadScene(sceneName, LoadSceneMode.Single); }
-        public static void LoadScene(int sceneBuildIndex) { LoadScene(sceneBuildIndex, LoadSceneMode.Single); }
-        public static void LoadScene(int sceneBuildIndex, LoadSceneMode mode) { LoadScene(NameOf(sceneBuildIndex), mode); }
         public static void LoadScene(string sceneName, LoadSceneMode mode)
         {
             if (sceneName != null) s_Pending.Add(new Request { Name = sceneName, Mode = mode });
         }
 
         public static AsyncOperation LoadSceneAsync(string sceneName) { return LoadSceneAsync(sceneName, LoadSceneMode.Single); }
-        public static AsyncOperation LoadSceneAsync(int sceneBuildIndex) { return LoadSceneAsync(sceneBuildIndex, LoadSceneMode.Single); }
-        public static AsyncOperation LoadSceneAsync(int sceneBuildIndex, LoadSceneMode mode) { return LoadSceneAsync(NameOf(sceneBuildIndex), mode); }
         public static AsyncOperation LoadSceneAsync(string sceneName, LoadSceneMode mode)
         {
             if (sceneName == null) return null;
             var op = new AsyncOperation();
             s_Pending.Add(new Request { Name = sceneName, Mode = mode, Op = op });
             return op;
-        }
-
-        public static AsyncOperation UnloadSceneAsync(string sceneName) { return UnloadSceneAsync(GetSceneByName(sceneName)); }
-        public static AsyncOperation UnloadSceneAsync(int sceneBuildIndex) { return UnloadSceneAsync(GetSceneByBuildIndex(sceneBuildIndex)); }
-        public static AsyncOperation UnloadSceneAsync(Scene scene, UnloadSceneOptions options) { return UnloadSceneAsync(scene); }
-        public static AsyncOperation UnloadSceneAsync(Scene scene)
-        {
-            if (scene.m_Data == null || !s_Loaded.Contains(scene.m_Data) || s_Loaded.Count <= 1)
-            {
-                Debug.LogWarning("Unloading the last loaded scene or an invalid scene is not supported.");
-                return null;
-            }
-            var op = new AsyncOperation();
-            s_Pending.Add(new Request { Unload = scene.m_Data, Op = op });
-            return op;
-        }
-
-        public static void MoveGameObjectToScene(GameObject go, Scene scene)
-        {
-            if (go != null && scene.m_Data != null && go.transform.parent == null) go.SetSceneRecursive(scene.m_Data);
         }
 
         /// <summary>Runs the queued loads and unloads (EngineLoop calls this at the start of each frame).</summary>

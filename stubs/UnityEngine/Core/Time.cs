@@ -33,15 +33,10 @@ namespace UnityEngine
         public static float deltaTime { get { return s_InFixed ? s_FixedDelta : s_Delta; } }
         public static float fixedDeltaTime { get { return s_FixedDelta; } set { s_FixedDelta = value > 0.0001f ? value : 0.0001f; } }
         public static float time { get { return (float)(s_InFixed ? s_FixedTime : s_Time); } }
-        public static double timeAsDouble { get { return s_InFixed ? s_FixedTime : s_Time; } }
-        public static float fixedTime { get { return (float)s_FixedTime; } }
         public static float timeScale { get { return s_TimeScale; } set { s_TimeScale = value < 0f ? 0f : value; } }
         public static float unscaledTime { get { return (float)s_Unscaled; } }
         public static float unscaledDeltaTime { get { return s_UnscaledDelta; } }
-        public static float fixedUnscaledDeltaTime { get { return s_FixedDelta; } }
         public static float realtimeSinceStartup { get { return (float)s_Unscaled; } }
-        public static float timeSinceLevelLoad { get { return (float)(s_Time - s_LevelLoad); } }
         public static int frameCount { get { return s_FrameCount; } }
-        public static bool inFixedTimeStep { get { return s_InFixed; } }
     }
 }

@@ -103,8 +103,6 @@ namespace UnityEngine
             return t;
         }
 
-        public Transform FindChild(string n) { return Find(n); }
-
         public Transform root
         {
             get
@@ -122,8 +120,6 @@ namespace UnityEngine
             return false;
         }
 
-        public int GetSiblingIndex() { return m_Parent == null ? 0 : m_Parent.m_Children.IndexOf(this); }
-
         public void SetSiblingIndex(int index)
         {
             if (m_Parent == null) return;
@@ -133,13 +129,6 @@ namespace UnityEngine
         }
 
         public void SetAsFirstSibling() { SetSiblingIndex(0); }
-
-        public void SetAsLastSibling() { SetSiblingIndex(int.MaxValue); }
-
-        public void DetachChildren()
-        {
-            foreach (Transform c in m_Children.ToArray()) c.SetParent(null, true);
-        }
 
         public IEnumerator GetEnumerator() { return m_Children.ToArray().GetEnumerator(); }
 
@@ -228,53 +217,13 @@ namespace UnityEngine
             return m_Parent == null ? local : m_Parent.TransformPoint(local);
         }
 
-        public Vector3 TransformPoint(float x, float y, float z) { return TransformPoint(new Vector3(x, y, z)); }
-
         public Vector3 InverseTransformPoint(Vector3 p)
         {
             Vector3 q = m_Parent == null ? p : m_Parent.InverseTransformPoint(p);
             return DivScale(Quaternion.Inverse(m_LocalRotation) * (q - m_LocalPosition), m_LocalScale);
         }
 
-        public Vector3 InverseTransformPoint(float x, float y, float z) { return InverseTransformPoint(new Vector3(x, y, z)); }
-
-        public Vector3 TransformDirection(Vector3 d) { return rotation * d; }
-
-        public Vector3 TransformDirection(float x, float y, float z) { return TransformDirection(new Vector3(x, y, z)); }
-
-        public Vector3 InverseTransformDirection(Vector3 d) { return Quaternion.Inverse(rotation) * d; }
-
-        public Vector3 InverseTransformDirection(float x, float y, float z) { return InverseTransformDirection(new Vector3(x, y, z)); }
-
-        public Vector3 TransformVector(Vector3 v)
-        {
-            Vector3 local = m_LocalRotation * Vector3.Scale(m_LocalScale, v);
-            return m_Parent == null ? local : m_Parent.TransformVector(local);
-        }
-
-        public Vector3 InverseTransformVector(Vector3 v)
-        {
-            Vector3 q = m_Parent == null ? v : m_Parent.InverseTransformVector(v);
-            return DivScale(Quaternion.Inverse(m_LocalRotation) * q, m_LocalScale);
-        }
-
         // ---- movement ----
-
-        public void Translate(Vector3 translation) { Translate(translation, Space.Self); }
-
-        public void Translate(Vector3 translation, Space relativeTo)
-        {
-            position += relativeTo == Space.World ? translation : TransformDirection(translation);
-        }
-
-        public void Translate(float x, float y, float z) { Translate(new Vector3(x, y, z), Space.Self); }
-
-        public void Translate(float x, float y, float z, Space relativeTo) { Translate(new Vector3(x, y, z), relativeTo); }
-
-        public void Translate(Vector3 translation, Transform relativeTo)
-        {
-            position += relativeTo != null ? relativeTo.TransformDirection(translation) : translation;
-        }
 
         public void Rotate(Vector3 eulers) { Rotate(eulers, Space.Self); }
 
@@ -286,30 +235,6 @@ namespace UnityEngine
         }
 
         public void Rotate(float xAngle, float yAngle, float zAngle) { Rotate(new Vector3(xAngle, yAngle, zAngle), Space.Self); }
-
-        public void Rotate(float xAngle, float yAngle, float zAngle, Space relativeTo)
-        {
-            Rotate(new Vector3(xAngle, yAngle, zAngle), relativeTo);
-        }
-
-        public void Rotate(Vector3 axis, float angle) { Rotate(axis, angle, Space.Self); }
-
-        public void Rotate(Vector3 axis, float angle, Space relativeTo)
-        {
-            Vector3 worldAxis = relativeTo == Space.Self ? TransformDirection(axis) : axis;
-            rotation = Quaternion.AngleAxis(angle, worldAxis) * rotation;
-        }
-
-        public void RotateAround(Vector3 point, Vector3 axis, float angle)
-        {
-            Quaternion q = Quaternion.AngleAxis(angle, axis);
-            position = point + q * (position - point);
-            rotation = q * rotation;
-        }
-
-        public void LookAt(Transform target) { LookAt(target.position, Vector3.up); }
-
-        public void LookAt(Transform target, Vector3 worldUp) { LookAt(target.position, worldUp); }
 
         public void LookAt(Vector3 worldPosition) { LookAt(worldPosition, Vector3.up); }
 

@@ -29,32 +29,6 @@ namespace UnityEngine
             a = 1f;
         }
 
-        public float this[int index]
-        {
-            get
-            {
-                switch (index)
-                {
-                    case 0: return r;
-                    case 1: return g;
-                    case 2: return b;
-                    case 3: return a;
-                    default: throw new IndexOutOfRangeException("Invalid Color index(" + index + ")!");
-                }
-            }
-            set
-            {
-                switch (index)
-                {
-                    case 0: r = value; break;
-                    case 1: g = value; break;
-                    case 2: b = value; break;
-                    case 3: a = value; break;
-                    default: throw new IndexOutOfRangeException("Invalid Color index(" + index + ")!");
-                }
-            }
-        }
-
         public static Color red { get { return new Color(1f, 0f, 0f, 1f); } }
         public static Color green { get { return new Color(0f, 1f, 0f, 1f); } }
         public static Color blue { get { return new Color(0f, 0f, 1f, 1f); } }
@@ -65,105 +39,6 @@ namespace UnityEngine
         public static Color magenta { get { return new Color(1f, 0f, 1f, 1f); } }
         public static Color gray { get { return new Color(0.5f, 0.5f, 0.5f, 1f); } }
         public static Color grey { get { return new Color(0.5f, 0.5f, 0.5f, 1f); } }
-        public static Color clear { get { return new Color(0f, 0f, 0f, 0f); } }
-
-        public float grayscale { get { return 0.299f * r + 0.587f * g + 0.114f * b; } }
-        public float maxColorComponent { get { return Math.Max(Math.Max(r, g), b); } }
-
-        public Color linear
-        {
-            get { return new Color(Mathf.GammaToLinearSpace(r), Mathf.GammaToLinearSpace(g), Mathf.GammaToLinearSpace(b), a); }
-        }
-
-        public Color gamma
-        {
-            get { return new Color(Mathf.LinearToGammaSpace(r), Mathf.LinearToGammaSpace(g), Mathf.LinearToGammaSpace(b), a); }
-        }
-
-        public static Color Lerp(Color a, Color b, float t)
-        {
-            return LerpUnclamped(a, b, Mathf.Clamp01(t));
-        }
-
-        public static Color LerpUnclamped(Color a, Color b, float t)
-        {
-            return new Color(a.r + (b.r - a.r) * t, a.g + (b.g - a.g) * t, a.b + (b.b - a.b) * t, a.a + (b.a - a.a) * t);
-        }
-
-        public static void RGBToHSV(Color rgbColor, out float H, out float S, out float V)
-        {
-            float max = Math.Max(rgbColor.r, Math.Max(rgbColor.g, rgbColor.b));
-            float min = Math.Min(rgbColor.r, Math.Min(rgbColor.g, rgbColor.b));
-            float delta = max - min;
-            V = max;
-            S = max > 0f ? delta / max : 0f;
-            if (delta <= 0f)
-            {
-                H = 0f;
-                return;
-            }
-            float h;
-            if (max == rgbColor.r)
-            {
-                h = (rgbColor.g - rgbColor.b) / delta;
-            }
-            else if (max == rgbColor.g)
-            {
-                h = 2f + (rgbColor.b - rgbColor.r) / delta;
-            }
-            else
-            {
-                h = 4f + (rgbColor.r - rgbColor.g) / delta;
-            }
-            h /= 6f;
-            if (h < 0f)
-            {
-                h += 1f;
-            }
-            H = h;
-        }
-
-        public static Color HSVToRGB(float H, float S, float V)
-        {
-            return HSVToRGB(H, S, V, true);
-        }
-
-        public static Color HSVToRGB(float H, float S, float V, bool hdr)
-        {
-            Color c = new Color(V, V, V, 1f);
-            if (S > 0f)
-            {
-                float h = (H - (float)Math.Floor(H)) * 6f;
-                int sector = (int)Math.Floor(h);
-                float f = h - sector;
-                float p = V * (1f - S);
-                float q = V * (1f - S * f);
-                float t = V * (1f - S * (1f - f));
-                switch (sector % 6)
-                {
-                    case 0: c = new Color(V, t, p, 1f); break;
-                    case 1: c = new Color(q, V, p, 1f); break;
-                    case 2: c = new Color(p, V, t, 1f); break;
-                    case 3: c = new Color(p, q, V, 1f); break;
-                    case 4: c = new Color(t, p, V, 1f); break;
-                    default: c = new Color(V, p, q, 1f); break;
-                }
-            }
-            if (!hdr)
-            {
-                c.r = Mathf.Clamp01(c.r);
-                c.g = Mathf.Clamp01(c.g);
-                c.b = Mathf.Clamp01(c.b);
-            }
-            return c;
-        }
-
-        public static Color operator +(Color a, Color b) { return new Color(a.r + b.r, a.g + b.g, a.b + b.b, a.a + b.a); }
-        public static Color operator -(Color a, Color b) { return new Color(a.r - b.r, a.g - b.g, a.b - b.b, a.a - b.a); }
-        public static Color operator *(Color a, Color b) { return new Color(a.r * b.r, a.g * b.g, a.b * b.b, a.a * b.a); }
-        public static Color operator *(Color a, float b) { return new Color(a.r * b, a.g * b, a.b * b, a.a * b); }
-        public static Color operator *(float b, Color a) { return new Color(a.r * b, a.g * b, a.b * b, a.a * b); }
-        public static Color operator /(Color a, float b) { return new Color(a.r / b, a.g / b, a.b / b, a.a / b); }
 
         public static bool operator ==(Color lhs, Color rhs)
         {
@@ -176,7 +51,6 @@ namespace UnityEngine
         }
 
         public static implicit operator Vector4(Color c) { return new Vector4(c.r, c.g, c.b, c.a); }
-        public static implicit operator Color(Vector4 v) { return new Color(v.x, v.y, v.z, v.w); }
 
         public override bool Equals(object other)
         {
@@ -196,11 +70,6 @@ namespace UnityEngine
         public override string ToString()
         {
             return ToString("F3", CultureInfo.InvariantCulture);
-        }
-
-        public string ToString(string format)
-        {
-            return ToString(format, CultureInfo.InvariantCulture);
         }
 
         public string ToString(string format, IFormatProvider formatProvider)

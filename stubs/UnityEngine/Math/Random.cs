@@ -16,12 +16,6 @@ namespace UnityEngine
             s_Rng = new System.Random(seed);
         }
 
-        public static int seed
-        {
-            get { return s_Seed; }
-            set { InitState(value); }
-        }
-
         /// <summary>Float in [0, 1] (both ends included).</summary>
         public static float value
         {
@@ -42,57 +36,6 @@ namespace UnityEngine
                 return min;
             }
             return s_Rng.Next(min, max);
-        }
-
-        public static Vector3 insideUnitSphere
-        {
-            get
-            {
-                Vector3 v;
-                do
-                {
-                    v = new Vector3(Range(-1f, 1f), Range(-1f, 1f), Range(-1f, 1f));
-                }
-                while (v.sqrMagnitude > 1f);
-                return v;
-            }
-        }
-
-        public static Vector2 insideUnitCircle
-        {
-            get
-            {
-                Vector2 v;
-                do
-                {
-                    v = new Vector2(Range(-1f, 1f), Range(-1f, 1f));
-                }
-                while (v.sqrMagnitude > 1f);
-                return v;
-            }
-        }
-
-        public static Vector3 onUnitSphere
-        {
-            get
-            {
-                Vector3 v;
-                do
-                {
-                    v = insideUnitSphere;
-                }
-                while (v.sqrMagnitude < 1e-6f);
-                return v.normalized;
-            }
-        }
-
-        public static Quaternion rotation
-        {
-            get
-            {
-                Quaternion q = new Quaternion(Range(-1f, 1f), Range(-1f, 1f), Range(-1f, 1f), Range(-1f, 1f));
-                return Quaternion.Normalize(q);
-            }
         }
     }
 }

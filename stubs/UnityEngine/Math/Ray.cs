@@ -10,12 +10,6 @@ namespace UnityEngine
         private Vector3 m_Origin;
         private Vector3 m_Direction;
 
-        public Ray(Vector3 origin, Vector3 direction)
-        {
-            m_Origin = origin;
-            m_Direction = direction.normalized;
-        }
-
         public Vector3 origin
         {
             get { return m_Origin; }

@@ -21,29 +21,6 @@ namespace UnityEngine
             m_Height = height;
         }
 
-        public Rect(Vector2 position, Vector2 size)
-        {
-            m_XMin = position.x;
-            m_YMin = position.y;
-            m_Width = size.x;
-            m_Height = size.y;
-        }
-
-        public Rect(Rect source)
-        {
-            m_XMin = source.m_XMin;
-            m_YMin = source.m_YMin;
-            m_Width = source.m_Width;
-            m_Height = source.m_Height;
-        }
-
-        public static Rect zero { get { return new Rect(0f, 0f, 0f, 0f); } }
-
-        public static Rect MinMaxRect(float xmin, float ymin, float xmax, float ymax)
-        {
-            return new Rect(xmin, ymin, xmax - xmin, ymax - ymin);
-        }
-
         public void Set(float x, float y, float width, float height)
         {
             m_XMin = x;
@@ -56,36 +33,6 @@ namespace UnityEngine
         public float y { get { return m_YMin; } set { m_YMin = value; } }
         public float width { get { return m_Width; } set { m_Width = value; } }
         public float height { get { return m_Height; } set { m_Height = value; } }
-
-        public Vector2 position
-        {
-            get { return new Vector2(m_XMin, m_YMin); }
-            set
-            {
-                m_XMin = value.x;
-                m_YMin = value.y;
-            }
-        }
-
-        public Vector2 size
-        {
-            get { return new Vector2(m_Width, m_Height); }
-            set
-            {
-                m_Width = value.x;
-                m_Height = value.y;
-            }
-        }
-
-        public Vector2 center
-        {
-            get { return new Vector2(m_XMin + m_Width / 2f, m_YMin + m_Height / 2f); }
-            set
-            {
-                m_XMin = value.x - m_Width / 2f;
-                m_YMin = value.y - m_Height / 2f;
-            }
-        }
 
         public Vector2 min
         {
@@ -144,16 +91,6 @@ namespace UnityEngine
         public bool Contains(Vector2 point)
         {
             return point.x >= xMin && point.x < xMax && point.y >= yMin && point.y < yMax;
-        }
-
-        public bool Contains(Vector3 point)
-        {
-            return Contains(new Vector2(point.x, point.y));
-        }
-
-        public bool Overlaps(Rect other)
-        {
-            return other.xMax > xMin && other.xMin < xMax && other.yMax > yMin && other.yMin < yMax;
         }
 
         public static bool operator ==(Rect lhs, Rect rhs)

@@ -61,8 +61,6 @@ namespace UnityEngine
         public static Vector3 right { get { return new Vector3(1f, 0f, 0f); } }
         public static Vector3 forward { get { return new Vector3(0f, 0f, 1f); } }
         public static Vector3 back { get { return new Vector3(0f, 0f, -1f); } }
-        public static Vector3 positiveInfinity { get { return new Vector3(float.PositiveInfinity, float.PositiveInfinity, float.PositiveInfinity); } }
-        public static Vector3 negativeInfinity { get { return new Vector3(float.NegativeInfinity, float.NegativeInfinity, float.NegativeInfinity); } }
 
         public float magnitude { get { return (float)Math.Sqrt(x * x + y * y + z * z); } }
         public float sqrMagnitude { get { return x * x + y * y + z * z; } }
@@ -76,18 +74,6 @@ namespace UnityEngine
             z = newZ;
         }
 
-        public void Normalize()
-        {
-            this = Normalize(this);
-        }
-
-        public void Scale(Vector3 scale)
-        {
-            x *= scale.x;
-            y *= scale.y;
-            z *= scale.z;
-        }
-
         public static Vector3 Normalize(Vector3 value)
         {
             float mag = value.magnitude;
@@ -97,9 +83,6 @@ namespace UnityEngine
             }
             return zero;
         }
-
-        public static float Magnitude(Vector3 vector) { return vector.magnitude; }
-        public static float SqrMagnitude(Vector3 vector) { return vector.sqrMagnitude; }
 
         public static float Dot(Vector3 lhs, Vector3 rhs)
         {
@@ -152,16 +135,6 @@ namespace UnityEngine
             return current + delta / dist * maxDistanceDelta;
         }
 
-        public static Vector3 ClampMagnitude(Vector3 vector, float maxLength)
-        {
-            float sqr = vector.sqrMagnitude;
-            if (sqr > maxLength * maxLength)
-            {
-                return vector / (float)Math.Sqrt(sqr) * maxLength;
-            }
-            return vector;
-        }
-
         public static float Angle(Vector3 from, Vector3 to)
         {
             float denominator = (float)Math.Sqrt(from.sqrMagnitude * to.sqrMagnitude);
@@ -173,13 +146,6 @@ namespace UnityEngine
             return (float)Math.Acos(dot) * Mathf.Rad2Deg;
         }
 
-        public static float SignedAngle(Vector3 from, Vector3 to, Vector3 axis)
-        {
-            float angle = Angle(from, to);
-            float sign = Math.Sign(Dot(axis, Cross(from, to)));
-            return sign < 0f ? -angle : angle;
-        }
-
         public static Vector3 Project(Vector3 vector, Vector3 onNormal)
         {
             float sqrMag = Dot(onNormal, onNormal);
@@ -188,16 +154,6 @@ namespace UnityEngine
                 return zero;
             }
             return onNormal * (Dot(vector, onNormal) / sqrMag);
-        }
-
-        public static Vector3 ProjectOnPlane(Vector3 vector, Vector3 planeNormal)
-        {
-            return vector - Project(vector, planeNormal);
-        }
-
-        public static Vector3 Reflect(Vector3 inDirection, Vector3 inNormal)
-        {
-            return -2f * Dot(inNormal, inDirection) * inNormal + inDirection;
         }
 
         public static Vector3 Slerp(Vector3 a, Vector3 b, float t)
@@ -226,43 +182,6 @@ namespace UnityEngine
             relative = Normalize(relative);
             Vector3 dir = na * (float)Math.Cos(theta) + relative * (float)Math.Sin(theta);
             return dir * (magA + (magB - magA) * t);
-        }
-
-        public static Vector3 RotateTowards(Vector3 current, Vector3 target, float maxRadiansDelta, float maxMagnitudeDelta)
-        {
-            float magA = current.magnitude;
-            float magB = target.magnitude;
-            if (magA < kEpsilon || magB < kEpsilon)
-            {
-                return MoveTowards(current, target, maxMagnitudeDelta);
-            }
-            float angle = Angle(current, target) * Mathf.Deg2Rad;
-            float t = angle <= 0f ? 1f : Math.Min(1f, maxRadiansDelta / angle);
-            Vector3 dir = Normalize(SlerpUnclamped(current / magA, target / magB, t));
-            return dir * Mathf.MoveTowards(magA, magB, maxMagnitudeDelta);
-        }
-
-        public static Vector3 SmoothDamp(Vector3 current, Vector3 target, ref Vector3 currentVelocity, float smoothTime)
-        {
-            return SmoothDamp(current, target, ref currentVelocity, smoothTime, float.PositiveInfinity, Time.deltaTime);
-        }
-
-        public static Vector3 SmoothDamp(Vector3 current, Vector3 target, ref Vector3 currentVelocity, float smoothTime, float maxSpeed)
-        {
-            return SmoothDamp(current, target, ref currentVelocity, smoothTime, maxSpeed, Time.deltaTime);
-        }
-
-        public static Vector3 SmoothDamp(Vector3 current, Vector3 target, ref Vector3 currentVelocity, float smoothTime, float maxSpeed, float deltaTime)
-        {
-            float vx = currentVelocity.x;
-            float vy = currentVelocity.y;
-            float vz = currentVelocity.z;
-            Vector3 result = new Vector3(
-                Mathf.SmoothDamp(current.x, target.x, ref vx, smoothTime, maxSpeed, deltaTime),
-                Mathf.SmoothDamp(current.y, target.y, ref vy, smoothTime, maxSpeed, deltaTime),
-                Mathf.SmoothDamp(current.z, target.z, ref vz, smoothTime, maxSpeed, deltaTime));
-            currentVelocity = new Vector3(vx, vy, vz);
-            return result;
         }
 
         public static Vector3 operator +(Vector3 a, Vector3 b) { return new Vector3(a.x + b.x, a.y + b.y, a.z + b.z); }
@@ -300,11 +219,6 @@ namespace UnityEngine
         public override string ToString()
         {
             return ToString("F1", CultureInfo.InvariantCulture);
-        }
-
-        public string ToString(string format)
-        {
-            return ToString(format, CultureInfo.InvariantCulture);
         }
 
         public string ToString(string format, IFormatProvider formatProvider)

@@ -16,35 +16,11 @@ namespace UnityEngine
             this.y = y;
         }
 
-        public int this[int index]
-        {
-            get { return index == 0 ? x : index == 1 ? y : throw new IndexOutOfRangeException("Invalid Vector2Int index!"); }
-            set
-            {
-                if (index == 0)
-                {
-                    x = value;
-                }
-                else if (index == 1)
-                {
-                    y = value;
-                }
-                else
-                {
-                    throw new IndexOutOfRangeException("Invalid Vector2Int index!");
-                }
-            }
-        }
-
-        public static Vector2Int zero { get { return new Vector2Int(0, 0); } }
         public static Vector2Int one { get { return new Vector2Int(1, 1); } }
         public static Vector2Int up { get { return new Vector2Int(0, 1); } }
         public static Vector2Int down { get { return new Vector2Int(0, -1); } }
         public static Vector2Int left { get { return new Vector2Int(-1, 0); } }
         public static Vector2Int right { get { return new Vector2Int(1, 0); } }
-
-        public float magnitude { get { return (float)Math.Sqrt(x * x + y * y); } }
-        public int sqrMagnitude { get { return x * x + y * y; } }
 
         public void Set(int newX, int newY)
         {
@@ -52,26 +28,8 @@ namespace UnityEngine
             y = newY;
         }
 
-        public static float Distance(Vector2Int a, Vector2Int b) { return (a - b).magnitude; }
-        public static Vector2Int Min(Vector2Int a, Vector2Int b) { return new Vector2Int(Math.Min(a.x, b.x), Math.Min(a.y, b.y)); }
-        public static Vector2Int Max(Vector2Int a, Vector2Int b) { return new Vector2Int(Math.Max(a.x, b.x), Math.Max(a.y, b.y)); }
-        public static Vector2Int Scale(Vector2Int a, Vector2Int b) { return new Vector2Int(a.x * b.x, a.y * b.y); }
-        public static Vector2Int FloorToInt(Vector2 v) { return new Vector2Int(Mathf.FloorToInt(v.x), Mathf.FloorToInt(v.y)); }
-        public static Vector2Int CeilToInt(Vector2 v) { return new Vector2Int(Mathf.CeilToInt(v.x), Mathf.CeilToInt(v.y)); }
-        public static Vector2Int RoundToInt(Vector2 v) { return new Vector2Int(Mathf.RoundToInt(v.x), Mathf.RoundToInt(v.y)); }
-
-        public static Vector2Int operator +(Vector2Int a, Vector2Int b) { return new Vector2Int(a.x + b.x, a.y + b.y); }
-        public static Vector2Int operator -(Vector2Int a, Vector2Int b) { return new Vector2Int(a.x - b.x, a.y - b.y); }
-        public static Vector2Int operator -(Vector2Int a) { return new Vector2Int(-a.x, -a.y); }
-        public static Vector2Int operator *(Vector2Int a, Vector2Int b) { return new Vector2Int(a.x * b.x, a.y * b.y); }
-        public static Vector2Int operator *(Vector2Int a, int b) { return new Vector2Int(a.x * b, a.y * b); }
-        public static Vector2Int operator *(int a, Vector2Int b) { return new Vector2Int(a * b.x, a * b.y); }
-        public static Vector2Int operator /(Vector2Int a, int b) { return new Vector2Int(a.x / b, a.y / b); }
         public static bool operator ==(Vector2Int lhs, Vector2Int rhs) { return lhs.x == rhs.x && lhs.y == rhs.y; }
         public static bool operator !=(Vector2Int lhs, Vector2Int rhs) { return !(lhs == rhs); }
-
-        public static implicit operator Vector2(Vector2Int v) { return new Vector2(v.x, v.y); }
-        public static explicit operator Vector3Int(Vector2Int v) { return new Vector3Int(v.x, v.y, 0); }
 
         public override bool Equals(object other) { return other is Vector2Int v && Equals(v); }
         public bool Equals(Vector2Int other) { return this == other; }
@@ -94,48 +52,12 @@ namespace UnityEngine
             this.z = z;
         }
 
-        public Vector3Int(int x, int y)
-        {
-            this.x = x;
-            this.y = y;
-            z = 0;
-        }
-
-        public int this[int index]
-        {
-            get
-            {
-                switch (index)
-                {
-                    case 0: return x;
-                    case 1: return y;
-                    case 2: return z;
-                    default: throw new IndexOutOfRangeException("Invalid Vector3Int index!");
-                }
-            }
-            set
-            {
-                switch (index)
-                {
-                    case 0: x = value; break;
-                    case 1: y = value; break;
-                    case 2: z = value; break;
-                    default: throw new IndexOutOfRangeException("Invalid Vector3Int index!");
-                }
-            }
-        }
-
-        public static Vector3Int zero { get { return new Vector3Int(0, 0, 0); } }
         public static Vector3Int one { get { return new Vector3Int(1, 1, 1); } }
         public static Vector3Int up { get { return new Vector3Int(0, 1, 0); } }
         public static Vector3Int down { get { return new Vector3Int(0, -1, 0); } }
         public static Vector3Int left { get { return new Vector3Int(-1, 0, 0); } }
         public static Vector3Int right { get { return new Vector3Int(1, 0, 0); } }
-        public static Vector3Int forward { get { return new Vector3Int(0, 0, 1); } }
         public static Vector3Int back { get { return new Vector3Int(0, 0, -1); } }
-
-        public float magnitude { get { return (float)Math.Sqrt(x * x + y * y + z * z); } }
-        public int sqrMagnitude { get { return x * x + y * y + z * z; } }
 
         public void Set(int newX, int newY, int newZ)
         {
@@ -144,26 +66,8 @@ namespace UnityEngine
             z = newZ;
         }
 
-        public static float Distance(Vector3Int a, Vector3Int b) { return (a - b).magnitude; }
-        public static Vector3Int Min(Vector3Int a, Vector3Int b) { return new Vector3Int(Math.Min(a.x, b.x), Math.Min(a.y, b.y), Math.Min(a.z, b.z)); }
-        public static Vector3Int Max(Vector3Int a, Vector3Int b) { return new Vector3Int(Math.Max(a.x, b.x), Math.Max(a.y, b.y), Math.Max(a.z, b.z)); }
-        public static Vector3Int Scale(Vector3Int a, Vector3Int b) { return new Vector3Int(a.x * b.x, a.y * b.y, a.z * b.z); }
-        public static Vector3Int FloorToInt(Vector3 v) { return new Vector3Int(Mathf.FloorToInt(v.x), Mathf.FloorToInt(v.y), Mathf.FloorToInt(v.z)); }
-        public static Vector3Int CeilToInt(Vector3 v) { return new Vector3Int(Mathf.CeilToInt(v.x), Mathf.CeilToInt(v.y), Mathf.CeilToInt(v.z)); }
-        public static Vector3Int RoundToInt(Vector3 v) { return new Vector3Int(Mathf.RoundToInt(v.x), Mathf.RoundToInt(v.y), Mathf.RoundToInt(v.z)); }
-
-        public static Vector3Int operator +(Vector3Int a, Vector3Int b) { return new Vector3Int(a.x + b.x, a.y + b.y, a.z + b.z); }
-        public static Vector3Int operator -(Vector3Int a, Vector3Int b) { return new Vector3Int(a.x - b.x, a.y - b.y, a.z - b.z); }
-        public static Vector3Int operator -(Vector3Int a) { return new Vector3Int(-a.x, -a.y, -a.z); }
-        public static Vector3Int operator *(Vector3Int a, Vector3Int b) { return new Vector3Int(a.x * b.x, a.y * b.y, a.z * b.z); }
-        public static Vector3Int operator *(Vector3Int a, int b) { return new Vector3Int(a.x * b, a.y * b, a.z * b); }
-        public static Vector3Int operator *(int a, Vector3Int b) { return new Vector3Int(a * b.x, a * b.y, a * b.z); }
-        public static Vector3Int operator /(Vector3Int a, int b) { return new Vector3Int(a.x / b, a.y / b, a.z / b); }
         public static bool operator ==(Vector3Int lhs, Vector3Int rhs) { return lhs.x == rhs.x && lhs.y == rhs.y && lhs.z == rhs.z; }
         public static bool operator !=(Vector3Int lhs, Vector3Int rhs) { return !(lhs == rhs); }
-
-        public static implicit operator Vector3(Vector3Int v) { return new Vector3(v.x, v.y, v.z); }
-        public static explicit operator Vector2Int(Vector3Int v) { return new Vector2Int(v.x, v.y); }
 
         public override bool Equals(object other) { return other is Vector3Int v && Equals(v); }
         public bool Equals(Vector3Int other) { return this == other; }

@@ -7,7 +7,6 @@ namespace UnityEngine
     [AttributeUsage(AttributeTargets.Field, Inherited = true, AllowMultiple = false)]
     public abstract class PropertyAttribute : Attribute
     {
-        public int order { get; set; }
     }
 
     /// <summary>Serializes a private field.</summary>
@@ -20,35 +19,6 @@ namespace UnityEngine
     [AttributeUsage(AttributeTargets.Field)]
     public sealed class HideInInspector : Attribute
     {
-    }
-
-    /// <summary>Header text above a field in the inspector.</summary>
-    [AttributeUsage(AttributeTargets.Field, Inherited = true, AllowMultiple = true)]
-    public class HeaderAttribute : PropertyAttribute
-    {
-        public readonly string header;
-
-        public HeaderAttribute(string header)
-        {
-            this.header = header;
-        }
-    }
-
-    /// <summary>Vertical space above a field in the inspector.</summary>
-    [AttributeUsage(AttributeTargets.Field | AttributeTargets.Class | AttributeTargets.Struct, Inherited = true, AllowMultiple = true)]
-    public class SpaceAttribute : PropertyAttribute
-    {
-        public readonly float height;
-
-        public SpaceAttribute()
-        {
-            height = 8f;
-        }
-
-        public SpaceAttribute(float height)
-        {
-            this.height = height;
-        }
     }
 
     /// <summary>Limits a number field to a range in the inspector.</summary>
@@ -95,19 +65,6 @@ namespace UnityEngine
         {
             m_Type0 = requiredComponent;
         }
-
-        public RequireComponent(Type requiredComponent, Type requiredComponent2)
-        {
-            m_Type0 = requiredComponent;
-            m_Type1 = requiredComponent2;
-        }
-
-        public RequireComponent(Type requiredComponent, Type requiredComponent2, Type requiredComponent3)
-        {
-            m_Type0 = requiredComponent;
-            m_Type1 = requiredComponent2;
-            m_Type2 = requiredComponent3;
-        }
     }
 
     /// <summary>Allows only one component of this type per object.</summary>
@@ -125,15 +82,7 @@ namespace UnityEngine
             componentMenu = menuName;
         }
 
-        public AddComponentMenu(string menuName, int order)
-        {
-            componentMenu = menuName;
-            componentOrder = order;
-        }
-
         public string componentMenu { get; }
-
-        public int componentOrder { get; }
     }
 
     /// <summary>Documentation link of a class.</summary>

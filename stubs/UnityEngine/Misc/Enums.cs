@@ -17,27 +17,6 @@ namespace UnityEngine
         Self = 1
     }
 
-    /// <summary>Platform the player runs on.</summary>
-    public enum RuntimePlatform
-    {
-        OSXEditor = 0,
-        OSXPlayer = 1,
-        WindowsPlayer = 2,
-        WindowsEditor = 7,
-        IPhonePlayer = 8,
-        Android = 11,
-        LinuxPlayer = 13,
-        LinuxEditor = 16,
-        WebGLPlayer = 17,
-        WSAPlayerX86 = 18,
-        WSAPlayerX64 = 19,
-        WSAPlayerARM = 20,
-        PS4 = 25,
-        XboxOne = 27,
-        tvOS = 31,
-        Switch = 32
-    }
-
     /// <summary>Kind of a log message.</summary>
     public enum LogType
     {
@@ -158,23 +137,6 @@ namespace UnityEngine
         DontUnloadUnusedAsset = 32,
         DontSave = 52,
         HideAndDontSave = 61
-    }
-
-    /// <summary>Texture sampling filter.</summary>
-    public enum FilterMode
-    {
-        Point = 0,
-        Bilinear = 1,
-        Trilinear = 2
-    }
-
-    /// <summary>Texture wrap mode.</summary>
-    public enum TextureWrapMode
-    {
-        Repeat = 0,
-        Clamp = 1,
-        Mirror = 2,
-        MirrorOnce = 3
     }
 
     /// <summary>Pixel format of a texture.</summary>

@@ -24,26 +24,11 @@ namespace UnityEngine
         public static int width { get; private set; } = 1920;
         public static int height { get; private set; } = 1080;
         public static bool fullScreen { get; set; } = true;
-        public static float dpi { get { return 96f; } }
-        public static int sleepTimeout { get; set; }
 
         /// <summary>The desktop's display mode.</summary>
         public static Resolution currentResolution
         {
             get { return s_Current; }
-        }
-
-        public static Resolution[] resolutions
-        {
-            get
-            {
-                return new[]
-                {
-                    new Resolution { width = 1280, height = 720, refreshRate = 60 },
-                    new Resolution { width = 1600, height = 900, refreshRate = 60 },
-                    new Resolution { width = 1920, height = 1080, refreshRate = 60 }
-                };
-            }
         }
 
         public static void SetResolution(int width, int height, bool fullscreen)

@@ -13,11 +13,6 @@ namespace UnityEngine
         public static ColorSpace activeColorSpace { get; set; } = ColorSpace.Linear;
         public static string[] names { get; } = { "Fastest", "Fast", "Simple", "Good", "Beautiful", "Fantastic" };
 
-        public static int GetQualityLevel()
-        {
-            return s_Level;
-        }
-
         public static void SetQualityLevel(int index)
         {
             SetQualityLevel(index, true);
@@ -32,7 +27,6 @@ namespace UnityEngine
     /// <summary>Scene lighting and fog settings as plain state.</summary>
     public static class RenderSettings
     {
-        public static bool fog { get; set; }
         public static FogMode fogMode { get; set; } = FogMode.ExponentialSquared;
         public static Color fogColor { get; set; } = new Color(0.5f, 0.5f, 0.5f, 1f);
         public static float fogDensity { get; set; } = 0.01f;
@@ -51,10 +45,6 @@ namespace UnityEngine
     {
         public static string graphicsDeviceName { get { return "Stand-in Graphics Device"; } }
         public static int graphicsMemorySize { get { return 4096; } }
-        public static int systemMemorySize { get { return 8192; } }
-        public static string operatingSystem { get { return System.Environment.OSVersion.ToString(); } }
-        public static int processorCount { get { return System.Environment.ProcessorCount; } }
-        public static string deviceUniqueIdentifier { get { return "00000000000000000000000000000000"; } }
     }
 
     /// <summary>Mouse cursor state.</summary>

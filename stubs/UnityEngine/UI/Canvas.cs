@@ -15,10 +15,6 @@ namespace UnityEngine
             get { return m_Alpha; }
             set { m_Alpha = Mathf.Clamp01(value); }
         }
-
-        public bool interactable { get; set; } = true;
-
-        public bool blocksRaycasts { get; set; } = true;
     }
 
     public static class RectTransformUtility

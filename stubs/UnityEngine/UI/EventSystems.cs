@@ -30,8 +30,6 @@ namespace UnityEngine.EventSystems
     public interface ISubmitHandler : IEventSystemHandler { void OnSubmit(BaseEventData eventData); }
     public interface ICancelHandler : IEventSystemHandler { void OnCancel(BaseEventData eventData); }
 
-    public enum MoveDirection { Left, Up, Right, Down, None }
-
     public class BaseEventData
     {
         public BaseEventData(EventSystem eventSystem)
@@ -45,19 +43,11 @@ namespace UnityEngine.EventSystems
         public EventSystem eventSystem { get; private set; }
 
         public bool used { get; private set; }
-
-        public GameObject selectedObject { get; set; }
-
-        public void Use() { used = true; }
     }
 
     public class AxisEventData : BaseEventData
     {
         public AxisEventData(EventSystem eventSystem) : base(eventSystem) { }
-
-        public Vector2 moveVector { get; set; }
-
-        public MoveDirection moveDir { get; set; }
     }
 
     public class PointerEventData : BaseEventData
@@ -65,14 +55,6 @@ namespace UnityEngine.EventSystems
         public enum InputButton { Left = 0, Right = 1, Middle = 2 }
 
         public PointerEventData(EventSystem eventSystem) : base(eventSystem) { }
-
-        public GameObject pointerEnter { get; set; }
-
-        public GameObject pointerPress { get; set; }
-
-        public Vector2 position { get; set; }
-
-        public int clickCount { get; set; }
 
         public InputButton button { get; set; }
     }

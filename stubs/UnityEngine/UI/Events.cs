@@ -10,7 +10,6 @@ namespace UnityEngine.Events
     /// <summary>Base of the events: listeners run in the order they were added.</summary>
     public abstract class UnityEventBase
     {
-        public abstract void RemoveAllListeners();
     }
 
     public class UnityEvent : UnityEventBase
@@ -18,10 +17,6 @@ namespace UnityEngine.Events
         private readonly List<UnityAction> listeners = new List<UnityAction>();
 
         public void AddListener(UnityAction call) { listeners.Add(call); }
-
-        public void RemoveListener(UnityAction call) { listeners.Remove(call); }
-
-        public override void RemoveAllListeners() { listeners.Clear(); }
 
         public void Invoke()
         {
@@ -35,12 +30,6 @@ namespace UnityEngine.Events
     public abstract class UnityEvent<T0> : UnityEventBase
     {
         private readonly List<UnityAction<T0>> listeners = new List<UnityAction<T0>>();
-
-        public void AddListener(UnityAction<T0> call) { listeners.Add(call); }
-
-        public void RemoveListener(UnityAction<T0> call) { listeners.Remove(call); }
-
-        public override void RemoveAllListeners() { listeners.Clear(); }
 
         public void Invoke(T0 arg0)
         {

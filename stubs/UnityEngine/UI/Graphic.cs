@@ -18,8 +18,6 @@ namespace UnityEngine.UI
     {
         public virtual Color color { get; set; } = Color.white;
 
-        public virtual bool raycastTarget { get; set; } = true;
-
         public virtual Material material { get; set; }
 
         public RectTransform rectTransform
@@ -30,7 +28,6 @@ namespace UnityEngine.UI
 
     public abstract class MaskableGraphic : Graphic
     {
-        public bool maskable { get; set; } = true;
     }
 
     /// <summary>Text label; every change of text is announced through TextChanged (the host prints it).</summary>

@@ -6,8 +6,6 @@ namespace UnityEngine.UI
     public abstract class LayoutGroup : UIBehaviour
     {
         public virtual void SetLayoutHorizontal() { }
-
-        public virtual void SetLayoutVertical() { }
     }
 
     public abstract class HorizontalOrVerticalLayoutGroup : LayoutGroup
@@ -21,15 +19,11 @@ namespace UnityEngine.UI
 
     public class GridLayoutGroup : LayoutGroup
     {
-        public Vector2 cellSize { get; set; } = new Vector2(100f, 100f);
-
         public Vector2 spacing { get; set; }
     }
 
     public class LayoutElement : UIBehaviour
     {
-        public virtual float preferredWidth { get; set; } = -1f;
-
         public virtual float preferredHeight { get; set; } = -1f;
     }
 

@@ -17,17 +17,7 @@ namespace UnityEngine
             set { m_SizeDelta = value; }
         }
 
-        public Vector2 anchorMin { get; set; } = new Vector2(0.5f, 0.5f);
-
-        public Vector2 anchorMax { get; set; } = new Vector2(0.5f, 0.5f);
-
         public Vector2 pivot { get; set; } = new Vector2(0.5f, 0.5f);
-
-        /// <summary>The rectangle in local space around the pivot, sized by sizeDelta.</summary>
-        public Rect rect
-        {
-            get { return new Rect(-pivot.x * m_SizeDelta.x, -pivot.y * m_SizeDelta.y, m_SizeDelta.x, m_SizeDelta.y); }
-        }
 
         public Vector2 offsetMin
         {

@@ -56,13 +56,9 @@ namespace UnityEngine.UI
 
     public class InputField : Selectable
     {
-        public class SubmitEvent : UnityEvent<string> { }
-
         public class OnChangeEvent : UnityEvent<string> { }
 
         private string m_Text = string.Empty;
-
-        public SubmitEvent onEndEdit { get; set; } = new SubmitEvent();
 
         public OnChangeEvent onValueChanged { get; set; } = new OnChangeEvent();
 
@@ -95,19 +91,7 @@ namespace UnityEngine.UI
         {
             public OptionData() { }
 
-            public OptionData(string text) { this.text = text; }
-
-            public OptionData(Sprite image) { this.image = image; }
-
-            public OptionData(string text, Sprite image)
-            {
-                this.text = text;
-                this.image = image;
-            }
-
             public string text { get; set; }
-
-            public Sprite image { get; set; }
         }
 
         public class DropdownEvent : UnityEvent<int> { }
@@ -130,25 +114,6 @@ namespace UnityEngine.UI
                 }
                 m_Value = newValue;
                 onValueChanged.Invoke(m_Value);
-            }
-        }
-
-        public void ClearOptions()
-        {
-            options.Clear();
-            m_Value = 0;
-        }
-
-        public void AddOptions(List<OptionData> options)
-        {
-            this.options.AddRange(options);
-        }
-
-        public void AddOptions(List<string> options)
-        {
-            foreach (string option in options)
-            {
-                this.options.Add(new OptionData(option));
             }
         }
     }

@@ -12,23 +12,6 @@ namespace UnityEngine
 
         public AnimationClip clip { get; set; }
 
-        public bool playAutomatically { get; set; } = true;
-
-        public bool isPlaying
-        {
-            get
-            {
-                foreach (AnimationState state in States())
-                {
-                    if (state.enabled)
-                    {
-                        return true;
-                    }
-                }
-                return false;
-            }
-        }
-
         /// <summary>The state of the named clip, or null.</summary>
         public AnimationState this[string name]
         {
@@ -42,14 +25,6 @@ namespace UnityEngine
                     }
                 }
                 return null;
-            }
-        }
-
-        public void AddClip(AnimationClip clip, string newName)
-        {
-            if (clip != null && this[newName] == null)
-            {
-                m_States.Add(new AnimationState(clip, newName));
             }
         }
 
@@ -71,21 +46,6 @@ namespace UnityEngine
             }
             target.time = 0f;
             return true;
-        }
-
-        public bool IsPlaying(string name)
-        {
-            AnimationState state = this[name];
-            return state != null && state.enabled;
-        }
-
-        public void Stop()
-        {
-            foreach (AnimationState state in States())
-            {
-                state.enabled = false;
-                state.time = 0f;
-            }
         }
 
         /// <summary>Applies the current times (nothing to draw in the stand-in).</summary>
@@ -147,8 +107,6 @@ namespace UnityEngine
         public float time { get; set; }
 
         public float speed { get; set; } = 1f;
-
-        public float weight { get; set; } = 1f;
 
         public float length { get { return clip.length; } }
 

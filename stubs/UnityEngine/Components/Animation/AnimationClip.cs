@@ -25,8 +25,6 @@ namespace UnityEngine
         public float length { get; set; } = Animator.PlaceholderClipLength;
 
         public bool isLooping { get; set; }
-
-        public float frameRate { get; set; } = 30f;
     }
 
     /// <summary>An Animator's controller: the stand-in keeps only its clips, which name the states.</summary>

@@ -6,14 +6,6 @@ namespace UnityEngine
     /// <summary>One key of a curve: time, value and tangents.</summary>
     public struct Keyframe
     {
-        public Keyframe(float time, float value)
-        {
-            this.time = time;
-            this.value = value;
-            inTangent = 0f;
-            outTangent = 0f;
-        }
-
         public float time { get; set; }
 
         public float value { get; set; }
@@ -27,10 +19,6 @@ namespace UnityEngine
     public class AnimationCurve
     {
         private readonly List<Keyframe> m_Keys = new List<Keyframe>();
-
-        public Keyframe[] keys { get { return m_Keys.ToArray(); } }
-
-        public int length { get { return m_Keys.Count; } }
 
         /// <summary>Adds a key in time order; returns its index, or -1 when a key already has that time.</summary>
         public int AddKey(Keyframe key)

@@ -15,14 +15,6 @@ namespace UnityEngine
         UnscaledTime = 2
     }
 
-    /// <summary>Whether an off-screen Animator still animates (the stand-in always does).</summary>
-    public enum AnimatorCullingMode
-    {
-        AlwaysAnimate = 0,
-        CullUpdateTransforms = 1,
-        CullCompletely = 2
-    }
-
     /// <summary>A current state per layer with its time, the parameters, and the attached state behaviours.</summary>
     public class Animator : Behaviour
     {
@@ -40,15 +32,9 @@ namespace UnityEngine
 
         public AnimatorUpdateMode updateMode { get; set; }
 
-        public AnimatorCullingMode cullingMode { get; set; }
-
-        public bool applyRootMotion { get; set; }
-
         public RuntimeAnimatorController runtimeAnimatorController { get; set; }
 
         public bool isInitialized { get { return runtimeAnimatorController != null && gameObject.activeInHierarchy; } }
-
-        public int layerCount { get { return Math.Max(1, m_Layers.Count); } }
 
         /// <summary>
         /// Host-supplied stand-in for the controller's transitions: called at the start of each step, it may read
@@ -97,16 +83,6 @@ namespace UnityEngine
             state.HasPending = true;
             state.PendingName = shortName;
             state.PendingTime = normalizedTime;
-        }
-
-        public void Play(int stateNameHash, int layer = -1, float normalizedTime = float.NegativeInfinity)
-        {
-            string name;
-            lock (s_Names)
-            {
-                s_Names.TryGetValue(stateNameHash, out name);
-            }
-            Play(name, layer, normalizedTime);
         }
 
         /// <summary>A state exists when the controller lists a clip of that name, or lists no clips at all.</summary>
@@ -172,12 +148,6 @@ namespace UnityEngine
             m_Parameters[name] = value;
         }
 
-        public float GetFloat(string name)
-        {
-            object value;
-            return m_Parameters.TryGetValue(name, out value) ? Convert.ToSingle(value) : 0f;
-        }
-
         public void SetInteger(string name, int value)
         {
             m_Parameters[name] = value;
@@ -193,33 +163,6 @@ namespace UnityEngine
         public void Update(float deltaTime)
         {
             Step(deltaTime);
-        }
-
-        public T GetBehaviour<T>() where T : StateMachineBehaviour
-        {
-            OwnBehaviours();
-            foreach (Binding binding in m_Behaviours)
-            {
-                if (binding.Behaviour is T)
-                {
-                    return (T)binding.Behaviour;
-                }
-            }
-            return null;
-        }
-
-        public T[] GetBehaviours<T>() where T : StateMachineBehaviour
-        {
-            OwnBehaviours();
-            List<T> found = new List<T>();
-            foreach (Binding binding in m_Behaviours)
-            {
-                if (binding.Behaviour is T)
-                {
-                    found.Add((T)binding.Behaviour);
-                }
-            }
-            return found.ToArray();
         }
 
         /// <summary>Host: attaches a state behaviour to one state (by short name) or, with no name, to every state.</summary>

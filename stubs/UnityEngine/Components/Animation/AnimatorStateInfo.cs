@@ -21,16 +21,12 @@ namespace UnityEngine
             m_Loop = loop;
         }
 
-        public int fullPathHash { get { return m_FullPath; } }
-
         public int shortNameHash { get { return m_ShortName; } }
 
         /// <summary>Time in clip lengths: the integer part counts the loops, not clamped at 1.</summary>
         public float normalizedTime { get { return m_NormalizedTime; } }
 
         public float length { get { return m_Length; } }
-
-        public float speed { get { return m_Speed; } }
 
         public bool loop { get { return m_Loop; } }
 
@@ -59,7 +55,5 @@ namespace UnityEngine
         }
 
         public AnimationClip clip { get { return m_Clip; } }
-
-        public float weight { get { return m_Weight; } }
     }
 }

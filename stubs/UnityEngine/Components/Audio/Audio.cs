@@ -30,12 +30,6 @@ namespace UnityEngine
 
         public float length { get { return m_Frequency > 0 ? (float)m_Samples / m_Frequency : 0f; } }
 
-        public int samples { get { return m_Samples; } }
-
-        public int frequency { get { return m_Frequency; } }
-
-        public int channels { get { return m_Channels; } }
-
         public static AudioClip Create(string name, int lengthSamples, int channels, int frequency, bool stream)
         {
             AudioClip clip = new AudioClip();

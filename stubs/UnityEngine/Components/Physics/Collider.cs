@@ -60,13 +60,6 @@ namespace UnityEngine
             }
         }
 
-        public Vector3 ClosestPoint(Vector3 position)
-        {
-            Vector3 min, max;
-            GetWorldBox(out min, out max);
-            return Vector3.Max(min, Vector3.Min(max, position));
-        }
-
         /// <summary>World axis-aligned box of the collider; a plain collider is a point at its position.</summary>
         internal virtual void GetWorldBox(out Vector3 min, out Vector3 max)
         {

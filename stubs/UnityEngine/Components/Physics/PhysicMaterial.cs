@@ -17,11 +17,6 @@ namespace UnityEngine
         {
         }
 
-        public PhysicMaterial(string name)
-        {
-            this.name = name;
-        }
-
         internal PhysicMaterial(PhysicMaterial source)
         {
             name = source.name + " (Instance)";

@@ -16,9 +16,7 @@ namespace UnityEngine
     /// <summary>Global physics settings, ray queries and the fixed-step simulation.</summary>
     public class Physics
     {
-        public const int IgnoreRaycastLayer = 4;
         public const int DefaultRaycastLayers = -5;
-        public const int AllLayers = -1;
 
         private const float ContactSlop = 0.001f;
 
@@ -86,20 +84,10 @@ namespace UnityEngine
             }
         }
 
-        public static bool GetIgnoreCollision(Collider collider1, Collider collider2)
-        {
-            return collider1 != null && collider2 != null && s_IgnoredPairs.Contains(PairKey(collider1, collider2));
-        }
-
         public static void IgnoreLayerCollision(int layer1, int layer2, bool ignore = true)
         {
             s_IgnoredLayers[layer1 * 32 + layer2] = ignore;
             s_IgnoredLayers[layer2 * 32 + layer1] = ignore;
-        }
-
-        public static bool GetIgnoreLayerCollision(int layer1, int layer2)
-        {
-            return s_IgnoredLayers[layer1 * 32 + layer2];
         }
 
         /// <summary>

@@ -23,8 +23,6 @@ namespace UnityEngine
         public float distance { get; set; }
 
         public Transform transform { get { return m_Collider != null ? m_Collider.transform : null; } }
-
-        public Rigidbody rigidbody { get { return m_Collider != null ? m_Collider.attachedRigidbody : null; } }
     }
 
     /// <summary>One point of contact between two colliders.</summary>
@@ -66,17 +64,8 @@ namespace UnityEngine
 
         public Transform transform { get { return collider != null ? collider.transform : null; } }
 
-        public Rigidbody rigidbody { get { return collider != null ? collider.attachedRigidbody : null; } }
-
         public ContactPoint[] contacts { get; }
 
-        public int contactCount { get { return contacts.Length; } }
-
         public Vector3 relativeVelocity { get; }
-
-        public ContactPoint GetContact(int index)
-        {
-            return contacts[index];
-        }
     }
 }

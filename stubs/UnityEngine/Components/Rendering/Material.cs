@@ -104,16 +104,6 @@ namespace UnityEngine
             return m_Properties.TryGetValue(name, out value) && value is float ? (float)value : 0f;
         }
 
-        public void SetInt(string name, int value)
-        {
-            SetFloat(name, value);
-        }
-
-        public int GetInt(string name)
-        {
-            return (int)GetFloat(name);
-        }
-
         public void SetTexture(string name, Texture value)
         {
             m_Properties[name] = value;

@@ -68,16 +68,6 @@ namespace UnityEngine
             }
         }
 
-        public void Stop(bool withChildren = true)
-        {
-            foreach (ParticleSystem system in Systems(withChildren))
-            {
-                system.m_Playing = false;
-                system.m_Paused = false;
-                system.time = 0f;
-            }
-        }
-
         /// <summary>Moves the time on by t (from 0 when restart) and leaves the system paused.</summary>
         public void Simulate(float t, bool withChildren = true, bool restart = true, bool fixedTimeStep = true)
         {

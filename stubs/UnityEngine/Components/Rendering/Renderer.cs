@@ -50,12 +50,6 @@ namespace UnityEngine
             set { m_Materials = value != null ? (Material[])value.Clone() : new Material[0]; }
         }
 
-        public Material[] sharedMaterials
-        {
-            get { return materials; }
-            set { materials = value; }
-        }
-
         public Bounds bounds { get { return new Bounds(transform.position, Vector3.zero); } }
     }
 

@@ -171,20 +171,5 @@ namespace UnityEngine
                 m_StartedAt = Time.unscaledTime - m_PausedTime;
             }
         }
-
-        public void Pause()
-        {
-            if (m_StartedAt >= 0f)
-            {
-                m_PausedTime = Time.unscaledTime - m_StartedAt;
-                m_StartedAt = -1f;
-            }
-        }
-
-        public void Stop()
-        {
-            m_StartedAt = -1f;
-            m_PausedTime = 0f;
-        }
     }
 }

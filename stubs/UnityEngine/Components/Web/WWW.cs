@@ -28,10 +28,6 @@ namespace UnityEngine
         {
         }
 
-        public WWW(string url, byte[] postData) : this(url, postData, null)
-        {
-        }
-
         public WWW(string url, byte[] postData, Dictionary<string, string> headers)
         {
             this.url = url;
@@ -69,8 +65,6 @@ namespace UnityEngine
                 return Encoding.UTF8.GetString(data, start, data.Length - start);
             }
         }
-
-        public Dictionary<string, string> responseHeaders { get { return m_ResponseHeaders; } }
 
         /// <summary>The answer as a texture (its size taken from PNG data; 8x8 otherwise).</summary>
         public Texture2D texture

@@ -18,11 +18,6 @@ namespace UnityEngine
             m_Fields.Add(new Field(fieldName, Encoding.UTF8.GetBytes(value ?? ""), null, null));
         }
 
-        public void AddField(string fieldName, int i)
-        {
-            AddField(fieldName, i.ToString());
-        }
-
         public void AddBinaryData(string fieldName, byte[] contents, string fileName = null, string mimeType = null)
         {
             m_Multipart = true;
