@@ -13,7 +13,7 @@ namespace Stubs.Server
 {
     /// <summary>
     /// Answers the routes the game calls. Each handled request becomes one line "&lt;route&gt; name=value ...",
-    /// kept in Lines, raised through LineWritten and written to the output given (if any).
+    /// kept in Lines and written to the output given (if any).
     /// </summary>
     public sealed class StubServer : IDisposable
     {
@@ -46,9 +46,6 @@ namespace Stubs.Server
         {
             m_Output = output;
         }
-
-        /// <summary>Raised (on a pool thread) for each line, before the answer is sent.</summary>
-        public event Action<string> LineWritten;
 
         /// <summary>The port listened on (the one chosen when Start was given 0).</summary>
         public int Port { get; private set; }
@@ -258,17 +255,6 @@ namespace Stubs.Server
                 {
                     m_Output.WriteLine(text);
                     m_Output.Flush();
-                }
-            }
-            Action<string> handler = LineWritten;
-            if (handler != null)
-            {
-                try
-                {
-                    handler(text);
-                }
-                catch (Exception)
-                {
                 }
             }
         }

@@ -10,8 +10,6 @@ namespace UnityEngine
         public delegate void LogCallback(string condition, string stackTrace, LogType type);
 
         public static event LogCallback logMessageReceived;
-        public static event LogCallback logMessageReceivedThreaded;
-        public static event Action quitting;
 
         private static string s_DataPath;
 
@@ -19,8 +17,6 @@ namespace UnityEngine
         {
             var main = logMessageReceived;
             if (main != null) main(condition, stackTrace, type);
-            var threaded = logMessageReceivedThreaded;
-            if (threaded != null) threaded(condition, stackTrace, type);
         }
 
         /// <summary>GAME_DATA_PATH, else a folder under the temp dir; created on first use.</summary>
@@ -54,8 +50,6 @@ namespace UnityEngine
             EngineLoop.ExitCode = exitCode;
             if (EngineLoop.s_QuitRequested) return;
             EngineLoop.s_QuitRequested = true;
-            var q = quitting;
-            if (q != null) q();
         }
     }
 }

@@ -14,7 +14,7 @@ namespace UnityEngine
             string text = message == null ? "Null" : message.ToString();
             lock (s_Lock)
             {
-                TextWriter w = EngineHost.LogOutput ?? Console.Out;
+                TextWriter w = Console.Out;
                 w.WriteLine((type == LogType.Log ? "" : type + ": ") + text);
                 w.Flush();
             }

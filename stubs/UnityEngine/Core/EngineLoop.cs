@@ -21,7 +21,6 @@ namespace UnityEngine
         /// <summary>When true, script exceptions propagate out of Step instead of only being logged.</summary>
         public static bool RethrowExceptions;
 
-        public static event Action FrameStarted;
         public static event Action FrameEnded;
 
         internal static bool s_QuitRequested;
@@ -35,8 +34,6 @@ namespace UnityEngine
         public static void Step()
         {
             if (HasQuit) return;
-            var started = FrameStarted;
-            if (started != null) started();
             SceneManager.ProcessPending();
             Time.BeginFrame(FrameDelta);
             Input.BeginFrame();
@@ -166,12 +163,6 @@ namespace UnityEngine
 
         /// <summary>Any other asset at a Resources path for the asked type (typeof(Object) when untyped), or null.</summary>
         public static Func<string, Type, Object> AssetProvider;
-
-        /// <summary>The assets of a Resources folder (for LoadAll), or null.</summary>
-        public static Func<string, Type, Object[]> LoadAllProvider;
-
-        /// <summary>Where Debug log lines are written; null (the default) = the console; TextWriter.Null silences them.</summary>
-        public static TextWriter LogOutput;
 
         /// <summary>The project's script execution order: a script type's order (0 = default; lower runs first), or null.</summary>
         public static Func<Type, int> ExecutionOrder;

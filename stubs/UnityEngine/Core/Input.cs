@@ -8,14 +8,12 @@ namespace UnityEngine
     /// <summary>Input state of the current frame; edges (Down/Up) against the previous frame.</summary>
     public static class Input
     {
-        internal static readonly HashSet<KeyCode> s_Held = new HashSet<KeyCode>(), s_TapKeys = new HashSet<KeyCode>();
-        internal static readonly HashSet<string> s_HeldButtons = new HashSet<string>(), s_TapButtons = new HashSet<string>();
+        internal static readonly HashSet<KeyCode> s_Held = new HashSet<KeyCode>();
+        internal static readonly HashSet<string> s_HeldButtons = new HashSet<string>();
         internal static readonly Dictionary<string, float> s_Axes = new Dictionary<string, float>();
-        internal static string s_Typed = "";
         internal static string[] s_Joysticks = new string[0];
         private static HashSet<KeyCode> s_Now = new HashSet<KeyCode>(), s_Prev = new HashSet<KeyCode>();
         private static HashSet<string> s_NowButtons = new HashSet<string>(), s_PrevButtons = new HashSet<string>();
-        private static string s_InputString = "";
 
         private static readonly Dictionary<string, KeyCode[]> s_DefaultButtons = new Dictionary<string, KeyCode[]>
         {
@@ -39,26 +37,17 @@ namespace UnityEngine
             s_Now = new HashSet<KeyCode>(s_Held);
             s_PrevButtons = s_NowButtons;
             s_NowButtons = new HashSet<string>(s_HeldButtons);
-            foreach (KeyCode k in s_TapKeys) s_Held.Remove(k);
-            foreach (string b in s_TapButtons) s_HeldButtons.Remove(b);
-            s_TapKeys.Clear();
-            s_TapButtons.Clear();
-            s_InputString = s_Typed;
-            s_Typed = "";
         }
 
         internal static void Reset()
         {
             s_Held.Clear();
-            s_TapKeys.Clear();
             s_HeldButtons.Clear();
-            s_TapButtons.Clear();
             s_Axes.Clear();
             s_Now = new HashSet<KeyCode>();
             s_Prev = new HashSet<KeyCode>();
             s_NowButtons = new HashSet<string>();
             s_PrevButtons = new HashSet<string>();
-            s_Typed = s_InputString = "";
             s_Joysticks = new string[0];
             mousePosition = Vector3.zero;
         }

@@ -164,12 +164,6 @@ namespace UnityEngine
                     foreach (string f in Directory.GetFiles(dir).Where(IsText).OrderBy(f => f, StringComparer.Ordinal))
                         found.Add(Load(path + "/" + Path.GetFileNameWithoutExtension(f), typeof(TextAsset)));
                 }
-            var provider = EngineHost.LoadAllProvider;
-            if (provider != null)
-            {
-                Object[] more = EngineHost.BuildAsset(() => provider(path, type));
-                if (more != null) found.AddRange(more.Where(o => o != null && type.IsInstanceOfType(o)));
-            }
             return found.ToArray();
         }
 
