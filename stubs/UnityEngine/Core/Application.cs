@@ -10,8 +10,6 @@ namespace UnityEngine
         public delegate void LogCallback(string condition, string stackTrace, LogType type);
 
         public static event LogCallback logMessageReceived;
-        public static event LogCallback logMessageReceivedThreaded;
-        public static event Action quitting;
 
         private static string s_DataPath;
 
@@ -19,8 +17,6 @@ namespace UnityEngine
         {
             var main = logMessageReceived;
             if (main != null) main(condition, stackTrace, type);
-            var threaded = logMessageReceivedThreaded;
-            if (threaded != null) threaded(condition, stackTrace, type);
         }
 
         /// <summary>GAME_DATA_PATH, else a folder under the temp dir; created on first use.</summary>
@@ -44,18 +40,7 @@ namespace UnityEngine
         public static string streamingAssetsPath { get { return dataPath + "/StreamingAssets"; } }
         public static bool isEditor { get { return false; } }
         public static bool isPlaying { get { return true; } }
-        public static RuntimePlatform platform
-        {
-            get
-            {
-                return OperatingSystem.IsWindows() ? RuntimePlatform.WindowsPlayer
-                    : OperatingSystem.IsMacOS() ? RuntimePlatform.OSXPlayer : RuntimePlatform.LinuxPlayer;
-            }
-        }
         public static SystemLanguage systemLanguage { get { return EngineHost.SystemLanguage; } }
-        public static string version { get; set; } = "1.0";
-        public static int targetFrameRate { get; set; } = -1;
-        public static bool runInBackground { get; set; }
 
         public static void Quit() { Quit(0); }
 
@@ -65,8 +50,6 @@ namespace UnityEngine
             EngineLoop.ExitCode = exitCode;
             if (EngineLoop.s_QuitRequested) return;
             EngineLoop.s_QuitRequested = true;
-            var q = quitting;
-            if (q != null) q();
         }
     }
 }

@@ -34,8 +34,6 @@ namespace UnityEngine
             }
         }
 
-        public long dataSize { get { return m_Bytes.LongLength; } }
-
         public override string ToString() { return text; }
     }
 
@@ -153,8 +151,6 @@ namespace UnityEngine
 
         public static Object[] LoadAll(string path) { return LoadAll(path, typeof(Object)); }
 
-        public static T[] LoadAll<T>(string path) where T : Object { return LoadAll(path, typeof(T)).Cast<T>().ToArray(); }
-
         public static Object[] LoadAll(string path, Type systemTypeInstance)
         {
             Type type = systemTypeInstance ?? typeof(Object);
@@ -168,18 +164,8 @@ namespace UnityEngine
                     foreach (string f in Directory.GetFiles(dir).Where(IsText).OrderBy(f => f, StringComparer.Ordinal))
                         found.Add(Load(path + "/" + Path.GetFileNameWithoutExtension(f), typeof(TextAsset)));
                 }
-            var provider = EngineHost.LoadAllProvider;
-            if (provider != null)
-            {
-                Object[] more = EngineHost.BuildAsset(() => provider(path, type));
-                if (more != null) found.AddRange(more.Where(o => o != null && type.IsInstanceOfType(o)));
-            }
             return found.ToArray();
         }
-
-        public static ResourceRequest LoadAsync(string path) { return LoadAsync(path, typeof(Object)); }
-
-        public static ResourceRequest LoadAsync<T>(string path) where T : Object { return LoadAsync(path, typeof(T)); }
 
         public static ResourceRequest LoadAsync(string path, Type type)
         {
