@@ -8,7 +8,7 @@ namespace Host
     public static partial class Layouts
     {
         /// <summary>
-        /// Prefabs of the gravity and hook skills: the field's effect (EffectCtr: it lasts 3 s), its mask (a 14-wide
+        /// Prefabs of the gravity and hook skills: the field's effect (EffectCtr: it lasts 6 s), its mask (a 14-wide
         /// trigger that captures characters), its core (a 3-wide trigger on a kinematic body, so missiles without a
         /// body meet it), the core's blast, a 6-long wave (a skill area on the code's skill-area layer 9), the hook
         /// (an effect), the end of a life connection's line (LighteningScript). Null for other paths.
@@ -20,7 +20,7 @@ namespace Host
             {
                 case "Prefabs/Effects/JN_Gravity_Eff":
                     GameObject effect = new GameObject(name);
-                    effect.AddComponent<EffectCtr>().lasttime = 3f;
+                    effect.AddComponent<EffectCtr>().lasttime = 6f;
                     return effect;
                 case "Prefabs/Effects/JN_Sling":
                     return new GameObject(name);

@@ -16,10 +16,23 @@ namespace Game.Tests
             return character.GetComponent<CharInstanceModel>().RoleStatus;
         }
 
-        /// <summary>Casts a skill of the player as the game's cast-skill events do (not from the key list).</summary>
-        static void Cast(int skillID)
+        /// <summary>The player's keys for her skills (RoleSkillCastInit): the dart, and down or up, then an attack key.</summary>
+        static readonly Dictionary<int, string[]> Keys = new Dictionary<int, string[]>
         {
-            Assert.True(GateRun.Player.GetComponent<CharSkillCtr>().SkillBreak(skillID, true, isCasted: false), "skill " + skillID + " not cast");
+            { 3002, new[] { "key K" } },
+            { 3501, new[] { "key S", "key J" } },
+            { 3503, new[] { "key S", "key K" } },
+            { 3504, new[] { "key S", "key W", "key K" } },
+            { 3505, new[] { "key W", "key K" } },
+            { 3506, new[] { "key W", "key S", "key K" } },
+        };
+
+        /// <summary>Casts a skill of the player by its keys once her last move has ended.</summary>
+        internal static void Cast(HostRun run, int skillID)
+        {
+            Assert.True(EngineLoop.RunUntil(() => GateRun.Player.GetComponent<Animator>().GetCurrentAnimatorStateInfo(0).IsName("StandBy"), 120), "still in a move");
+            run.Do(Keys[skillID]);
+            Assert.True(EngineLoop.RunUntil(() => GateRun.Player.GetComponent<CharCtr>().GetCurrentPlayingAnimationClip() == "CS_Lachesis_" + skillID, 5), "skill " + skillID + " not cast");
         }
 
         [Fact]
@@ -28,20 +41,20 @@ namespace Game.Tests
             using (HostRun run = CombatTests.EnterField(out GameObject monster))
             {
                 CharStatesParams state = monster.GetComponent<CharCtr>().GetCharStateParams();
-                Cast(3501);
+                Cast(run, 3501);
                 GravityCtr field = null;
                 Assert.True(EngineLoop.RunUntil(() => (field = Object.FindObjectOfType<GravityCtr>()) != null, 30), "no field");
                 // It lies at the caster; its pull is a forced move at its speed 8.
                 Assert.Equal(GateRun.Player.transform.position.x, field.transform.position.x, 1);
                 Assert.True(EngineLoop.RunUntil(() => state.MoveState.MoveXA == -8f || state.MoveState.MoveYA == -8f, 60), "the monster was not pulled");
                 GravityDamageCtr core = field.damageArea.GetComponent<GravityDamageCtr>();
-                run.Do("wait 50", "key K 2");
+                Cast(run, 3002);
                 Assert.True(EngineLoop.RunUntil(() => core.list.Count == 1, 40), "the dart set off no blast");
                 Assert.StartsWith("JN_Gravity_Blast", core.list[0].name);
-                Cast(3504);
+                Cast(run, 3504);
                 Assert.True(EngineLoop.RunUntil(() => core.list.Count == 2, 40), "the wave set off no blast");
-                // The field ends with its effect (3 s), taking the core with it.
-                Assert.True(EngineLoop.RunUntil(() => !field && !core, 200), "the field stayed");
+                // The field ends with its effect (6 s), taking the core with it.
+                Assert.True(EngineLoop.RunUntil(() => !field && !core, 300), "the field stayed");
                 Assert.Empty(CombatTests.Faults());
             }
         }
@@ -53,7 +66,7 @@ namespace Game.Tests
             {
                 IMRole enemy = Status(monster);
                 GameObject post = GameObject.Find("C2_Turret");
-                Cast(3503);
+                Cast(run, 3503);
                 Assert.True(EngineLoop.RunUntil(() => post.GetComponent<BallisticLauncher>() != null, 30), "no launcher");
                 HashSet<GameObjectBase> darts = new HashSet<GameObjectBase>();
                 Assert.True(EngineLoop.RunUntil(() =>
@@ -76,7 +89,7 @@ namespace Game.Tests
             {
                 IMRole enemy = Status(monster);
                 CharStatesParams state = monster.GetComponent<CharCtr>().GetCharStateParams();
-                Cast(3505);
+                Cast(run, 3505);
                 SlingCtr hook = null;
                 Assert.True(EngineLoop.RunUntil(() => (hook = Object.FindObjectOfType<SlingCtr>()) != null, 30), "no hook");
                 Assert.True(EngineLoop.RunUntil(() => hook.State == SlingState.Catch, 60), "no catch");
@@ -148,7 +161,7 @@ namespace Game.Tests
             using (HostRun run = CombatTests.EnterField(out GameObject monster))
             {
                 GameObject player = GateRun.Player;
-                Cast(3506);
+                Cast(run, 3506);
                 ReplisomeObj copy = null;
                 Assert.True(EngineLoop.RunUntil(() => (copy = Object.FindObjectOfType<ReplisomeObj>()) != null, 30), "no copy");
                 run.Do("wait 2");
@@ -205,9 +218,9 @@ namespace Game.Tests
                 int limit = caster.FightAttribute.LifeLimit;
                 caster.ChangeCurHP(1);
                 others[1].ChangeCurHP(limit / 2);
-                Assert.True(monster.GetComponent<CharSkillCtr>().SkillBreak(3507, true, isCasted: false), "skill 3507 not cast");
+                // At a tenth of its health or less, its fight step casts the link.
                 LifeConnectionCtr link = null;
-                Assert.True(EngineLoop.RunUntil(() => (link = monster.GetComponent<LifeConnectionCtr>()) != null, 40), "no link");
+                Assert.True(EngineLoop.RunUntil(() => (link = monster.GetComponent<LifeConnectionCtr>()) != null, 120), "no link");
                 Assert.Equal(2, Object.FindObjectsOfType<LighteningScript>().Length);
                 // When the lines reach the others (0.5 s), the caster gains their health over three and they are set to it.
                 int share = (limit + limit / 2) / 3;

@@ -86,15 +86,15 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void ContinuingIllusionLeavesFadingAfterimagesThatVanish()
+        public void TheCopySkillLeavesFadingAfterimagesThatVanish()
         {
             using (HostRun run = GateRun.Enter())
             {
                 GameObject player = GateRun.Player;
-                player.GetComponent<CharCtr>().ContinuingIllusion(0.2f, 4, 0.5f);
-                run.Do("wait 4");
-                IllusionCtr[] images = Object.FindObjectsOfType<IllusionCtr>();
-                Assert.NotEmpty(images);
+                // Her copy skill (3506) also leaves afterimages (its Illusion event).
+                Combat2Tests.Cast(run, 3506);
+                IllusionCtr[] images = null;
+                Assert.True(EngineLoop.RunUntil(() => (images = Object.FindObjectsOfType<IllusionCtr>()).Length > 0, 60), "no afterimage");
                 GameObject image = images[0].gameObject;
                 Assert.Equal(player.name + "_Illusion", image.name);
                 Assert.Null(image.GetComponent<PlayerController>());

@@ -301,28 +301,18 @@ namespace Game.Tests
             {
                 GateController gate = LMapStatus.GetCurrentGateController();
                 GameObject crate = gate.allObjList["BreakItem_1"], barrel = gate.allObjList["PY_Barrel"];
-                // The slash breaks scene items up to break level 1.
-                EModelEvents slash = LBase.Get<EModelEvents>(3001);
-                int level = slash.RangeParam5;
-                slash.RangeParam5 = 1;
-                try
-                {
-                    // The barrel breaks at the first hit, the crate (HP 2) at its second.
-                    int slashes = 0;
-                    for (; slashes < 4 && crate; slashes++)
-                        run.Do("key J 2", "wait 70");
-                    Assert.False(barrel);
-                    Assert.False(crate);
-                    Assert.Equal(2, slashes);
-                    Assert.Equal(3, Dropped(4007).Length);
-                    Assert.True(LMapStatus.FindObjectStatus<IMObjectBase>("PY_Barrel", "").IsDead);
-                    Assert.Equal(0, LMapStatus.FindObjectStatus<IMObjectBase>("BreakItem_1", "").Tag);
-                    Assert.Empty(Faults());
-                }
-                finally
-                {
-                    slash.RangeParam5 = level;
-                }
+                // The slash (row 3001) breaks scene items up to break level 1: the barrel breaks at the first hit,
+                // the crate (HP 2) at its second.
+                int slashes = 0;
+                for (; slashes < 4 && crate; slashes++)
+                    run.Do("key J 2", "wait 70");
+                Assert.False(barrel);
+                Assert.False(crate);
+                Assert.Equal(2, slashes);
+                Assert.Equal(3, Dropped(4007).Length);
+                Assert.True(LMapStatus.FindObjectStatus<IMObjectBase>("PY_Barrel", "").IsDead);
+                Assert.Equal(0, LMapStatus.FindObjectStatus<IMObjectBase>("BreakItem_1", "").Tag);
+                Assert.Empty(Faults());
             }
         }
 
@@ -333,8 +323,15 @@ namespace Game.Tests
             {
                 IMRole status = Status;
                 LPlayerStatus.ChangeEquipment(LPlayerPropsStatus.GetProps(4002, 1).ID, EquipmentSlot.Weapon);
-                IMRoleSkillCast skill = new IMRoleSkillCast { SkillID = 4001, IsInherentSkills = true, CurrentUse = 49 };
-                status.SkillCastList.Add(skill);
+                IMRoleSkillCast skill = status.SkillCastList.Single(c => c.IsInherentSkills);
+                // The in-game menu's skill list (its third entry) holds the player's inherent skill.
+                run.Do("key Escape");
+                Assert.True(run.RunUntilShown("[show] Page_PlayerInfo", 10));
+                run.Do("key S", "key S", "key Return");
+                Assert.True(run.RunUntilShown("[show] Page_Skill", 10));
+                Assert.Contains("Page_Skill/SkillList/Content/SkillItem/Name: skill_4001", run.Output);
+                run.Do("key Escape", "wait 2", "key Escape", "wait 2");
+                skill.CurrentUse = 49;
                 IMRoleEquipmentUpgrade sword = status.EquipmentUpgradeList.Single(c => c.PropsSignal == "sword");
                 sword.CurrentUse = 199;
                 status.Gold = 10;

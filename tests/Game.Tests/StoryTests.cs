@@ -394,6 +394,14 @@ namespace Game.Tests
                 run.Do("key Return");
                 Assert.False(AppUI.GetWindow<CommandLineWindow>().gameObject.activeSelf);
                 Assert.Equal(200.0, LPlayerStatus.GetCurrentPlayerStatus().Gold);
+
+                // Experience is a running total: 300 reaches level 2.
+                InputFeed.Press(KeyCode.P);
+                run.Do("key F1");
+                InputFeed.Release(KeyCode.P);
+                run.Do("type CommandInput AddPlayerExp 300", "key Return");
+                Assert.Equal(300, LPlayerStatus.GetCurrentPlayerStatus().Experience);
+                Assert.Equal(2, LPlayerStatus.GetCurrentPlayerStatus().Level);
             }
         }
 

@@ -2502,7 +2502,9 @@ namespace Assets.Scripts.Model.Logic
 
         public static void AddPlayerExp(OneEvent oneEvent)
         {
-
+            int exp = oneEvent.GetParamsValue<int>(0);
+            GameObject player = LPlayerStatus.GetCurrentPlayer();
+            LPlayerStatus.ChangeExp(player.name, exp, player.GetComponent<CharInstanceModel>());
         }
 
         /// <summary>
