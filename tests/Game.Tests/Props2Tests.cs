@@ -336,8 +336,12 @@ namespace Game.Tests
                 sword.CurrentUse = 199;
                 status.Gold = 10;
                 int attack = status.FightAttribute.Attack;
-                UIUtility.OpenWindow(true);
-                AppUI.GetWindow<PagesWindow>().ShowPage("Page_Strengthen", false);
+                // The strengthen page, as a rest point's event opens it (here typed in the console).
+                InputFeed.Press(KeyCode.P);
+                run.Do("key F1");
+                InputFeed.Release(KeyCode.P);
+                run.Do("type CommandInput OpenStrengthenPage 0", "key Return");
+                Assert.True(run.RunUntilShown("[show] Page_Strengthen", 10));
                 run.Do("wait 1", "key S", "key Return");
                 Assert.True(run.RunUntilShown("[show] Page_StrengthenDetail", 10));
                 // Level 1 of the skill costs 50: the press spends the last one.
