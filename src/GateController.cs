@@ -458,6 +458,9 @@ public class GateController : MonoBehaviour
                 // 重置共享关卡逻辑
                 LGateShare.Instance.OpenGate();
 				UpdateActiveObjects();
+				// A gate entered through EnterGate loads its neighbours here; ChangeGate loads them after a walk across.
+				if (name == LMapStatus.CurrentGateName)
+					LMapStatus.LoadAroundGate(this, 0f, null);
 
             };
 

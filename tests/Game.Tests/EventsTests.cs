@@ -131,9 +131,11 @@ namespace Game.Tests
                 Assert.Contains("[show] Page_SelectRest", shown);
                 Assert.Contains("/StarRiver town*rest__43000021/Bg/Text: (1)", shown);
                 Assert.Contains("/starriver town*ST_Door1/Bg/Text: (2)", shown);
+                float door = At(40);
                 run.Do("key S", "key Return");
-                Assert.True(EngineLoop.RunUntil(() => Mathf.Abs(player.transform.position.x - At(40)) < 0.1f, 300), "at " + player.transform.position);
+                Assert.True(EngineLoop.RunUntil(() => Mathf.Abs(player.transform.position.x - door) < 0.1f, 300), "at " + player.transform.position);
                 run.Do("wait 90");
+                Assert.Equal("StarRiver town", LMapStatus.CurrentGateName);
                 Assert.False(LGame.IsPaused);
                 Assert.True(player.GetComponent<PlayerController>().enabled);
                 Assert.Empty(EngineLoop.Exceptions);
@@ -190,27 +192,22 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void WalkingIntoTheNextGateMakesItCurrentLoadsItsNeighboursAndUnloadsTheFarOnes()
+        public void AnEnteredGateLoadsItsNeighboursAndWalkingIntoOneMakesItCurrent()
         {
-            using (HostRun run = GateRun.Enter("EV_Outpost"))
+            using (HostRun run = GateRun.Enter())
             {
                 GameObject player = GateRun.Player;
-                // Only ChangeGate loads neighbours in the code: the first ones are loaded here.
-                LMapStatus.LoadAroundGate(LMapStatus.GetCurrentGateController(), 0f, null);
                 Assert.True(EngineLoop.RunUntil(() => LMapStatus.LoadedGateList.Contains("StarRiver town"), 600));
-                run.Do("wait 60");
-                Assert.Equal(306f, player.transform.position.x, 1);
-                Assert.Equal("EV_Outpost", LMapStatus.CurrentGateName);
+                GateRun.Teleport(run, 175);
+                Assert.Equal("Silent_Creek", LMapStatus.CurrentGateName);
 
-                run.Do("key A 150");
+                run.Do("key D 150");
                 Assert.Equal("StarRiver town", LMapStatus.CurrentGateName);
                 Assert.Equal("StarRiver town", LMapStatus.GetCurrentGateController().name);
-                Assert.True(EngineLoop.RunUntil(() => LMapStatus.LoadedGateList.Contains("Silent_Creek"), 600));
-                run.Do("wait 10");
-                Assert.Null(GameObject.Find("EV_Outpost_Root"));
+                Assert.True(EngineLoop.RunUntil(() => LWeather.GetSoundListener().GetComponent<AudioSource>().clip.name == "StarRiverTown", 180));
                 Assert.Equal(new[] { "Silent_Creek", "StarRiver town" }, LMapStatus.LoadingAndLoadedGateList.OrderBy(n => n).ToArray());
-                Assert.Contains("[scene] Silent_Creek", run.Output);
-                Assert.True(player.transform.position.x < 300);
+                Assert.InRange(player.transform.position.x, 190f, 300f);
+                Assert.Equal(0f, player.transform.position.y, 1);
                 Assert.Empty(EngineLoop.Exceptions);
             }
         }

@@ -312,9 +312,10 @@ namespace Assets.Scripts.Model.Logic
         ///</summary>
         public static void ChangeGate(string stageName)
         {
-            // Ignored during a full level load, when already in the target level, or when the
-            // current level was never registered as loading or loaded.
-            if (InGateChange) return;
+            // Ignored during a full level load or a warp (a warp within the gate parks the player at
+            // its target position, e.g. zero, which may lie in a neighbour's area), when already in
+            // the target level, or when the current level was never registered as loading or loaded.
+            if (InGateChange || WarpGateID != 0) return;
             if(stageName == CurrentGateName) return;
             if (!LoadingAndLoadedGateList.Contains(CurrentGateName)) return;
             PreviousGateName = CurrentGateName;
@@ -552,12 +553,13 @@ namespace Assets.Scripts.Model.Logic
 
             LGateShare.Instance.OpenGate();
             LObjectIndex.InitAllIndex();
-            // Boss-battle music overrides the level music while the flag is set.
+            // Boss-battle music overrides the level music while the flag is set. A neighbour loaded
+            // around the current gate leaves the current gate's music playing.
             if (StatusManager.Instance.GStatus.InBoosBattle)
             {
                 Sound.PlayBackGroundMusic(StatusManager.Instance.GStatus.BackGroundMusic, 1f,true);
             }
-            else
+            else if (gateController.name == CurrentGateName)
             {
                 Sound.PlayBackGroundMusic(gateController.MyGate.BackgroundMusic, 1f,true);
             }
