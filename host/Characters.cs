@@ -12,7 +12,7 @@ namespace Host
     /// Character templates for a gate's CharResourcePool: an inactive object named after the role (layer 8) with an
     /// Animator (a controller listing the states the code plays), a Rigidbody, a BoxCollider 1 wide and 2 high with
     /// its bottom at the object's position, and the trigger children the code finds (LandingTrigger1, the wall, head
-    /// and climb triggers (ClimbTrigger1 at the head, ClimbTrigger2 at the feet), EnvironmentAware for weather zones; weapon children for the player). Decorate(template, role) runs last (other host files).
+    /// and climb triggers (ClimbTrigger1 at the head, ClimbTrigger2 at the feet), ClimbTarget, EnvironmentAware for weather zones; weapon children for the player). Decorate(template, role) runs last (other host files).
     /// </summary>
     public static partial class Characters
     {
@@ -70,8 +70,11 @@ namespace Host
             {
                 GameObject climb = Placeholders.Make("ClimbTrigger" + i, go.transform, "ClimbTriggerCtr");
                 climb.layer = go.layer;
-                Gates.Box(climb, new Vector3(0, i == 1 ? 1.7f : 0.3f, 0), new Vector3(0.6f, 0.4f, 0.6f), true);
+                // 1.4 wide: they reach past the wall trigger (0.6 out), so a ladder that stops the walk is within both.
+                Gates.Box(climb, new Vector3(0, i == 1 ? 1.7f : 0.3f, 0), new Vector3(1.4f, 0.4f, 0.6f), true);
             }
+            // Where the climb off a ladder's top ends (ClimbEnd puts the character there): over the edge, a step ahead.
+            Placeholders.Make("ClimbTarget", go.transform).transform.localPosition = new Vector3(1.5f, 1.6f, 0);
             GameObject aware = Placeholders.Make("EnvironmentAware", go.transform);
             aware.tag = "EnvironmentAware";
             aware.layer = go.layer;
@@ -114,7 +117,7 @@ namespace Host
 
         /// <summary>
         /// The controller's transitions as the movement code expects them (parameters set in CharCtr.LateUpdate):
-        /// Climbing → Climbing; PushPara (at a move box) → PushBox/PullBox while that bool is set, else PushPara, and
+        /// Climbing → Climbing, then ClimbEnd (off a ladder's top, StandBy when it ends) or StandBy; PushPara (at a move box) → PushBox/PullBox while that bool is set, else PushPara, and
         /// StandBy when it ends; Float (in the air) → Float after a jump; Float off → Landing1; an NPC's NPCState ending
         /// in "End" → that state from its loop (e.g. NPCSitDown → NPCSitDownEnd), held while NPCState stays; Moving 1/2 →
         /// Run/Walk from standing; Moving 0 → StandBy from Run/Walk; a finished state played once → StandBy.
@@ -143,6 +146,11 @@ namespace Host
                 return;
             }
             if (s.IsName("Climbing"))
+            {
+                a.Play(a.GetInteger("ClimbEnd") == 1 ? "ClimbEnd" : "StandBy", 0, 0f);
+                return;
+            }
+            if (s.IsName("ClimbEnd") && ended)
             {
                 a.Play("StandBy", 0, 0f);
                 return;

@@ -10,7 +10,7 @@ namespace Host
         /// <summary>
         /// Silent_Creek: ground from x -20 to 180 with its top at y 0, a wall at x -10, a one-way platform at x 20 (top
         /// y 3; its layer-16 zone below it lets characters pass up through it, and down with Down+Jump), a ladder at
-        /// x 30, steps at x 90, the map blocks and the gate area over all of it.
+        /// x 30 up to a ledge (top y 8) right of it, steps at x 90, the map blocks and the gate area over all of it.
         /// </summary>
         static void Gate_Silent_Creek(GameObject gate)
         {
@@ -23,6 +23,7 @@ namespace Host
             GameObject ladder = Gates.Solid("Ladder1", terrain, new Vector3(30, 4, 0), new Vector3(1, 8, 2), Gates.LadderLayer);
             ladder.GetComponent<BoxCollider>().isTrigger = true;
             ladder.tag = "RockLadder";
+            Gates.Solid("Ledge1", terrain, new Vector3(33, 7.5f, 0), new Vector3(5, 1, 6));
             Gates.Solid("Step1", terrain, new Vector3(90, 0.5f, 0), new Vector3(4, 1, 6));
             Gates.Solid("Step2", terrain, new Vector3(94, 1.5f, 0), new Vector3(4, 3, 6));
             Area(gate, new Vector3(85, 10, 0), new Vector3(210, 40, 10));

@@ -175,7 +175,7 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void PlayerJumpsOntoAPlatformDropsThroughItAndClimbsALadder()
+        public void PlayerJumpsOntoAPlatformDropsThroughItAndClimbsALadderToItsTop()
         {
             using (HostRun run = GateRun.Enter())
             {
@@ -189,12 +189,18 @@ namespace Game.Tests
                 InputFeed.Release(KeyCode.S);
                 Assert.Equal(0f, player.transform.position.y, 1);
 
-                GateRun.Teleport(run, 30);
+                // Walking right into the ladder grabs it; holding W climbs it and off its top onto the ledge.
+                run.Do("key D 120");
                 Assert.True(IsIn("Climbing"));
+                Assert.Equal(29f, player.transform.position.x, 1);
                 InputFeed.Press(KeyCode.W);
                 run.Do("wait 60");
-                InputFeed.Release(KeyCode.W);
                 Assert.InRange(player.transform.position.y, 3f, 5f);
+                run.Do("wait 120");
+                InputFeed.Release(KeyCode.W);
+                Assert.True(IsIn("StandBy"));
+                Assert.Equal(8f, player.transform.position.y, 1);
+                Assert.InRange(player.transform.position.x, 30.5f, 35.5f);
             }
         }
 
