@@ -52,11 +52,12 @@ namespace Host
 
         /// <summary>
         /// The project's script execution order: AIContorller runs before CharCtr, so in a fight (the NPC not static)
-        /// CharCtr's move velocity is set after the AI's stop of a landed NPC, as the game's chase relies on.
+        /// CharCtr's move velocity is set after the AI's stop of a landed NPC, as the game's chase relies on; and
+        /// SharedBattleCtr runs before the pages, so the Escape that closes the in-game menu does not open it again.
         /// </summary>
         public static int ExecutionOrder(System.Type type)
         {
-            return type == typeof(AIContorller) ? -100 : 0;
+            return type == typeof(AIContorller) || type == typeof(SharedBattleCtr) ? -100 : 0;
         }
 
         /// <summary>A character's death state is held (its object is removed by the game).</summary>

@@ -261,6 +261,7 @@ namespace Game.Tests
                 Assert.True(Status.PropsList.Any(c => c.PropID == 393) && Status.PropsList.Any(c => c.PropID == 394));
                 run.Do("key Escape", "wait 2");
                 Assert.False(GateRun.Player.GetComponent<CharCtr>().IsPause);
+                Assert.False(AppUI.GetPage<Page_ClothesChange>().gameObject.activeSelf || AppUI.GetPage<Page_PlayerInfo>().gameObject.activeSelf || LGame.IsStop);
                 Assert.Empty(Faults());
             }
         }

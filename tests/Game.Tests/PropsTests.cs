@@ -76,11 +76,14 @@ namespace Game.Tests
                 Assert.True(run.RunUntilShown("[show] Page_License", 10));
                 Assert.Contains("TextName: license_4002", run.Output);
                 Assert.Contains("TextNameNone: license_4001", run.Output);
-                // Back on the menu (the licence page closed), the next entry is the skill list.
-                AppUI.GetWindow<PagesWindow>().ClosePage();
-                run.Do("wait 1", "key W", "key Return");
+                // Back on the menu (Escape closed the licence page), the next entry is the skill list.
+                run.Do("key Escape", "wait 1", "key W", "key Return");
                 Assert.True(run.RunUntilShown("[show] Page_Skill", 10));
-                UIUtility.CloseWindow(true);
+                // Escape closes the skill list, then the menu.
+                run.Do("key Escape", "wait 1");
+                Assert.True(AppUI.GetPage<Page_PlayerInfo>().gameObject.activeSelf);
+                run.Do("key Escape", "wait 1");
+                Assert.False(AppUI.GetPage<Page_PlayerInfo>().gameObject.activeSelf);
             }
         }
 

@@ -71,6 +71,9 @@ namespace Game.Tests
                 string mode = After(run, "key Return");
                 Assert.Contains("[show] Page_SelectModel", mode);
                 Assert.Contains("Page_SelectModel/ModelInfo: " + LLanguageInfo.GetValue("ui_1496"), mode);
+                // Escape goes back to the slots; Return on the slot opens the mode page again.
+                Assert.Contains("[show] Page_SelectModel", After(run, "key Escape", "wait 1", "key Return", "wait 1"));
+                Assert.True(AppUI.GetPage<Page_SelectModel>().gameObject.activeSelf);
                 Assert.Contains("ModelInfo: " + LLanguageInfo.GetValue("ui_1497"), After(run, "key S"));
 
                 IMGame before = StatusManager.Instance.GStatus;
@@ -108,6 +111,12 @@ namespace Game.Tests
                     Assert.True(SpinWait.SpinUntil(() => StatusManager.Instance.GetGameList().Any(g => g.ID == id), 5000));
                     Assert.True(File.Exists(archives.Dir + id + "_GStatus.prefs"));
                     Assert.DoesNotContain(EngineLoop.Exceptions.Skip(errors), e => e.StackTrace.Contains("Page_Rest"));
+                    // The archives opened from the rest page close back to it, and Escape there lets play go on.
+                    Assert.Contains("[show] Page_Archive", After(run, "key S", "key Return", "wait 1"));
+                    run.Do("key Escape", "wait 1");
+                    Assert.True(AppUI.GetPage<Page_Rest>().gameObject.activeSelf);
+                    run.Do("key Escape", "wait 1");
+                    Assert.False(AppUI.GetPage<Page_Rest>().gameObject.activeSelf || AppUI.GetPage<Page_PlayerInfo>().gameObject.activeSelf || LGame.IsStop);
                 }
 
                 GateRun.ResetStatics();

@@ -9,6 +9,8 @@ namespace UnityEngine
     {
         internal GameObject m_GameObject;
         internal bool m_Awoken, m_Started, m_EnabledState, m_Pending;
+        /// <summary>The loop's message pass running when this was last enabled (it gets no message of that pass).</summary>
+        internal int m_EnabledPass;
 
         internal override Object NameHolder { get { return (Object)m_GameObject ?? this; } }
 

@@ -102,6 +102,7 @@ namespace UnityEngine
             if (want && !c.m_EnabledState)
             {
                 c.m_EnabledState = true;
+                c.m_EnabledPass = EngineLoop.s_Pass;
                 Message(c, "OnEnable");
             }
             else if (!want && c.m_EnabledState)

@@ -114,10 +114,14 @@ namespace UnityEngine
             }
         }
 
+        /// <summary>The message pass running (or last run): a behaviour enabled during a pass gets that message from the next.</summary>
+        internal static int s_Pass;
+
         private static void RunMessage(string name)
         {
+            s_Pass++;
             foreach (Component c in Ordered(Engine.LiveComponents()))
-                if (c is MonoBehaviour && c.m_Started && c.m_EnabledState && !c.m_Destroyed) Engine.Message(c, name);
+                if (c is MonoBehaviour && c.m_Started && c.m_EnabledState && !c.m_Destroyed && c.m_EnabledPass != s_Pass) Engine.Message(c, name);
         }
 
         /// <summary>The project's script execution order: lower orders first, creation order within one order.</summary>
