@@ -8,9 +8,14 @@ namespace Host
 {
     public static partial class Layouts
     {
-        /// <summary>In-game menu: the chips, equipment, skills, license, system and exit entries of its list.</summary>
+        /// <summary>
+        /// In-game menu: the chips, equipment, skills, license, system and exit entries of its list; the player's
+        /// attribute panel and the grade panel (their texts).
+        /// </summary>
         static void Page_PlayerInfo(GameObject go)
         {
+            Placeholders.Make("PlayerAttr", go.transform, "Control_PlayerAttr");
+            Placeholders.Make("GradePanel", go.transform, "Control_GradePanel");
             Page_PlayerInfo page = go.GetComponent<Page_PlayerInfo>();
             Control_PressToMove menu = PropsMover(page.Menu.gameObject, page.Menu.Content);
             string[] items = { "mchip", "equipment", "skills", "license", "system", "exit" };

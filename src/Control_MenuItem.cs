@@ -63,6 +63,7 @@ public class Control_MenuItem : Control_ListViewItem
                 , 500, 255
                 , (s) =>
                 {
+                    AppUI.GetWindow<DialogBoxWindow>().Hide();
                     Control_PressToMove.CanPressMove = true;
 
                     // Volume is restored to full before leaving, in case it was lowered elsewhere.

@@ -135,9 +135,9 @@ namespace Game.Tests
                 LAchievement.AddLicense(new IMRoleLicense { LicenseID = 4002, CupType = LicenseCupType.Copper });
                 LAchievement.AddLicense(new IMRoleLicense { LicenseID = 4001, CupType = LicenseCupType.Gold });
                 Assert.Equal(4002, data.MaxLicense.LicenseID);
-                LAchievement.AddArrivals(7, "b");
-                LAchievement.AddArrivals(5, "a");
-                Assert.Equal(7, data.FarthestArrivalGate);
+                LAchievement.AddArrivals(2002, "b");
+                LAchievement.AddArrivals(2001, "a");
+                Assert.Equal(2002, data.FarthestArrivalGate);
                 LAchievement.AddKilled();
                 LAchievement.AddPlayerDead();
                 Assert.Equal(1, data.KilledTotalNum);
@@ -206,13 +206,21 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void MenuOpensInAGateAndExperienceRaisesTheLevel()
+        public void MenuOpensAndClosesInAGateShowsTheRaisedLevelAndExitsToTheTitle()
         {
             ResetUIPool();
             using (HostRun run = GateRun.Enter())
             {
                 IMRole status = LPlayerStatus.GetCurrentPlayerStatus();
                 CharInstanceModel model = GateRun.Player.GetComponent<CharInstanceModel>();
+                // Escape opens the menu, which stays open with its panels, and closes it again.
+                run.Do("key Escape", "wait 2");
+                Assert.True(AppUI.GetPage<Page_PlayerInfo>().gameObject.activeSelf && LGame.IsStop);
+                Assert.Contains("Page_PlayerInfo/PlayerAttr/ATKValue: 10", run.Output);
+                Assert.Contains("Page_PlayerInfo/GradePanel/KilledTotalNum: ui_1450 " + SingletonBase<AchievementManager>.Instance.AchievementData.KilledTotalNum, run.Output);
+                run.Do("key Escape", "wait 2");
+                Assert.False(AppUI.GetPage<Page_PlayerInfo>().gameObject.activeSelf || LGame.IsStop);
+
                 // Level 2 needs 300 experience in all: one short of it is no level, the exact total is.
                 Assert.False(LPlayerStatus.ChangeExp(GateRun.Player.name, 299, model));
                 Assert.Equal(1, status.Level);
@@ -223,11 +231,20 @@ namespace Game.Tests
                 Assert.Equal(status.FightAttribute.LifeLimit, status.CurHP);
                 Assert.False(LPlayerStatus.ChangeExp(GateRun.Player.name, 1000, model));
 
-                run.Do("key Escape");
-                Assert.True(run.RunUntilShown("[show] Page_PlayerInfo", 10), run.Output);
+                run.Do("key Escape", "wait 10");
+                Assert.Contains("Page_PlayerInfo/PlayerAttr/ATKValue: " + status.FightAttribute.Attack, run.Output);
                 Assert.Contains("Page_PlayerInfo/TextDiamon: " + status.Gold, run.Output);
                 run.Do("key Return");
                 Assert.True(run.RunUntilShown("[show] Page_Mchip", 10));
+
+                // Back on the menu, exit (the sixth entry) asks first, then the title's menu opens the archives.
+                run.Do("key Escape", "key S", "key S", "key S", "key S", "key S", "key Return", "wait 2");
+                Assert.Contains("DialogBoxWindow/TextContent: ui_1601", run.Output);
+                run.Do("key Return");
+                Assert.True(run.RunUntilShown("[scene] main", 60));
+                Assert.False(AppUI.GetWindow<DialogBoxWindow>().gameObject.activeSelf);
+                run.Do("wait 250", "key Return", "key Return");
+                Assert.True(run.RunUntilShown("[show] Page_Archive", 10), run.Output);
             }
         }
 
