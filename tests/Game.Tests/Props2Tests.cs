@@ -350,9 +350,9 @@ namespace Game.Tests
                 Assert.Equal(9, status.Gold);
                 Assert.Contains("Page_StrengthenDetail/BFB: 20.00%", run.Output);
 
-                // The weapons' entry (opened as its menu item does: the key that opens a page again also reaches it).
+                // Back on the strengthen menu, the weapons' entry is the next.
                 run.Do("key Escape", "wait 2");
-                Assert.True(ShownAgain(run, "[show] Page_StrengthenDetail", () => AppUI.GetWindow<PagesWindow>().ShowPage("Page_StrengthenDetail", false, "equipmen"), 10));
+                Assert.True(ShownAgain(run, "[show] Page_StrengthenDetail", () => run.Do("key S", "key Return"), 10));
                 // Level 2 of the sword costs 200 and adds a quarter of the weapon's attack (14).
                 run.Do("wait 2", "key Return", "wait 2");
                 Assert.Equal(2, sword.Level);
