@@ -198,10 +198,16 @@ namespace Game.Tests
             {
                 GameObject player = GateRun.Player;
                 Assert.True(EngineLoop.RunUntil(() => LMapStatus.LoadedGateList.Contains("StarRiver town"), 600));
-                GateRun.Teleport(run, 175);
+                // Past the ladder by the debug console's warp, then on foot across the edge.
+                InputFeed.Press(KeyCode.P);
+                run.Do("key F1");
+                InputFeed.Release(KeyCode.P);
+                run.Do("type CommandInput WarpGate 2001 172*0.05*0 False", "key Return");
+                Assert.True(EngineLoop.RunUntil(() => !LGame.IsPaused, 300));
                 Assert.Equal("Silent_Creek", LMapStatus.CurrentGateName);
+                Assert.InRange(player.transform.position.x, 170f, 180f);
 
-                run.Do("key D 150");
+                run.Do("key D 240");
                 Assert.Equal("StarRiver town", LMapStatus.CurrentGateName);
                 Assert.Equal("StarRiver town", LMapStatus.GetCurrentGateController().name);
                 Assert.True(EngineLoop.RunUntil(() => LWeather.GetSoundListener().GetComponent<AudioSource>().clip.name == "StarRiverTown", 180));
