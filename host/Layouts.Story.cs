@@ -12,16 +12,18 @@ namespace Host
         }
 
         /// <summary>
-        /// Story_Hall: ground from x -20 to 80 with its top at y 0, a wall at x -10; the player starts at x 0; drama at
+        /// Story_Hall: ground from x -20 to 110 with its top at y 0, a wall at x -10; the player starts at x 0; drama at
         /// x 8, tip at 16, story box at 24, greeting at 32, dialog box at 40, the drama whose condition fails at 48, the
-        /// character group at 56, the guide NPC at x -4.
+        /// character group at 56, the trap at 64, the tips whose events open and close the teach popup at 72 and 76,
+        /// end the game at 84, play the ending at 92, begin story 6001's events at 100; the guide NPC at x -4 and the
+        /// tip that sends him walking at -2.5.
         /// </summary>
         static void Gate_Story_Hall(GameObject gate)
         {
             Transform terrain = gate.transform.parent.Find("ActiveGameObjects");
-            Gates.Solid("Ground", terrain, new Vector3(30, -1, 0), new Vector3(100, 2, 6));
+            Gates.Solid("Ground", terrain, new Vector3(45, -1, 0), new Vector3(130, 2, 6));
             Gates.Solid("WallLeft", terrain, new Vector3(-10.5f, 5, 0), new Vector3(1, 10, 6));
-            Area(gate, new Vector3(30, 10, 0), new Vector3(100, 40, 10));
+            Area(gate, new Vector3(45, 10, 0), new Vector3(130, 40, 10));
             StoryPlace(gate, "SH_PlayerBorn", 0);
             StoryPlace(gate, "SH_Drama", 8);
             StoryPlace(gate, "SH_Tips", 16);
@@ -31,6 +33,36 @@ namespace Host
             StoryPlace(gate, "SH_LockedDrama", 48);
             StoryPlace(gate, "SH_Guide", -4);
             StoryPlace(gate, "SH_Group", 56);
+            StoryPlace(gate, "SH_TeachOpen", 72);
+            StoryPlace(gate, "SH_TeachClose", 76);
+            StoryPlace(gate, "SH_GameOver", 84);
+            StoryPlace(gate, "SH_GameEnd", 92);
+            StoryPlace(gate, "SH_Events", 100);
+            StoryPlace(gate, "SH_GuideWalk", -2.5f);
+        }
+
+        /// <summary>Spikes x 63..65 in Story_Hall that kill the player.</summary>
+        static void Gate_SH_Trap(GameObject go)
+        {
+            DeadlyTrap(go, new Vector3(64, 0.5f, 0));
+        }
+
+        /// <summary>Spikes in StarRiver town, 73 right of its start (past its other objects), that kill the player.</summary>
+        static void Gate_ST_Trap(GameObject go)
+        {
+            DeadlyTrap(go, Town(go, 73) + new Vector3(0, 0.5f, 0));
+        }
+
+        /// <summary>Spikes 2 wide: on the player, once, other game events 9200 (HP -1000).</summary>
+        static void DeadlyTrap(GameObject go, Vector3 center)
+        {
+            Gates.Trigger(go, center, new Vector3(2, 1, 2));
+            TrapTrigger trap = go.AddComponent<TrapTrigger>();
+            trap.Tag = "Player";
+            trap.Layer = (int)LayerType.Player;
+            trap.StartTime = 0;
+            trap.CanTrigerTimes = 1;
+            trap.EnvetGroupID = 9200;
         }
 
         /// <summary>Teach01 (the teach gate): ground from x -20 to 40, the player starts at x 0 inside the box that begins the teaching, the task's tip at x 8.</summary>

@@ -128,13 +128,6 @@ namespace Game.Tests
             }, maxFrames);
         }
 
-        static OneEvent Event(GameEventType name, params string[] pars)
-        {
-            OneEvent e = new OneEvent { Name = name };
-            e.Params.AddRange(pars);
-            return e;
-        }
-
         /// <summary>Lines of the output after the last line holding marker.</summary>
         static string After(HostRun run, string marker)
         {
@@ -146,6 +139,22 @@ namespace Game.Tests
         static void Teleport(float x)
         {
             GateRun.Player.transform.position = new Vector3(x, 0, 0);
+        }
+
+        /// <summary>Goes to the tip at x and presses the interaction key: the tip's events run.</summary>
+        static void UseTip(HostRun run, float x)
+        {
+            Teleport(x);
+            run.Do("wait 60", "key R");
+        }
+
+        /// <summary>Types a line into the debug console (hold P, press F1) and runs it with Return.</summary>
+        static void Console(HostRun run, string line)
+        {
+            InputFeed.Press(KeyCode.P);
+            run.Do("key F1");
+            InputFeed.Release(KeyCode.P);
+            run.Do("type CommandInput " + line, "key Return");
         }
 
         [Fact]
@@ -183,12 +192,12 @@ namespace Game.Tests
             {
                 Teleport(47);
                 run.Do("wait 10");
-                EventManager.ExcuteEvent(Event(GameEventType.TipsEventSay, "6003"));
-                run.Do("wait 2");
                 Assert.DoesNotContain("[show] SpeakBoxWindow", run.Output);
-                LPlayerStatus.GetCurrentPlayerStatus().Gold = 100000;
-                EventManager.ExcuteEvent(Event(GameEventType.TipsEventSay, "6003"));
-                Assert.True(run.RunUntilShown("[show] SpeakBoxWindow", 5));
+                Teleport(44);
+                run.Do("wait 10");
+                Console(run, "GetGold 100000");
+                Teleport(47);
+                Assert.True(run.RunUntilShown("[show] SpeakBoxWindow", 60));
                 Assert.Contains("TextSpeakContent: Come back when you are rich.", run.Output);
             }
         }
@@ -283,7 +292,8 @@ namespace Game.Tests
             using (SaveSandbox saves = new SaveSandbox())
             using (HostRun run = GateRun.Enter("Story_Hall"))
             {
-                EventManager.ExcuteEvent(Event(GameEventType.CharDead, LPlayerStatus.CurrentPlayer));
+                Teleport(61);
+                run.Do("key D 60");
                 Assert.True(InRealTime(() => run.Output.Contains("[show] Page_GameOver"), 300));
                 Assert.Contains("Page_GameOver/ArrivalsAddress: Story_Hall(", run.Output);
                 Assert.Contains("Page_GameOver/KilledNum: 0", run.Output);
@@ -306,7 +316,8 @@ namespace Game.Tests
             {
                 string id = StatusManager.Instance.GStatus.ID;
                 StatusManager.Instance.GStatus.GameModel = GameModelType.Story;
-                EventManager.ExcuteEvent(Event(GameEventType.CharDead, LPlayerStatus.CurrentPlayer));
+                Teleport(61);
+                run.Do("key D 60");
                 Assert.True(InRealTime(() => run.Output.Contains("[show] Page_GameOver"), 300));
                 Assert.True(saves.Landed(g => g.ID == id && g.MapName == "StarRiver town" && g.Gold == 50));
                 run.Do("key Return");
@@ -316,7 +327,8 @@ namespace Game.Tests
                 Assert.Equal(50.0, LPlayerStatus.GetCurrentPlayerStatus().Gold);
 
                 StatusManager.Instance.GStatus.GameModel = GameModelType.Roguelike;
-                EventManager.ExcuteEvent(Event(GameEventType.CharDead, LPlayerStatus.CurrentPlayer));
+                Teleport(291);
+                run.Do("key D 150");
                 Assert.True(InRealTime(() => After(run, "[scene] StarRiver town").Contains("[show] Page_GameOver"), 300));
                 Assert.True(saves.Landed(g => g.ID == id && g.Gold == 25));
                 run.Do("key Return");
@@ -334,7 +346,7 @@ namespace Game.Tests
             {
                 IMGame game = StatusManager.Instance.GStatus;
                 game.GuideAlreadyList.Add("FirstGetSkill");
-                EventManager.ExcuteEvent(Event(GameEventType.GameOver));
+                UseTip(run, 84);
                 Assert.True(run.RunUntilShown("[show] Page_GameEnd", 5));
                 Assert.True(run.RunUntilShown("[show] Page_Archive", 300));
                 IMGameTable saved = StatusManager.Instance.GetGameList().Single();
@@ -354,10 +366,9 @@ namespace Game.Tests
         [Fact]
         public void GamePassGoesBackToTheTitleOnAnyKey()
         {
-            using (HostRun run = new HostRun("GateLoading", server: false))
+            using (HostRun run = GateRun.Enter("Story_Hall"))
             {
-                Assert.True(run.RunUntilShown("[show] Page_Main"));
-                EventManager.ExcuteEvent(Event(GameEventType.GameEndScene));
+                UseTip(run, 92);
                 Assert.True(run.RunUntilShown("[show] Page_GamePass", 5));
                 run.Do("wait 10");
                 Assert.DoesNotContain("[show] Page_Main", After(run, "[show] Page_GamePass"));
@@ -406,10 +417,9 @@ namespace Game.Tests
         [Fact]
         public void TeachPopupShowsItsTitleAndTheNamedPicture()
         {
-            using (HostRun run = new HostRun("GateLoading", server: false))
+            using (HostRun run = GateRun.Enter("Story_Hall"))
             {
-                run.Do("wait 1");
-                EventManager.ExcuteEvent(Event(GameEventType.OpenTeachUI, "0.5", "say_guide", "Teach_Jump"));
+                UseTip(run, 72);
                 Assert.Contains("TeachUI/Title: Guide", run.Output);
                 Transform content = TeachUI.Instance.ContentGroup;
                 Assert.True(content.Find("Teach_Jump").gameObject.activeSelf);
@@ -417,7 +427,7 @@ namespace Game.Tests
                 Assert.Equal(0f, TeachUI.Instance.transform.localScale.x);
                 run.Do("wait 50");
                 Assert.Equal(1f, TeachUI.Instance.transform.localScale.x);
-                EventManager.ExcuteEvent(Event(GameEventType.CloseTeachUI));
+                UseTip(run, 76);
                 Assert.False(TeachUI.Instance.gameObject.activeSelf);
             }
         }
@@ -467,7 +477,7 @@ namespace Game.Tests
             using (HostRun run = GateRun.Enter("Story_Hall"))
             {
                 GameObject guide = GameObject.Find("SH_Guide");
-                EventManager.ExcuteEvent(Event(GameEventType.BeginStoryAfterMove, "SH_Guide", "-8*0*0", "", "6002"));
+                UseTip(run, -2.5f);
                 run.Do("wait 20");
                 Assert.InRange(guide.transform.position.x, -7f, -4.2f);
                 Assert.False(LGame.InStory);
@@ -503,10 +513,9 @@ namespace Game.Tests
         [Fact]
         public void StoryEventsRunFrameByFrameAndTheClosingOnesAtTheEnd()
         {
-            using (HostRun run = new HostRun("GateLoading", server: false))
+            using (HostRun run = GateRun.Enter("Story_Hall"))
             {
-                run.Do("wait 30");
-                EventManager.ExcuteEvent(Event(GameEventType.BeginEvents, "6001"));
+                UseTip(run, 100);
                 Assert.True(run.RunUntilShown("StoryBoxWindow/LbMsg: Narrator:Hello there", 5));
                 Assert.True(run.RunUntilShown("StoryBoxWindow/LbMsg: The end", 130));
                 Assert.Equal(2, run.Output.Split('\n').Count(l => l.StartsWith("[show] StoryBoxWindow")));
