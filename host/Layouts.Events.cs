@@ -1,6 +1,6 @@
 // The engine's part: the town's event objects as the scene holds them (positions, trigger boxes, the animated
 // switch and doors, the scripts placed in the editor: rest points, transmission points, transport triggers), the gate
-// EV_Outpost beside the town, and the map pages' layouts (rest point list, minimap).
+// EV_Outpost beside the town, Silent_Creek's rest spot, and the map pages' layouts (rest point list, minimap).
 using UnityEngine;
 
 namespace Host
@@ -73,6 +73,24 @@ namespace Host
         {
             Gates.Trigger(go, Town(go, 67), new Vector3(3, 3, 2)).GetComponent<BoxCollider>().center = new Vector3(0, 1.5f, 0);
             go.AddComponent<RestPointTrigger>();
+        }
+
+        /// <summary>The interaction spot of Silent_Creek's rest door SC_Door1, beside its rest point.</summary>
+        static void Gate_SC_RestTips(GameObject go)
+        {
+            go.transform.position = go.transform.parent.Find("SC_Door1").position + new Vector3(-2, 0, 0);
+        }
+
+        /// <summary>The town's archive spot, between the transport to Silent_Creek and the rest point.</summary>
+        static void Gate_EV_SaveTips(GameObject go)
+        {
+            go.transform.position = Town(go, 30);
+        }
+
+        /// <summary>The town's map spot (teleport between the rest doors), right of the rest door ST_Door1.</summary>
+        static void Gate_EV_MapTips(GameObject go)
+        {
+            go.transform.position = Town(go, 42);
         }
 
         /// <summary>The rest doors' transmission points (children of the doors, in map block "1"), for the map's teleport.</summary>

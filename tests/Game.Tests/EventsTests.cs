@@ -38,6 +38,13 @@ namespace Game.Tests
             run.Do("wait 60");
         }
 
+        /// <summary>At the rest point x units right of the town's start, R opens its door and the rest menu; Escape leaves it.</summary>
+        static void Rest(HostRun run, float x)
+        {
+            Teleport(run, x);
+            run.Do("key R", "wait 5", "key Escape", "wait 5");
+        }
+
         /// <summary>A new game whose current player has a status (RoleID 540) and, with body, an object in the scene.</summary>
         static IMRole NewPlayer(bool body)
         {
@@ -101,12 +108,12 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void TheArchiveEventOpensTheArchivePage()
+        public void TheArchiveSpotOpensTheArchivePage()
         {
-            using (HostRun run = new HostRun("GateLoading", server: false))
+            using (HostRun run = Town())
             {
-                Assert.True(run.RunUntilShown("[show] Page_Main"));
-                EventManager.ExcuteEvent(new OneEvent { Name = GameEventType.OpenSaveGame });
+                Teleport(run, 30);
+                run.Do("key R");
                 Assert.True(run.RunUntilShown("[show] Page_Archive", 10));
             }
         }
@@ -117,8 +124,7 @@ namespace Game.Tests
             using (HostRun run = Town())
             {
                 GameObject player = GateRun.Player;
-                // The town's first rest door was opened on an earlier visit.
-                EventProcessor.OpenTheDoor(new OneEvent("ST_Door1"));
+                Rest(run, 38);
                 Teleport(run, 68);
                 Assert.True(player.GetComponent<PlayerController>().InRestPoint);
                 int from = run.Output.Length;
@@ -148,20 +154,20 @@ namespace Game.Tests
             using (HostRun run = Town())
             {
                 GameObject player = GateRun.Player;
-                EventProcessor.OpenTheDoor(new OneEvent("ST_Door1"));
-                EventProcessor.OpenTheDoor(new OneEvent("EV_RestDoor2"));
-                Teleport(run, 38);
+                Rest(run, 38);
+                Rest(run, 68);
+                Teleport(run, 42);
                 Assert.Contains("Page_BattleUI/MiniMap/TextMapName: " + LLanguageInfo.GetValue("ui_3") + ":(1)", run.Output);
                 List<IMMapGrid> grids = LMapStatus.GetCurrentStageStatus().MapGridList;
-                Assert.Contains(grids, g => g.HaveBeenTo && g.StartX <= At(38) && At(38) < g.StartX + g.Width);
-                Assert.DoesNotContain(grids, g => g.HaveBeenTo && g.StartX > At(60));
+                Assert.Contains(grids, g => g.HaveBeenTo && g.StartX <= At(42) && At(42) < g.StartX + g.Width);
+                Assert.DoesNotContain(grids, g => g.HaveBeenTo && g.StartX > At(70));
 
-                EventManager.ExcuteEvent(new OneEvent { Name = GameEventType.OpenPage, Params = { "Page_MaxMap" } });
+                run.Do("key R");
                 Assert.True(run.RunUntilShown("[show] Page_MaxMap", 10));
                 Camera map = LWeather.GetGateCamera().GetComponent<GamePlayCameraCtr>().MaxMapCamera;
-                Assert.Equal(At(38), map.transform.position.x, 1);
+                Assert.Equal(At(42), map.transform.position.x, 1);
                 run.Do("key J 2");
-                Assert.Equal(At(18), map.transform.position.x, 1);
+                Assert.Equal(At(22), map.transform.position.x, 1);
                 run.Do("key O 3");
                 Assert.Equal(22f, map.orthographicSize);
                 run.Do("key P 10");
@@ -290,8 +296,7 @@ namespace Game.Tests
             using (HostRun run = Town())
             {
                 IMRole role = LPlayerStatus.GetCurrentPlayerStatus();
-                EventProcessor.OpenTheDoor(new OneEvent("EV_Door1"));
-                run.Do("wait 90");
+                run.Do("key D 60", "wait 5", "key R", "wait 90");
                 double gold = role.Gold;
                 Obj("EV_Totem").GetComponent<ObjStatus>().Die();
                 LMapStatus.EnterGate("StarRiver town");
@@ -302,7 +307,7 @@ namespace Game.Tests
                 Assert.Equal(1, door.CurrentStep);
                 Assert.Equal(gold, role.Gold);
                 Assert.False(Obj("EV_Totem"));
-                Assert.Equal(0, Obj("EV_Switch1").GetComponent<SwitchObjCtr>().CurrentStep);
+                Assert.Equal(1, Obj("EV_Switch1").GetComponent<SwitchObjCtr>().CurrentStep);
             }
         }
     }

@@ -103,9 +103,14 @@ namespace Game.Tests
                     Assert.True(EngineLoop.RunUntil(() => !LMapStatus.InGateChange, 300));
                     StatusManager.Instance.GStatus.ID = id;
                     int errors = EngineLoop.Exceptions.Count;
-                    LGame.CurrentTipsObj = GateRun.Player;
-                    AppUI.GetWindow<PagesWindow>().ShowPage("Page_Rest");
-                    string saved = After(run, "key S", "key Return");
+                    // To the rest point by the debug console's warp; R there opens its door and the rest menu.
+                    EngineLoop.RunUntil(() => GateRun.Player.GetComponent<CharCtr>().m_MirrorJumpLastTime <= 0, 120);
+                    InputFeed.Press(KeyCode.P);
+                    run.Do("key F1");
+                    InputFeed.Release(KeyCode.P);
+                    run.Do("type CommandInput WarpGate 2001 168*0.05*0 False", "key Return");
+                    Assert.True(EngineLoop.RunUntil(() => !LGame.IsPaused && GateRun.Player.transform.position.x > 160, 300));
+                    string saved = After(run, "key R", "wait 5", "key S", "key Return");
                     Assert.Contains("[show] GameSaveArchiveTips", saved);
                     Assert.Contains("GameSaveArchiveTips/LbMsg: " + LLanguageInfo.GetValue("ui_1498"), saved);
                     Assert.True(SpinWait.SpinUntil(() => StatusManager.Instance.GetGameList().Any(g => g.ID == id), 5000));
