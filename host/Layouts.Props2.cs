@@ -89,8 +89,9 @@ namespace Host
         }
 
         /// <summary>
-        /// Props_Yard: ground from x -20 to 40 with its top at y 0, walls at x -10 and x 30; the reward door at x -6;
-        /// in a slash's reach of the start a crate (BreakItem_1, x 1.4) and a barrel (x 2.3).
+        /// Props_Yard: ground from x -20 to 40 with its top at y 0, walls at x -10 and x 30; the reward door at x -6, its
+        /// chest's tip at x -3, a rest point's tip at x -5.5, a wardrobe's tip at x -8; in a slash's reach of the start a
+        /// crate (BreakItem_1, x 1.4) and a barrel (x 2.3).
         /// </summary>
         static void Gate_Props_Yard(GameObject gate)
         {
@@ -110,6 +111,24 @@ namespace Host
         static void Gate_PY_Door(GameObject go)
         {
             Door(go, new Vector3(-6, 0, 0));
+        }
+
+        /// <summary>The reward chest's tip, halfway from the start to the door it opens.</summary>
+        static void Gate_PY_Reward(GameObject go)
+        {
+            go.transform.position = new Vector3(-3, 0, 0);
+        }
+
+        /// <summary>A rest point's tip, before the reward door.</summary>
+        static void Gate_PY_RestTips(GameObject go)
+        {
+            go.transform.position = new Vector3(-5.5f, 0, 0);
+        }
+
+        /// <summary>The wardrobe's tip, behind the reward door.</summary>
+        static void Gate_PY_Wardrobe(GameObject go)
+        {
+            go.transform.position = new Vector3(-8, 0, 0);
         }
 
         /// <summary>A crate on the ground (layer 13, solid) that breaks into pieces (FracturedObject).</summary>

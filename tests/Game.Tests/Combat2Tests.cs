@@ -110,7 +110,7 @@ namespace Game.Tests
         [Fact]
         public void APassiveSkillGivesItsStatusWhoseLevelUpTriggerStacksABuffPerTwoLevels()
         {
-            using (HostRun run = GateRun.Enter())
+            using (HostRun run = CombatTests.EnterField(out GameObject monster))
             {
                 GameObject player = GateRun.Player;
                 CharInstanceModel model = player.GetComponent<CharInstanceModel>();
@@ -119,7 +119,9 @@ namespace Game.Tests
                 Assert.NotNull(passive);
                 Assert.Equal(3501, passive.PassiveSkillID);
                 Assert.Null(StatusOf(player, 3502));
-                Assert.True(LPlayerStatus.ChangeExp("Lachesis", 300 - model.RoleStatus.Experience, model));
+                // The monster's death gives its 300 experience: level 2.
+                for (int i = 0; i < 10 && !Status(monster).IsDead; i++)
+                    run.Do("key J 2", "wait 70");
                 Assert.Equal(2, model.RoleStatus.Level);
                 Assert.Equal(1, StatusOf(player, 3502).m_AddBufferCount);
                 // A passive status does not run out.
@@ -185,7 +187,7 @@ namespace Game.Tests
             using (HostRun run = CombatTests.EnterField(out GameObject monster))
             {
                 PlayerController controller = GateRun.Player.GetComponent<PlayerController>();
-                EventManager.ExcuteEvent(new OneEvent { Name = GameEventType.PlayRobotBallAnimation, Params = { "Robot_Ball" } });
+                Props2Tests.Console(run, "PlayRobotBallAnimation Robot_Ball");
                 GameObject ball = GameObject.Find("Robot_Ball");
                 Assert.NotNull(ball);
                 Assert.Null(controller.GetRobotBall());
@@ -198,9 +200,9 @@ namespace Game.Tests
                 Assert.True(player > start + 3f, "the player did not run");
                 Assert.True(Mathf.Abs(ball.transform.position.x - player) < 2f, "the ball stayed at " + ball.transform.position.x + ", player at " + player);
                 Assert.True(ball.transform.position.y > GateRun.Player.transform.position.y + 1f);
-                EventManager.ExcuteEvent(new OneEvent { Name = GameEventType.CloseRobot });
+                Props2Tests.Console(run, "CloseRobot");
                 Assert.False(ball.activeSelf);
-                EventManager.ExcuteEvent(new OneEvent { Name = GameEventType.ShowRobot });
+                Props2Tests.Console(run, "ShowRobot");
                 Assert.True(ball.activeSelf);
                 Assert.Empty(CombatTests.Faults());
             }

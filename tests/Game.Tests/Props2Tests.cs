@@ -22,7 +22,7 @@ namespace Game.Tests
     public class Props2Tests
     {
         /// <summary>Enters Props_Yard; the pick-ups of earlier runs (a static list their OnDestroy empties) are let go.</summary>
-        static HostRun Enter()
+        internal static HostRun Enter()
         {
             PropsTests.ResetUIPool();
             PropsTrigger.AllPropsTrigger.Clear();
@@ -50,9 +50,12 @@ namespace Game.Tests
             return PropsTrigger.AllPropsTrigger.Where(c => c && c.PropsID == propsID).ToArray();
         }
 
-        static void Install(int propsID)
+        /// <summary>Installs a chip as play does: dropped at the player, a tap of R opens the chip page, Return puts it in the first free place.</summary>
+        static void Install(HostRun run, int propsID)
         {
-            LPlayerStatus.ChangeEquipment(LPlayerPropsStatus.GetProps(propsID, 1).ID, EquipmentSlot.MChip);
+            DropAtPlayer(run, propsID);
+            Assert.True(ShownAgain(run, "[show] Page_MchipChage", () => run.Do("key R 2"), 10));
+            run.Do("wait 2", "key Return", "wait 30");
         }
 
         /// <summary>Runs until the output holds text once more than now (false after maxFrames).</summary>
@@ -74,9 +77,21 @@ namespace Game.Tests
             return drop.GetComponent<PropsTrigger>();
         }
 
-        static void Event(GameEventType name, params string[] pars)
+        /// <summary>Holds A until the player is left of x.</summary>
+        internal static void WalkLeftTo(float x)
         {
-            EventManager.ExcuteEvent(new OneEvent { Name = name, Params = pars.ToList() });
+            InputFeed.Press(KeyCode.A);
+            EngineLoop.RunUntil(() => GateRun.Player.transform.position.x < x, 180);
+            InputFeed.Release(KeyCode.A);
+        }
+
+        /// <summary>Types an event in the debug console (hold P, F1, the line, Return), as a designer's data would raise it.</summary>
+        internal static void Console(HostRun run, string line)
+        {
+            InputFeed.Press(KeyCode.P);
+            run.Do("key F1");
+            InputFeed.Release(KeyCode.P);
+            run.Do("type CommandInput " + line, "key Return");
         }
 
         [Fact]
@@ -84,8 +99,8 @@ namespace Game.Tests
         {
             using (HostRun run = Enter())
             {
-                Install(4003);
-                Install(4005);
+                Install(run, 4003);
+                Install(run, 4005);
                 run.Do("key Escape");
                 Assert.True(run.RunUntilShown("[show] Page_PlayerInfo", 10));
                 run.Do("key Return");
@@ -108,7 +123,7 @@ namespace Game.Tests
         {
             using (HostRun run = Enter())
             {
-                Install(4003);
+                Install(run, 4003);
                 DropAtPlayer(run, 4013);
                 run.Do("key R 2");
                 Assert.True(run.RunUntilShown("[show] Page_MchipChage", 10));
@@ -204,7 +219,7 @@ namespace Game.Tests
             using (HostRun run = Enter())
             {
                 DropAtPlayer(run, 4002);
-                Event(GameEventType.OpenPage, "Page_MainWeaponChage");
+                Console(run, "OpenPage Page_MainWeaponChage");
                 Assert.True(run.RunUntilShown("[show] Page_MainWeaponChage", 10));
                 run.Do("wait 2", "key Return", "wait 2");
                 Assert.Contains("TextContent: ui_116", run.Output);
@@ -244,7 +259,9 @@ namespace Game.Tests
             {
                 Transform player = GateRun.Player.transform;
                 Assert.True(player.Find("Lachesis_Hair_lachesis_hair_01").gameObject.activeSelf);
-                Event(GameEventType.OpenPage, "Page_ClothesChange");
+                // At the wardrobe's tip (x -8) R opens the clothes page.
+                WalkLeftTo(-7.2f);
+                run.Do("wait 5", "key R");
                 Assert.True(run.RunUntilShown("[show] Page_ClothesChange", 10));
                 // Hair row: the second owned hair (396); colour row below it: purple; outfit row below: 395.
                 run.Do("wait 2", "key D", "key Return", "wait 2");
@@ -272,8 +289,9 @@ namespace Game.Tests
             using (HostRun run = Enter())
             {
                 DoorObj door = LMapStatus.GetCurrentGateController().allObjList["PY_Door"].GetComponent<DoorObj>();
-                // A material is dropped at the player.
-                Event(GameEventType.OpenMchipSelect, "4007|4003", "PY_Door");
+                // At the reward chest's tip (x -3) R offers the rewards; a material is dropped at the player.
+                WalkLeftTo(-2.2f);
+                run.Do("wait 5", "key R");
                 Assert.True(run.RunUntilShown("[show] Page_MchipSelectOne", 10));
                 Assert.True(LGame.IsStop);
                 run.Do("wait 2", "key Return", "wait 2");
@@ -281,9 +299,10 @@ namespace Game.Tests
                 Assert.Equal(1, door.CurrentStep);
                 Assert.False(LGame.IsStop);
 
-                // A chip goes to the chip page; the door opens once it is installed.
+                // Its tip offers them again: a chip goes to the chip page; the door opens once it is installed.
                 door.Step(0);
-                Assert.True(ShownAgain(run, "[show] Page_MchipSelectOne", () => Event(GameEventType.OpenMchipSelect, "4007|4003", "PY_Door"), 10));
+                run.Do("wait 60");
+                Assert.True(ShownAgain(run, "[show] Page_MchipSelectOne", () => run.Do("key R"), 10));
                 run.Do("wait 2", "key S", "key Return");
                 Assert.True(run.RunUntilShown("[show] Page_MchipChage", 10));
                 Assert.Equal(0, door.CurrentStep);
@@ -323,7 +342,9 @@ namespace Game.Tests
             using (HostRun run = Enter())
             {
                 IMRole status = Status;
-                LPlayerStatus.ChangeEquipment(LPlayerPropsStatus.GetProps(4002, 1).ID, EquipmentSlot.Weapon);
+                // The sword is picked up where it lies (a tap of R; the old weapon drops).
+                DropAtPlayer(run, 4002);
+                run.Do("key R 2", "wait 30");
                 IMRoleSkillCast skill = status.SkillCastList.Single(c => c.IsInherentSkills);
                 // The in-game menu's skill list (its third entry) holds the player's inherent skill.
                 run.Do("key Escape");
@@ -337,11 +358,11 @@ namespace Game.Tests
                 sword.CurrentUse = 199;
                 status.Gold = 10;
                 int attack = status.FightAttribute.Attack;
-                // The strengthen page, as a rest point's event opens it (here typed in the console).
-                InputFeed.Press(KeyCode.P);
-                run.Do("key F1");
-                InputFeed.Release(KeyCode.P);
-                run.Do("type CommandInput OpenStrengthenPage 0", "key Return");
+                // At the yard's rest point R opens the rest menu, whose first entry is strengthen.
+                WalkLeftTo(-5f);
+                run.Do("wait 5", "key R");
+                Assert.True(run.RunUntilShown("[show] Page_Rest", 10));
+                run.Do("wait 1", "key Return");
                 Assert.True(run.RunUntilShown("[show] Page_Strengthen", 10));
                 run.Do("wait 1", "key S", "key Return");
                 Assert.True(run.RunUntilShown("[show] Page_StrengthenDetail", 10));
@@ -416,7 +437,7 @@ namespace Game.Tests
                 IMRole status = Status;
                 int attack = status.FightAttribute.Attack;
                 int points = status.MasteryNum;
-                Event(GameEventType.ChangeMastery, "4");
+                Console(run, "ChangeMastery 4");
                 Assert.Equal(points + 4, status.MasteryNum);
                 Assert.Equal(4, AchievementManager.Instance.AchievementData.GameMasteryNum[StatusManager.Instance.GStatus.ID]);
                 status.MasteryNum = 4;
@@ -430,13 +451,14 @@ namespace Game.Tests
                 Assert.Equal(attack + 5, status.FightAttribute.Attack);
                 // 4502 costs 3.
                 Assert.False(LSkillMastery.OpenMastery(status, 4502));
-                LPlayerStatus.ChangeMastery(1);
+                // Two slashes break the crate, whose mastery point drops at the player and is taken at once.
+                run.Do("key J 2", "wait 70", "key J 2", "wait 70");
                 Assert.True(LSkillMastery.OpenMastery(status, 4502));
                 Assert.Equal(0, status.MasteryNum);
                 Assert.True(status.CanTwiceJump);
                 Assert.Equal(1, GateRun.Player.GetComponent<CharCtr>().m_ExtraJumpingLimit);
 
-                Event(GameEventType.ReclaimOneMastery, "1");
+                Console(run, "ReclaimOneMastery 1");
                 Assert.Equal(5, status.MasteryNum);
                 Assert.Empty(status.OpenMasteryList);
                 Assert.False(status.SkillCastList.Single(c => c.SkillID == 4001).IsEnable);

@@ -49,24 +49,19 @@ namespace Game.Tests
             typeof(MultiObjectManager).GetField("UIMultiObjectManager", flags).SetValue(null, new ObjectPoolManager());
         }
 
-        static void Show(string page, params object[] pars)
-        {
-            AppUI.GetWindow<PagesWindow>().ShowPage(page, false, pars);
-        }
-
         [Fact]
         public void InGameMenuShowsTheRecordAndOpensItsEntries()
         {
-            IMRole player;
-            using (HostRun run = Boot(out player))
+            ResetUIPool();
+            using (HostRun run = GateRun.Enter())
             {
+                IMRole player = LPlayerStatus.GetCurrentPlayerStatus();
                 player.Gold = 321;
                 player.CurTime = 3725;
                 player.EquipmentList.Add(new IMRoleEquipment { PropsID = 4003, Type = EquipmentType.MChip, Slot = EquipmentSlot.MChip, Pow = 3 });
                 player.LicenseList.Add(new IMRoleLicense { LicenseID = 4002, CupType = LicenseCupType.Silver });
-                UIUtility.OpenWindow(true);
-                Show("Page_PlayerInfo");
-                run.Do("wait 2");
+                // Escape in the gate opens the menu.
+                run.Do("key Escape", "wait 2");
                 Assert.Contains("Page_PlayerInfo/TextDiamon: 321", run.Output);
                 Assert.Contains("Page_PlayerInfo/TextTime: 1:2:5", run.Output);
                 Assert.Contains("Page_PlayerInfo/MagicChipCount: 1", run.Output);
@@ -148,13 +143,17 @@ namespace Game.Tests
         [Fact]
         public void StrengthenSpendsGoldUpToTheNextLevel()
         {
-            IMRole player;
-            using (HostRun run = Boot(out player))
+            using (HostRun run = Props2Tests.Enter())
             {
+                IMRole player = LPlayerStatus.GetCurrentPlayerStatus();
                 player.Gold = 1000;
-                player.ShortcutKeyList.Add(new IMRoleShortcutKey { PropsID = 6, Num = 3, Position = 1 });
-                UIUtility.OpenWindow(true);
-                Show("Page_Strengthen");
+                int potions = player.ShortcutKeyList.Single().Num;
+                // At the yard's rest point (x -5.5) R opens the rest menu, whose first entry is strengthen.
+                Props2Tests.WalkLeftTo(-5f);
+                run.Do("wait 5", "key R");
+                Assert.True(run.RunUntilShown("[show] Page_Rest", 10));
+                run.Do("wait 1", "key Return");
+                Assert.True(run.RunUntilShown("[show] Page_Strengthen", 10));
                 run.Do("wait 1", "key Return");
                 Assert.True(run.RunUntilShown("[show] Page_StrengthenDetail", 10));
                 // The potion count is the first entry: a press spends 1, holding spends 200 / 50 a repeat; the 2 past the
@@ -164,7 +163,7 @@ namespace Game.Tests
                 Assert.Equal(2, potion.Level);
                 Assert.Equal(798, player.Gold);
                 Assert.Equal(4, player.MaxTreatmentPotionNum);
-                Assert.Equal(4, player.ShortcutKeyList[0].Num);
+                Assert.Equal(potions + 1, player.ShortcutKeyList[0].Num);
 
                 player.Gold = 0;
                 run.Do("key Return");
