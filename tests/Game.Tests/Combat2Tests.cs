@@ -114,7 +114,7 @@ namespace Game.Tests
             {
                 GameObject player = GateRun.Player;
                 CharInstanceModel model = player.GetComponent<CharInstanceModel>();
-                LPlayerStatus.AddPassiveSkills(3501, 0);
+                Props2Tests.Console(run, "AddPassiveSkill 3501");
                 CharStatusRes passive = StatusOf(player, 3501);
                 Assert.NotNull(passive);
                 Assert.Equal(3501, passive.PassiveSkillID);

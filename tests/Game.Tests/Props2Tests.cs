@@ -51,7 +51,7 @@ namespace Game.Tests
         }
 
         /// <summary>Installs a chip as play does: dropped at the player, a tap of R opens the chip page, Return puts it in the first free place.</summary>
-        static void Install(HostRun run, int propsID)
+        internal static void Install(HostRun run, int propsID)
         {
             DropAtPlayer(run, propsID);
             Assert.True(ShownAgain(run, "[show] Page_MchipChage", () => run.Do("key R 2"), 10));
@@ -238,8 +238,11 @@ namespace Game.Tests
         {
             using (HostRun run = Enter())
             {
-                LPlayerStatus.EquipmentOtherWeapon(Status, 4010);
-                run.Do("key Escape");
+                // A side weapon taken where it lies fills the empty slot.
+                DropAtPlayer(run, 4010);
+                run.Do("key R 2");
+                Assert.True(run.RunUntilShown("[show] Page_WeaponChage", 10));
+                run.Do("wait 2", "key Return", "wait 30", "key Escape");
                 Assert.True(run.RunUntilShown("[show] Page_PlayerInfo", 10));
                 run.Do("key S", "key Return");
                 Assert.True(run.RunUntilShown("[show] Page_Equipment", 10));

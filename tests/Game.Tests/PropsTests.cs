@@ -252,20 +252,28 @@ namespace Game.Tests
         [Fact]
         public void AnUpgradedChipReplacesTheWornOne()
         {
-            ResetUIPool();
-            using (HostRun run = GateRun.Enter())
+            using (HostRun run = Props2Tests.Enter())
             {
                 IMRole status = LPlayerStatus.GetCurrentPlayerStatus();
-                IMRoleProps chip = LPlayerPropsStatus.GetProps(4003, 1);
-                LPlayerStatus.ChangeEquipment(chip.ID, EquipmentSlot.MChip);
+                Props2Tests.Install(run, 4003);
                 Assert.Equal(new[] { 4003 }, status.ListMChips().Select(c => c.PropsID).ToArray());
                 Assert.DoesNotContain(status.PropsList, c => c.PropID == 4003);
 
-                IMRoleEquipmentUpgrade upgrade = new IMRoleEquipmentUpgrade { PropsID = 4003, PropsSignal = "chip_attack", Type = EquipmentType.MChip, Level = 2 };
-                LPlayerPropsStatus.UpgradeEquipment(upgrade, LBase.Get<EProps>(4004));
+                // Rest menu, strengthen, the chips' entry (the fourth): holding Return spends the 100 of level 2.
+                status.Gold = 100;
+                Props2Tests.WalkLeftTo(-5f);
+                run.Do("wait 5", "key R");
+                Assert.True(run.RunUntilShown("[show] Page_Rest", 10));
+                run.Do("wait 1", "key Return");
+                Assert.True(run.RunUntilShown("[show] Page_Strengthen", 10));
+                run.Do("wait 1", "key S", "key S", "key S", "key Return");
+                Assert.True(run.RunUntilShown("[show] Page_StrengthenDetail", 10));
+                run.Do("wait 2", "key Return 200");
+                IMRoleEquipmentUpgrade upgrade = status.EquipmentUpgradeList.Single(c => c.PropsSignal == "chip_attack");
                 Assert.Equal(new[] { 4004 }, status.ListMChips().Select(c => c.PropsID).ToArray());
                 Assert.DoesNotContain(status.PropsList, c => c.PropID == 4003 || c.PropID == 4004);
                 Assert.Equal(4004, upgrade.PropsID);
+                Assert.Equal(0, status.Gold);
             }
         }
     }
