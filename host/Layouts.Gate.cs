@@ -128,14 +128,20 @@ namespace Host
         /// <summary>Spikes x 111..113: on the player (tag Player, layer 8) every second, up to 3 times, other game events 2001 (HP -10).</summary>
         static void Gate_SC_Trap(GameObject go)
         {
-            Gates.Trigger(go, new Vector3(112, 0.5f, 0), new Vector3(2, 1, 2));
+            Spikes(go, new Vector3(112, 0.5f, 0), 1, 3, 2001);
+        }
+
+        /// <summary>Spikes 2 wide at center: on the player (tag Player, layer 8) every interval seconds, up to times times, other game events group.</summary>
+        static void Spikes(GameObject go, Vector3 center, float interval, int times, int group)
+        {
+            Gates.Trigger(go, center, new Vector3(2, 1, 2));
             TrapTrigger trap = go.AddComponent<TrapTrigger>();
             trap.Tag = "Player";
             trap.Layer = (int)LayerType.Player;
             trap.StartTime = 0;
-            trap.IntervalTime = 1;
-            trap.CanTrigerTimes = 3;
-            trap.EnvetGroupID = 2001;
+            trap.IntervalTime = interval;
+            trap.CanTrigerTimes = times;
+            trap.EnvetGroupID = group;
         }
 
         /// <summary>Water x 116..120, up to y 1.</summary>

@@ -41,28 +41,16 @@ namespace Host
             StoryPlace(gate, "SH_GuideWalk", -2.5f);
         }
 
-        /// <summary>Spikes x 63..65 in Story_Hall that kill the player.</summary>
+        /// <summary>Spikes x 63..65 in Story_Hall that kill the player: once, other game events 9200 (HP -1000).</summary>
         static void Gate_SH_Trap(GameObject go)
         {
-            DeadlyTrap(go, new Vector3(64, 0.5f, 0));
+            Spikes(go, new Vector3(64, 0.5f, 0), 0, 1, 9200);
         }
 
         /// <summary>Spikes in StarRiver town, 73 right of its start (past its other objects), that kill the player.</summary>
         static void Gate_ST_Trap(GameObject go)
         {
-            DeadlyTrap(go, Town(go, 73) + new Vector3(0, 0.5f, 0));
-        }
-
-        /// <summary>Spikes 2 wide: on the player, once, other game events 9200 (HP -1000).</summary>
-        static void DeadlyTrap(GameObject go, Vector3 center)
-        {
-            Gates.Trigger(go, center, new Vector3(2, 1, 2));
-            TrapTrigger trap = go.AddComponent<TrapTrigger>();
-            trap.Tag = "Player";
-            trap.Layer = (int)LayerType.Player;
-            trap.StartTime = 0;
-            trap.CanTrigerTimes = 1;
-            trap.EnvetGroupID = 9200;
+            Spikes(go, Town(go, 73) + new Vector3(0, 0.5f, 0), 0, 1, 9200);
         }
 
         /// <summary>Teach01 (the teach gate): ground from x -20 to 40, the player starts at x 0 inside the box that begins the teaching, the task's tip at x 8.</summary>
