@@ -114,7 +114,7 @@ namespace Game.Tests
             {
                 GameObject player = GateRun.Player;
                 CharInstanceModel model = player.GetComponent<CharInstanceModel>();
-                Props2Tests.Console(run, "AddPassiveSkill 3501");
+                run.Console("AddPassiveSkill 3501");
                 CharStatusRes passive = StatusOf(player, 3501);
                 Assert.NotNull(passive);
                 Assert.Equal(3501, passive.PassiveSkillID);
@@ -187,7 +187,7 @@ namespace Game.Tests
             using (HostRun run = CombatTests.EnterField(out GameObject monster))
             {
                 PlayerController controller = GateRun.Player.GetComponent<PlayerController>();
-                Props2Tests.Console(run, "PlayRobotBallAnimation Robot_Ball");
+                run.Console("PlayRobotBallAnimation Robot_Ball");
                 GameObject ball = GameObject.Find("Robot_Ball");
                 Assert.NotNull(ball);
                 Assert.Null(controller.GetRobotBall());
@@ -200,9 +200,9 @@ namespace Game.Tests
                 Assert.True(player > start + 3f, "the player did not run");
                 Assert.True(Mathf.Abs(ball.transform.position.x - player) < 2f, "the ball stayed at " + ball.transform.position.x + ", player at " + player);
                 Assert.True(ball.transform.position.y > GateRun.Player.transform.position.y + 1f);
-                Props2Tests.Console(run, "CloseRobot");
+                run.Console("CloseRobot");
                 Assert.False(ball.activeSelf);
-                Props2Tests.Console(run, "ShowRobot");
+                run.Console("ShowRobot");
                 Assert.True(ball.activeSelf);
                 Assert.Empty(CombatTests.Faults());
             }

@@ -205,10 +205,7 @@ namespace Game.Tests
                 GameObject player = GateRun.Player;
                 Assert.True(EngineLoop.RunUntil(() => LMapStatus.LoadedGateList.Contains("StarRiver town"), 600));
                 // Past the ladder by the debug console's warp, then on foot across the edge.
-                InputFeed.Press(KeyCode.P);
-                run.Do("key F1");
-                InputFeed.Release(KeyCode.P);
-                run.Do("type CommandInput WarpGate 2001 172*0.05*0 False", "key Return");
+                run.Console("WarpGate 2001 172*0.05*0 False");
                 Assert.True(EngineLoop.RunUntil(() => !LGame.IsPaused, 300));
                 Assert.Equal("Silent_Creek", LMapStatus.CurrentGateName);
                 Assert.InRange(player.transform.position.x, 170f, 180f);

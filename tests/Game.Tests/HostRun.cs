@@ -58,6 +58,15 @@ namespace Game.Tests
             return this;
         }
 
+        /// <summary>Types a line into the debug console (hold P, press F1) and runs it with Return.</summary>
+        public HostRun Console(string line)
+        {
+            InputFeed.Press(KeyCode.P);
+            Do("key F1");
+            InputFeed.Release(KeyCode.P);
+            return Do("type CommandInput " + line, "key Return");
+        }
+
         /// <summary>Runs frames until the output holds text (true) or maxFrames pass (false).</summary>
         public bool RunUntilShown(string text, int maxFrames = 600)
         {

@@ -86,15 +86,6 @@ namespace Game.Tests
             InputFeed.Release(KeyCode.A);
         }
 
-        /// <summary>Types an event in the debug console (hold P, F1, the line, Return), as a designer's data would raise it.</summary>
-        internal static void Console(HostRun run, string line)
-        {
-            InputFeed.Press(KeyCode.P);
-            run.Do("key F1");
-            InputFeed.Release(KeyCode.P);
-            run.Do("type CommandInput " + line, "key Return");
-        }
-
         [Fact]
         public void AChipIsUninstalledFromTheMenuAndDropped()
         {
@@ -220,7 +211,7 @@ namespace Game.Tests
             using (HostRun run = Enter())
             {
                 DropAtPlayer(run, 4002);
-                Console(run, "OpenPage Page_MainWeaponChage");
+                run.Console("OpenPage Page_MainWeaponChage");
                 Assert.True(run.RunUntilShown("[show] Page_MainWeaponChage", 10));
                 run.Do("wait 2", "key Return", "wait 2");
                 Assert.Contains("TextContent: ui_116", run.Output);
@@ -441,7 +432,7 @@ namespace Game.Tests
                 IMRole status = Status;
                 int attack = status.FightAttribute.Attack;
                 int points = status.MasteryNum;
-                Console(run, "ChangeMastery 4");
+                run.Console("ChangeMastery 4");
                 Assert.Equal(points + 4, status.MasteryNum);
                 Assert.Equal(4, AchievementManager.Instance.AchievementData.GameMasteryNum[StatusManager.Instance.GStatus.ID]);
                 status.MasteryNum = 4;
@@ -462,7 +453,7 @@ namespace Game.Tests
                 Assert.True(status.CanTwiceJump);
                 Assert.Equal(1, GateRun.Player.GetComponent<CharCtr>().m_ExtraJumpingLimit);
 
-                Console(run, "ReclaimOneMastery 1");
+                run.Console("ReclaimOneMastery 1");
                 Assert.Equal(5, status.MasteryNum);
                 Assert.Empty(status.OpenMasteryList);
                 Assert.False(status.SkillCastList.Single(c => c.SkillID == 4001).IsEnable);

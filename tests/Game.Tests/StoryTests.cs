@@ -148,15 +148,6 @@ namespace Game.Tests
             run.Do("wait 60", "key R");
         }
 
-        /// <summary>Types a line into the debug console (hold P, press F1) and runs it with Return.</summary>
-        static void Console(HostRun run, string line)
-        {
-            InputFeed.Press(KeyCode.P);
-            run.Do("key F1");
-            InputFeed.Release(KeyCode.P);
-            run.Do("type CommandInput " + line, "key Return");
-        }
-
         [Fact]
         public void DramaNearItsTriggerTypesItsLinesAndRunsTheChosenItemsEvents()
         {
@@ -195,7 +186,7 @@ namespace Game.Tests
                 Assert.DoesNotContain("[show] SpeakBoxWindow", run.Output);
                 Teleport(44);
                 run.Do("wait 10");
-                Console(run, "GetGold 100000");
+                run.Console("GetGold 100000");
                 Teleport(47);
                 Assert.True(run.RunUntilShown("[show] SpeakBoxWindow", 60));
                 Assert.Contains("TextSpeakContent: Come back when you are rich.", run.Output);
@@ -405,10 +396,7 @@ namespace Game.Tests
                 Assert.Equal(200.0, LPlayerStatus.GetCurrentPlayerStatus().Gold);
 
                 // Experience is a running total: 300 reaches level 2.
-                InputFeed.Press(KeyCode.P);
-                run.Do("key F1");
-                InputFeed.Release(KeyCode.P);
-                run.Do("type CommandInput AddPlayerExp 300", "key Return");
+                run.Console("AddPlayerExp 300");
                 Assert.Equal(300, LPlayerStatus.GetCurrentPlayerStatus().Experience);
                 Assert.Equal(2, LPlayerStatus.GetCurrentPlayerStatus().Level);
             }

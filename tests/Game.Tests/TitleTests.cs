@@ -105,10 +105,7 @@ namespace Game.Tests
                     int errors = EngineLoop.Exceptions.Count;
                     // To the rest point by the debug console's warp; R there opens its door and the rest menu.
                     EngineLoop.RunUntil(() => GateRun.Player.GetComponent<CharCtr>().m_MirrorJumpLastTime <= 0, 120);
-                    InputFeed.Press(KeyCode.P);
-                    run.Do("key F1");
-                    InputFeed.Release(KeyCode.P);
-                    run.Do("type CommandInput WarpGate 2001 168*0.05*0 False", "key Return");
+                    run.Console("WarpGate 2001 168*0.05*0 False");
                     Assert.True(EngineLoop.RunUntil(() => !LGame.IsPaused && GateRun.Player.transform.position.x > 160, 300));
                     string saved = After(run, "key R", "wait 5", "key S", "key Return");
                     Assert.Contains("[show] GameSaveArchiveTips", saved);
