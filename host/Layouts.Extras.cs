@@ -40,11 +40,7 @@ namespace Host
         /// </summary>
         static void Gate_SC_ChairSitter(GameObject go)
         {
-            go.transform.position = new Vector3(52, 0.05f, 0);
-            Transform template = go.transform.root.Find("CharResourcePool/Chair_Sitter");
-            Characters.AddClip(template.gameObject, "NPCSitDownBegin", 0.5f);
-            Characters.AddClip(template.gameObject, "NPCSitDown", 1f, true);
-            Characters.AddClip(template.gameObject, "NPCSitDownEnd", 0.5f);
+            FurnitureUser(go, 52, "Chair_Sitter", "NPCSitDown");
         }
 
         /// <summary>A chair at x 55 in Silent_Creek (ChairObj), 3 units from the sitter.</summary>
@@ -58,11 +54,17 @@ namespace Host
         /// </summary>
         static void Gate_SC_BedSleeper(GameObject go)
         {
-            go.transform.position = new Vector3(76, 0.05f, 0);
-            Transform template = go.transform.root.Find("CharResourcePool/Bed_Sleeper");
-            Characters.AddClip(template.gameObject, "NPCLayDownBegin", 0.5f);
-            Characters.AddClip(template.gameObject, "NPCLayDown", 1f, true);
-            Characters.AddClip(template.gameObject, "NPCLayDownEnd", 0.5f);
+            FurnitureUser(go, 76, "Bed_Sleeper", "NPCLayDown");
+        }
+
+        /// <summary>An NPC placed at x whose template gets the state's clips: state + "Begin", the state (a loop), state + "End".</summary>
+        static void FurnitureUser(GameObject go, float x, string template, string state)
+        {
+            go.transform.position = new Vector3(x, 0.05f, 0);
+            GameObject character = go.transform.root.Find("CharResourcePool/" + template).gameObject;
+            Characters.AddClip(character, state + "Begin", 0.5f);
+            Characters.AddClip(character, state, 1f, true);
+            Characters.AddClip(character, state + "End", 0.5f);
         }
 
         /// <summary>A bed at x 79 in Silent_Creek (BedObj), 3 units from the sleeper.</summary>
