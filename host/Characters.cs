@@ -48,8 +48,7 @@ namespace Host
             go.tag = role.Type == CharType.Player ? "Player" : "NPC";
 
             Animator animator = go.AddComponent<Animator>();
-            animator.runtimeAnimatorController = new RuntimeAnimatorController(role.RoleName, Clips().ToArray());
-            go.AddComponent<PlaceholderTransitions>();
+            animator.runtimeAnimatorController = new RuntimeAnimatorController(role.RoleName, Clips().ToArray()) { Transitions = Transitions };
 
             Rigidbody body = go.AddComponent<Rigidbody>();
             body.mass = 1f;
@@ -205,17 +204,6 @@ namespace Host
             }
             if (ended)
                 a.Play("StandBy", 0, 0f);
-        }
-    }
-
-    /// <summary>Stands in for the animator controller's transitions: sets Characters.Transitions on the Animator at Awake.</summary>
-    public class PlaceholderTransitions : MonoBehaviour
-    {
-        void Awake()
-        {
-            Animator animator = GetComponent<Animator>();
-            if (animator != null && animator.Transitions == null)
-                animator.Transitions = Characters.Transitions;
         }
     }
 }

@@ -11,7 +11,7 @@ namespace Host
         static Vector3 Town(GameObject go, float x)
         {
             Transform start = go.transform.parent.Find("ST_PlayerBorn");
-            return new Vector3(start.position.x + x, 0, 0);
+            return new Vector3(start.position.x + x, start.position.y - 0.05f, 0);
         }
 
         /// <summary>An animated step object (door, switch): its Animator plays "Step_N" when the code sets StepNum to N.</summary>
@@ -144,20 +144,20 @@ namespace Host
         }
 
         /// <summary>
-        /// EV_Outpost, right of StarRiver town (its only neighbour): ground from x 295 to 400, gate area from x 302, start
-        /// at x 306, so a few steps left lead into the town's area.
+        /// EV_Outpost, left of StarRiver town (its only neighbour): ground from x -255 to -150 at the town's level, gate
+        /// area up to x -152, start at x -156, so a few steps right lead into the town's area.
         /// </summary>
         static void Gate_EV_Outpost(GameObject gate)
         {
             Transform terrain = gate.transform.parent.Find("ActiveGameObjects");
-            Gates.Solid("Ground", terrain, new Vector3(347.5f, -1, 0), new Vector3(105, 2, 6));
-            Area(gate, new Vector3(351, 10, 0), new Vector3(98, 40, 10));
-            Block(gate, "EV_Block1", "1", new Vector2(295, -10), new Vector2(400, 30));
+            Gates.Solid("Ground", terrain, new Vector3(-202.5f, -1.5f, 0), new Vector3(105, 2, 6));
+            Area(gate, new Vector3(-201, 10, 0), new Vector3(98, 40, 10));
+            Block(gate, "EV_Block1", "1", new Vector2(-255, -10), new Vector2(-150, 30));
         }
 
         static void Gate_EV_PlayerBorn(GameObject go)
         {
-            go.transform.position = new Vector3(306, 0.05f, 0);
+            go.transform.position = new Vector3(-156, -0.45f, 0);
         }
 
         /// <summary>

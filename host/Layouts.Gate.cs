@@ -8,7 +8,7 @@ namespace Host
     public static partial class Layouts
     {
         /// <summary>
-        /// Silent_Creek: ground from x -20 to 180 with its top at y 0, a wall at x -10, a one-way platform at x 20 (top
+        /// Silent_Creek: ground from x -20 to 180 with its top at y 0, a wall at its end (x 180), a one-way platform at x 20 (top
         /// y 3; its layer-16 zone below it lets characters pass up through it, and down with Down+Jump), a ladder at
         /// x 30 up to a ledge (top y 8) right of it, steps at x 90, the map blocks and the gate area over all of it.
         /// </summary>
@@ -16,7 +16,7 @@ namespace Host
         {
             Transform terrain = gate.transform.parent.Find("ActiveGameObjects");
             Gates.Solid("Ground", terrain, new Vector3(80, -1, 0), new Vector3(200, 2, 6));
-            Gates.Solid("WallLeft", terrain, new Vector3(-10.5f, 5, 0), new Vector3(1, 10, 6));
+            Gates.Solid("WallRight", terrain, new Vector3(180.5f, 5, 0), new Vector3(1, 10, 6));
             GameObject platform = Gates.Solid("Platform1", terrain, new Vector3(20, 2.9f, 0), new Vector3(6, 0.2f, 6));
             GameObject pass = Gates.Solid("Platform1_Pass", platform.transform, new Vector3(20, 1.4f, 0), new Vector3(6, 2.8f, 6), Gates.PlatformLayer);
             pass.GetComponent<BoxCollider>().isTrigger = true;
@@ -33,16 +33,16 @@ namespace Host
         }
 
         /// <summary>
-        /// StarRiver town, right of Silent_Creek (both fit when one is loaded as the other's neighbour): ground from
-        /// x 180 to 300 with its top at y 0 (a walkable seam from Silent_Creek's end), start at x 220, gate area from
-        /// x 190 (Silent_Creek's ends there).
+        /// StarRiver town, left of Silent_Creek (both fit when one is loaded as the other's neighbour): ground from x -150
+        /// to -20 with its top at y -0.5 (the game's restart spot, -45.2, stands on it; Silent_Creek's ground, 0.5 higher,
+        /// begins at the seam), start at x -135, gate area up to x -20 (Silent_Creek's begins there).
         /// </summary>
         static void Gate_StarRiver_town(GameObject gate)
         {
             Transform terrain = gate.transform.parent.Find("ActiveGameObjects");
-            Gates.Solid("Ground", terrain, new Vector3(240, -1, 0), new Vector3(120, 2, 6));
-            Area(gate, new Vector3(245, 10, 0), new Vector3(110, 40, 10));
-            Block(gate, "ST_Block1", "1", new Vector2(180, -10), new Vector2(300, 30));
+            Gates.Solid("Ground", terrain, new Vector3(-85, -1.5f, 0), new Vector3(130, 2, 6));
+            Area(gate, new Vector3(-85, 10, 0), new Vector3(130, 40, 10));
+            Block(gate, "ST_Block1", "1", new Vector2(-150, -10), new Vector2(-20, 30));
         }
 
         /// <summary>The gate's area (GateAreaTrigger box): entering it makes the gate current.</summary>
@@ -194,17 +194,17 @@ namespace Host
 
         static void Gate_ST_PlayerBorn(GameObject go)
         {
-            go.transform.position = new Vector3(220, 0.05f, 0);
+            go.transform.position = new Vector3(-135, -0.45f, 0);
         }
 
         static void Gate_ST_Door1(GameObject go)
         {
-            Door(go, new Vector3(260, 0, 0));
+            Door(go, new Vector3(-95, -0.5f, 0));
         }
 
         static void Gate_ST_RestPoint(GameObject go)
         {
-            RestPoint(go, new Vector3(256, 0, 0));
+            RestPoint(go, new Vector3(-99, -0.5f, 0));
         }
 
         static void Door(GameObject go, Vector3 position)

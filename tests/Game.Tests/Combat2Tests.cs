@@ -215,6 +215,8 @@ namespace Game.Tests
             {
                 run.Do("key A 90");
                 Assert.True(EngineLoop.RunUntil(() => Object.FindObjectsOfType<AIContorller>().Length == 3, 120), "no monsters from the lair");
+                // It comes for the player: within its warning distance it fights (beyond it, it stands).
+                Assert.True(EngineLoop.RunUntil(() => Mathf.Abs(monster.transform.position.x - GateRun.Player.transform.position.x) < 6f, 120), "the monster did not come");
                 IMRole[] others = Object.FindObjectsOfType<AIContorller>().Where(a => a.gameObject != monster).Select(a => Status(a.gameObject)).ToArray();
                 IMRole caster = Status(monster);
                 int limit = caster.FightAttribute.LifeLimit;

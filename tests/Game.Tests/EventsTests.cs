@@ -204,19 +204,21 @@ namespace Game.Tests
             {
                 GameObject player = GateRun.Player;
                 Assert.True(EngineLoop.RunUntil(() => LMapStatus.LoadedGateList.Contains("StarRiver town"), 600));
-                // Past the ladder by the debug console's warp, then on foot across the edge.
-                run.Console("WarpGate 2001 172*0.05*0 False");
-                Assert.True(EngineLoop.RunUntil(() => !LGame.IsPaused, 300));
+                // On foot from the start across the edge, down onto the town's ground.
                 Assert.Equal("Silent_Creek", LMapStatus.CurrentGateName);
-                Assert.InRange(player.transform.position.x, 170f, 180f);
-
-                run.Do("key D 240");
+                run.Do("key A 300");
                 Assert.Equal("StarRiver town", LMapStatus.CurrentGateName);
                 Assert.Equal("StarRiver town", LMapStatus.GetCurrentGateController().name);
                 Assert.True(EngineLoop.RunUntil(() => LWeather.GetSoundListener().GetComponent<AudioSource>().clip.name == "StarRiverTown", 180));
                 Assert.Equal(new[] { "Silent_Creek", "StarRiver town" }, LMapStatus.LoadingAndLoadedGateList.OrderBy(n => n).ToArray());
-                Assert.InRange(player.transform.position.x, 190f, 300f);
-                Assert.Equal(0f, player.transform.position.y, 1);
+                Assert.InRange(player.transform.position.x, -150f, -20f);
+                Assert.Equal(-0.5f, player.transform.position.y, 1);
+                // Back to the right, a hop onto Silent_Creek's higher ground makes it current again.
+                InputFeed.Press(KeyCode.D);
+                run.Do("wait 60", "key Space 10", "wait 60");
+                InputFeed.Release(KeyCode.D);
+                Assert.Equal("Silent_Creek", LMapStatus.CurrentGateName);
+                Assert.True(player.transform.position.x > -18f, "at " + player.transform.position);
                 Assert.Empty(EngineLoop.Exceptions);
             }
         }

@@ -2,6 +2,7 @@ using System.Linq;
 using System.Reflection;
 using Assets.Scripts;
 using Assets.Scripts.Model.DAL;
+using Assets.Scripts.Model.Entity;
 using Assets.Scripts.Model.InstanceModel;
 using Assets.Scripts.Model.Logic;
 using UnityEngine;
@@ -13,8 +14,9 @@ namespace Game.Tests
     public static class GateRun
     {
         /// <summary>
-        /// Starts the host at GateLoading, makes a new game status as Page_SelectModel does, enters the gate and runs
-        /// until Page_BattleUI shows and the transition's end event ran (the player is spawned and controllable).
+        /// Starts the host at GateLoading and enters a gate as play does: a new game status as Page_SelectModel makes it,
+        /// Silent_Creek entered as the opening does (its neighbours loaded with it), any other gate then by the debug
+        /// console's warp; runs until Page_BattleUI shows and the transition's end event ran (the player is controllable).
         /// </summary>
         public static HostRun Enter(string gate = "Silent_Creek", bool server = false)
         {
@@ -22,12 +24,24 @@ namespace Game.Tests
             HostRun run = new HostRun("GateLoading", server);
             Assert.True(run.RunUntilShown("[show] Page_Main"), "no title page:\n" + run.Output + string.Join("\n", EngineLoop.Exceptions));
             StatusManager.Instance.CreateNewStatus();
-            LMapStatus.EnterGate(gate);
+            LMapStatus.EnterGate("Silent_Creek");
+            Loaded(run);
+            if (gate != "Silent_Creek")
+            {
+                int mark = run.Output.Length;
+                run.Console("WarpGate " + LBase.ListAll<EGate>().Single(g => g.Name == gate).ID + " 0*0*0 True");
+                Assert.True(EngineLoop.RunUntil(() => run.Output.IndexOf("[scene] " + gate, mark) >= 0, 600), "no warp:\n" + run.Output + string.Join("\n", EngineLoop.Exceptions));
+                Loaded(run);
+            }
+            return run;
+        }
+
+        static void Loaded(HostRun run)
+        {
             Assert.True(run.RunUntilShown("[show] Page_BattleUI", 900), "gate not loaded:\n" + run.Output + string.Join("\n", EngineLoop.Exceptions));
             Assert.True(EngineLoop.RunUntil(() => !LMapStatus.InGateChange, 300), "transition did not end:\n" + run.Output + string.Join("\n", EngineLoop.Exceptions));
             // A new character ignores direction keys for its first 1.5 s (CharCtr.m_MirrorJumpLastTime).
             EngineLoop.RunUntil(() => Player.GetComponent<CharCtr>().m_MirrorJumpLastTime <= 0, 120);
-            return run;
         }
 
         /// <summary>The game's static state that outlives a gate (the engine's reset does not clear it).</summary>
@@ -160,11 +174,12 @@ namespace Game.Tests
             using (HostRun run = GateRun.Enter())
             {
                 GameObject player = GateRun.Player;
-                InputFeed.Press(KeyCode.A);
-                run.Do("wait 150");
-                Assert.InRange(player.transform.position.x, -9.6f, -9.4f);
+                GateRun.Teleport(run, 175);
+                InputFeed.Press(KeyCode.D);
+                run.Do("wait 100");
+                Assert.InRange(player.transform.position.x, 179.4f, 179.6f);
                 Assert.True(player.GetComponent<CharCtr>().GetCharStateParams().m_IsTouchWall);
-                InputFeed.Release(KeyCode.A);
+                InputFeed.Release(KeyCode.D);
                 GateRun.Teleport(run, 127);
                 InputFeed.Press(KeyCode.D);
                 run.Do("wait 60");

@@ -136,6 +136,16 @@ namespace Game.Tests
             return at < 0 ? "" : output.Substring(at + marker.Length);
         }
 
+        /// <summary>A few seconds on, the player stands on StarRiver town's ground, the town current.</summary>
+        static void StandsInTheTown(HostRun run)
+        {
+            run.Do("wait 180");
+            Assert.Equal("StarRiver town", LMapStatus.CurrentGateName);
+            Vector3 at = GateRun.Player.transform.position;
+            Assert.InRange(at.x, -150f, -20f);
+            Assert.Equal(-0.5f, at.y, 1);
+        }
+
         static void Teleport(float x)
         {
             GateRun.Player.transform.position = new Vector3(x, 0, 0);
@@ -242,23 +252,16 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void TeachGateLendsAStrongerRoleUntilItsTaskIsDone()
+        public void TeachGateLendsAStrongerRoleUntilItsTaskIsDoneThenGoesBackToTheGateItWasEnteredFrom()
         {
-            GateRun.ResetStatics();
-            using (HostRun run = new HostRun("GateLoading", server: false))
+            using (HostRun run = GateRun.Enter("Teach01"))
             {
-                Assert.True(run.RunUntilShown("[show] Page_Main"));
-                StatusManager.Instance.CreateNewStatus();
-                string stage = "Story_Hall";
-                LTeachGate.Instance.OpenTeachGate(ref stage, 6001, null);
-                Assert.Equal("Teach01", stage);
-                LMapStatus.EnterGate(stage);
-                Assert.True(run.RunUntilShown("[show] Page_BattleUI", 900));
-                Assert.True(EngineLoop.RunUntil(() => !LMapStatus.InGateChange, 300));
-                IMRole own = LPlayerStatus.GetCurrentPlayerStatus();
-                Assert.True(EngineLoop.RunUntil(() => LPlayerStatus.GetCurrentPlayerStatus() != own, 60));
-                IMRole lent = LPlayerStatus.GetCurrentPlayerStatus();
+                Assert.True(EngineLoop.RunUntil(() => LTeachGate.Instance.BeforeEnterTeach != null, 60));
                 Assert.True(LTeachGate.Instance.InTeach);
+                Assert.Equal(2001, LTeachGate.Instance.AfterTeachToGate);
+                IMRole own = LTeachGate.Instance.BeforeEnterTeach;
+                IMRole lent = LPlayerStatus.GetCurrentPlayerStatus();
+                Assert.Equal(0, own.MasteryNum);
                 Assert.InRange(lent.MasteryNum, 900000, 1000000);
                 Assert.Contains(lent.SkillCastList, c => c.SkillID == 3002 && c.CommandID == (int)InputCode.Skill2);
                 Assert.Equal(6001, lent.TaskList.Single().TaskTemplateID);
@@ -270,10 +273,13 @@ namespace Game.Tests
                 run.Do("key R", "wait 1");
                 Assert.False(LTeachGate.Instance.InTeach);
                 Assert.Equal(1, StatusManager.Instance.GStatus.TeachGateIndex);
+                Assert.Null(GateRun.Player.GetComponent<CharHPLock>());
+                Assert.True(run.RunUntilShown("[scene] Silent_Creek", 600) && After(run, "[scene] Teach01").Contains("[scene] Silent_Creek"));
+                Assert.True(EngineLoop.RunUntil(() => !LMapStatus.InGateChange && !LGame.IsPaused, 600), "still paused");
+                Assert.Equal("Silent_Creek", LMapStatus.CurrentGateName);
                 Assert.Same(own, LPlayerStatus.GetCurrentPlayerStatus());
                 Assert.Same(own, GateRun.Player.GetComponent<CharInstanceModel>().RoleStatus);
-                Assert.Null(GateRun.Player.GetComponent<CharHPLock>());
-                Assert.True(GateRun.Player.GetComponent<Animator>().GetCurrentAnimatorStateInfo(0).IsName("Warp_in"));
+                Assert.Empty(EngineLoop.Exceptions);
             }
         }
 
@@ -316,9 +322,10 @@ namespace Game.Tests
                 Assert.True(EngineLoop.RunUntil(() => !LMapStatus.InGateChange && GateRun.Player != null, 600));
                 Assert.Equal(id, StatusManager.Instance.GStatus.ID);
                 Assert.Equal(50.0, LPlayerStatus.GetCurrentPlayerStatus().Gold);
+                StandsInTheTown(run);
 
                 StatusManager.Instance.GStatus.GameModel = GameModelType.Roguelike;
-                Teleport(291);
+                Teleport(-64);
                 run.Do("key D 150");
                 Assert.True(InRealTime(() => After(run, "[scene] StarRiver town").Contains("[show] Page_GameOver"), 300));
                 Assert.True(saves.Landed(g => g.ID == id && g.Gold == 25));
@@ -351,6 +358,8 @@ namespace Game.Tests
                 run.Do("wait 10", "key Return");
                 Assert.True(run.RunUntilShown("[scene] StarRiver town", 600));
                 Assert.Equal(1, StatusManager.Instance.GStatus.WeeklyNum);
+                Assert.True(EngineLoop.RunUntil(() => !LMapStatus.InGateChange, 600));
+                StandsInTheTown(run);
             }
         }
 

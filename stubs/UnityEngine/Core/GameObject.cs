@@ -139,10 +139,10 @@ namespace UnityEngine
 
         public T[] GetComponents<T>() { return Live(typeof(T)).Cast<T>().ToArray(); }
 
-        /// <summary>This object and its descendants, depth first.</summary>
-        internal IEnumerable<GameObject> Tree(bool includeInactive)
+        /// <summary>This object and its descendants, depth first (with self, this object whatever its state).</summary>
+        internal IEnumerable<GameObject> Tree(bool includeInactive, bool self = false)
         {
-            if (!includeInactive && !activeInHierarchy) yield break;
+            if (!includeInactive && !activeInHierarchy && !self) yield break;
             yield return this;
             foreach (Transform c in transform.m_Children.ToArray())
                 foreach (GameObject g in c.m_GameObject.Tree(includeInactive))
@@ -165,14 +165,14 @@ namespace UnityEngine
 
         public T[] GetComponentsInChildren<T>(bool includeInactive)
         {
-            return Tree(includeInactive).SelectMany(g => g.Live(typeof(T))).Cast<T>().ToArray();
+            return Tree(includeInactive, true).SelectMany(g => g.Live(typeof(T))).Cast<T>().ToArray();
         }
 
         public Component[] GetComponentsInChildren(Type type) { return GetComponentsInChildren(type, false); }
 
         public Component[] GetComponentsInChildren(Type type, bool includeInactive)
         {
-            return Tree(includeInactive).SelectMany(g => g.Live(type)).ToArray();
+            return Tree(includeInactive, true).SelectMany(g => g.Live(type)).ToArray();
         }
 
         // ---- messages ----

@@ -42,5 +42,8 @@ namespace UnityEngine
         }
 
         public AnimationClip[] animationClips { get; set; } = new AnimationClip[0];
+
+        /// <summary>Host: the controller's transitions, for the animators that use it and set none of their own (see Animator.Transitions).</summary>
+        public System.Action<Animator> Transitions { get; set; }
     }
 }

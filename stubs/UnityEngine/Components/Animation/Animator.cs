@@ -182,9 +182,10 @@ namespace UnityEngine
 
         private void Step(float deltaTime)
         {
-            if (Transitions != null)
+            Action<Animator> transitions = Transitions ?? (runtimeAnimatorController != null ? runtimeAnimatorController.Transitions : null);
+            if (transitions != null)
             {
-                Transitions(this);
+                transitions(this);
             }
             if (m_Layers.Count == 0 || (m_Layers[0].Name == null && !m_Layers[0].HasPending))
             {

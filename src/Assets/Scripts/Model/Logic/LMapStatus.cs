@@ -258,8 +258,11 @@ namespace Assets.Scripts.Model.Logic
             else
             {
                 // Otherwise a full level load runs. That path does not call WarpGateEnd here, so
-                // the warp fields stay set until something else calls it.
-                LMapStatus.EnterGate(targetGate.Name, WarpGateTargetPosition, WarpGateStatusID, false, false);
+                // the warp fields stay set until something else calls it. A teach gate comes back
+                // to the gate the player warped from.
+                string stageName = targetGate.Name;
+                if (targetGate.IsTeachGate) LTeachGate.Instance.OpenTeachGate(ref stageName, currGate.ID, WarpGateStatusID);
+                LMapStatus.EnterGate(stageName, WarpGateTargetPosition, WarpGateStatusID, false, false);
             }
         }
 
