@@ -270,12 +270,12 @@ namespace Game.Tests
 
                 Teleport(7);
                 Assert.True(run.RunUntilShown("TipsBoxWindow/TipsContent: Examine", 60));
+                int mark = run.Output.Length;
                 run.Do("key R", "wait 1");
                 Assert.False(LTeachGate.Instance.InTeach);
                 Assert.Equal(1, StatusManager.Instance.GStatus.TeachGateIndex);
                 Assert.Null(GateRun.Player.GetComponent<CharHPLock>());
-                Assert.True(run.RunUntilShown("[scene] Silent_Creek", 600) && After(run, "[scene] Teach01").Contains("[scene] Silent_Creek"));
-                Assert.True(EngineLoop.RunUntil(() => !LMapStatus.InGateChange && !LGame.IsPaused, 600), "still paused");
+                Assert.True(EngineLoop.RunUntil(() => run.Output.IndexOf("[scene] Silent_Creek", mark) >= 0 && !LMapStatus.InGateChange && !LGame.IsPaused, 900), "not back, or still paused");
                 Assert.Equal("Silent_Creek", LMapStatus.CurrentGateName);
                 Assert.Same(own, LPlayerStatus.GetCurrentPlayerStatus());
                 Assert.Same(own, GateRun.Player.GetComponent<CharInstanceModel>().RoleStatus);
