@@ -199,12 +199,12 @@ namespace Host
 
         static void Gate_ST_Door1(GameObject go)
         {
-            Door(go, new Vector3(-95, -0.5f, 0));
+            Door(go, Town(go, 40));
         }
 
         static void Gate_ST_RestPoint(GameObject go)
         {
-            RestPoint(go, new Vector3(-99, -0.5f, 0));
+            RestPoint(go, Town(go, 36));
         }
 
         static void Door(GameObject go, Vector3 position)
