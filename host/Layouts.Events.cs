@@ -7,11 +7,14 @@ namespace Host
 {
     public static partial class Layouts
     {
-        /// <summary>A town object's place: x units right of the town's start (ST_PlayerBorn), on the ground.</summary>
+        /// <summary>
+        /// A town object's place: x units left of the town's start (ST_PlayerBorn), on the ground, so a walk from
+        /// Silent_Creek (right of the town) meets the start first and the far end (ST_Trap) last.
+        /// </summary>
         static Vector3 Town(GameObject go, float x)
         {
             Transform start = go.transform.parent.Find("ST_PlayerBorn");
-            return new Vector3(start.position.x + x, start.position.y - 0.05f, 0);
+            return new Vector3(start.position.x - x, start.position.y - 0.05f, 0);
         }
 
         /// <summary>An animated step object (door, switch): its Animator plays "Step_N" when the code sets StepNum to N.</summary>
@@ -53,10 +56,10 @@ namespace Host
             go.transform.position = Town(go, 15) + new Vector3(0, 0.05f, 0);
         }
 
-        /// <summary>The interaction spot of the town's rest door ST_Door1, beside its rest point.</summary>
+        /// <summary>The interaction spot of the town's rest door ST_Door1, between it and its rest point.</summary>
         static void Gate_EV_RestTips(GameObject go)
         {
-            go.transform.position = go.transform.parent.Find("ST_Door1").position + new Vector3(-2, 0, 0);
+            go.transform.position = Town(go, 38);
         }
 
         static void Gate_EV_RestDoor2(GameObject go)
@@ -87,7 +90,7 @@ namespace Host
             go.transform.position = Town(go, 30);
         }
 
-        /// <summary>The town's map spot (teleport between the rest doors), right of the rest door ST_Door1.</summary>
+        /// <summary>The town's map spot (teleport between the rest doors), past the rest door ST_Door1.</summary>
         static void Gate_EV_MapTips(GameObject go)
         {
             go.transform.position = Town(go, 42);
@@ -124,7 +127,7 @@ namespace Host
             go.transform.position = Town(go, -3);
         }
 
-        /// <summary>A transport within the town: from x 20 to its child Target at x 50.</summary>
+        /// <summary>A transport within the town: from 20 left of its start to its child Target 50 left of it.</summary>
         static void Gate_EV_Transport(GameObject go)
         {
             Gates.Trigger(go, Town(go, 20), new Vector3(1, 3, 2)).GetComponent<BoxCollider>().center = new Vector3(0, 1.5f, 0);
@@ -133,7 +136,7 @@ namespace Host
             go.AddComponent<TransportTrigger>().m_SameStage = true;
         }
 
-        /// <summary>A transport at x 24 to Silent_Creek (5, 0.05).</summary>
+        /// <summary>A transport 24 left of the town's start to Silent_Creek (5, 0.05).</summary>
         static void Gate_EV_ToCreek(GameObject go)
         {
             Gates.Trigger(go, Town(go, 24), new Vector3(1, 3, 2)).GetComponent<BoxCollider>().center = new Vector3(0, 1.5f, 0);

@@ -35,7 +35,8 @@ namespace Host
         /// <summary>
         /// StarRiver town, left of Silent_Creek (both fit when one is loaded as the other's neighbour): ground from x -150
         /// to -20 with its top at y -0.5 (the game's restart spot, -45.2, stands on it; Silent_Creek's ground, 0.5 higher,
-        /// begins at the seam), start at x -135, gate area up to x -20 (Silent_Creek's begins there).
+        /// begins at the seam), start at x -60 (its objects lie left of it, see Town), gate area up to x -20
+        /// (Silent_Creek's begins there).
         /// </summary>
         static void Gate_StarRiver_town(GameObject gate)
         {
@@ -194,7 +195,7 @@ namespace Host
 
         static void Gate_ST_PlayerBorn(GameObject go)
         {
-            go.transform.position = new Vector3(-135, -0.45f, 0);
+            go.transform.position = new Vector3(-60, -0.45f, 0);
         }
 
         static void Gate_ST_Door1(GameObject go)

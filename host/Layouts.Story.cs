@@ -47,7 +47,7 @@ namespace Host
             Spikes(go, new Vector3(64, 0.5f, 0), 0, 1, 9200);
         }
 
-        /// <summary>Spikes in StarRiver town, 73 right of its start (past its other objects), that kill the player.</summary>
+        /// <summary>Spikes in StarRiver town, 73 left of its start (past its other objects), that kill the player.</summary>
         static void Gate_ST_Trap(GameObject go)
         {
             Spikes(go, Town(go, 73) + new Vector3(0, 0.5f, 0), 0, 1, 9200);

@@ -25,20 +25,20 @@ namespace Game.Tests
             return LMapStatus.GetCurrentGateController().allObjList[name];
         }
 
-        /// <summary>The x of a town place: x units right of the town's start.</summary>
+        /// <summary>The x of a town place: x units left of the town's start.</summary>
         static float At(float x)
         {
-            return Obj("ST_PlayerBorn").transform.position.x + x;
+            return Obj("ST_PlayerBorn").transform.position.x - x;
         }
 
-        /// <summary>Puts the player on the ground x units right of the town's start and lets the camera and the objects near it catch up.</summary>
+        /// <summary>Puts the player on the ground x units left of the town's start and lets the camera and the objects near it catch up.</summary>
         static void Teleport(HostRun run, float x)
         {
             GateRun.Player.transform.position = new Vector3(At(x), 0.05f, 0);
             run.Do("wait 60");
         }
 
-        /// <summary>At the rest point x units right of the town's start, R opens its door and the rest menu; Escape leaves it.</summary>
+        /// <summary>At the rest point x units left of the town's start, R opens its door and the rest menu; Escape leaves it.</summary>
         static void Rest(HostRun run, float x)
         {
             Teleport(run, x);
@@ -70,7 +70,7 @@ namespace Game.Tests
                 IMRole role = LPlayerStatus.GetCurrentPlayerStatus();
                 double gold = role.Gold;
                 Assert.Contains(StatusManager.Instance.GStatus.RandomLockList, l => l.EntityID == 5001 && new[] { l.Num1, l.Num2, l.Num3, l.Num4 }.All(n => n >= 0 && n <= 9));
-                run.Do("key D 60", "wait 5", "key R", "wait 90");
+                run.Do("key A 100", "wait 5", "key R", "wait 90");
                 Assert.Equal(1, Obj("EV_Switch1").GetComponent<SwitchObjCtr>().CurrentStep);
                 Assert.Equal(1, Obj("EV_Door1").GetComponent<DoorObj>().CurrentStep);
                 Assert.Equal(gold + 25, role.Gold);
@@ -86,11 +86,19 @@ namespace Game.Tests
         [Fact]
         public void ATaskIsTakenCountedAndRewardedAtItsGiver()
         {
-            using (HostRun run = Town())
+            PropsTests.ResetUIPool();
+            using (HostRun run = GateRun.Enter())
             {
                 IMRole role = LPlayerStatus.GetCurrentPlayerStatus();
                 double gold = role.Gold;
-                run.Do("key D 20", "wait 5", "key R", "wait 5");
+                // On foot from Silent_Creek's start, left into the town and on to the task giver.
+                GameObject player = GateRun.Player;
+                Assert.True(EngineLoop.RunUntil(() => LMapStatus.LoadedGateList.Contains("StarRiver town"), 600));
+                InputFeed.Press(KeyCode.A);
+                bool there = EngineLoop.RunUntil(() => LMapStatus.CurrentGateName == "StarRiver town" && player.transform.position.x < At(3) + 0.5f, 900);
+                InputFeed.Release(KeyCode.A);
+                Assert.True(there, "at " + player.transform.position);
+                run.Do("wait 5", "key R", "wait 5");
                 IMRoleTask task = role.TaskList.Single(t => t.TaskTemplateID == 5001);
                 Assert.Equal(IMRoleTaskState.Progress, task.State);
                 Obj("EV_Dummy").GetComponent<CharCtr>().CharDead(GateRun.Player);
@@ -160,14 +168,14 @@ namespace Game.Tests
                 Assert.Contains("Page_BattleUI/MiniMap/TextMapName: " + LLanguageInfo.GetValue("ui_3") + ":(1)", run.Output);
                 List<IMMapGrid> grids = LMapStatus.GetCurrentStageStatus().MapGridList;
                 Assert.Contains(grids, g => g.HaveBeenTo && g.StartX <= At(42) && At(42) < g.StartX + g.Width);
-                Assert.DoesNotContain(grids, g => g.HaveBeenTo && g.StartX > At(70));
+                Assert.DoesNotContain(grids, g => g.HaveBeenTo && g.StartX + g.Width <= At(70));
 
                 run.Do("key R");
                 Assert.True(run.RunUntilShown("[show] Page_MaxMap", 10));
                 Camera map = LWeather.GetGateCamera().GetComponent<GamePlayCameraCtr>().MaxMapCamera;
                 Assert.Equal(At(42), map.transform.position.x, 1);
                 run.Do("key J 2");
-                Assert.Equal(At(22), map.transform.position.x, 1);
+                Assert.Equal(At(62), map.transform.position.x, 1);
                 run.Do("key O 3");
                 Assert.Equal(22f, map.orthographicSize);
                 run.Do("key P 10");
@@ -186,10 +194,10 @@ namespace Game.Tests
             {
                 GameObject player = GateRun.Player;
                 Teleport(run, 18);
-                run.Do("key D 30");
+                run.Do("key A 60");
                 Assert.True(EngineLoop.RunUntil(() => !LGame.IsPaused && Mathf.Abs(player.transform.position.x - At(50)) < 0.1f, 300), "at " + player.transform.position);
                 Teleport(run, 22.5f);
-                run.Do("key D 20");
+                run.Do("key A 20");
                 Assert.True(EngineLoop.RunUntil(() => LMapStatus.CurrentGateName == "Silent_Creek" && !LMapStatus.InGateChange, 600));
                 Assert.Equal(5f, player.transform.position.x, 1);
                 Assert.False(LGame.IsPaused);
@@ -295,7 +303,7 @@ namespace Game.Tests
             using (HostRun run = Town())
             {
                 IMRole role = LPlayerStatus.GetCurrentPlayerStatus();
-                run.Do("key D 60", "wait 5", "key R", "wait 90");
+                run.Do("key A 100", "wait 5", "key R", "wait 90");
                 double gold = role.Gold;
                 Obj("EV_Totem").GetComponent<ObjStatus>().Die();
                 LMapStatus.EnterGate("StarRiver town");

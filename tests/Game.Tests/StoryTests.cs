@@ -234,6 +234,23 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void AWalkFromTheTipPassesXThirtyToTheGreeting()
+        {
+            using (HostRun run = GateRun.Enter("Story_Hall"))
+            {
+                GameObject player = GateRun.Player;
+                GreetingTrigger greeting = LMapStatus.GetCurrentGateController().allObjList["SH_Greeting"].GetComponent<GreetingTrigger>();
+                GateRun.Teleport(run, 14);
+                InputFeed.Press(KeyCode.D);
+                bool there = EngineLoop.RunUntil(() => player.transform.position.x > 31.5f, 600);
+                InputFeed.Release(KeyCode.D);
+                Assert.True(there, "at " + player.transform.position);
+                run.Do("wait 2");
+                Assert.True((bool)typeof(GreetingTrigger).GetField("isGreeting", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(greeting));
+            }
+        }
+
+        [Fact]
         public void DialogBoxPlaysItsStoryAfterItsDelayAndNotAgainOnTheNextVisit()
         {
             using (HostRun run = GateRun.Enter("Story_Hall"))
@@ -325,8 +342,8 @@ namespace Game.Tests
                 StandsInTheTown(run);
 
                 StatusManager.Instance.GStatus.GameModel = GameModelType.Roguelike;
-                Teleport(-64);
-                run.Do("key D 150");
+                Teleport(-131);
+                run.Do("key A 150");
                 Assert.True(InRealTime(() => After(run, "[scene] StarRiver town").Contains("[show] Page_GameOver"), 300));
                 Assert.True(saves.Landed(g => g.ID == id && g.Gold == 25));
                 run.Do("key Return");
