@@ -94,10 +94,7 @@ namespace Game.Tests
                 // On foot from Silent_Creek's start, left into the town and on to the task giver.
                 GameObject player = GateRun.Player;
                 Assert.True(EngineLoop.RunUntil(() => LMapStatus.LoadedGateList.Contains("StarRiver town"), 600));
-                InputFeed.Press(KeyCode.A);
-                bool there = EngineLoop.RunUntil(() => LMapStatus.CurrentGateName == "StarRiver town" && player.transform.position.x < At(3) + 0.5f, 900);
-                InputFeed.Release(KeyCode.A);
-                Assert.True(there, "at " + player.transform.position);
+                GateRun.Walk(KeyCode.A, () => LMapStatus.CurrentGateName == "StarRiver town" && player.transform.position.x < At(3) + 0.5f, 900);
                 run.Do("wait 5", "key R", "wait 5");
                 IMRoleTask task = role.TaskList.Single(t => t.TaskTemplateID == 5001);
                 Assert.Equal(IMRoleTaskState.Progress, task.State);

@@ -69,6 +69,15 @@ namespace Game.Tests
             run.Do("wait 60");
         }
 
+        /// <summary>Holds a direction key until the condition holds, at most frames frames; fails with the player's place if it never does.</summary>
+        public static void Walk(KeyCode key, System.Func<bool> until, int frames)
+        {
+            InputFeed.Press(key);
+            bool there = EngineLoop.RunUntil(until, frames);
+            InputFeed.Release(key);
+            Assert.True(there, "at " + Player.transform.position);
+        }
+
         /// <summary>The current player object.</summary>
         public static GameObject Player
         {

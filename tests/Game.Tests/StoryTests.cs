@@ -241,10 +241,7 @@ namespace Game.Tests
                 GameObject player = GateRun.Player;
                 GreetingTrigger greeting = LMapStatus.GetCurrentGateController().allObjList["SH_Greeting"].GetComponent<GreetingTrigger>();
                 GateRun.Teleport(run, 14);
-                InputFeed.Press(KeyCode.D);
-                bool there = EngineLoop.RunUntil(() => player.transform.position.x > 31.5f, 600);
-                InputFeed.Release(KeyCode.D);
-                Assert.True(there, "at " + player.transform.position);
+                GateRun.Walk(KeyCode.D, () => player.transform.position.x > 31.5f, 600);
                 run.Do("wait 2");
                 Assert.True((bool)typeof(GreetingTrigger).GetField("isGreeting", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(greeting));
             }
