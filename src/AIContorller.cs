@@ -531,7 +531,7 @@ public class AIContorller : MonoBehaviour
             {
                 // Vector3.Angle is unsigned, 0 to 180. When the target is more than 0.2 in front
                 // on z, the angle is mirrored into 180 to 360; for example 30 becomes 330, which
-                // still faces right because its absolute value is above 90 only for the left half.
+                // still faces right because only angles between 90 and 270 face left.
                 float num = Vector3.Angle(a, Vector3.right);
                 if (this.imNPC.CurrentLookAt.Value.z > base.gameObject.transform.position.z)
                 {
@@ -540,7 +540,7 @@ public class AIContorller : MonoBehaviour
                         num = 360f - num;
                     }
                 }
-                if (Mathf.Abs(num) > 90f)
+                if (num > 90f && num < 270f)
                 {
                     component.SetCharForword(false, false, false, false);
                 }
