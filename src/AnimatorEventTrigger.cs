@@ -23,8 +23,8 @@ public class AnimatorEventTrigger : StateMachineBehaviour
     private string m_CurrentStateName = "";
 
     /// <summary>
-    /// Computed once from the first state entered, then reused for every later state this behaviour
-    /// sees.
+    /// Computed again from each state entered, so every state this behaviour sees uses its own
+    /// clip length.
     /// </summary>
     private float totalFrame = -1;
 
@@ -69,11 +69,9 @@ public class AnimatorEventTrigger : StateMachineBehaviour
         {
             charActionCallBacks = animator.gameObject.GetComponent<CharActionCallBacks>();
         }
-        if (totalFrame == -1)
-        {
-            // Frame count at 60 per second: a 1 s clip at speed 1 gives 60 frames.
-            totalFrame = stateInfo.length * animator.speed / 0.0166666675f;
-        }
+        // Frame count of the entered state at 60 per second: a 1 s clip gives 60 frames. The
+        // animator speed is left out; it may be 0 here (freeze, paralysis) or a run speed.
+        totalFrame = stateInfo.length / 0.0166666675f;
         if (LGame.IsStop) return;
         if (charInstanceModel == null) return;
         // 获取动画状态
