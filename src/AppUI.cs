@@ -191,7 +191,7 @@ public class AppUI : ObjectBase
         WWW www = new WWW(url);
         yield return www;
         image.texture = www.texture;
-        if (url.StartsWith("http:"))
+        if (url.StartsWith("http:") && string.IsNullOrEmpty(www.error))
         {
             byte[] bytes = ((Texture2D)image.texture).EncodeToPNG();
             File.WriteAllBytes(path, bytes);
