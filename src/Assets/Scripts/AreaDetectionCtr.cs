@@ -183,8 +183,8 @@ namespace Assets.Scripts
             {
                 for (int i = 0; i < m_InAreaBreakObject.Count; i++)
                 {
-                    // Unlike BreakItems, BreakObjects are not deduplicated here or on insert, so
-                    // one may explode on every tick and once per duplicate entry.
+                    // Each BreakObject is listed once while it stays in range; ExplodeBreak
+                    // ignores one already broken.
                     m_InAreaBreakObject[i].ExplodeBreak(m_Father, this.gameObject);
                 }
             }
@@ -261,6 +261,7 @@ namespace Assets.Scripts
                     // four characters and two parts in range gives the three nearest of all six.
                     envelopedSceneObjList = envelopedSceneObjList.Where(c => c).OrderBy(c => Vector3.Distance(m_Father.transform.position, c.transform.position)).Take(m_TriggerCountLimit).ToList();
                 }
+                List<GameObject> triggeredBefore = new List<GameObject>(m_AllTriggeredObjs);
 
                 //触发事件
                 m_FullEventInfoList.ForEach(e => {
@@ -275,12 +276,9 @@ namespace Assets.Scripts
                             //如果是只会触发一次的范围检测，则对已经触发过得对象在过滤一次
                             if (m_IsOneObjTriggerOnce)
                             {
-                                // Reassigning inside ForEach means every later event in
-                                // m_FullEventInfoList sees the list already filtered against
-                                // objects that earlier events just recorded. With several events
-                                // and m_IsOneObjTriggerOnce, only the first event reaches new
-                                // targets.
-                                envelopedSceneObjList = envelopedSceneObjList.Where(c => !m_AllTriggeredObjs.Contains(c)).ToList();
+                                // Filtering uses the objects recorded before this tick, so every
+                                // event in m_FullEventInfoList reaches the same new targets.
+                                envelopedSceneObjList = envelopedSceneObjList.Where(c => !triggeredBefore.Contains(c)).ToList();
                             }
                             //记录所有触发的对象
                             m_AllTriggeredObjs.AddRange(envelopedSceneObjList);
@@ -294,15 +292,16 @@ namespace Assets.Scripts
             //处理生命值除外的部分
             if (m_InAreaDeadBody.Count > 0)
             {
+                List<GameObject> deadTriggeredBefore = new List<GameObject>(m_AllTriggeredObjs);
                 //触发事件
                 m_FullEventInfoList.ForEach(e => {
                     //如果是只会触发一次的范围检测，则对已经触发过得对象在过滤一次
                     if (m_IsOneObjTriggerOnce)
                     {
-                        // Same per-event narrowing as for characters, but m_InAreaDeadBody itself
+                        // Same narrowing as for characters, but m_InAreaDeadBody itself
                         // is replaced, so filtered corpses stay out of the list until they exit
                         // and re-enter.
-                        m_InAreaDeadBody = m_InAreaDeadBody.Where(c => !m_AllTriggeredObjs.Contains(c)).ToList();
+                        m_InAreaDeadBody = m_InAreaDeadBody.Where(c => !deadTriggeredBefore.Contains(c)).ToList();
                     }
                     //记录所有触发的对象
                     m_AllTriggeredObjs.AddRange(m_InAreaDeadBody);
@@ -599,13 +598,13 @@ namespace Assets.Scripts
                 CharPartCtr temptempCtr = other.gameObject.GetComponent <CharPartCtr>();
                 if (!m_InAreaBossPart.Contains(other.gameObject))
                 {
-                    // temptempCtr is dereferenced below, so the first alternative (no CharPartCtr)
-                    // throws a NullReferenceException inside OnTriggerStay.
+                    // The first alternative (no CharPartCtr) has no owning character to compare
+                    // sides with, so it adds nothing.
                     if ((temptempCtr == null && other.gameObject != this.m_Father && m_Father.layer != 12) ||
                         (temptempCtr != null && temptempCtr.CharObj != m_Father))
                     {
-                        CharInstanceModel tempCtr = temptempCtr.CharObj.GetComponent<CharInstanceModel>();
-                        if (m_FatherCharCtr != null && m_FatherCharCtr.gameObject.GetComponent<CharInstanceModel>() != null)
+                        CharInstanceModel tempCtr = temptempCtr != null ? temptempCtr.CharObj.GetComponent<CharInstanceModel>() : null;
+                        if (tempCtr != null && m_FatherCharCtr != null && m_FatherCharCtr.gameObject.GetComponent<CharInstanceModel>() != null)
                         {
                             //敌对的不触发
                             if ((m_FatherCharCtr.gameObject.GetComponent<CharInstanceModel>().RoleStatus.SideNum != CampType.NonStandPoint && tempCtr.RoleStatus.SideNum != CampType.NonStandPoint))
@@ -629,7 +628,8 @@ namespace Assets.Scripts
             //检测场景物件，这里没用射线做二次检测了，所以可能会穿透建筑攻击到物资
             if (ColLayer == 13 && m_Father == LPlayerStatus.GetCurrentPlayer())
             {
-                if (other.gameObject.GetComponent<BreakObject>() != null && m_SceneBreakID != 0)
+                if (other.gameObject.GetComponent<BreakObject>() != null && m_SceneBreakID != 0
+                    && !m_InAreaBreakObject.Contains(other.gameObject.GetComponent<BreakObject>()))
                 {
                     m_InAreaBreakObject.Add(other.gameObject.GetComponent<BreakObject>());
                 }
@@ -752,6 +752,11 @@ namespace Assets.Scripts
             }
             if (ColLayer == 13 )
             {
+                BreakObject tempBreakObject = other.gameObject.GetComponent<BreakObject>();
+                if (tempBreakObject != null)
+                {
+                    m_InAreaBreakObject.Remove(tempBreakObject);
+                }
                 if (m_InAreaItem.Contains(other.gameObject))
                 {
                     m_InAreaItem.Remove(other.gameObject);
