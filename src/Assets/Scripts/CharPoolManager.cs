@@ -91,7 +91,7 @@ namespace Assets.Scripts
             var splitObjName = charObj.gameObject.name.Split('_');
             if (splitObjName.Length > 1)
             {
-                if (splitObjName[1] == "_Goust" || splitObjName[1] == "_Caster")
+                if (splitObjName[1] == "Goust" || splitObjName[1] == "Caster")
                 {
                     charObj.gameObject.name = splitObjName[0];
                 }
@@ -181,7 +181,7 @@ namespace Assets.Scripts
             var splitObjName = charObj.gameObject.name.Split('_');
             if (splitObjName.Length > 1)
             {
-                if (splitObjName[1] == "_Goust" || splitObjName[1] == "_Caster")
+                if (splitObjName[1] == "Goust" || splitObjName[1] == "Caster")
                 {
                     charObj.gameObject.name = splitObjName[0];
                 }
@@ -255,8 +255,10 @@ namespace Assets.Scripts
         /// <param name="charObj"></param>
         public static void ClearScripts(GameObject charObj)
         {
-            charObj.gameObject.name = charObj.gameObject.name.TrimEnd("_Goust".ToArray());
-            charObj.gameObject.name = charObj.gameObject.name.TrimEnd("_Caster".ToArray());
+            if (charObj.gameObject.name.EndsWith("_Goust"))
+                charObj.gameObject.name = charObj.gameObject.name.Substring(0, charObj.gameObject.name.Length - "_Goust".Length);
+            if (charObj.gameObject.name.EndsWith("_Caster"))
+                charObj.gameObject.name = charObj.gameObject.name.Substring(0, charObj.gameObject.name.Length - "_Caster".Length);
 
             // Keeps a wider set than PreparingToDestroy, including PhysicsBoneController. It does
             // not reset materials, children or physics, and does not return the object to the
