@@ -52,7 +52,7 @@ namespace Assets.Scripts.Model.Entity
                 {
                     // The value is converted to the property's type. A string that cannot be
                     // parsed throws, and at that point IsChange is already true.
-                    info.SetValue(this, Convert.ChangeType(val, info.PropertyType), null);
+                    info.SetValue(this, info.PropertyType.IsEnum ? Enum.Parse(info.PropertyType, val.ToString()) : Convert.ChangeType(val, info.PropertyType), null);
                 }
 
             }
