@@ -229,7 +229,6 @@ namespace Assets.Scripts.Model.Entity
             ParamList.Add(Paramet7);
             ParamList.Add(Paramet8);
             ParamList.Add(Paramet9);
-            ParamList.Add(Paramet9);
             ParamList.Add(Paramet10);
             ParamList.Add(Paramet11);
             ParamList.Add(Paramet12);
