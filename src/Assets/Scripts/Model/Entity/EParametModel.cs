@@ -280,6 +280,10 @@ namespace Assets.Scripts.Model.Entity
             // The index selects the definition from this model. The value itself is read from obj
             // under the same field name, so obj must carry Paramet1..Paramet20 columns.
             var paramet = GetParamet(index);
+            if (paramet == null)
+            {
+                return def;
+            }
             return OneParamet.GetParametValue(obj.GetValue(paramet.FieldName), paramet.Type, def);
         }
 
@@ -461,8 +465,11 @@ namespace Assets.Scripts.Model.Entity
                                     MaxAttackY = Utility.ToFloat(r[5]),
                                     AttackHeight = UnityEngine.Random.Range(Utility.ToFloat(r[4]), Utility.ToFloat(r[5])),
                                     IsNormal = Utility.ToBool(r[6]),
-                                    TimeOutTime = Utility.ToFloat(r[8]),
                                 };
+                                if (r.Length > 8)
+                                {
+                                    demon.TimeOutTime = Utility.ToFloat(r[8]);
+                                }
                                 // Field 7 is optional. It is read only when the entry has more
                                 // than seven fields.
                                 if (r.Length > 7)
