@@ -91,7 +91,7 @@ public class IMKilledCharRecord: IMObjectBase
 	        if (isExist == null)
 	        {
 	            var nameList = new List<string>();
-	            var list = LBase.ListAll<EGateObject>().Where(c => c.GateID == gateid && (c.Type == GateObjectType.NPC || c.Type == GateObjectType.NPCBorn)).ToList();
+	            var list = LBase.ListAll<EGateObject>().Where(c => c.GateID == gateid && (c.Type == GateObjectType.NPC || c.Type == GateObjectType.NPCBorn || c.Type == GateObjectType.MonsterLairObj)).ToList();
 	            foreach (var eGateObject in list)
 	            {
 	                // Only objects present in the current gate controller are counted, so totals
