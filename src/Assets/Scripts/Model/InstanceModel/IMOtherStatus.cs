@@ -129,6 +129,7 @@ namespace Assets.Scripts.Model.InstanceModel
                 // Keyboard items come first in each mapping, and gamepad items are appended after
                 // them.
                 var keyJson = GetHandle0KeyMapping(code);
+                keyJson.InputList.RemoveAll(i => i == null);
                 KeyCodeList.Add(keyJson);
                 KeyMapping map = null;
                 if (handle == 1)
