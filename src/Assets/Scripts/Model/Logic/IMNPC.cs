@@ -392,7 +392,7 @@ namespace Assets.Scripts.Model.Logic
 
                             if (!string.IsNullOrEmpty(action.Paramet5))
                             {
-                                ownga.MinLastTime = Utility.ToFloat(action.Paramet5);
+                                ownga.MaxLastTime = Utility.ToFloat(action.Paramet5);
                             }
                         }
                         break;
