@@ -511,7 +511,7 @@ namespace Assets.Scripts.Model.Logic
                     
                 }
                 // This check runs after the named-point one. When no bind object is set, the else
-                // branch resets BirthAngle to the plain angle, even if a named point had set it.
+                // branch sets BirthAngle to the plain angle, unless the named-point block set it.
                 if (missileBronArea == null && !string.IsNullOrEmpty(launchObjBind))
                 {
                     var launchObj = GameObject.Find(launchObjBind);
@@ -526,7 +526,7 @@ namespace Assets.Scripts.Model.Logic
                         missleHandle.BirthAngle = angle;
                     }
                 }
-                else
+                else if (missileBronArea != null || string.IsNullOrEmpty(pointName))
                 {
                     missleHandle.BirthAngle = angle;
                 }
