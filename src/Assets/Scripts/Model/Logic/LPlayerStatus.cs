@@ -1094,12 +1094,6 @@ namespace Assets.Scripts.Model.Logic
                 role.LifeLimit = (int)(role.LifeLimit * lifedifficulty);
                 role.Attack = (int)(role.Attack * attackdifficulty);
                 role.Defend = (int)(role.Defend * defenddifficulty);
-                // Current HP is clipped here as well, so a lowered limit never leaves more HP than
-                // the new maximum.
-                if(imRole.CurHP > role.LifeLimit)
-                {
-                    imRole.CurHP = role.LifeLimit;
-                }
             }
             #region 计算装备加成           
             EFightRoleAttribute tdEq = new EFightRoleAttribute();
