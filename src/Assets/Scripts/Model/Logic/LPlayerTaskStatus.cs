@@ -61,7 +61,7 @@ namespace Assets.Scripts.Model.Logic
             {
                 return;
             }
-            foreach (var item in currentRoldStatus.TaskList)
+            foreach (var item in new List<IMRoleTask>(currentRoldStatus.TaskList))
             {
                 TaskFailure(context, item);
             }
