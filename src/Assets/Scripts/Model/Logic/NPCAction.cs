@@ -163,8 +163,8 @@ namespace Assets.Scripts.Model.Logic
 
         /// <summary>
         /// For a story-driven action, this returns control to the player controller if one exists
-        /// and the AI should not keep control. The completion callback fires once and is then
-        /// cleared.
+        /// and the AI should not keep control. The completion callback is cleared and then fires
+        /// once.
         /// </summary>
         public virtual void EndAction()
         {
@@ -196,8 +196,9 @@ namespace Assets.Scripts.Model.Logic
 
                 if (SelfAICtr.OnComplatedEvent != null)
                 {
-                    SelfAICtr.OnComplatedEvent.Invoke();
+                    var onComplated = SelfAICtr.OnComplatedEvent;
                     SelfAICtr.OnComplatedEvent = null;
+                    onComplated.Invoke();
                 }
             }
 
