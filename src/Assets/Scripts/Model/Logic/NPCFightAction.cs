@@ -737,13 +737,14 @@ namespace Assets.Scripts.Model.Logic
         }
         /// <summary>
         /// Taunted targets are moved to the front of the list, which stops at the first one found.
-        /// The list is then ordered by distance anyway, so the nearest target is chosen. The
+        /// That taunted target is chosen; without one, the nearest target is chosen. The
         /// distances come from the last WarnDetection pass.
         /// </summary>
         private bool FindTarget()
         {
             if (HostilityList.Count > 0)
             {
+                TargetInfo tauntTarget = null;
                 foreach(var item in HostilityList)
                 {
                     try
@@ -755,6 +756,7 @@ namespace Assets.Scripts.Model.Logic
                             {
                                 HostilityList.Remove(item);
                                 HostilityList.Insert(0, item);
+                                tauntTarget = item;
                                 break;
                             }
                         }
@@ -764,7 +766,7 @@ namespace Assets.Scripts.Model.Logic
                         Debug.Log("Is Null?" + item.TargetObj);
                     }
                 }
-                CurrentTarget = HostilityList.OrderBy(c => c.TargetDistance).FirstOrDefault();
+                CurrentTarget = tauntTarget ?? HostilityList.OrderBy(c => c.TargetDistance).FirstOrDefault();
                 // The battle position is only recomputed when the chosen target changes, not every
                 // frame.
                 if(this.CurrentTargetObj!=CurrentTarget.TargetObj.transform)
