@@ -121,10 +121,15 @@ namespace Assets.Scripts.Model.Logic
 
         public override void BreakAction()
         {
-            // If neither the loop nor the end motion is playing, the NPC never lay down, so it
-            // breaks at once without releasing a bed.
+            // If neither the loop nor the end motion is playing, it breaks at once, releasing
+            // any bed already claimed.
             if (!SelfAICtr.IsMotionPlay(MotionName) && !SelfAICtr.IsMotionPlay(MotionNameEnd))
             {
+                if (LayBedObj != null)
+                {
+                    LayBedObj.GetComponent<BedObj>().IsBeTaken = false;
+                    LayBedObj = null;
+                }
                 IsLayDown = false;
                 State = NPCActionState.Break;
                 return;
