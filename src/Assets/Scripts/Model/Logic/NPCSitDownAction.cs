@@ -118,10 +118,15 @@ namespace Assets.Scripts.Model.Logic
         }
         public override void BreakAction()
         {
-            // If neither the loop nor the end motion is playing, the NPC never sat, so it breaks
-            // at once without releasing a chair.
+            // If neither the loop nor the end motion is playing, it breaks at once, releasing any
+            // chair already claimed.
             if (!SelfAICtr.IsMotionPlay(MotionName) && !SelfAICtr.IsMotionPlay(MotionNameEnd))
             {
+                if (SiteChairObj != null)
+                {
+                    SiteChairObj.GetComponent<ChairObj>().IsBeTaken = false;
+                    SiteChairObj = null;
+                }
                 IsSitDown = false;
                 State = NPCActionState.Break;
                 return;
