@@ -69,12 +69,9 @@ namespace Assets.Scripts.Model.Logic
             //检测当前动作
             if (string.IsNullOrEmpty(CurrentMotion))
             {
-                // With no motion chosen yet, a motion is only picked once the animator has left
-                // the StandBy state.
-                if (!animatorInfo.IsName("StandBy"))
-                {
-                    PlayMotion();
-                }
+                // With no motion chosen yet, one is picked at once, whatever state the animator
+                // is in.
+                PlayMotion();
             }
             else
             {
