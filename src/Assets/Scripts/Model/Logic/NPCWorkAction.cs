@@ -98,6 +98,12 @@ namespace Assets.Scripts.Model.Logic
             //等待动作播放完毕
             if (!SelfAICtr.IsMotionPlay(MotionName) && !SelfAICtr.IsMotionPlay(MotionNameEnd))
             {
+                // With the begin motion gone too, nothing leads to the end motion, so work ends now.
+                if (!SelfAICtr.IsMotionPlay(MotionNameBegin))
+                {
+                    IsWorking = false;
+                    base.EndAction();
+                }
                 return;
             }
 
