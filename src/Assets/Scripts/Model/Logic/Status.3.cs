@@ -764,12 +764,11 @@ namespace Assets.Scripts.Model.Logic
                             gEvent.Add(e2);
                             st.statusFuncEventList.Add(StatusFuncType.DamageAdd, gEvent);
 
-                            // The same list instance is cleared and reused, so the DamageAdd key
-                            // and the Invincible key end up sharing one list that holds only the
-                            // Invincible event.
+                            // The Invincible key gets its own list, so the DamageAdd key keeps
+                            // its DamageAdd event.
                             if (isInvincible)
                             {
-                                gEvent.Clear();
+                                gEvent = new List<EStatusFuncEvent>();
                                 EStatusFuncEvent e1 = new EStatusFuncEvent
                                 {
                                     OwnerID = st.MoldeID,
