@@ -537,17 +537,17 @@ namespace Assets.Scripts.Model.Logic
             // silenced. Only then is the counter cleared and SkillBreak attempted.
             if (cRes.loseLifeValCount >= specifyValue && cRes.m_CountCoolingTime <= 0f && !IsSilenceSkill(launcher, releaseSkillId, false))
             {
+                int overflowVal = cRes.loseLifeValCount - specifyValue;
                 cRes.loseLifeValCount = 0;
                 if (launcher.GetComponent<CharSkillCtr>().SkillBreak(releaseSkillId, launcher.GetComponent<CharCtr>().GetCharStateParams().IsCharForword, 0f, false, false, true, 0, false, false))
                 {
                     ESkills skill = LBase.Get<ESkills>(releaseSkillId);
                     launcher.GetComponent<CharCtr>().GetCharStateParams().m_CurrentDefendSkill = skill.ClipName;
-                    // loseLifeValCount was reset to zero a few lines earlier, so this carry-over
-                    // only applies if SkillBreak itself adds to the counter. Otherwise the HP
-                    // adjustment is skipped.
-                    if (cRes.loseLifeValCount > specifyValue)
+                    // The overshoot past the threshold, taken before the counter was cleared, is
+                    // carried back into changeHP.
+                    if (overflowVal > 0)
                     {
-                        changeHP += cRes.loseLifeValCount - specifyValue;
+                        changeHP += overflowVal;
                     }
                     // Cooldown and trigger events happen only when SkillBreak reports success. A
                     // failed break still loses the accumulated count.
