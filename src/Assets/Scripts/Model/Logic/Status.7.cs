@@ -426,7 +426,8 @@ namespace Assets.Scripts.Model.Logic
                     if (skill != null && !string.IsNullOrEmpty(skill.CharStatusIDs))
                     {
                         string[] statusIDs = skill.CharStatusIDs.Split('|');
-                        return sList.FirstOrDefault(s => statusIDs.Contains(s.OwnerID.ToString())).Paramet1;
+                        var match = sList.FirstOrDefault(s => statusIDs.Contains(s.OwnerID.ToString()));
+                        return match != null ? match.Paramet1 : null;
                     }
                 }
             }
