@@ -450,6 +450,7 @@ namespace Assets.Scripts.Model.Logic
             for (int j = 0; j < cmodel.m_CharStatusResList.Count; j++)
             {
                 CharStatusRes cRes = cmodel.m_CharStatusResList[j];
+                if (cRes.statusFuncEventList == null || !cRes.statusFuncEventList.ContainsKey(type)) continue;
                 List<EStatusFuncEvent> statusFuncEventList = cRes.statusFuncEventList[type];
                 for (int i = 0; i < statusFuncEventList.Count; i++)
                 {
@@ -555,7 +556,7 @@ namespace Assets.Scripts.Model.Logic
                     // A skill-bound scale applies only after the skill has been cast enough times
                     // and the skill being used is in the '#' list. Applying it resets the cast
                     // count.
-                    if (roleSkill.CastCount >= cRes.StatusScale.SkillCastCount && cRes.StatusScale.NextSkillID.Split('#').Contains("" + skillID))
+                    if (roleSkill != null && roleSkill.CastCount >= cRes.StatusScale.SkillCastCount && cRes.StatusScale.NextSkillID.Split('#').Contains("" + skillID))
                     {
                         roleSkill.CastCount = 0;
                         attrScaleResult = AddBufferScale(cRes.PassiveSkillID, cRes.SuccessScale, cRes.m_AddBufferCount, attrScaleResult, cRes.StatusScale);
