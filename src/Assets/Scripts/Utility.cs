@@ -541,14 +541,14 @@ namespace Assets.Scripts
                 }
                 return ret;
             }
-            else if (val.IndexOf('.') != -1)
+            else if (val.IndexOf('.') != -1 && val.IndexOfAny(new[] { 'e', 'E' }) == -1)
             {
                 // Whole and fractional parts are parsed separately, so "-1.25" gives -1 - 25/100 =
                 // -1.25; the minus is applied to the fraction by hand because it sits only on the
                 // whole part.
                 var sup = val.Split('.');
-                var s1 = double.Parse(sup[0]);
-                var s2 = double.Parse(sup[1]);
+                var s1 = sup[0].Trim('-') == "" ? 0 : double.Parse(sup[0]);
+                var s2 = sup[1] == "" ? 0 : double.Parse(sup[1]);
                 if (val.StartsWith("-"))
                 {
                     ret = s1 - s2 / GetLengthNum(sup[1].Length);
