@@ -20,14 +20,24 @@ public class CameraEffect : MonoBehaviour {
     {
         if (mat)
         {
-            // Ignores source and blits this class's own texture through the material's first pass.
-            Graphics.Blit(this.texture, destination, mat, 0);
+            // Blits the camera source through the material's first pass.
+            Graphics.Blit(source, destination, mat, 0);
         }
     }
 
     void OnDisabled()
     {
         texture.Release();
+    }
+
+    void OnDestroy()
+    {
+        if (texture != null)
+        {
+            texture.Release();
+            Object.Destroy(texture);
+            texture = null;
+        }
     }
 }
 
