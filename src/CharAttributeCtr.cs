@@ -76,6 +76,7 @@ public class CharAttributeCtr : MonoBehaviour
         }
 
 
+        lab.SetActive(true);
         string txt = "";
         CharInstanceModel model = charObj.GetComponent<CharInstanceModel>();
         // Mode 1 needs AttackCharObj to carry a CharInstanceModel; without it the reads below
@@ -115,10 +116,10 @@ public class CharAttributeCtr : MonoBehaviour
                 list = eRole1.LevelModelList;
             }
 
-            // FirstOrDefault yields null when no entry matches the current level, and the next
-            // line then dereferences it.
+            // FirstOrDefault yields null when no entry matches the current level; no drop info
+            // is appended then.
             var curLevelObj = list.FirstOrDefault(c => c.Level == model.RoleStatus.Level);
-            if (!string.IsNullOrEmpty(curLevelObj.DropModel))
+            if (curLevelObj != null && !string.IsNullOrEmpty(curLevelObj.DropModel))
             {
                 // The drop model must list at least one entry, since the first element is read
                 // before the loop; the rest are appended comma-separated, e.g. "101,102,103".
