@@ -161,8 +161,11 @@ public partial class CharCtr : MonoBehaviour
         {
             IsPlayBorn = false;
             // Zeroing the remaining time here means the countdown further down does not see a
-            // positive-to-nonpositive transition. CancelIgnoreCharCollider is therefore not called
-            // by that path when Born ends.
+            // positive-to-nonpositive transition, so collisions are restored here when Born ends.
+            if (IgnoreCharColliderLastTime > 0)
+            {
+                CancelIgnoreCharCollider();
+            }
             IgnoreCharColliderLastTime = 0;
 
             Status.ClearCurrentStatus(BornStatusID, gameObject);
