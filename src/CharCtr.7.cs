@@ -663,7 +663,7 @@ public partial class CharCtr : MonoBehaviour
         {
             GetCharStateParams().GroundTiltAngle = 360;
         }
-        else
+        else if (!isHit || !isHit2)
         {
             GetCharStateParams().GroundTiltAngle = 0;
         }
