@@ -293,11 +293,11 @@ public partial class CharCtr : MonoBehaviour
             }
             else
             {
-                // When this is an NPC and the other is the current player, the pair is set to keep
-                // ignoring, not restored; only NPC-to-NPC pairs are restored in this branch.
+                // When this is an NPC, the pair is restored whether the other is the current player
+                // or another NPC.
                 if (charCtr.gameObject == LPlayerStatus.GetCurrentPlayer())
                 {
-                    Assets.Scripts.Utility.PhysicsIgnoreCollosion(this.gameObject, charCtr.gameObject, true);
+                    Assets.Scripts.Utility.PhysicsIgnoreCollosion(this.gameObject, charCtr.gameObject, false);
                 }
                 else
                 {

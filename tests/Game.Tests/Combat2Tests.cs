@@ -41,6 +41,8 @@ namespace Game.Tests
             using (HostRun run = CombatTests.EnterField(out GameObject monster))
             {
                 CharStatesParams state = monster.GetComponent<CharCtr>().GetCharStateParams();
+                // The pulled monster stops against her, so she turns away from it to throw through the core alone.
+                run.Do("key A 32", "wait 30");
                 Cast(run, 3501);
                 GravityCtr field = null;
                 Assert.True(EngineLoop.RunUntil(() => (field = Object.FindObjectOfType<GravityCtr>()) != null, 30), "no field");
@@ -195,9 +197,10 @@ namespace Game.Tests
                 Assert.True(EngineLoop.RunUntil(() => controller.GetRobotBall() == ball, 90), "no ball");
                 Assert.True(ball.activeSelf);
                 float start = ball.transform.position.x;
-                run.Do("key D 60", "wait 60");
+                // She runs away from the monster, which stands in her way to the right.
+                run.Do("key A 90", "wait 60");
                 float player = GateRun.Player.transform.position.x;
-                Assert.True(player > start + 3f, "the player did not run");
+                Assert.True(player < start - 3f, "the player did not run");
                 Assert.True(Mathf.Abs(ball.transform.position.x - player) < 2f, "the ball stayed at " + ball.transform.position.x + ", player at " + player);
                 Assert.True(ball.transform.position.y > GateRun.Player.transform.position.y + 1f);
                 run.Console("CloseRobot");

@@ -50,6 +50,18 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void OnceBornTheMonsterStandsInThePlayersWay()
+        {
+            using (HostRun run = EnterField(out GameObject monster))
+            {
+                // They pass through each other during its birth; its end restores the collision.
+                Assert.True(EngineLoop.RunUntil(() => !monster.GetComponent<Animator>().GetCurrentAnimatorStateInfo(0).IsName("Born"), 300));
+                run.Do("key D 120");
+                Assert.True(GateRun.Player.transform.position.x < monster.transform.position.x, "the player passed through the monster");
+            }
+        }
+
+        [Fact]
         public void AttacksKillAMonsterThatAttacksBackAndItDropsAProp()
         {
             using (HostRun run = EnterField(out GameObject monster))
