@@ -183,7 +183,7 @@ public class CharInstanceModel : MonoBehaviour
 
         for (int i = 0; i < allReplisomeList.Count; i++)
         {
-            if (allReplisomeList[i].GetComponent<ReplisomeObj>() != null)
+            if (allReplisomeList[i] != null && allReplisomeList[i].GetComponent<ReplisomeObj>() != null)
             {
                 int repType = allReplisomeList[i].GetComponent<ReplisomeObj>().ReplisomeType;
                 if (repType == 2 || repType == 4)
@@ -289,7 +289,7 @@ public class CharInstanceModel : MonoBehaviour
         {
             foreach (var item in temp)
             {
-                if (item.GetComponent<ReplisomeObj>() != null) {
+                if (item != null && item.GetComponent<ReplisomeObj>() != null) {
                     item.GetComponent<ReplisomeObj>().LifeTime = 0;
                 }
             }
