@@ -60,7 +60,7 @@ public class CharMaterialCtr : MonoBehaviour
     void InitDefaultMaterials()
     {
         // Snapshot of each renderer's material array taken at Awake; renderers added to the
-        // hierarchy later have no saved defaults.
+        // hierarchy later are saved by UpdateAddMaterials before their first overlay.
         defaultMaterialsList.Clear();
         defaultSkinnedMaterialsList.Clear();
 
@@ -98,13 +98,28 @@ public class CharMaterialCtr : MonoBehaviour
 
         foreach (SkinnedMeshRenderer item in renders)
         {
+            SaveDefaultIfMissing(defaultSkinnedMaterialsList, item);
             UpdateAddOneMaterials(item);
         }
         foreach (MeshRenderer item in renders2)
         {
+            SaveDefaultIfMissing(defaultMaterialsList, item);
             UpdateAddOneMaterials(item);
         }
 
+    }
+
+    private void SaveDefaultIfMissing(List<CharDefaultMaterialData> list, Renderer r)
+    {
+        if (list.Any(c => c.Object == r.gameObject))
+        {
+            return;
+        }
+        CharDefaultMaterialData defaultData = new CharDefaultMaterialData();
+        defaultData.mts = r.materials;
+        defaultData.MeshObjName = r.gameObject.name;
+        defaultData.Object = r.gameObject;
+        list.Add(defaultData);
     }
 
     /// <summary>
