@@ -73,6 +73,10 @@ public class CharPartCtr:MonoBehaviour {
         ERole Role = LObjectIndex.GetRoleByRoleName(Key);
 
         CharPartEntity = eCharPart;
+        if (CharPartEntity.LifeTime == 0)
+        {
+            CharPartEntity.LifeTime = float.MaxValue;
+        }
 
         CurrentLife = CharPartEntity.MaxLife;
 
@@ -103,8 +107,8 @@ public class CharPartCtr:MonoBehaviour {
         // Clamped at -1 so the timer cannot keep falling without bound while no scale change is
         // active.
         ChangeScaleTime = Mathf.Max(-1, ChangeScaleTime);
-        // OldScale of -1 marks "no pending restore"; a second change during an active one saves
-        // the temporary scale as OldScale.
+        // OldScale of -1 marks "no pending restore"; a second change during an active one keeps
+        // the original scale as OldScale.
         if (ChangeScaleTime <= 0 && OldScale != -1 && CurrentScale != OldScale)
         {
             CurrentScale = OldScale;
@@ -130,6 +134,11 @@ public class CharPartCtr:MonoBehaviour {
             return;
         }
 
+        if (CharPartEntity == null)
+        {
+            return;
+        }
+
         CurrentLife += change;
         if (CurrentLife <= 0)
         {
@@ -143,7 +152,10 @@ public class CharPartCtr:MonoBehaviour {
     /// <param name="change"></param>
     public void ChangePartDamageScale(float time, float scale)
     {
-        OldScale = CurrentScale;
+        if (OldScale == -1)
+        {
+            OldScale = CurrentScale;
+        }
         CurrentScale = scale;
         ChangeScaleTime = time;
     }
