@@ -41,9 +41,19 @@ public class CommandLineWindow : WindowBase
                 return;
             }
             string[] tmp = CommandInput.text.Split(' ');
+            GameEventType eventType;
+            try
+            {
+                eventType = (GameEventType)Enum.Parse(typeof(GameEventType), tmp[0]);
+            }
+            catch (Exception)
+            {
+                this.Hide();
+                return;
+            }
             var ent = new OneEvent()
             {
-                Name = (GameEventType)Enum.Parse(typeof(GameEventType), tmp[0])
+                Name = eventType
             };
             for (int i = 1; i < tmp.Length; i++)
             {

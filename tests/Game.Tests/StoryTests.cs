@@ -417,6 +417,13 @@ namespace Game.Tests
                 run.Do("key Return");
                 Assert.False(AppUI.GetWindow<CommandLineWindow>().gameObject.activeSelf);
                 Assert.Equal(200.0, LPlayerStatus.GetCurrentPlayerStatus().Gold);
+                // An unknown command closes the window as an empty one does, and the game goes on.
+                InputFeed.Press(KeyCode.P);
+                run.Do("key F1");
+                InputFeed.Release(KeyCode.P);
+                run.Do("type CommandInput NoSuchEvent 1", "key Return");
+                Assert.False(AppUI.GetWindow<CommandLineWindow>().gameObject.activeSelf);
+                Assert.False(LGame.IsStop);
 
                 // Experience is a running total: 300 reaches level 2.
                 run.Console("AddPlayerExp 300");
