@@ -57,7 +57,7 @@ public class Control_PlayerHead : ObjectBase
 
     public void UpdatePlayer(IMRole playerStatus)
     {
-        PlayerName.name = playerStatus.NickName;
+        PlayerName.text = playerStatus.NickName;
         IMRoleLicense roleLicense = playerStatus.GetLastLicense();
         // With no licence, the badge and licence name are hidden and the badge sprite keeps
         // whatever it had.
@@ -107,6 +107,7 @@ public class Control_PlayerHead : ObjectBase
         }
         else
         {
+            ImageBloodLight.DOKill();
             ImageBloodLight.gameObject.SetActive(false);
         }
     }

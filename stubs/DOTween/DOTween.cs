@@ -122,6 +122,22 @@ namespace DG.Tweening
             return tweener;
         }
 
+        /// <summary>Stops the running tweens of a target where they stand.</summary>
+        internal static int Kill(Object target)
+        {
+            int count = 0;
+            foreach (Tween tween in running.ToArray())
+            {
+                if (ReferenceEquals(tween.target, target))
+                {
+                    tween.active = false;
+                    running.Remove(tween);
+                    count++;
+                }
+            }
+            return count;
+        }
+
         internal static void Unregister(Tween tween)
         {
             running.Remove(tween);

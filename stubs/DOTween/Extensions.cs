@@ -53,6 +53,11 @@ namespace DG.Tweening
     /// <summary>Shortcuts on Transform (and RectTransform).</summary>
     public static class ShortcutExtensions
     {
+        public static int DOKill(this Component target)
+        {
+            return DOTween.Kill(target);
+        }
+
         public static Tweener DOMove(this Transform target, Vector3 endValue, float duration, bool snapping = false)
         {
             return DOTween.Create(target, () => target.position, v => target.position = v, endValue, duration, TweenLerp.Vector);
