@@ -79,6 +79,10 @@ public class Control_PressToMove : ObjectBase
                     {
                         targetHeight += ContentObj.GetComponent<VerticalLayoutGroup>().spacing;
                     }
+                    if (ContentObj.GetComponent<GridLayoutGroup>() != null)
+                    {
+                        targetHeight += ContentObj.GetComponent<GridLayoutGroup>().spacing.y;
+                    }
                     this.CurrentHScrollNum--;
                     // SetUpdate(true) lets the tween run during timeScale 0, so the menu still
                     // scrolls while the game is paused.
