@@ -9,8 +9,8 @@ public class DisableTimeCtr : StateMachineBehaviour
     public override void OnStateEnter(Animator animator, AnimatorStateInfo stateInfo, int layerIndex)
     {
         if (LGame.IsStop) return;
-        // Uses layer 0's length, which may differ from this state if it is on another layer.
-        var stateTime = animator.GetCurrentAnimatorStateInfo(0).length;
+        // Uses the length of the state being entered.
+        var stateTime = stateInfo.length;
         if (stateInfo.IsName("Interupt0") || stateInfo.IsName("Interupt1") || stateInfo.IsName("CrouchInterupt"))
         {
             try
