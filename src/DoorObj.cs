@@ -132,8 +132,8 @@ public class DoorObj : MonoBehaviour {
         {
             return;
         }
-        // Leaving the fully open step fires the opening event list.
-        if (CurrentStep == MaxSetp)
+        // Moving to the fully open step fires the opening event list.
+        if (step == MaxSetp)
         {
             Assets.Scripts.Model.Logic.EventManager.ExcuteAllEvent<Assets.Scripts.Model.Entity.EGateGameEvent>(DoorOpeningEventList, this.gameObject);
         }
