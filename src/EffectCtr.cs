@@ -148,6 +148,7 @@ public class EffectCtr : MonoBehaviour
             if (LayerToRateList.ContainsKey(iPosition))
             {
                 strVal = LayerToRateList[iPosition];
+                iPosition--;
             }
             else
             {
