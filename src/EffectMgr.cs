@@ -13,6 +13,7 @@ class PlayingEffInfo
     public GameObject obj;
     public bool IsScale;
     public float ProgressTime;
+    public Dictionary<Animation, float> AnimProgress = new Dictionary<Animation, float>();
 };
 
 /// <summary>
@@ -217,17 +218,19 @@ public class EffectMgr : MonoBehaviour
                         // Animation clips are driven by hand only while the time scale is not 1.
                         if (aniState != null && Time.timeScale != 1)
                         {
-                            if (info.ProgressTime == 0)
+                            float progress;
+                            if (!info.AnimProgress.TryGetValue(item, out progress))
                             {
-                                // Starts from the clip's current position; the small 0.0001 offset
-                                // keeps ProgressTime non-zero so this branch runs only once.
-                                info.ProgressTime = aniState.normalizedTime * aniState.length + 0.0001f;
+                                // Starts from the clip's current position; each component keeps
+                                // its own progress so this branch runs only once per component.
+                                progress = aniState.normalizedTime * aniState.length;
                             }
                             else
                             {
-                                info.ProgressTime += Time.unscaledDeltaTime;
+                                progress += Time.unscaledDeltaTime;
                             }
-                            aniState.normalizedTime = info.ProgressTime / aniState.length;
+                            info.AnimProgress[item] = progress;
+                            aniState.normalizedTime = progress / aniState.length;
                             item.Sample();
                         }
                     }
