@@ -188,23 +188,23 @@ public class GravityCtr : MonoBehaviour
         if (!string.IsNullOrEmpty(SkillName))
         {
             var skillevents = LCharSkillExecutor.GetEvent(Caster.GetComponent<CharCtr>().m_RoleName, SkillName, 0);
-            if (skillevents == null || skillevents.Count == 0)
-                return;
-
-            // Follow-up events run in Index order and are skipped entirely once the caster has
-            // ended its skill.
-            var events = skillevents.OrderBy(c => c.Index);
-            foreach (var eventinfo in events)
+            if (skillevents != null && skillevents.Count > 0)
             {
-                if (Caster.GetComponent<CharCtr>().GetCharStateParams().m_EndSkillStatus == true)
+                // Follow-up events run in Index order and are skipped entirely once the caster has
+                // ended its skill.
+                var events = skillevents.OrderBy(c => c.Index);
+                foreach (var eventinfo in events)
                 {
-                    continue;
-                }
+                    if (Caster.GetComponent<CharCtr>().GetCharStateParams().m_EndSkillStatus == true)
+                    {
+                        continue;
+                    }
 
-                eventinfo.OtherWeaponID = OtherWeaponID;
-                // These events never follow the field; ranged areas spawn at the field position
-                // plus the prefab offset.
-                Event(eventinfo, eventinfo.BaseOnArea, null, false);
+                    eventinfo.OtherWeaponID = OtherWeaponID;
+                    // These events never follow the field; ranged areas spawn at the field position
+                    // plus the prefab offset.
+                    Event(eventinfo, eventinfo.BaseOnArea, null, false);
+                }
             }
         }
 
