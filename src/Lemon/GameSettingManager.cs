@@ -24,7 +24,14 @@ namespace Lemon
         public GameSettingManager()
         {
             string json = Read();
-            GameSetting = JsonConvert.DeserializeObject<IMGameSetting>(json);
+            try
+            {
+                GameSetting = JsonConvert.DeserializeObject<IMGameSetting>(json);
+            }
+            catch (Exception ex)
+            {
+                Debug.Log("Parse GameSetting Error:" + ex.Message + " " + ex.StackTrace);
+            }
             if (GameSetting == null)
             {
                 GameSetting = new IMGameSetting();
