@@ -25,12 +25,20 @@ namespace Lemon
         public OtherStatusManager()
         {
             string json = Read();
-            OtherStatus = JsonConvert.DeserializeObject<IMOtherStatus>(json);
+            try
+            {
+                OtherStatus = JsonConvert.DeserializeObject<IMOtherStatus>(json);
+            }
+            catch (Exception ex)
+            {
+                Debug.Log("Parse OtherStatus Error:" + ex.Message + " " + ex.StackTrace);
+                OtherStatus = null;
+            }
             if (OtherStatus == null)
             {
                 OtherStatus = new IMOtherStatus();
             }
-            // Invalid JSON here throws, because no catch surrounds the deserialize call.
+            // Invalid JSON here falls back to a new status object.
             OtherStatus.InitMapping();
         }
 
