@@ -149,7 +149,9 @@ public class MissileBorn : MonoBehaviour
                     // The spawned missile is attributed to the caster object as its skill caster.
                     m.SkillCaster = npc;
                     m.MissileID = objID;
+                    CreatedObjectList.Add(go);
                 }
+                break;
             }
         }
     }
