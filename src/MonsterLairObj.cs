@@ -23,7 +23,7 @@ public class MonsterObj
 
 /// <summary>
 /// Spawns timed monster waves once the player enters its trigger, capped at MaxCount live monsters,
-/// and destroys itself 60 frames after the last wave.
+/// and destroys itself 60 frames after the last wave once every wave has finished spawning.
 /// </summary>
 public class MonsterLairObj : MonoBehaviour
 {
@@ -34,6 +34,7 @@ public class MonsterLairObj : MonoBehaviour
     private bool m_IsTriggered;
     private readonly List<GameObject> BornMonsters = new List<GameObject>();
     private bool IsEventExcuted;
+    private int m_SpawningCount;
 
     // Use this for initialization
     private void Start()
@@ -45,6 +46,12 @@ public class MonsterLairObj : MonoBehaviour
         }
         boxCollider.isTrigger = true;
         gameObject.layer = 21;
+    }
+
+    /// <summary>Deactivating stops the spawn coroutines, so none is counted as still spawning.</summary>
+    private void OnDisable()
+    {
+        m_SpawningCount = 0;
     }
 
     // Update is called once per frame
@@ -94,7 +101,7 @@ public class MonsterLairObj : MonoBehaviour
             ExcuteEvent(i);
         }
         // Throws if MonsterObjs is empty, since Max has no elements.
-        if (LastFrameExcuted >= MonsterObjs.Max(c => c.BornFrame) + 60)
+        if (m_SpawningCount == 0 && LastFrameExcuted >= MonsterObjs.Max(c => c.BornFrame) + 60)
         {
             Utility.Destroy(this.gameObject);
         }
@@ -135,6 +142,7 @@ public class MonsterLairObj : MonoBehaviour
     /// </summary>
     private IEnumerator CreateMonster(List<MonsterObj> monsters)
     {
+        m_SpawningCount++;
         foreach (var m in monsters)
         {
             for (var i = 0; i < m.Count; i++)
@@ -195,5 +203,6 @@ public class MonsterLairObj : MonoBehaviour
                 yield return new WaitForSeconds(UnityEngine.Random.Range(0.1f, 0.3f));
             }
         }
+        m_SpawningCount--;
     }
 }
