@@ -383,8 +383,11 @@ public class MoveBoxObj : MonoBehaviour
         else
         {
             gameObject.transform.parent = tempObj.transform;
-            // Throws if the box has no saved state entry yet.
-            LMapStatus.FindObjectStatus<IMStageMoveBox>(gameObject.name).ParentName = tempObj.name;
+            // FindObjectStatus adds a missing entry; it is null only when the box's map has no
+            // status record.
+            var boxStatus = LMapStatus.FindObjectStatus<IMStageMoveBox>(gameObject.name);
+            if (boxStatus != null)
+                boxStatus.ParentName = tempObj.name;
             enabled = false;
             var pl = LPlayerStatus.GetCurrentPlayer().GetComponent<CharCtr>();
             pl.NearMoveBox = null;
