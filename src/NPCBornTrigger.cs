@@ -40,7 +40,7 @@ public class NPCBornTrigger : MonoBehaviour
     private void OnTriggerEnter(Collider collider)
     {
         if (LGame.IsStop) return;
-        if (CurrentCoolingTime > 0)
+        if (!IsEnable || CurrentCoolingTime > 0)
         {
             return;
         }
@@ -54,7 +54,7 @@ public class NPCBornTrigger : MonoBehaviour
     private void OnTriggerStay(Collider other)
     {
         if (LGame.IsStop) return;
-        if (CurrentCoolingTime > 0)
+        if (!IsEnable || CurrentCoolingTime > 0)
         {
             return;
         }
@@ -69,7 +69,7 @@ public class NPCBornTrigger : MonoBehaviour
 
     void OnDisable()
     {
-        CoolingTime = 0;
+        CurrentCoolingTime = 0;
     }
     private void Born()
     {
