@@ -26,13 +26,13 @@ public class NetherCharStateCtr : MonoBehaviour
 
 	private void Update()
 	{
-		// Nothing stops this after expiry, so the death path runs again every frame while the
-		// object stays active.
+		// On expiry the component disables itself, so the death path runs only once.
 		m_LifeTime -= Time.deltaTime;
 		if (!(m_LifeTime <= 0f))
 		{
 			return;
 		}
+		base.enabled = false;
 		if (model == null)
 		{
 			model = base.gameObject.GetComponent<CharInstanceModel>();
@@ -43,7 +43,8 @@ public class NetherCharStateCtr : MonoBehaviour
 			list.Add(-2147483647);
 			Status.TriggerStatus(StatusFuncType.DeadTagger, base.gameObject, base.gameObject, list);
 		}
-		else
+		// As on a fatal hit: unless the death status started a death skill, the summon dies now.
+		if (!base.gameObject.GetComponent<CharCtr>().GetCharStateParams().m_IsInDeadSkill)
 		{
 			base.gameObject.GetComponent<CharCtr>().CharDead(base.gameObject, Vector3.zero, 0, false);
 		}
