@@ -27,7 +27,7 @@ public class NormalTriger : MonoBehaviour
     public bool IsNotDiablePlayerAndDrag = false;
     public float IntervalTime;
     private float CurrentDelayTime;
-    private int LastEnterFrame = 0;
+    private float LastEnterTime = 0;
     private GameObject TriggerObj;
     private float CurrentIntervalTime;
 
@@ -95,11 +95,13 @@ public class NormalTriger : MonoBehaviour
         CurrentIntervalTime -= Time.deltaTime;
         if (TriggerObj != null)
         {
-            // OnTriggerStay refreshes LastEnterFrame every physics step; more than 10 frames
-            // without a refresh is taken as the object having left.
-            if(isTriggerEvent && Time.frameCount - LastEnterFrame > 10)
+            // OnTriggerStay refreshes LastEnterTime every physics step; more than 0.2 s of game
+            // time without a refresh is taken as the object having left. Game time stands still
+            // while the game is stopped, so a stop is not taken for leaving.
+            if(Time.time - LastEnterTime > 0.2f)
             {
                 ExitTrigger();
+                return;
             }
             if (!isTriggerEvent)
             {
@@ -131,7 +133,7 @@ public class NormalTriger : MonoBehaviour
         {
             if (TriggerObj != other.gameObject) return;
             // Only the object that entered is tracked; others are ignored until it leaves.
-            if (TriggerObj != null) { LastEnterFrame = Time.frameCount; return; }
+            if (TriggerObj != null) { LastEnterTime = Time.time; return; }
         }
         EnterTrigger(other);
     }
@@ -185,7 +187,7 @@ public class NormalTriger : MonoBehaviour
         }
         if (!ConditionsManager.AllConditionsAgreedEx(LObjectIndex.ListGateGameConditionByTypeAndOwnerID(GateModelType.GateObj, GateObj.ID).Select(c => (EGameCondition)c).ToList(),gameObject)) return;
         isTriggerEvent = false;
-        LastEnterFrame = Time.frameCount;
+        LastEnterTime = Time.time;
         TriggerObj = other.gameObject;
         CurrentDelayTime = DelayTime;
         CurrentIntervalTime = IntervalTime;
@@ -213,7 +215,7 @@ public class NormalTriger : MonoBehaviour
             // leaving just clears the tracked object.
             if (!isTriggerEvent)
             {
-                if (!LGame.IsPaused && !LGame.InStory)
+                if (LPlayerStatus.GetCurrentPlayer() == TriggerObj && !IsNotDiablePlayerAndDrag && !LGame.IsPaused && !LGame.InStory)
                     TriggerObj.GetComponent<PlayerController>().enabled = true;
                 EventManager.ExcuteAllEvent(LObjectIndex.ListGateGameEventByTypeAndOwnerID(GateModelType.GateObjExit, GateObj.ID).Select(e => e).ToList(), gameObject);
             }
