@@ -146,7 +146,10 @@ public class ObstacleBaseOnSideCtr : MonoBehaviour
             currFrontCoolTime = 0;
 
             // Resetting to 0 lets TriggerMirrorEvent grant the bonus again on a later trigger.
-            m_Father.GetComponent<GameObjectBase>().ExtraLifeTime = 0;
+            if (m_Father.GetComponent<GameObjectBase>() != null)
+            {
+                m_Father.GetComponent<GameObjectBase>().ExtraLifeTime = 0;
+            }
             isDelete = true;
         }
 
@@ -400,11 +403,14 @@ public class ObstacleBaseOnSideCtr : MonoBehaviour
             (eventName == MirrorFrontTriggerEvent && currFrontCoolTime <= 0 && currBackCoolTime <= 0)
         )
         {
-            // Assumes targetArea was set by the area branch of OnTriggerEnter; the projectile path
+            // targetArea is set by the area branch of OnTriggerEnter; the projectile path
             // reaches here without setting it.
-            GameObject OriginPlayer = targetArea.GetComponent<AreaDetectionCtr>().m_Father;
-            targetArea.GetComponent<AreaDetectionCtr>().DestoryArea();
-            targetArea = null;
+            if (targetArea != null)
+            {
+                GameObject OriginPlayer = targetArea.GetComponent<AreaDetectionCtr>().m_Father;
+                targetArea.GetComponent<AreaDetectionCtr>().DestoryArea();
+                targetArea = null;
+            }
             // Grants a one-off 2 second extension; ExtraLifeTime marks it used until Update resets
             // it.
             if (m_Father.GetComponent<GameObjectBase>() != null && m_Father.GetComponent<GameObjectBase>().ExtraLifeTime == 0)
