@@ -43,8 +43,8 @@ public class PhycisMath
     /// </summary>
     public static float GetSqrtOfMath(float a, float b, float d)
     {
-        var min = (-b + Mathf.Sqrt(d)) / (3 * a);
-        var ret = (-b - Mathf.Sqrt(d)) / (3 * a);
+        var min = (-b + Mathf.Sqrt(d)) / (2 * a);
+        var ret = (-b - Mathf.Sqrt(d)) / (2 * a);
 
         return min > ret ? min : ret;
     }
