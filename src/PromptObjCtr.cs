@@ -15,7 +15,7 @@ public class PromptObjCtr : MonoBehaviour
 
     public void Show(int id)
     {
-
+        PromptEntity = LBase.ListAll<EPrompt>().FirstOrDefault(c => c.ID == id);
     }
 
     public void Hide()
@@ -27,6 +27,7 @@ public class PromptObjCtr : MonoBehaviour
     {
         // Runs every frame; a key entry matches when each of its three codes is either None or
         // currently pressed, so an entry with all three set to None matches at once.
+        if (PromptEntity == null) return;
         var keyList = LBase.ListAll<EPromptKey>().Where(c => c.PromptID == PromptEntity.ID).ToList();
         EPromptKey currentKey = null;
         foreach (var key in keyList)
