@@ -251,6 +251,9 @@ public class PropInfoBoxWindow : WindowBase
         float gold = Mathf.Floor((float)((double)ptrigger.Props.SellPrice * 0.2));
         LPlayerStatus.FindPlayerStatus(LPlayerStatus.CurrentPlayer).Gold += gold;
         Utility.Destroy(ptrigger.gameObject);
+        // The hold goes on past this sale: it is no tap for the next item, which needs its own
+        // hold.
+        pressTime = 0.3f;
         Effect.PlayEffectByWorldPos("Hold_crystal", ptrigger.gameObject.transform.position, ptrigger.gameObject);
         AppUI.GetWindow<NotificationBoxWindow>("BottomNotificationBox").Show("PropsModel_crystal", LLanguageInfo.GetValue("item_1") + " +" + gold);
     }
