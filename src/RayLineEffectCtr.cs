@@ -174,6 +174,7 @@ public class RayLineEffectCtr : MonoBehaviour
         else
         {
             // Run time only accumulates after the growth phase ends.
+            LineRenderer.SetWidth(RawStartWidth, RawEndWidth);
             CurRunLastTime += a;
         }
 
@@ -209,7 +210,7 @@ public class RayLineEffectCtr : MonoBehaviour
             // Each area spans the beam length plus its fixed left and right margins, e.g. length 4
             // with margins 0.5 and 1 gives width 5.5.
             areaobj.localScale = new Vector3(specifyLength + arealist[i].LeftLength + arealist[i].RightLength, areaobj.localScale.y, areaobj.localScale.z);
-            areaobj.localPosition = new Vector3(specifyLength * 0.5f - arealist[i].LeftLength + arealist[i].RightLength, areaobj.localPosition.y, areaobj.localPosition.z);
+            areaobj.localPosition = new Vector3((specifyLength - arealist[i].LeftLength + arealist[i].RightLength) * 0.5f, areaobj.localPosition.y, areaobj.localPosition.z);
             if (i == arealist.Length - 1)
             {
                 IsFirstSetArea = false;
