@@ -147,13 +147,12 @@ public class ReplisomeObj : MonoBehaviour
         }
         cc_1.IgnoreCharCollider(100.0f);
 
-        // Type 3 becomes an AI-driven NPC on the launcher's side. ai is only assigned when no
-        // AIContorller exists yet, so the SideNum and Attack lines below need that branch to have
-        // run.
+        // Type 3 becomes an AI-driven NPC on the launcher's side. An existing AIContorller is
+        // reused; otherwise one is added and its action model loaded.
         if (ReplisomeType == 3)
         {
-            AIContorller ai = null;
-            if (gameObject.GetComponent<AIContorller>() == null)
+            AIContorller ai = gameObject.GetComponent<AIContorller>();
+            if (ai == null)
             {
                 ai = gameObject.AddComponent<AIContorller>();
                 ai.imNPC.LoadActionModel(ai, TargetRoleName);
