@@ -76,6 +76,7 @@ public class SceneTransitionWindow : WindowBase
 			}
 			CloseMusic = false;
 			CancelInvoke();
+			ImageBody.color = new Color(ImageBody.color.r, ImageBody.color.g, ImageBody.color.b, 1f);
 			Sequence mySequence2 = DOTween.Sequence();
 			if (BeginEvent != null)
 			{
