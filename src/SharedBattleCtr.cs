@@ -197,7 +197,8 @@ public class SharedBattleCtr : MonoBehaviour
             }
             for (int i = 0; i < m_IgloreTimeScaleAnimators.Count; ++i)
             {
-                (m_IgloreTimeScaleAnimators[i] as Animator).updateMode = AnimatorUpdateMode.Normal; //解决慢速度下特效消失
+                Animator ani = m_IgloreTimeScaleAnimators[i] as Animator;
+                if (ani != null) ani.updateMode = AnimatorUpdateMode.Normal; //解决慢速度下特效消失
             }
             m_IgloreTimeScaleAnimators.Clear();
         }
