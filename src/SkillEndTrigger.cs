@@ -61,7 +61,7 @@ public class SkillEndTrigger : StateMachineBehaviour
             return;
         }
 
-        if (animator.GetCurrentAnimatorStateInfo(0).normalizedTime >= m_SkillEndPos)
+        if (!IsEndExcuted && animator.GetCurrentAnimatorStateInfo(0).normalizedTime >= m_SkillEndPos)
         {
             try
             {
