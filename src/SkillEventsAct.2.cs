@@ -160,7 +160,7 @@ public partial class SkillEventsAct
                     return;
                 }
             }
-            else if (aimInstance.RoleStatus.FightAttribute.Tolerance >= InteruptForce + Launcher.GetComponent<CharInstanceModel>().RoleStatus.FightAttribute.Sunder)
+            else if (Launcher.GetComponent<CharInstanceModel>() != null && aimInstance.RoleStatus.FightAttribute.Tolerance >= InteruptForce + Launcher.GetComponent<CharInstanceModel>().RoleStatus.FightAttribute.Sunder)
             {
                 return;
             }
