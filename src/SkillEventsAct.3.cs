@@ -105,9 +105,9 @@ public partial class SkillEventsAct {
 
         CharRigidbody.velocity = Vector3.zero;
         // This runs after the RelativeStr branch and rebuilds the direction from the original
-        // ForceDir. When the character is not facing forward, it overrides the mirroring from
-        // "Backword"/"Forword" above, even for "World".
-        if (!Launcher.GetComponent<CharCtr>().GetCharStateParams().IsCharForword){
+        // ForceDir. For "Forword" only, when the character is not facing forward, it overrides
+        // the mirroring from above.
+        if (RelativeStr == "Forword" && !Launcher.GetComponent<CharCtr>().GetCharStateParams().IsCharForword){
             TmpForceDir = new Vector3(-1.0f * ForceDir.x, ForceDir.y, ForceDir.z);
         }
             
