@@ -235,13 +235,13 @@ public partial class SkillEventsAct
                         for (int j = 0; j < extraComboCount; j++)
                         {
                             string[] extraAttack = Status.GetSkillExtraComboAttack(ActChar, info.SkillID, j).Split('#');
-                            // These overwrite the outer values, but only inside this branch, which
-                            // ends with break, so later receivers in the main loop still start
-                            // from the same ChangeNum only if no combo hit changed it; a combo hit
-                            // does change it for the receivers that follow.
-                            Utility.TryToFloat(extraAttack[0], out Radiationpercent);
-                            Utility.TryToInt(extraAttack[1], out ChangeNum);
-                            HPChange(ActChar, ReceiveChar[i], (i == ReceiveChar.Count - 1), ChangeNum, Radiationpercent, info.SkillID, UnityEngine.Random.Range(_randomHurtA, _randomHurtB),
+                            // These are kept in their own variables, so later receivers in the
+                            // main loop still start from the base ChangeNum and Radiationpercent.
+                            float comboRadiationpercent;
+                            int comboChangeNum;
+                            Utility.TryToFloat(extraAttack[0], out comboRadiationpercent);
+                            Utility.TryToInt(extraAttack[1], out comboChangeNum);
+                            HPChange(ActChar, ReceiveChar[i], (i == ReceiveChar.Count - 1), comboChangeNum, comboRadiationpercent, info.SkillID, UnityEngine.Random.Range(_randomHurtA, _randomHurtB),
                                 hittype: HitType, hitvalue: HitValue, Area: tmpAreaObj, receives: ReceiveChar, greenHurtRadiationpercent: greenHurtRadiationpercent, greenHurtChangeNum: greenHurtChangeNum,
                                 shadowDanceHitTimeSp: shadowDanceHitTimeSp, shadowDanceHitTimeSpOnce: hitTimeSpOnce, bulletForTest: isBulletForTest, test9th: bulletTestValue, cameraShakeFlag: cameraShakeFlag,
                                 otherWeaponId: info.OtherWeaponID, ignoreDamageHP: IgnoreDamageHP, isAreaDetection: behaviour as AreaDetectionCtr, isDataBaseLogic: !notDataBaseLogic);
@@ -3240,10 +3240,10 @@ public partial class SkillEventsAct
                 }
                 int addHP_num = info.GetEventParams<int>(0);
                 float addHP_percent = info.GetEventParams<float>(1);
-                // Slots 2 and 3 are read by index with only one parameter required, so fewer than
-                // four parameters fail here.
-                string addHP_hitType = info.EventParams[2].ToString();
-                string addHP_hitValue = info.EventParams[3].ToString();
+                // Slots 2 and 3 are optional; when missing, hit type is Blade and hit value is
+                // Default#Default.
+                string addHP_hitType = info.EventParams.Count > 2 ? info.EventParams[2].ToString() : "Blade";
+                string addHP_hitValue = info.EventParams.Count > 3 ? info.EventParams[3].ToString() : "";
                 if (string.IsNullOrEmpty(addHP_hitValue))
                 {
                     addHP_hitValue = "Default#Default";
