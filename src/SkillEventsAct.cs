@@ -613,10 +613,10 @@ public partial class SkillEventsAct
 			}
 			SkillEventsAct.EnemyHpUi(hpValue, hpLimit, charName, receiverChar);
 		}
-		if (launcher == LPlayerStatus.GetCurrentPlayer())
+		if (launcher == LPlayerStatus.GetCurrentPlayer() && skill != null)
 		{
 			TaskContext taskContext = new TaskContext();
-			// skill is read without a null check here, unlike earlier.
+			// skill is checked for null before it is read here, as earlier.
 			taskContext.SetParamsValue("skillid", skill.ID);
 			taskContext.SetParamsValue("enemyModel", receiverModel);
 			taskContext.SetParamsValue("enemyChar", receiverCtr);
