@@ -92,8 +92,38 @@ public class SlingCtr : MonoBehaviour
         //2.按参数Catch CatchUseTime
         //3.退回 目标处 BackUseTime
         //状态机
+        if (BindObj == null || SkillCaster == null)
+        {
+            ReleaseTarget();
+            CurrentTime = 0;
+            State = SlingState.Unknown;
+            Utility.Destroy(gameObject);
+            return;
+        }
         StartPosition = BindObj.position;
         CastSling(Target);
+    }
+
+    private void ReleaseTarget()
+    {
+        if (Target == null || State == SlingState.Out || State == SlingState.Unknown)
+        {
+            return;
+        }
+        CharCtr charCtr = Target.GetComponent<CharCtr>();
+        if (State == SlingState.Back && CurrentTime > 0.0f)
+        {
+            if (Target.GetComponent<AIContorller>() != null)
+            {
+                Target.GetComponent<AIContorller>().enabled = true;
+            }
+            if (Target.GetComponent<PlayerController>() != null)
+            {
+                Target.GetComponent<PlayerController>().enabled = true;
+            }
+            charCtr.CancelForceMove(true, true);
+        }
+        charCtr.GetCharStateParams().m_IsSlingCatch = false;
     }
     public void CastSling(GameObject target)
     {
