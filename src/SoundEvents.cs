@@ -72,6 +72,13 @@ public class AnimatorSoundEventTrigger : StateMachineBehaviour
             curFrame = (int)resultFrame;
         }
 
+        // A new loop pass: frames left at the end of the last pass are counted as 0 and below,
+        // so they still play, then counting goes on from the clip's first frame.
+        if (stateInfo.loop && preInt != curInt && stateInfo.normalizedTime % 1 != 0)
+        {
+            PreFrame -= (int)resultFrame;
+        }
+
         for (int i = 1; i <= (curFrame - PreFrame); i++)
         {            
             int curframe = PreFrame + i;
@@ -79,7 +86,7 @@ public class AnimatorSoundEventTrigger : StateMachineBehaviour
             // play a burst of old sounds.
             if (curFrame - curframe <= 10)
             {
-                List<OneSoundEvent> list = SoundEvents.Where(c => c.Frame == curframe).ToList();
+                List<OneSoundEvent> list = SoundEvents.Where(c => c.Frame == (curframe > 0 ? curframe : curframe + (int)resultFrame)).ToList();
                 if (list != null && list.Count != 0)
                 {
                     foreach (OneSoundEvent oneSoundEvent in list)
