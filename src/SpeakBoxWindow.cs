@@ -157,9 +157,11 @@ public class SpeakBoxWindow : WindowBase
 			// are not shown.
 			for (int i = 0; i < SelectItems.transform.childCount; i++) {
 				if (i >= dramaData.DramaItems.Count) {
-					break;
+					SelectItems.transform.GetChild (i).gameObject.SetActive (false);
+					continue;
 				}
 				var itemobject = SelectItems.transform.GetChild (i);
+				itemobject.gameObject.SetActive (true);
 				var dramaitem = dramaData.DramaItems [i];
 				//更新名称
 				itemobject.gameObject.name = dramaitem.ID.ToString ();
@@ -247,8 +249,8 @@ public class SpeakBoxWindow : WindowBase
 		if (index < 0) {
 			index = 0;
 		}
-		if (index > SelectItems.transform.childCount - 1) {
-			index = SelectItems.transform.childCount - 1;
+		if (index > Mathf.Min (SelectItems.transform.childCount, dramaData.DramaItems.Count) - 1) {
+			index = Mathf.Min (SelectItems.transform.childCount, dramaData.DramaItems.Count) - 1;
 		}
 		for (int i = 0; i < SelectItems.transform.childCount; i++) {
 			var item = SelectItems.transform.GetChild (i);

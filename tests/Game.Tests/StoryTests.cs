@@ -179,7 +179,8 @@ namespace Game.Tests
                 Assert.Contains("SpeakBoxWindow/TextSpeakContent: Will you help us?", run.Output);
                 Assert.Contains("SelectItems/6001/Text: Yes", run.Output);
                 Assert.Contains("SelectItems/6002/Text: No", run.Output);
-                run.Do("key S", "key Return");
+                // Down past the last of the two choices stays on it; the box's spare row is no choice.
+                run.Do("key S", "key S", "key Return");
                 Assert.Equal(107.0, LPlayerStatus.GetCurrentPlayerStatus().Gold);
                 Assert.False(AppUI.GetWindow<SpeakBoxWindow>().gameObject.activeSelf);
                 Assert.False(LGame.IsPaused || LGame.InDrama);
