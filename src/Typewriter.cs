@@ -22,6 +22,7 @@ public class Typewriter : MonoBehaviour
     public void ReStart()
     {
         isFinished = false;
+        CancelInvoke("Typing");
         Showtext = this.GetComponent<Text>();
         SetContent();
     }
