@@ -96,9 +96,9 @@ public class UIParticleUnsacleTime : MonoBehaviour
     {
         _deltaTime = 0;
         _progressTime = 0;
-        // With the last-frame time at 0, the next Update's delta equals Time.realtimeSinceStartup,
-        // so the first frame after Replay jumps forward by that amount.
-        _timeAtLastFrame = 0;
+        // The last-frame time is set to now, so the next Update's delta covers only the time since
+        // Replay.
+        _timeAtLastFrame = Time.realtimeSinceStartup;
         _fenzi_1_progressTime = 0;
     }
     /// <summary>
