@@ -455,7 +455,8 @@ public partial class CharCtr : MonoBehaviour
         Vector3 v = gameObject.transform.localEulerAngles;
 
         ///根据目标所在方向设定角色朝向
-        if (Mathf.Abs(vector.y) > 90)
+        // Only angles between 90 and 270 face left; a mirrored one such as 330 faces right.
+        if (vector.y > 90 && vector.y < 270)
         {
             charCtr.SetCharForword(false, false, false, true);
         }

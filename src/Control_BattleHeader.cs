@@ -105,6 +105,7 @@ public class Control_BattleHeader : ObjectBase
         }
         else
         {
+            ImageBloodLight.DOKill();
             ImageBloodLight.gameObject.SetActive(false);
             GamePlayCameraCtr cameraControl = LWeather.GetGateCamera().GetComponent<GamePlayCameraCtr>();//主相机
             if (cameraControl)

@@ -601,11 +601,6 @@ public class ObstacleBaseOnSideCtr : MonoBehaviour
             {
                 var paramsinfo = LCharSkillExecutor.GetEvent(Caster.GetComponent<CharCtr>().m_RoleName,
                     DestoryEvent);
-                if (paramsinfo == null || paramsinfo.Count == 0)
-                {
-                    return;
-                }
-
                 foreach (var item in paramsinfo)
                 {
                     Event(item, item.BaseOnArea, false, null, false, false);

@@ -207,10 +207,9 @@ public class ReplisomeObj : MonoBehaviour
                     curSkill = LObjectIndex.GetSkillByClipName(originalBreakSkillName);
                     if (originalBreakSkillName.Contains("End"))
                     {
-                        // TrimEnd removes any trailing run of the characters '_', 'E', 'n', 'd',
-                        // not the exact suffix, so a base name ending in one of those letters is
-                        // shortened too.
-                        curSkill = LObjectIndex.GetSkillByClipName(originalBreakSkillName.TrimEnd("_End".ToCharArray()));
+                        // Only the exact "_End" suffix is removed, so a base name ending in one of
+                        // its letters keeps them.
+                        curSkill = LObjectIndex.GetSkillByClipName(originalBreakSkillName.EndsWith("_End") ? originalBreakSkillName.Substring(0, originalBreakSkillName.Length - "_End".Length) : originalBreakSkillName);
                     }
                     // Skills 30031, 30041, 30051 and 30061 are always added to the exclusion list.
                     // An excluded broken skill falls back to the first skill of the list.

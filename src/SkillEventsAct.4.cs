@@ -598,14 +598,13 @@ public partial class SkillEventsAct
                 //对象力加载
                 if (!info.BaseOnArea)
                 {
-                    // The non-area form reads five parameters even though only one is required, so
-                    // fewer than five relies on GetEventParams defaults and EventParams[4] on a
-                    // list of that length.
+                    // The non-area form reads five parameters even though only one is required;
+                    // missing ones take GetEventParams defaults, and a missing force mode is empty.
                     float Power_x = info.GetEventParams<float>(0);
                     float Power_y = info.GetEventParams<float>(1);
                     float Power_z = info.GetEventParams<float>(2);
                     int time = info.GetEventParams<int>(3);
-                    string ForceMode = info.EventParams[4].ToString();
+                    string ForceMode = info.EventParams.Count > 4 ? info.EventParams[4].ToString() : "";
                     Vector3 PowerVec = new Vector3(Power_x, Power_y, Power_z);
                     AddForceToSelf(ActChar, null, PowerVec, time, ForceMode);
                     break;
@@ -623,7 +622,7 @@ public partial class SkillEventsAct
                     float Power_y = info.GetEventParams<float>(1);
                     float Power_z = info.GetEventParams<float>(2);
                     int time = info.GetEventParams<int>(3);
-                    string ForceMode = info.EventParams[4].ToString();
+                    string ForceMode = info.EventParams.Count > 4 ? info.EventParams[4].ToString() : "";
                     Vector3 PowerVec = new Vector3(Power_x, Power_y, Power_z);
                     CharInstanceModel receiveCom = CharCtr.GetCharInstanceModel(ReceiveChar[i]);
                     if (!ActChar.GetComponent<CharInstanceModel>().IsHaveCurrentStatus(StatusFuncType.InvalidInvincible)

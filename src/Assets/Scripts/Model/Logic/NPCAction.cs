@@ -385,10 +385,15 @@ namespace Assets.Scripts.Model.Logic
 
         public override void EndAction()
         {
-            // While the loop and end motions are not playing, this returns without ending, so
-            // State stays unchanged and the caller keeps advancing the action.
+            // While the loop and end motions are not playing, this waits for the begin motion;
+            // with the begin motion gone too, nothing leads to the end motion, so it ends now.
             if (!SelfAICtr.IsMotionPlay(MotionName) && !SelfAICtr.IsMotionPlay(MotionNameEnd))
             {
+                if (!SelfAICtr.IsMotionPlay(MotionNameBegin))
+                {
+                    IsActioning = false;
+                    base.EndAction();
+                }
                 return;
             }
             else

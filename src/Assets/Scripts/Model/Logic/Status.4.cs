@@ -449,8 +449,8 @@ namespace Assets.Scripts.Model.Logic
                 for (int i = 0; i < curDamageStatusList.Count; i++)
                 {
                     // Only DamageAdd statuses that did not come from a passive skill
-                    // (PassiveSkillID 0) count here.
-                    if (curDamageStatusList[i].PassiveSkillID == 0)
+                    // (PassiveSkillID 0) and hold Hide events count here.
+                    if (curDamageStatusList[i].PassiveSkillID == 0 && curDamageStatusList[i].statusFuncEventList.ContainsKey(StatusFuncType.Hide))
                     {
                         foreach (EStatusFuncEvent fooEvent in curDamageStatusList[i].statusFuncEventList[StatusFuncType.Hide])
                         {
