@@ -8,7 +8,7 @@ using Xunit;
 
 namespace Game.Tests
 {
-    /// <summary>Gravity fields, launchers, hooks, copies, the robot ball (J12), passive and level statuses, frozen and sleep (J13), the gravity core and the life equality (J27).</summary>
+    /// <summary>Gravity fields, launchers, hooks, copies, the robot ball, passive and level statuses, frozen and sleep, the gravity core and the life equality.</summary>
     public class Combat2Tests
     {
         static IMRole Status(GameObject character)

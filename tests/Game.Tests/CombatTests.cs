@@ -13,7 +13,7 @@ using Xunit;
 
 namespace Game.Tests
 {
-    /// <summary>Skills, hits and damage, death and drops, AI, missiles, status effects, bosses (J10-J13, J24).</summary>
+    /// <summary>Skills, hits and damage, death and drops, AI, missiles, status effects, bosses.</summary>
     public class CombatTests
     {
         /// <summary>Enters Combat_Field (its NPCBorn spawns Monster_Dummy 6 units in front of the player) until the monster is there.</summary>

@@ -10,7 +10,7 @@ using Xunit;
 
 namespace Game.Tests
 {
-    /// <summary>Game events and conditions, tasks, doors and switches, rest points, warps, the map (J19, J20, J21).</summary>
+    /// <summary>Game events and conditions, tasks, doors and switches, rest points, warps, the map.</summary>
     public class EventsTests
     {
         /// <summary>The town (StarRiver town) entered with a new game, the UI list pools made afresh.</summary>

@@ -6,7 +6,7 @@ using Xunit;
 namespace Game.Tests
 {
     /// <summary>
-    /// Plot zone and sky box (J26), NPCs using a chair and a bed, and afterimages (J27) in
+    /// Plot zone and sky box, NPCs using a chair and a bed, and afterimages in
     /// Silent_Creek, through the gate as the host runs it.
     /// </summary>
     public class ExtrasTests

@@ -85,7 +85,7 @@ namespace Game.Tests
         }
     }
 
-    /// <summary>Gate load, the player's movement, weather/music/camera zones and hazards (J8, J9, J26, J27).</summary>
+    /// <summary>Gate load, the player's movement, weather/music/camera zones and hazards.</summary>
     public class GateTests
     {
         static float HighestWhile(HostRun run, int frames)

@@ -16,7 +16,7 @@ namespace Game.Tests
 {
     /// <summary>
     /// Chips, weapons, clothes and the prop info box in a gate, breaking objects, skill and weapon strengthening,
-    /// equipment intensifying and skill mastery (J14 to J16, J18), through the program's pages and objects. The gate is
+    /// equipment intensifying and skill mastery, through the program's pages and objects. The gate is
     /// Props_Yard (a crate and a barrel in a slash's reach of the start, a door behind it, and left of the start the tips
     /// of a reward chest, a rest point and a wardrobe).
     /// </summary>

@@ -18,7 +18,7 @@ using Xunit;
 namespace Game.Tests
 {
     /// <summary>
-    /// Props, equipment, strengthening, the in-game menu, levelling and achievements (J14 to J18, J28): the pages
+    /// Props, equipment, strengthening, the in-game menu, levelling and achievements: the pages
     /// opened on the booted app root with a new game's status, the rules through the program's objects.
     /// </summary>
     public class PropsTests

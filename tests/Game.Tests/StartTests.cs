@@ -6,7 +6,7 @@ using Xunit;
 
 namespace Game.Tests
 {
-    /// <summary>The start: invite-code screen, boot to the title, language tables, telemetry, check-code page (J1, J2, J7, J29, J30).</summary>
+    /// <summary>The start: invite-code screen, boot to the title, language tables, telemetry, check-code page.</summary>
     public class StartTests
     {
         [Fact]

@@ -14,7 +14,7 @@ using Xunit;
 
 namespace Game.Tests
 {
-    /// <summary>Dramas and stories, guide and teach gate, game over/pass/end, debug console, table editing (J22, J23, J25, J31, J32).</summary>
+    /// <summary>Dramas and stories, guide and teach gate, game over/pass/end, debug console, table editing.</summary>
     public class StoryTests : IDisposable
     {
         /// <summary>The pause, drama, story and stop flags a test may leave set (a drama left open) are cleared after it.</summary>

@@ -13,7 +13,7 @@ using Xunit;
 
 namespace Game.Tests
 {
-    /// <summary>The title menu, new game, archives and settings (J3, J4, J5, J6).</summary>
+    /// <summary>The title menu, new game, archives and settings.</summary>
     public class TitleTests
     {
         /// <summary>Boots to the title page and presses a key after its 4 s: the menu shows with "start" selected.</summary>
