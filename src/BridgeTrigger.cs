@@ -12,7 +12,7 @@ public class BridgeTrigger : MonoBehaviour
         if (collider == null)
             collider = gameObject.AddComponent<BoxCollider>();
         collider.isTrigger = true;
-        gameObject.layer = 21;
+        gameObject.layer = (int)GameLayer.LayerEvent;
     }
 
     void OnTriggerEnter(Collider other)

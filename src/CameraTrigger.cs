@@ -15,7 +15,7 @@ public class CameraTrigger : MonoBehaviour
         if (collider == null)
             collider = gameObject.AddComponent<BoxCollider>();
         collider.isTrigger = true;
-        gameObject.layer = 21;
+        gameObject.layer = (int)GameLayer.LayerEvent;
     }
 
     void OnTriggerEnter(Collider collider)

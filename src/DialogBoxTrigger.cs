@@ -29,7 +29,7 @@ public class DialogBoxTrigger : MonoBehaviour
         if (collider == null)
             collider = gameObject.AddComponent<BoxCollider>();
         collider.isTrigger = true;
-        gameObject.layer = 21;
+        gameObject.layer = (int)GameLayer.LayerEvent;
 
         // The status key is the object's name plus "_DialogBox" plus the group name.
         LMapStatus.CheckObjectTriggerLife(this, gameObject.name, SaveStatus, "_DialogBox" + this.groupName);

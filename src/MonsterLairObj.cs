@@ -45,7 +45,7 @@ public class MonsterLairObj : MonoBehaviour
             boxCollider = gameObject.AddComponent<BoxCollider>();
         }
         boxCollider.isTrigger = true;
-        gameObject.layer = 21;
+        gameObject.layer = (int)GameLayer.LayerEvent;
     }
 
     /// <summary>Deactivating stops the spawn coroutines, so none is counted as still spawning.</summary>

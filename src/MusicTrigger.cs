@@ -24,7 +24,7 @@ public class MusicTrigger : MonoBehaviour
         if (collider == null)
             collider = gameObject.AddComponent<BoxCollider>();
         collider.isTrigger = true;
-        gameObject.layer = 21;
+        gameObject.layer = (int)GameLayer.LayerEvent;
     }
 
     void Update()

@@ -17,7 +17,7 @@ public class RestPointTrigger : MonoBehaviour
             collider = gameObject.AddComponent<BoxCollider>();
         }
         collider.isTrigger = true;
-        gameObject.layer = 21;
+        gameObject.layer = (int)GameLayer.LayerEvent;
     }
     void OnTriggerEnter(Collider other)
     {

@@ -28,7 +28,7 @@ public class StoryTrigger : MonoBehaviour
             collider = gameObject.AddComponent<BoxCollider>();
         }
         collider.isTrigger = true;
-        gameObject.layer = 21;
+        gameObject.layer = (int)GameLayer.LayerEvent;
     }
 
     // Update is called once per frame

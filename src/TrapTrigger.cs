@@ -45,7 +45,7 @@ public class TrapTrigger : MonoBehaviour
             collider = gameObject.AddComponent<BoxCollider>();
         }
         collider.isTrigger = true;
-        gameObject.layer = 21;
+        gameObject.layer = (int)GameLayer.LayerEvent;
     }
     /// <summary>
     /// Keyed by instance ID, so each object inside has its own timer.

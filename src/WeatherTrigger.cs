@@ -56,7 +56,7 @@ public class WeatherTrigger : MonoBehaviour
             collider = gameObject.AddComponent<BoxCollider>();
         }
         collider.isTrigger = true;
-        gameObject.layer = 21;
+        gameObject.layer = (int)GameLayer.LayerEvent;
     }
 
     void Update()
