@@ -19,53 +19,53 @@ public partial class CharCtr : MonoBehaviour
         {
             return;
         }
-        Animator component = base.gameObject.GetComponent<Animator>();
+        Animator animator = base.gameObject.GetComponent<Animator>();
         if (IsStatic)
         {
-            component.SetInteger("Float", this.m_CharStatesParams.m_FloatPara);
+            animator.SetInteger("Float", this.m_CharStatesParams.m_FloatPara);
         }
         else
         {
-            Rigidbody component2 = base.gameObject.GetComponent<Rigidbody>();
+            Rigidbody charRigidbody = base.gameObject.GetComponent<Rigidbody>();
             if (this.m_CharStatesParams.TimeOut)
             {
-                AnimatorStateInfo currentAnimatorStateInfo = component.GetCurrentAnimatorStateInfo(0);
+                AnimatorStateInfo currentAnimatorStateInfo = animator.GetCurrentAnimatorStateInfo(0);
                 // A timed-out character is snapped to StandBy only on flat ground, when timeout
                 // standby is enabled, outside a forced motion, with no blackObj, and not during
                 // the warp, death or resurrection states. Without these checks those animations
                 // would be cut off mid-play.
                 if (this.GetCharStateParams().GroundTiltAngle == 0f && this.GetCharStateParams().TimeOutPlayStandBy && !this.InForcePlayMotion && this.blackObj == null && !currentAnimatorStateInfo.IsName("Warp_in") && !currentAnimatorStateInfo.IsName("Warp_out") && !currentAnimatorStateInfo.IsName("Dead2") && !currentAnimatorStateInfo.IsName("Resurrection"))
                 {
-                    component.Play("StandBy", 0);
+                    animator.Play("StandBy", 0);
                 }
-                component.SetInteger("Jumping", 0);
-                component.SetInteger("Moving", 0);
-                component.SetInteger("Climbing", 0);
-                component.SetInteger("Float", 0);
+                animator.SetInteger("Jumping", 0);
+                animator.SetInteger("Moving", 0);
+                animator.SetInteger("Climbing", 0);
+                animator.SetInteger("Float", 0);
                 // Speed 0 freezes the Animator for as long as TimeOut holds. The block below sets
                 // it back to 1 on the first frame without TimeOut.
-                component.speed = 0f;
+                animator.speed = 0f;
             }
             if (!this.m_CharStatesParams.TimeOut)
             {
-                component.speed = 1f;
+                animator.speed = 1f;
                 if (this.m_CharStatesParams.m_InJumpping)
                 {
-                    component.SetInteger("Jumping", 1);
-                    component.SetInteger("StandBy", 0);
+                    animator.SetInteger("Jumping", 1);
+                    animator.SetInteger("StandBy", 0);
                 }
                 else
                 {
-                    component.SetInteger("Jumping", 0);
+                    animator.SetInteger("Jumping", 0);
                 }
                 if (this.m_CharStatesParams.m_ClimbingPara > 0)
                 {
-                    component.SetInteger("Climbing", 1);
-                    component.SetInteger("StandBy", 0);
+                    animator.SetInteger("Climbing", 1);
+                    animator.SetInteger("StandBy", 0);
                 }
                 else
                 {
-                    component.SetInteger("Climbing", 0);
+                    animator.SetInteger("Climbing", 0);
                 }
                 // Moving is 2 for walk and 1 for run. It is left at 0 while a run-turn plays, so
                 // the turn is not overridden.
@@ -73,98 +73,98 @@ public partial class CharCtr : MonoBehaviour
                 {
                     if (this.m_CharStatesParams.m_IsWalk)
                     {
-                        component.SetInteger("Moving", 2);
+                        animator.SetInteger("Moving", 2);
                     }
                     else
                     {
-                        component.SetInteger("Moving", 1);
+                        animator.SetInteger("Moving", 1);
                     }
-                    component.SetInteger("StandBy", 0);
+                    animator.SetInteger("StandBy", 0);
                     // When m_bLastFreamBound is set, the run or walk values just written are
                     // overwritten with StandBy. Only the last value written in a frame reaches the
                     // Animator.
                     if (this.m_CharStatesParams.m_bLastFreamBound)
                     {
-                        component.SetInteger("Moving", 0);
-                        component.SetInteger("StandBy", 1);
+                        animator.SetInteger("Moving", 0);
+                        animator.SetInteger("StandBy", 1);
                     }
                     else
                     {
                         if (this.m_CharStatesParams.m_IsWalk)
                         {
-                            component.SetInteger("Moving", 2);
+                            animator.SetInteger("Moving", 2);
                         }
                         else
                         {
-                            component.SetInteger("Moving", 1);
+                            animator.SetInteger("Moving", 1);
                         }
-                        component.SetInteger("StandBy", 0);
+                        animator.SetInteger("StandBy", 0);
                     }
                 }
                 else
                 {
-                    component.SetInteger("Moving", 0);
+                    animator.SetInteger("Moving", 0);
                 }
                 // While PushPara is the current state, Moving and Jumping are forced to 0 so the
                 // push animation is not pulled into a run or jump.
                 if (base.gameObject.GetComponent<Animator>().GetCurrentAnimatorStateInfo(0).IsName("PushPara"))
                 {
-                    component.SetInteger("Moving", 0);
-                    component.SetInteger("Jumping", 0);
+                    animator.SetInteger("Moving", 0);
+                    animator.SetInteger("Jumping", 0);
                 }
                 if (this.m_CharStatesParams.MoveBoxPrepare == 1)
                 {
-                    component.SetInteger("PushPara", 1);
+                    animator.SetInteger("PushPara", 1);
                 }
                 else
                 {
-                    component.SetInteger("PushPara", 0);
+                    animator.SetInteger("PushPara", 0);
                 }
-                component.SetBool("PushBox", this.m_CharStatesParams.PushBox);
-                component.SetBool("PullBox", this.m_CharStatesParams.PullBox);
+                animator.SetBool("PushBox", this.m_CharStatesParams.PushBox);
+                animator.SetBool("PullBox", this.m_CharStatesParams.PullBox);
                 if (this.m_CharStatesParams.m_BoundFloatLastTime > 0f)
                 {
-                    component.SetBool("BoundFloat", true);
+                    animator.SetBool("BoundFloat", true);
                 }
                 else
                 {
-                    component.SetBool("BoundFloat", false);
+                    animator.SetBool("BoundFloat", false);
                 }
-                CharInstanceModel component3 = base.gameObject.GetComponent<CharInstanceModel>();
-                component.SetBool("InClimbing", this.m_CharStatesParams.m_InClimbing);
-                component.SetBool("CancelInClimbing", this.m_CharStatesParams.m_CancelInClimbing);
-                component.SetInteger("JumpTimes", this.m_CharStatesParams.m_JumpTimes);
-                component.SetInteger("ClimbMoving", this.m_CharStatesParams.m_ClimbMovingPara);
-                component.SetInteger("ClimbEnd", this.m_CharStatesParams.m_ClimbEnd);
-                component.SetInteger("Float", this.m_CharStatesParams.m_FloatPara);
-                component.SetInteger("RunTurn", this.m_CharStatesParams.m_RunTurn);
-                component.SetInteger("JumpCrushWall", this.m_CharStatesParams.m_JumpCrushWall);
-                component.SetInteger("JumpFromWall", this.m_CharStatesParams.m_JumpFromWall);
-                component.SetFloat("MoveSpeedAbs", this.m_CharStatesParams.m_MoveSpeedAbs);
-                component.SetBool("Disable", this.m_CharStatesParams.m_IsDisable);
-                component.SetBool("IsHoldingEdge", this.m_CharStatesParams.m_IsHoldingEdge);
-                component.SetFloat("ClimbEndDelay", this.m_CharStatesParams.m_HoldEdgeLastTime);
-                component.SetFloat("GroundTiltAngle", this.m_CharStatesParams.GroundTiltAngle);
-                component.SetBool("PassRunStop", this.m_CharStatesParams.PassRunStop);
-                component.SetFloat("StandbyState", this.m_CharStatesParams.StandbyState);
-                component.SetInteger("HandController", this.m_CharStatesParams.m_HandController);
-                component.SetBool("HPRestore", this.m_CharStatesParams.m_HpRestore);
+                CharInstanceModel charInstanceModel = base.gameObject.GetComponent<CharInstanceModel>();
+                animator.SetBool("InClimbing", this.m_CharStatesParams.m_InClimbing);
+                animator.SetBool("CancelInClimbing", this.m_CharStatesParams.m_CancelInClimbing);
+                animator.SetInteger("JumpTimes", this.m_CharStatesParams.m_JumpTimes);
+                animator.SetInteger("ClimbMoving", this.m_CharStatesParams.m_ClimbMovingPara);
+                animator.SetInteger("ClimbEnd", this.m_CharStatesParams.m_ClimbEnd);
+                animator.SetInteger("Float", this.m_CharStatesParams.m_FloatPara);
+                animator.SetInteger("RunTurn", this.m_CharStatesParams.m_RunTurn);
+                animator.SetInteger("JumpCrushWall", this.m_CharStatesParams.m_JumpCrushWall);
+                animator.SetInteger("JumpFromWall", this.m_CharStatesParams.m_JumpFromWall);
+                animator.SetFloat("MoveSpeedAbs", this.m_CharStatesParams.m_MoveSpeedAbs);
+                animator.SetBool("Disable", this.m_CharStatesParams.m_IsDisable);
+                animator.SetBool("IsHoldingEdge", this.m_CharStatesParams.m_IsHoldingEdge);
+                animator.SetFloat("ClimbEndDelay", this.m_CharStatesParams.m_HoldEdgeLastTime);
+                animator.SetFloat("GroundTiltAngle", this.m_CharStatesParams.GroundTiltAngle);
+                animator.SetBool("PassRunStop", this.m_CharStatesParams.PassRunStop);
+                animator.SetFloat("StandbyState", this.m_CharStatesParams.StandbyState);
+                animator.SetInteger("HandController", this.m_CharStatesParams.m_HandController);
+                animator.SetBool("HPRestore", this.m_CharStatesParams.m_HpRestore);
                 // DownSpeed carries the signed vertical velocity, so a negative value means
                 // falling.
-                component.SetFloat("DownSpeed", base.GetComponent<Rigidbody>().velocity.y);
-                component.SetFloat("FloatLastTime", this.m_CharStatesParams.m_FloatLastTime);
-                component.SetBool("TouchWall", this.m_CharStatesParams.m_IsTouchWall);
+                animator.SetFloat("DownSpeed", base.GetComponent<Rigidbody>().velocity.y);
+                animator.SetFloat("FloatLastTime", this.m_CharStatesParams.m_FloatLastTime);
+                animator.SetBool("TouchWall", this.m_CharStatesParams.m_IsTouchWall);
             }
             // InRunLastTime is fed only to the current player's Animator.
             if (base.gameObject == LPlayerStatus.GetCurrentPlayer())
             {
-                component.SetFloat("InRunLastTime", this.m_CharStatesParams.InRunLastTime);
+                animator.SetFloat("InRunLastTime", this.m_CharStatesParams.InRunLastTime);
             }
             // Sprint is cleared whenever the Sprint state is not playing, so it acts as a one-shot
             // trigger and does not stay latched.
-            if (!component.GetCurrentAnimatorStateInfo(0).IsName("Sprint"))
+            if (!animator.GetCurrentAnimatorStateInfo(0).IsName("Sprint"))
             {
-                component.SetBool("Sprint", false);
+                animator.SetBool("Sprint", false);
             }
         }
     }
@@ -175,12 +175,12 @@ public partial class CharCtr : MonoBehaviour
     /// </summary>
     public bool IsIgnoreCharCollision(GameObject charObj)
     {
-        CharCtr component = charObj.GetComponent<CharCtr>();
-        if (component == null)
+        CharCtr otherCharCtr = charObj.GetComponent<CharCtr>();
+        if (otherCharCtr == null)
         {
             return false;
         }
-        if (this.IgnoreCharColliderList.ContainsKey(component.m_CharGUID))
+        if (this.IgnoreCharColliderList.ContainsKey(otherCharCtr.m_CharGUID))
         {
             return true;
         }
@@ -203,22 +203,22 @@ public partial class CharCtr : MonoBehaviour
         {
             return;
         }
-        Collider component = collider.gameObject.transform.parent.gameObject.GetComponent<Collider>();
-        if (this.IgnorePlatformColliderDic.ContainsKey(component))
+        Collider platformCollider = collider.gameObject.transform.parent.gameObject.GetComponent<Collider>();
+        if (this.IgnorePlatformColliderDic.ContainsKey(platformCollider))
         {
-            this.IgnorePlatformColliderDic[component].CurrentColliderFrame = Time.frameCount;
+            this.IgnorePlatformColliderDic[platformCollider].CurrentColliderFrame = Time.frameCount;
         }
         else
         {
             CrossPlatformCollider crossPlatformCollider = new CrossPlatformCollider();
-            crossPlatformCollider.Collider = component;
+            crossPlatformCollider.Collider = platformCollider;
             crossPlatformCollider.CurrentColliderFrame = Time.frameCount;
-            this.IgnorePlatformColliderDic.Add(component, crossPlatformCollider);
-            Collider[] componentsInChildren = base.gameObject.GetComponentsInChildren<Collider>();
-            for (int i = 0; i < componentsInChildren.Length; i++)
+            this.IgnorePlatformColliderDic.Add(platformCollider, crossPlatformCollider);
+            Collider[] ownColliders = base.gameObject.GetComponentsInChildren<Collider>();
+            for (int i = 0; i < ownColliders.Length; i++)
             {
-                Collider collider2 = componentsInChildren[i];
-                Assets.Scripts.Utility.PhysicsIgnoreCollosion(collider2.gameObject, component.gameObject, true);
+                Collider ownCollider = ownColliders[i];
+                Assets.Scripts.Utility.PhysicsIgnoreCollosion(ownCollider.gameObject, platformCollider.gameObject, true);
             }
         }
     }
@@ -230,33 +230,33 @@ public partial class CharCtr : MonoBehaviour
     /// </summary>
     private void OnUpdateTrigger()
     {
-        List<Collider> list = new List<Collider>();
-        foreach (KeyValuePair<Collider, CrossPlatformCollider> current in this.IgnorePlatformColliderDic)
+        List<Collider> expiredPlatforms = new List<Collider>();
+        foreach (KeyValuePair<Collider, CrossPlatformCollider> platformEntry in this.IgnorePlatformColliderDic)
         {
-            if (Time.frameCount - current.Value.CurrentColliderFrame > 3f)
+            if (Time.frameCount - platformEntry.Value.CurrentColliderFrame > 3f)
             {
-                Collider[] componentsInChildren = base.gameObject.GetComponentsInChildren<Collider>();
-                for (int i = 0; i < componentsInChildren.Length; i++)
+                Collider[] ownColliders = base.gameObject.GetComponentsInChildren<Collider>();
+                for (int i = 0; i < ownColliders.Length; i++)
                 {
-                    Collider collider = componentsInChildren[i];
-                    Assets.Scripts.Utility.PhysicsIgnoreCollosion(collider.gameObject, current.Value.Collider.gameObject, false);
+                    Collider ownCollider = ownColliders[i];
+                    Assets.Scripts.Utility.PhysicsIgnoreCollosion(ownCollider.gameObject, platformEntry.Value.Collider.gameObject, false);
                 }
-                list.Add(current.Key);
+                expiredPlatforms.Add(platformEntry.Key);
             }
         }
 
-        for (int j = 0; j < list.Count; j++)
+        for (int j = 0; j < expiredPlatforms.Count; j++)
         {
-            Collider collider2 = list[j];
+            Collider platformCollider = expiredPlatforms[j];
             // If the character sits within ±0.1 of the platform's height when collision returns,
             // it is lifted to platform y + 0.1. For example, a platform at y 5.0 and a character
             // at 5.05 end up at 5.1, so the character is not left embedded in the platform.
-            if (base.gameObject.transform.position.y >= collider2.gameObject.transform.position.y - 0.1f && base.gameObject.transform.position.y < collider2.gameObject.transform.position.y + 0.1f)
+            if (base.gameObject.transform.position.y >= platformCollider.gameObject.transform.position.y - 0.1f && base.gameObject.transform.position.y < platformCollider.gameObject.transform.position.y + 0.1f)
             {
                 Vector3 position = base.gameObject.transform.position;
-                base.gameObject.transform.position = new Vector3(position.x, collider2.gameObject.transform.position.y + 0.1f, position.z);
+                base.gameObject.transform.position = new Vector3(position.x, platformCollider.gameObject.transform.position.y + 0.1f, position.z);
             }
-            this.IgnorePlatformColliderDic.Remove(collider2);
+            this.IgnorePlatformColliderDic.Remove(platformCollider);
         }
     }
 
@@ -279,7 +279,7 @@ public partial class CharCtr : MonoBehaviour
     /// </summary>
     public void AddMaterials(string name, float changeTime)
     {
-        if (this.addNewMaterialsList.Any((AddMaterialData c) => c.name == name))
+        if (this.addNewMaterialsList.Any((AddMaterialData entry) => entry.name == name))
         {
             return;
         }
@@ -292,20 +292,20 @@ public partial class CharCtr : MonoBehaviour
     /// </summary>
     public void AddMaterials(string name, float changeTime, GameObject obj)
     {
-        bool flag = false;
+        bool alreadyAdded = false;
         for (int i = 0; i < this.AddMaterialsList.Count; i++)
         {
             if (obj == this.AddMaterialsList[i].objects && name == this.AddMaterialsList[i].name)
             {
-                flag = true;
+                alreadyAdded = true;
                 break;
             }
         }
-        if (!flag)
+        if (!alreadyAdded)
         {
             // A new Material instance is made so that changes to it do not touch the shared asset.
-            UnityEngine.Object @object = RENNETIXResource.Load("DynamicArtRes/" + name);
-            Material material = new Material(@object as Material);
+            UnityEngine.Object loadedAsset = RENNETIXResource.Load("DynamicArtRes/" + name);
+            Material material = new Material(loadedAsset as Material);
             AddMaterialData addMaterialData = new AddMaterialData();
             addMaterialData.name = name;
             addMaterialData.time = changeTime;
@@ -333,19 +333,19 @@ public partial class CharCtr : MonoBehaviour
     /// </summary>
     public void RemoveMaterials(string name)
     {
-        GameObject gameObject = null;
-        foreach (AddMaterialData current in this.AddMaterialsList)
+        GameObject removedObject = null;
+        foreach (AddMaterialData materialEntry in this.AddMaterialsList)
         {
-            if (current.name == name)
+            if (materialEntry.name == name)
             {
-                gameObject = current.objects;
-                this.AddMaterialsList.Remove(current);
+                removedObject = materialEntry.objects;
+                this.AddMaterialsList.Remove(materialEntry);
                 break;
             }
         }
-        if (gameObject != null)
+        if (removedObject != null)
         {
-            this.UpdateAddMaterials(false, gameObject);
+            this.UpdateAddMaterials(false, removedObject);
         }
     }
 
@@ -357,31 +357,31 @@ public partial class CharCtr : MonoBehaviour
     /// </summary>
     public void UpdateAddMaterials(bool isDefault, GameObject obj)
     {
-        SkinnedMeshRenderer[] componentsInChildren = obj.GetComponentsInChildren<SkinnedMeshRenderer>();
-        MeshRenderer[] componentsInChildren2 = obj.GetComponentsInChildren<MeshRenderer>();
+        SkinnedMeshRenderer[] skinnedRenderers = obj.GetComponentsInChildren<SkinnedMeshRenderer>();
+        MeshRenderer[] meshRenderers = obj.GetComponentsInChildren<MeshRenderer>();
         // Defaults are restored before the array is rebuilt, so added materials do not pile up on
         // top of arrays from earlier calls.
         if (this.m_CharDefaultMaterials.Count > 0)
         {
-            for (int i = 0; i < componentsInChildren.Length; i++)
+            for (int i = 0; i < skinnedRenderers.Length; i++)
             {
                 for (int j = 0; j < this.m_CharDefaultMaterials.Count; j++)
                 {
-                    CharDefaultMaterialData charDefaultMaterialData = this.m_CharDefaultMaterials[j] as CharDefaultMaterialData;
-                    if (charDefaultMaterialData.MeshObjName == componentsInChildren[i].gameObject.name)
+                    CharDefaultMaterialData skinnedDefaultData = this.m_CharDefaultMaterials[j] as CharDefaultMaterialData;
+                    if (skinnedDefaultData.MeshObjName == skinnedRenderers[i].gameObject.name)
                     {
-                        componentsInChildren[i].materials = charDefaultMaterialData.mts;
+                        skinnedRenderers[i].materials = skinnedDefaultData.mts;
                     }
                 }
             }
-            for (int k = 0; k < componentsInChildren2.Length; k++)
+            for (int k = 0; k < meshRenderers.Length; k++)
             {
                 for (int l = 0; l < this.m_CharDefaultMaterials.Count; l++)
                 {
-                    CharDefaultMaterialData charDefaultMaterialData2 = this.m_CharDefaultMaterials[l] as CharDefaultMaterialData;
-                    if (charDefaultMaterialData2.MeshObjName == componentsInChildren2[k].gameObject.name)
+                    CharDefaultMaterialData meshDefaultData = this.m_CharDefaultMaterials[l] as CharDefaultMaterialData;
+                    if (meshDefaultData.MeshObjName == meshRenderers[k].gameObject.name)
                     {
-                        componentsInChildren2[k].materials = charDefaultMaterialData2.mts;
+                        meshRenderers[k].materials = meshDefaultData.mts;
                     }
                 }
             }
@@ -390,59 +390,59 @@ public partial class CharCtr : MonoBehaviour
         {
             this.m_CharDefaultMaterials.Clear();
         }
-        for (int m = 0; m < componentsInChildren.Length; m++)
+        for (int m = 0; m < skinnedRenderers.Length; m++)
         {
-            Material[] materials = componentsInChildren[m].materials;
+            Material[] skinnedMaterials = skinnedRenderers[m].materials;
             if (isDefault)
             {
-                CharDefaultMaterialData charDefaultMaterialData3 = new CharDefaultMaterialData();
-                charDefaultMaterialData3.mts = materials;
-                charDefaultMaterialData3.MeshObjName = componentsInChildren[m].gameObject.name;
-                this.m_CharDefaultMaterials.Add(charDefaultMaterialData3);
+                CharDefaultMaterialData newSkinnedDefaultData = new CharDefaultMaterialData();
+                newSkinnedDefaultData.mts = skinnedMaterials;
+                newSkinnedDefaultData.MeshObjName = skinnedRenderers[m].gameObject.name;
+                this.m_CharDefaultMaterials.Add(newSkinnedDefaultData);
             }
-            Material[] array = new Material[materials.Length + this.AddMaterialsList.Count];
+            Material[] newSkinnedMaterials = new Material[skinnedMaterials.Length + this.AddMaterialsList.Count];
             for (int n = 0; n < this.AddMaterialsList.Count; n++)
             {
-                array[n] = this.AddMaterialsList[n].material;
+                newSkinnedMaterials[n] = this.AddMaterialsList[n].material;
             }
-            int num = 0;
-            for (int num2 = this.AddMaterialsList.Count; num2 < array.Length; num2++)
+            int sourceIndex = 0;
+            for (int slotIndex = this.AddMaterialsList.Count; slotIndex < newSkinnedMaterials.Length; slotIndex++)
             {
-                if (num >= materials.Length)
+                if (sourceIndex >= skinnedMaterials.Length)
                 {
                     break;
                 }
-                array[num2] = materials[num];
-                num++;
+                newSkinnedMaterials[slotIndex] = skinnedMaterials[sourceIndex];
+                sourceIndex++;
             }
-            componentsInChildren[m].materials = array;
+            skinnedRenderers[m].materials = newSkinnedMaterials;
         }
-        for (int num3 = 0; num3 < componentsInChildren2.Length; num3++)
+        for (int meshIndex = 0; meshIndex < meshRenderers.Length; meshIndex++)
         {
-            Material[] materials2 = componentsInChildren2[num3].materials;
+            Material[] meshMaterials = meshRenderers[meshIndex].materials;
             if (isDefault)
             {
-                CharDefaultMaterialData charDefaultMaterialData4 = new CharDefaultMaterialData();
-                charDefaultMaterialData4.mts = materials2;
-                charDefaultMaterialData4.MeshObjName = componentsInChildren2[num3].gameObject.name;
-                this.m_CharDefaultMaterials.Add(charDefaultMaterialData4);
+                CharDefaultMaterialData newMeshDefaultData = new CharDefaultMaterialData();
+                newMeshDefaultData.mts = meshMaterials;
+                newMeshDefaultData.MeshObjName = meshRenderers[meshIndex].gameObject.name;
+                this.m_CharDefaultMaterials.Add(newMeshDefaultData);
             }
-            Material[] array2 = new Material[materials2.Length + this.AddMaterialsList.Count];
-            for (int num4 = 0; num4 < this.AddMaterialsList.Count; num4++)
+            Material[] newMeshMaterials = new Material[meshMaterials.Length + this.AddMaterialsList.Count];
+            for (int meshAddIndex = 0; meshAddIndex < this.AddMaterialsList.Count; meshAddIndex++)
             {
-                array2[num4] = this.AddMaterialsList[num4].material;
+                newMeshMaterials[meshAddIndex] = this.AddMaterialsList[meshAddIndex].material;
             }
-            int num5 = 0;
-            for (int num6 = this.AddMaterialsList.Count; num6 < array2.Length; num6++)
+            int meshSourceIndex = 0;
+            for (int meshSlotIndex = this.AddMaterialsList.Count; meshSlotIndex < newMeshMaterials.Length; meshSlotIndex++)
             {
-                if (num5 >= materials2.Length)
+                if (meshSourceIndex >= meshMaterials.Length)
                 {
                     break;
                 }
-                array2[num6] = materials2[num5];
-                num5++;
+                newMeshMaterials[meshSlotIndex] = meshMaterials[meshSourceIndex];
+                meshSourceIndex++;
             }
-            componentsInChildren2[num3].materials = array2;
+            meshRenderers[meshIndex].materials = newMeshMaterials;
         }
     }
 
@@ -452,19 +452,19 @@ public partial class CharCtr : MonoBehaviour
     /// </summary>
     public void UpdateAllSkinnedMesh(string name, float time)
     {
-        SkinnedMeshRenderer[] componentsInChildren = base.gameObject.GetComponentsInChildren<SkinnedMeshRenderer>();
-        UnityEngine.Object @object = RENNETIXResource.Load("DynamicArtRes/" + name);
-        Material mt = new Material(@object as Material);
-        MeshRenderer[] componentsInChildren2 = base.gameObject.GetComponentsInChildren<MeshRenderer>();
+        SkinnedMeshRenderer[] skinnedRenderers = base.gameObject.GetComponentsInChildren<SkinnedMeshRenderer>();
+        UnityEngine.Object loadedAsset = RENNETIXResource.Load("DynamicArtRes/" + name);
+        Material mt = new Material(loadedAsset as Material);
+        MeshRenderer[] meshRenderers = base.gameObject.GetComponentsInChildren<MeshRenderer>();
         this.m_MaterialChangeTime = time;
         this.m_UpdateMaterialType = -2;
         if (base.gameObject.tag == "NPC" && name == "Hide")
         {
-            this.FadeOutSkinnedMesh(-1, this.m_CharDefaultMaterials, componentsInChildren, componentsInChildren2, mt);
+            this.FadeOutSkinnedMesh(-1, this.m_CharDefaultMaterials, skinnedRenderers, meshRenderers, mt);
         }
         else
         {
-            this.UpdateSkinnedMesh(this.m_CharDefaultMaterials, componentsInChildren, componentsInChildren2, mt);
+            this.UpdateSkinnedMesh(this.m_CharDefaultMaterials, skinnedRenderers, meshRenderers, mt);
         }
     }
 
@@ -510,11 +510,11 @@ public partial class CharCtr : MonoBehaviour
         }
         this.m_MaterialChangeTime = changeTime;
         this.m_UpdateMaterialType = 1;
-        SkinnedMeshRenderer[] componentsInChildren = this.currentPart.GetComponentsInChildren<SkinnedMeshRenderer>();
-        UnityEngine.Object @object = RENNETIXResource.Load("DynamicArtRes/" + material);
-        Material mt = new Material(@object as Material);
-        MeshRenderer[] componentsInChildren2 = this.currentPart.GetComponentsInChildren<MeshRenderer>();
-        this.UpdateSkinnedMesh(this.m_CharPartDefaultMaterials, componentsInChildren, componentsInChildren2, mt);
+        SkinnedMeshRenderer[] skinnedRenderers = this.currentPart.GetComponentsInChildren<SkinnedMeshRenderer>();
+        UnityEngine.Object loadedAsset = RENNETIXResource.Load("DynamicArtRes/" + material);
+        Material mt = new Material(loadedAsset as Material);
+        MeshRenderer[] meshRenderers = this.currentPart.GetComponentsInChildren<MeshRenderer>();
+        this.UpdateSkinnedMesh(this.m_CharPartDefaultMaterials, skinnedRenderers, meshRenderers, mt);
     }
 
     /// <summary>
@@ -530,31 +530,31 @@ public partial class CharCtr : MonoBehaviour
             defaultMaterialList.Clear();
             for (int i = 0; i < sms.Length; i++)
             {
-                Material[] materials = sms[i].materials;
-                CharDefaultMaterialData charDefaultMaterialData = new CharDefaultMaterialData();
-                charDefaultMaterialData.mts = materials;
-                charDefaultMaterialData.MeshObjName = sms[i].gameObject.name;
-                defaultMaterialList.Add(charDefaultMaterialData);
-                List<Material> list = new List<Material>();
+                Material[] skinnedMaterials = sms[i].materials;
+                CharDefaultMaterialData skinnedDefaultData = new CharDefaultMaterialData();
+                skinnedDefaultData.mts = skinnedMaterials;
+                skinnedDefaultData.MeshObjName = sms[i].gameObject.name;
+                defaultMaterialList.Add(skinnedDefaultData);
+                List<Material> skinnedReplacement = new List<Material>();
                 for (int j = 0; j < sms[i].materials.Length; j++)
                 {
-                    list.Add(mt);
+                    skinnedReplacement.Add(mt);
                 }
-                sms[i].materials = list.ToArray();
+                sms[i].materials = skinnedReplacement.ToArray();
             }
             for (int k = 0; k < mss.Length; k++)
             {
-                Material[] materials2 = mss[k].materials;
-                CharDefaultMaterialData charDefaultMaterialData2 = new CharDefaultMaterialData();
-                charDefaultMaterialData2.mts = materials2;
-                charDefaultMaterialData2.MeshObjName = mss[k].gameObject.name;
-                defaultMaterialList.Add(charDefaultMaterialData2);
-                List<Material> list2 = new List<Material>();
+                Material[] meshMaterials = mss[k].materials;
+                CharDefaultMaterialData meshDefaultData = new CharDefaultMaterialData();
+                meshDefaultData.mts = meshMaterials;
+                meshDefaultData.MeshObjName = mss[k].gameObject.name;
+                defaultMaterialList.Add(meshDefaultData);
+                List<Material> meshReplacement = new List<Material>();
                 for (int l = 0; l < mss[k].materials.Length; l++)
                 {
-                    list2.Add(mt);
+                    meshReplacement.Add(mt);
                 }
-                mss[k].materials = list2.ToArray();
+                mss[k].materials = meshReplacement.ToArray();
             }
         }
     }
@@ -563,21 +563,21 @@ public partial class CharCtr : MonoBehaviour
     {
         for (int i = 0; i < sms.Length; i++)
         {
-            List<Material> list = new List<Material>();
+            List<Material> skinnedReplacement = new List<Material>();
             for (int j = 0; j < sms[i].materials.Length; j++)
             {
-                list.Add(mt);
+                skinnedReplacement.Add(mt);
             }
-            sms[i].materials = list.ToArray();
+            sms[i].materials = skinnedReplacement.ToArray();
         }
         for (int k = 0; k < mss.Length; k++)
         {
-            List<Material> list2 = new List<Material>();
+            List<Material> meshReplacement = new List<Material>();
             for (int l = 0; l < mss[k].materials.Length; l++)
             {
-                list2.Add(mt);
+                meshReplacement.Add(mt);
             }
-            mss[k].materials = list2.ToArray();
+            mss[k].materials = meshReplacement.ToArray();
         }
     }
 
@@ -595,88 +595,88 @@ public partial class CharCtr : MonoBehaviour
             defaultMaterialList.Clear();
             for (int i = 0; i < sms.Length; i++)
             {
-                Material[] materials = sms[i].materials;
-                CharDefaultMaterialData charDefaultMaterialData = new CharDefaultMaterialData();
-                charDefaultMaterialData.mts = materials;
-                charDefaultMaterialData.MeshObjName = sms[i].gameObject.name;
-                defaultMaterialList.Add(charDefaultMaterialData);
+                Material[] skinnedMaterials = sms[i].materials;
+                CharDefaultMaterialData skinnedDefaultData = new CharDefaultMaterialData();
+                skinnedDefaultData.mts = skinnedMaterials;
+                skinnedDefaultData.MeshObjName = sms[i].gameObject.name;
+                defaultMaterialList.Add(skinnedDefaultData);
             }
             for (int j = 0; j < mss.Length; j++)
             {
-                Material[] materials2 = mss[j].materials;
-                CharDefaultMaterialData charDefaultMaterialData2 = new CharDefaultMaterialData();
-                charDefaultMaterialData2.mts = materials2;
-                charDefaultMaterialData2.MeshObjName = mss[j].gameObject.name;
-                defaultMaterialList.Add(charDefaultMaterialData2);
+                Material[] meshMaterials = mss[j].materials;
+                CharDefaultMaterialData meshDefaultData = new CharDefaultMaterialData();
+                meshDefaultData.mts = meshMaterials;
+                meshDefaultData.MeshObjName = mss[j].gameObject.name;
+                defaultMaterialList.Add(meshDefaultData);
             }
         }
         if (!this.m_IsFadeOutEnd)
         {
-            string text = "_node_9329";
-            bool flag = true;
+            string colorPropertyName = "_node_9329";
+            bool fadeComplete = true;
             for (int k = 0; k < sms.Length; k++)
             {
-                Material[] materials3 = sms[k].materials;
-                for (int l = 0; l < materials3.Length; l++)
+                Material[] fadeSkinnedMaterials = sms[k].materials;
+                for (int l = 0; l < fadeSkinnedMaterials.Length; l++)
                 {
                     // The scan of a renderer stops at its first material without the property.
                     // Materials after it are skipped and cannot block completion.
-                    if (!materials3[l].HasProperty(text))
+                    if (!fadeSkinnedMaterials[l].HasProperty(colorPropertyName))
                     {
                         break;
                     }
-                    Color color = materials3[l].GetColor(text);
-                    float num = color.a;
-                    num += (float)type * 0.0009803922f;
-                    color.a = num;
-                    materials3[l].SetColor(text, color);
+                    Color skinnedColor = fadeSkinnedMaterials[l].GetColor(colorPropertyName);
+                    float skinnedAlpha = skinnedColor.a;
+                    skinnedAlpha += (float)type * 0.0009803922f;
+                    skinnedColor.a = skinnedAlpha;
+                    fadeSkinnedMaterials[l].SetColor(colorPropertyName, skinnedColor);
                     if (type < 0)
                     {
-                        if (color.a > 0.3803922f)
+                        if (skinnedColor.a > 0.3803922f)
                         {
-                            flag = false;
+                            fadeComplete = false;
                         }
                     }
                     else
                     {
-                        if (color.a < 0.4980392f)
+                        if (skinnedColor.a < 0.4980392f)
                         {
-                            flag = false;
+                            fadeComplete = false;
                         }
                     }
                 }
             }
             for (int m = 0; m < mss.Length; m++)
             {
-                Material[] materials4 = mss[m].materials;
-                for (int n = 0; n < materials4.Length; n++)
+                Material[] fadeMeshMaterials = mss[m].materials;
+                for (int n = 0; n < fadeMeshMaterials.Length; n++)
                 {
-                    if (!materials4[n].HasProperty(text))
+                    if (!fadeMeshMaterials[n].HasProperty(colorPropertyName))
                     {
                         break;
                     }
-                    Color color2 = materials4[n].GetColor(text);
-                    float num2 = color2.a;
-                    num2 += (float)type * 0.0009803922f;
-                    color2.a = num2;
-                    materials4[n].SetColor(text, color2);
+                    Color meshColor = fadeMeshMaterials[n].GetColor(colorPropertyName);
+                    float meshAlpha = meshColor.a;
+                    meshAlpha += (float)type * 0.0009803922f;
+                    meshColor.a = meshAlpha;
+                    fadeMeshMaterials[n].SetColor(colorPropertyName, meshColor);
                     if (type < 0)
                     {
-                        if (color2.a > 0.3803922f)
+                        if (meshColor.a > 0.3803922f)
                         {
-                            flag = false;
+                            fadeComplete = false;
                         }
                     }
                     else
                     {
-                        if (color2.a < 0.4980392f)
+                        if (meshColor.a < 0.4980392f)
                         {
-                            flag = false;
+                            fadeComplete = false;
                         }
                     }
                 }
             }
-            if (flag)
+            if (fadeComplete)
             {
                 this.m_IsFadeOutEnd = true;
             }
@@ -708,46 +708,46 @@ public partial class CharCtr : MonoBehaviour
     {
         if (base.gameObject.tag == "NPC" && name == "Hide")
         {
-            string text = "_node_9329";
-            UnityEngine.Object @object = RENNETIXResource.Load("DynamicArtRes/" + name);
-            Material mt = new Material(@object as Material);
+            string colorPropertyName = "_node_9329";
+            UnityEngine.Object loadedAsset = RENNETIXResource.Load("DynamicArtRes/" + name);
+            Material mt = new Material(loadedAsset as Material);
             if (!this.m_IsRecoverFadeOut)
             {
                 this.m_IsFadeOutEnd = false;
                 this.m_IsRecoverFadeOut = true;
                 this.RecoverSkinnedMesh();
-                MeshRenderer[] componentsInChildren = base.GetComponentsInChildren<MeshRenderer>();
-                SkinnedMeshRenderer[] componentsInChildren2 = base.GetComponentsInChildren<SkinnedMeshRenderer>();
-                for (int i = 0; i < componentsInChildren2.Length; i++)
+                MeshRenderer[] meshRenderers = base.GetComponentsInChildren<MeshRenderer>();
+                SkinnedMeshRenderer[] skinnedRenderers = base.GetComponentsInChildren<SkinnedMeshRenderer>();
+                for (int i = 0; i < skinnedRenderers.Length; i++)
                 {
-                    Material[] materials = componentsInChildren2[i].materials;
-                    for (int j = 0; j < materials.Length; j++)
+                    Material[] skinnedMaterials = skinnedRenderers[i].materials;
+                    for (int j = 0; j < skinnedMaterials.Length; j++)
                     {
-                        if (materials[j].HasProperty(text))
+                        if (skinnedMaterials[j].HasProperty(colorPropertyName))
                         {
-                            Color color = materials[j].GetColor(text);
-                            color.a = 0.3803922f;
-                            materials[j].SetColor(text, color);
+                            Color skinnedColor = skinnedMaterials[j].GetColor(colorPropertyName);
+                            skinnedColor.a = 0.3803922f;
+                            skinnedMaterials[j].SetColor(colorPropertyName, skinnedColor);
                         }
                     }
                 }
-                for (int k = 0; k < componentsInChildren.Length; k++)
+                for (int k = 0; k < meshRenderers.Length; k++)
                 {
-                    Material[] materials2 = componentsInChildren[k].materials;
-                    for (int l = 0; l < materials2.Length; l++)
+                    Material[] meshMaterials = meshRenderers[k].materials;
+                    for (int l = 0; l < meshMaterials.Length; l++)
                     {
-                        if (materials2[l].HasProperty(text))
+                        if (meshMaterials[l].HasProperty(colorPropertyName))
                         {
-                            Color color2 = materials2[l].GetColor(text);
-                            color2.a = 0.3803922f;
-                            materials2[l].SetColor(text, color2);
+                            Color meshColor = meshMaterials[l].GetColor(colorPropertyName);
+                            meshColor.a = 0.3803922f;
+                            meshMaterials[l].SetColor(colorPropertyName, meshColor);
                         }
                     }
                 }
             }
-            MeshRenderer[] componentsInChildren3 = base.GetComponentsInChildren<MeshRenderer>();
-            SkinnedMeshRenderer[] componentsInChildren4 = base.GetComponentsInChildren<SkinnedMeshRenderer>();
-            this.FadeOutSkinnedMesh(1, this.m_CharDefaultMaterials, componentsInChildren4, componentsInChildren3, mt);
+            MeshRenderer[] fadeMeshRenderers = base.GetComponentsInChildren<MeshRenderer>();
+            SkinnedMeshRenderer[] fadeSkinnedRenderers = base.GetComponentsInChildren<SkinnedMeshRenderer>();
+            this.FadeOutSkinnedMesh(1, this.m_CharDefaultMaterials, fadeSkinnedRenderers, fadeMeshRenderers, mt);
         }
     }
 
@@ -759,71 +759,71 @@ public partial class CharCtr : MonoBehaviour
     public void RecoverSkinnedMesh()
     {
         this.m_MaterialChangeTime = 0f;
-        MeshRenderer[] array = new MeshRenderer[0];
-        SkinnedMeshRenderer[] array2 = new SkinnedMeshRenderer[0];
-        ArrayList list = new ArrayList();
+        MeshRenderer[] meshRenderers = new MeshRenderer[0];
+        SkinnedMeshRenderer[] skinnedRenderers = new SkinnedMeshRenderer[0];
+        ArrayList defaultMaterials = new ArrayList();
         if (this.m_UpdateMaterialType == 1)
         {
             if (this.currentPart == null)
             {
                 return;
             }
-            list = this.m_CharPartDefaultMaterials;
-            array2 = this.currentPart.GetComponentsInChildren<SkinnedMeshRenderer>();
-            array = this.currentPart.GetComponentsInChildren<MeshRenderer>();
+            defaultMaterials = this.m_CharPartDefaultMaterials;
+            skinnedRenderers = this.currentPart.GetComponentsInChildren<SkinnedMeshRenderer>();
+            meshRenderers = this.currentPart.GetComponentsInChildren<MeshRenderer>();
         }
         else
         {
             if (this.m_UpdateMaterialType == -2 || this.m_UpdateMaterialType == -1)
             {
-                list = this.m_CharDefaultMaterials;
-                array2 = base.gameObject.GetComponentsInChildren<SkinnedMeshRenderer>();
-                array = base.gameObject.GetComponentsInChildren<MeshRenderer>();
+                defaultMaterials = this.m_CharDefaultMaterials;
+                skinnedRenderers = base.gameObject.GetComponentsInChildren<SkinnedMeshRenderer>();
+                meshRenderers = base.gameObject.GetComponentsInChildren<MeshRenderer>();
             }
         }
-        string text = "_node_9329";
-        for (int i = 0; i < array2.Length; i++)
+        string colorPropertyName = "_node_9329";
+        for (int i = 0; i < skinnedRenderers.Length; i++)
         {
-            for (int j = 0; j < list.Count; j++)
+            for (int j = 0; j < defaultMaterials.Count; j++)
             {
-                CharDefaultMaterialData charDefaultMaterialData = list[j] as CharDefaultMaterialData;
-                if (charDefaultMaterialData.MeshObjName == array2[i].gameObject.name)
+                CharDefaultMaterialData skinnedDefaultData = defaultMaterials[j] as CharDefaultMaterialData;
+                if (skinnedDefaultData.MeshObjName == skinnedRenderers[i].gameObject.name)
                 {
-                    array2[i].materials = charDefaultMaterialData.mts;
+                    skinnedRenderers[i].materials = skinnedDefaultData.mts;
                     if (base.gameObject.tag == "NPC")
                     {
-                        Material[] materials = array2[i].materials;
-                        for (int k = 0; k < materials.Length; k++)
+                        Material[] skinnedMaterials = skinnedRenderers[i].materials;
+                        for (int k = 0; k < skinnedMaterials.Length; k++)
                         {
-                            if (materials[k].HasProperty(text))
+                            if (skinnedMaterials[k].HasProperty(colorPropertyName))
                             {
-                                Color color = materials[k].GetColor(text);
-                                color.a = 0.4980392f;
-                                materials[k].SetColor(text, color);
+                                Color skinnedColor = skinnedMaterials[k].GetColor(colorPropertyName);
+                                skinnedColor.a = 0.4980392f;
+                                skinnedMaterials[k].SetColor(colorPropertyName, skinnedColor);
                             }
                         }
                     }
                 }
             }
         }
-        for (int l = 0; l < array.Length; l++)
+        for (int l = 0; l < meshRenderers.Length; l++)
         {
-            for (int m = 0; m < list.Count; m++)
+            for (int m = 0; m < defaultMaterials.Count; m++)
             {
-                CharDefaultMaterialData charDefaultMaterialData2 = list[m] as CharDefaultMaterialData;
-                if (charDefaultMaterialData2.MeshObjName == array[l].gameObject.name)
+                CharDefaultMaterialData meshDefaultData = defaultMaterials[m] as CharDefaultMaterialData;
+                if (meshDefaultData.MeshObjName == meshRenderers[l].gameObject.name)
                 {
-                    array[l].materials = charDefaultMaterialData2.mts;
+                    meshRenderers[l].materials = meshDefaultData.mts;
                     if (base.gameObject.tag == "NPC")
                     {
-                        Material[] materials2 = array[l].materials;
-                        for (int n = 0; n < materials2.Length; n++)
+                        Material[] meshMaterials = meshRenderers[l].materials;
+                        for (int n = 0; n < meshMaterials.Length; n++)
                         {
-                            if (materials2[n].HasProperty(text))
+                            if (meshMaterials[n].HasProperty(colorPropertyName))
                             {
-                                Color color2 = materials2[n].GetColor(text);
-                                color2.a = 0.4980392f;
-                                materials2[n].SetColor(text, color2);
+                                Color meshColor = meshMaterials[n].GetColor(colorPropertyName);
+                                meshColor.a = 0.4980392f;
+                                meshMaterials[n].SetColor(colorPropertyName, meshColor);
                             }
                         }
                     }
@@ -839,33 +839,33 @@ public partial class CharCtr : MonoBehaviour
     public void InvisiableSkinnedMesh()
     {
         this.m_IsInvisiableShader = true;
-        SkinnedMeshRenderer[] componentsInChildren = base.gameObject.GetComponentsInChildren<SkinnedMeshRenderer>();
-        for (int i = 0; i < componentsInChildren.Length; i++)
+        SkinnedMeshRenderer[] skinnedRenderers = base.gameObject.GetComponentsInChildren<SkinnedMeshRenderer>();
+        for (int i = 0; i < skinnedRenderers.Length; i++)
         {
-            if (componentsInChildren[i].enabled)
+            if (skinnedRenderers[i].enabled)
             {
-                componentsInChildren[i].enabled = false;
-                CharMaterialType charMaterialType = new CharMaterialType();
-                charMaterialType.type = "SkinnedMeshRenderer";
-                charMaterialType.obj = componentsInChildren[i].gameObject;
-                if (!this.m_InvisiableMaterials.Contains(charMaterialType))
+                skinnedRenderers[i].enabled = false;
+                CharMaterialType hiddenSkinnedEntry = new CharMaterialType();
+                hiddenSkinnedEntry.type = "SkinnedMeshRenderer";
+                hiddenSkinnedEntry.obj = skinnedRenderers[i].gameObject;
+                if (!this.m_InvisiableMaterials.Contains(hiddenSkinnedEntry))
                 {
-                    this.m_InvisiableMaterials.Add(charMaterialType);
+                    this.m_InvisiableMaterials.Add(hiddenSkinnedEntry);
                 }
             }
         }
-        MeshRenderer[] componentsInChildren2 = base.gameObject.GetComponentsInChildren<MeshRenderer>();
-        for (int j = 0; j < componentsInChildren2.Length; j++)
+        MeshRenderer[] meshRenderers = base.gameObject.GetComponentsInChildren<MeshRenderer>();
+        for (int j = 0; j < meshRenderers.Length; j++)
         {
-            if (componentsInChildren2[j].enabled)
+            if (meshRenderers[j].enabled)
             {
-                componentsInChildren2[j].enabled = false;
-                CharMaterialType charMaterialType2 = new CharMaterialType();
-                charMaterialType2.type = "MeshRenderer";
-                charMaterialType2.obj = componentsInChildren2[j].gameObject;
-                if (!this.m_InvisiableMaterials.Contains(charMaterialType2))
+                meshRenderers[j].enabled = false;
+                CharMaterialType hiddenMeshEntry = new CharMaterialType();
+                hiddenMeshEntry.type = "MeshRenderer";
+                hiddenMeshEntry.obj = meshRenderers[j].gameObject;
+                if (!this.m_InvisiableMaterials.Contains(hiddenMeshEntry))
                 {
-                    this.m_InvisiableMaterials.Add(charMaterialType2);
+                    this.m_InvisiableMaterials.Add(hiddenMeshEntry);
                 }
             }
         }
@@ -879,7 +879,7 @@ public partial class CharCtr : MonoBehaviour
         }
         // Entries whose object was destroyed are dropped before re-enabling, since Unity treats a
         // destroyed object as null.
-        this.m_InvisiableMaterials.RemoveAll((CharMaterialType c) => c.obj == null);
+        this.m_InvisiableMaterials.RemoveAll((CharMaterialType entry) => entry.obj == null);
         for (int i = 0; i < this.m_InvisiableMaterials.Count; i++)
         {
             CharMaterialType charMaterialType = this.m_InvisiableMaterials[i];
@@ -913,20 +913,20 @@ public partial class CharCtr : MonoBehaviour
     /// </summary>
     public void ForceMoveTimeUpdate()
     {
-        float num = Time.deltaTime;
-        num /= this.GetTimeScale();
+        float scaledDeltaTime = Time.deltaTime;
+        scaledDeltaTime /= this.GetTimeScale();
         float moveXTime = this.m_CharStatesParams.MoveState.MoveXTime;
         float moveYTime = this.m_CharStatesParams.MoveState.MoveYTime;
-        this.m_CharStatesParams.MoveState.MoveXTime -= num;
+        this.m_CharStatesParams.MoveState.MoveXTime -= scaledDeltaTime;
         this.m_CharStatesParams.MoveState.MoveXTime = Mathf.Max(0f, this.m_CharStatesParams.MoveState.MoveXTime);
-        this.m_CharStatesParams.MoveState.MoveYTime -= num;
+        this.m_CharStatesParams.MoveState.MoveYTime -= scaledDeltaTime;
         this.m_CharStatesParams.MoveState.MoveYTime = Mathf.Max(0f, this.m_CharStatesParams.MoveState.MoveYTime);
         if (moveXTime > 0f && this.m_CharStatesParams.MoveState.MoveXTime == 0f)
         {
             // The leftover time before the frame's decrement is added as a position offset. For
             // example, vx 4 with 0.01 left moves the character 0.04 before x velocity is zeroed.
-            float larr = this.body.velocity.x * moveXTime;
-            base.gameObject.transform.position = new Vector3(base.gameObject.transform.position.x + larr, base.gameObject.transform.position.y, base.gameObject.transform.position.z);
+            float leftoverOffsetX = this.body.velocity.x * moveXTime;
+            base.gameObject.transform.position = new Vector3(base.gameObject.transform.position.x + leftoverOffsetX, base.gameObject.transform.position.y, base.gameObject.transform.position.z);
             this.body.velocity = new Vector3(0f, this.body.velocity.y, this.body.velocity.z);
             // Gravity comes back only when no move state remains and the character is in a skill.
             if (!this.m_CharStatesParams.MoveState.HaveMoveState() && this.m_CharStatesParams.m_InSkill)
