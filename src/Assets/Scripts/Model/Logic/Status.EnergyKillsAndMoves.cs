@@ -16,12 +16,12 @@ namespace Assets.Scripts.Model.Logic
         /// </summary>
         public static void GetStatusAddTime(GameObject Launcher, int skillId = 0)
         {
-            CharInstanceModel component = Launcher.GetComponent<CharInstanceModel>();
-            if (component == null)
+            CharInstanceModel launcherModel = Launcher.GetComponent<CharInstanceModel>();
+            if (launcherModel == null)
             {
                 return;
             }
-            if (component.IsHaveCurrentStatus(StatusFuncType.AddStatusTime))
+            if (launcherModel.IsHaveCurrentStatus(StatusFuncType.AddStatusTime))
             {
                 // Maps "FuncType_StatusID" to "percent_value". Both parts are joined with '_' and
                 // split again later, so neither part may contain an underscore.
@@ -29,19 +29,19 @@ namespace Assets.Scripts.Model.Logic
                 List<EStatusFuncEvent> funcEventList = GetCurrentStatusFuncEventList(StatusFuncType.AddStatusTime, Launcher);
                 for (int i = 0; i < funcEventList.Count; i++)
                 {
-                    EStatusFuncEvent event2 = funcEventList[i];
-                    if (IsExecuteEvent(event2, Launcher) && !string.IsNullOrEmpty(event2.Paramet1))
+                    EStatusFuncEvent funcEvent = funcEventList[i];
+                    if (IsExecuteEvent(funcEvent, Launcher) && !string.IsNullOrEmpty(funcEvent.Paramet1))
                     {
                         // Enum.Parse throws if Paramet1 is not a StatusFuncType name. Empty
                         // Paramet1 is filtered out just above.
-                        StatusFuncType funcType = (StatusFuncType)Enum.Parse(typeof(StatusFuncType), event2.Paramet1);
-                        float addValue = Utility.ToFloat(event2.Paramet2);
+                        StatusFuncType funcType = (StatusFuncType)Enum.Parse(typeof(StatusFuncType), funcEvent.Paramet1);
+                        float addValue = Utility.ToFloat(funcEvent.Paramet2);
                         float addPercent = 0f;
                         // Paramet3 and Paramet4 are optional. If either fails to parse, it stays
                         // 0, so a missing status ID means "any status with this function type".
-                        Utility.TryToFloat(event2.Paramet3, out addPercent);
+                        Utility.TryToFloat(funcEvent.Paramet3, out addPercent);
                         int statusID = 0;
-                        Utility.TryToInt(event2.Paramet4, out statusID);
+                        Utility.TryToInt(funcEvent.Paramet4, out statusID);
                         string key = funcType + "_" + statusID;
                         if (addTimeList.ContainsKey(key))
                         {
@@ -72,7 +72,7 @@ namespace Assets.Scripts.Model.Logic
                     // to the first matching status in the character's list.
                     if (statusID > 0)
                     {
-                        CharStatusRes res = GetStatus(component.gameObject, statusID);
+                        CharStatusRes res = GetStatus(launcherModel.gameObject, statusID);
                         // m_IsGetAddTime stops the same status from being lengthened twice.
                         if ((res != null) && !res.m_IsGetAddTime && IsHaveCurStatusFunc(funcType, res))
                         {
@@ -90,9 +90,9 @@ namespace Assets.Scripts.Model.Logic
                     }
                     else
                     {
-                        for (int i = 0; i < component.m_CharStatusResList.Count; i++)
+                        for (int i = 0; i < launcherModel.m_CharStatusResList.Count; i++)
                         {
-                            CharStatusRes res = component.m_CharStatusResList[i];
+                            CharStatusRes res = launcherModel.m_CharStatusResList[i];
                             if (!res.m_IsGetAddTime && IsHaveCurStatusFunc(funcType, res))
                             {
                                 string[] values = pair.Value.Split(new char[] { '_' });
@@ -172,28 +172,28 @@ namespace Assets.Scripts.Model.Logic
         public static void TriggerCastStatusChangeTime(int statusID, GameObject Recevier)
         {
             GameObject currentPlayer = LPlayerStatus.GetCurrentPlayer();
-            CharInstanceModel component = currentPlayer.GetComponent<CharInstanceModel>();
-            if (component == null)
+            CharInstanceModel playerModel = currentPlayer.GetComponent<CharInstanceModel>();
+            if (playerModel == null)
             {
                 return;
             }
-            if (component.IsHaveCurrentStatus(StatusFuncType.CastStatusChangeTime))
+            if (playerModel.IsHaveCurrentStatus(StatusFuncType.CastStatusChangeTime))
             {
                 List<EStatusFuncEvent> funcEventList = GetCurrentStatusFuncEventList(StatusFuncType.CastStatusChangeTime, currentPlayer);
                 for (int i = 0; i < funcEventList.Count; i++)
                 {
-                    EStatusFuncEvent event2 = funcEventList[i];
-                    if (IsExecuteEvent(event2, currentPlayer))
+                    EStatusFuncEvent funcEvent = funcEventList[i];
+                    if (IsExecuteEvent(funcEvent, currentPlayer))
                     {
-                        float num = Utility.ToFloat(event2.Paramet1);
+                        float addTime = Utility.ToFloat(funcEvent.Paramet1);
                         // Non-positive values are ignored, so this can only lengthen a status,
                         // never shorten it.
-                        if (num > 0f)
+                        if (addTime > 0f)
                         {
-                            CharStatusRes res2 = Recevier.GetComponent<CharInstanceModel>().m_CharStatusResList.FirstOrDefault<CharStatusRes>(s => s.MoldeID == statusID);
-                            if (res2 != null)
+                            CharStatusRes targetStatus = Recevier.GetComponent<CharInstanceModel>().m_CharStatusResList.FirstOrDefault<CharStatusRes>(s => s.MoldeID == statusID);
+                            if (targetStatus != null)
                             {
-                                res2.m_CurLastTime += num;
+                                targetStatus.m_CurLastTime += addTime;
                                 return;
                             }
                         }
@@ -210,56 +210,56 @@ namespace Assets.Scripts.Model.Logic
         /// </summary>
         public static bool TriggerEnergyTransform(GameObject Launcher)
         {
-            CharInstanceModel component = Launcher.GetComponent<CharInstanceModel>();
-            if (component == null)
+            CharInstanceModel launcherModel = Launcher.GetComponent<CharInstanceModel>();
+            if (launcherModel == null)
             {
                 return false;
             }
-            if (component.IsHaveCurrentStatus(StatusFuncType.EnergyTransform))
+            if (launcherModel.IsHaveCurrentStatus(StatusFuncType.EnergyTransform))
             {
                 List<EStatusFuncEvent> funcEventList = GetCurrentStatusFuncEventList(StatusFuncType.EnergyTransform, Launcher);
-                for (int num = 0; num < funcEventList.Count; num++)
+                for (int i = 0; i < funcEventList.Count; i++)
                 {
-                    EStatusFuncEvent func = funcEventList[num];
+                    EStatusFuncEvent func = funcEventList[i];
                     int skillID = Utility.ToInt(func.Paramet1);
                     CharStatusRes res = GetCurrentCharStatusInfo(func, Launcher);
                     if (IsExecuteEvent(res))
                     {
                         float time = Utility.ToFloat(func.Paramet2);
-                        float num3 = Utility.ToFloat(func.Paramet3);
-                        float num4 = Utility.ToFloat(func.Paramet4);
-                        float num5 = Utility.ToFloat(func.Paramet5);
-                        float num6 = Utility.ToFloat(func.Paramet6);
-                        float num7 = Utility.ToFloat(func.Paramet7);
-                        float num8 = Utility.ToFloat(func.Paramet8);
-                        float num9 = Utility.ToFloat(func.Paramet9);
-                        float num10 = Utility.ToFloat(func.Paramet10);
-                        float num11 = Utility.ToFloat(func.Paramet11);
-                        float num12 = Utility.ToFloat(func.Paramet12);
-                        float num13 = Utility.ToFloat(func.Paramet13);
-                        float num14 = Utility.ToFloat(func.Paramet14);
-                        float num15 = Utility.ToFloat(func.Paramet15);
-                        bool flag = false;
+                        float attackFactor = Utility.ToFloat(func.Paramet3);
+                        float defendFactor = Utility.ToFloat(func.Paramet4);
+                        float criticalStrikeFactor = Utility.ToFloat(func.Paramet5);
+                        float criticalFactor = Utility.ToFloat(func.Paramet6);
+                        float toleranceFactor = Utility.ToFloat(func.Paramet7);
+                        float sunderFactor = Utility.ToFloat(func.Paramet8);
+                        float penetrateFactor = Utility.ToFloat(func.Paramet9);
+                        float swordDamageAddFactor = Utility.ToFloat(func.Paramet10);
+                        float blowDamageAddFactor = Utility.ToFloat(func.Paramet11);
+                        float energyDamageAddFactor = Utility.ToFloat(func.Paramet12);
+                        float swordDamageDerateFactor = Utility.ToFloat(func.Paramet13);
+                        float blowDamageDerateFactor = Utility.ToFloat(func.Paramet14);
+                        float energyDamageDerateFactor = Utility.ToFloat(func.Paramet15);
+                        bool useCurrentMP = false;
                         // Paramet17 is optional and defaults to false, which means the skill's
                         // configured EnergyValue is used instead of MP.
                         if (!string.IsNullOrEmpty(func.Paramet17))
                         {
-                            flag = Utility.ToBool(func.Paramet17);
+                            useCurrentMP = Utility.ToBool(func.Paramet17);
                         }
                         ESkills entity = LBase.Get<ESkills>(skillID);
                         float energyValue = 0f;
-                        if (flag)
+                        if (useCurrentMP)
                         {
-                            if (component.skillInfoList.ContainsKey(skillID))
+                            if (launcherModel.skillInfoList.ContainsKey(skillID))
                             {
                                 // Energy is counted in hundreds. Example: CurMP 150 plus 50 stored
                                 // for the skill gives an energyValue of 2.0, which every factor
                                 // below is multiplied by.
-                                energyValue = ((float)(component.RoleStatus.CurMP + component.skillInfoList[skillID])) / 100f;
+                                energyValue = ((float)(launcherModel.RoleStatus.CurMP + launcherModel.skillInfoList[skillID])) / 100f;
                             }
                             else
                             {
-                                energyValue = ((float)component.RoleStatus.CurMP) / 100f;
+                                energyValue = ((float)launcherModel.RoleStatus.CurMP) / 100f;
                             }
                         }
                         else
@@ -269,11 +269,11 @@ namespace Assets.Scripts.Model.Logic
                         // One transform record is kept per skill ID and reused on later triggers.
                         // A new record gets a GUID that the status refers to through
                         // m_TransformID.
-                        CharStatusEventTransformRes energyTransformInfo = component.GetEnergyTransformInfo(skillID);
+                        CharStatusEventTransformRes energyTransformInfo = launcherModel.GetEnergyTransformInfo(skillID);
                         if (energyTransformInfo == null)
                         {
                             energyTransformInfo = new CharStatusEventTransformRes();
-                            component.m_CharEnergyTransformList.Add(energyTransformInfo);
+                            launcherModel.m_CharEnergyTransformList.Add(energyTransformInfo);
                             energyTransformInfo.ID = Guid.NewGuid().ToString();
                             energyTransformInfo.m_SkillID = skillID;
                             energyTransformInfo.m_AddBufferSkill = func.Paramet16;
@@ -281,45 +281,45 @@ namespace Assets.Scripts.Model.Logic
                         // Bonuses are only recomputed when nothing has been transformed yet, or
                         // when the stored amount is above the current positive MP. Otherwise the
                         // existing bonuses and duration stay as they are.
-                        if ((energyTransformInfo.m_transformMP == 0f) || ((component.RoleStatus.CurMP > 0.0) && (energyTransformInfo.m_transformMP > ((float)component.RoleStatus.CurMP))))
+                        if ((energyTransformInfo.m_transformMP == 0f) || ((launcherModel.RoleStatus.CurMP > 0.0) && (energyTransformInfo.m_transformMP > ((float)launcherModel.RoleStatus.CurMP))))
                         {
-                            if (flag)
+                            if (useCurrentMP)
                             {
-                                if (component.skillInfoList.ContainsKey(skillID))
+                                if (launcherModel.skillInfoList.ContainsKey(skillID))
                                 {
-                                    energyTransformInfo.m_transformMP = (float)(component.RoleStatus.CurMP + component.skillInfoList[skillID]);
+                                    energyTransformInfo.m_transformMP = (float)(launcherModel.RoleStatus.CurMP + launcherModel.skillInfoList[skillID]);
                                     // MP is only zeroed when the skill has its own energy cost and
                                     // some energy was stored for it. Otherwise CurMP stays as it
                                     // is.
-                                    if ((entity.EnergyValue > 0) && (component.skillInfoList[skillID] > 0f))
+                                    if ((entity.EnergyValue > 0) && (launcherModel.skillInfoList[skillID] > 0f))
                                     {
-                                        component.RoleStatus.CurMP = 0.0;
+                                        launcherModel.RoleStatus.CurMP = 0.0;
                                     }
                                 }
                                 else
                                 {
-                                    energyTransformInfo.m_transformMP = (float)component.RoleStatus.CurMP;
+                                    energyTransformInfo.m_transformMP = (float)launcherModel.RoleStatus.CurMP;
                                 }
-                                if (component.skillInfoList.ContainsKey(skillID))
+                                if (launcherModel.skillInfoList.ContainsKey(skillID))
                                 {
                                     // The transformed amount and the stored amount are both
                                     // truncated to int here.
-                                    TriggerMoreEnergyConsume(component.gameObject, (int)energyTransformInfo.m_transformMP, true, (int)component.skillInfoList[skillID]);
+                                    TriggerMoreEnergyConsume(launcherModel.gameObject, (int)energyTransformInfo.m_transformMP, true, (int)launcherModel.skillInfoList[skillID]);
                                 }
                             }
-                            energyTransformInfo.m_AttackTransformAdd = num3 * energyValue;
-                            energyTransformInfo.m_DefendTransformAdd = num4 * energyValue;
-                            energyTransformInfo.m_CriticalStrikeTransformAdd = num5 * energyValue;
-                            energyTransformInfo.m_CriticalTransformAdd = num6 * energyValue;
-                            energyTransformInfo.m_ToleranceTransformAdd = num7 * energyValue;
-                            energyTransformInfo.m_SunderTransformAdd = num8 * energyValue;
-                            energyTransformInfo.m_PenetrateTransformAdd = num9 * energyValue;
-                            energyTransformInfo.m_SwordDamageAddTransformAdd = num10 * energyValue;
-                            energyTransformInfo.m_BlowDamageAddTransformAdd = num11 * energyValue;
-                            energyTransformInfo.m_EnergyDamageAddTransformAdd = num12 * energyValue;
-                            energyTransformInfo.m_SwordDamageDerateTransformAdd = num13 * energyValue;
-                            energyTransformInfo.m_BlowDamageDerateTransformAdd = num14 * energyValue;
-                            energyTransformInfo.m_EnergyDamageDerateTransformAdd = num15 * energyValue;
+                            energyTransformInfo.m_AttackTransformAdd = attackFactor * energyValue;
+                            energyTransformInfo.m_DefendTransformAdd = defendFactor * energyValue;
+                            energyTransformInfo.m_CriticalStrikeTransformAdd = criticalStrikeFactor * energyValue;
+                            energyTransformInfo.m_CriticalTransformAdd = criticalFactor * energyValue;
+                            energyTransformInfo.m_ToleranceTransformAdd = toleranceFactor * energyValue;
+                            energyTransformInfo.m_SunderTransformAdd = sunderFactor * energyValue;
+                            energyTransformInfo.m_PenetrateTransformAdd = penetrateFactor * energyValue;
+                            energyTransformInfo.m_SwordDamageAddTransformAdd = swordDamageAddFactor * energyValue;
+                            energyTransformInfo.m_BlowDamageAddTransformAdd = blowDamageAddFactor * energyValue;
+                            energyTransformInfo.m_EnergyDamageAddTransformAdd = energyDamageAddFactor * energyValue;
+                            energyTransformInfo.m_SwordDamageDerateTransformAdd = swordDamageDerateFactor * energyValue;
+                            energyTransformInfo.m_BlowDamageDerateTransformAdd = blowDamageDerateFactor * energyValue;
+                            energyTransformInfo.m_EnergyDamageDerateTransformAdd = energyDamageDerateFactor * energyValue;
                             // m_HpChangePer stores the same energy multiplier used for the stat
                             // bonuses.
                             energyTransformInfo.m_HpChangePer = energyValue;
@@ -344,26 +344,26 @@ namespace Assets.Scripts.Model.Logic
         /// </summary>
         public static bool TriggerEnergyConservation(GameObject Launcher, int skillID, bool isCheck)
         {
-            CharInstanceModel component = Launcher.GetComponent<CharInstanceModel>();
-            if (component == null)
+            CharInstanceModel launcherModel = Launcher.GetComponent<CharInstanceModel>();
+            if (launcherModel == null)
             {
                 return false;
             }
-            if (component.IsHaveCurrentStatus(StatusFuncType.EnergyConservation))
+            if (launcherModel.IsHaveCurrentStatus(StatusFuncType.EnergyConservation))
             {
                 List<EStatusFuncEvent> funcEventList = GetCurrentStatusFuncEventList(StatusFuncType.EnergyConservation, Launcher);
                 for (int i = 0; i < funcEventList.Count; i++)
                 {
-                    EStatusFuncEvent event2 = funcEventList[i];
-                    if (IsExecuteEvent(event2, Launcher))
+                    EStatusFuncEvent funcEvent = funcEventList[i];
+                    if (IsExecuteEvent(funcEvent, Launcher))
                     {
-                        string paramet = event2.Paramet1;
+                        string coveredSkillIDs = funcEvent.Paramet1;
                         // An empty Paramet1 means the status covers every skill.
-                        if (string.IsNullOrEmpty(paramet))
+                        if (string.IsNullOrEmpty(coveredSkillIDs))
                         {
                             if (!isCheck)
                             {
-                                CharStatusRes res = GetCurrentCharStatusInfo(event2, Launcher);
+                                CharStatusRes res = GetCurrentCharStatusInfo(funcEvent, Launcher);
                                 if (res != null)
                                 {
                                     res.m_CurLastCount--;
@@ -373,11 +373,11 @@ namespace Assets.Scripts.Model.Logic
                         }
                         // This is a substring test on the raw parameter text. Skill 12 also
                         // matches a list that contains 123.
-                        if (paramet.Contains(skillID.ToString()))
+                        if (coveredSkillIDs.Contains(skillID.ToString()))
                         {
                             if (!isCheck)
                             {
-                                CharStatusRes res = GetCurrentCharStatusInfo(event2, Launcher);
+                                CharStatusRes res = GetCurrentCharStatusInfo(funcEvent, Launcher);
                                 if (res != null)
                                 {
                                     res.m_CurLastCount--;
@@ -398,44 +398,44 @@ namespace Assets.Scripts.Model.Logic
         /// </summary>
         public static int TriggerHPTransformDamage(GameObject Launcher, int currentDamage)
         {
-            CharInstanceModel component = Launcher.GetComponent<CharInstanceModel>();
-            if (component == null)
+            CharInstanceModel launcherModel = Launcher.GetComponent<CharInstanceModel>();
+            if (launcherModel == null)
             {
                 return currentDamage;
             }
-            if (component.IsHaveCurrentStatus(StatusFuncType.SelfMoreHPTransformDamage))
+            if (launcherModel.IsHaveCurrentStatus(StatusFuncType.SelfMoreHPTransformDamage))
             {
                 List<EStatusFuncEvent> funcEventList = GetCurrentStatusFuncEventList(StatusFuncType.SelfMoreHPTransformDamage, Launcher);
-                float num = 0f;
-                float num2 = 0f;
+                float hpThreshold = 0f;
+                float damageScale = 0f;
                 for (int i = 0; i < funcEventList.Count; i++)
                 {
-                    EStatusFuncEvent event2 = funcEventList[i];
-                    if (IsExecuteEvent(event2, Launcher))
+                    EStatusFuncEvent funcEvent = funcEventList[i];
+                    if (IsExecuteEvent(funcEvent, Launcher))
                     {
-                        float num3 = Utility.ToFloat(event2.Paramet1);
-                        float num4 = Utility.ToFloat(event2.Paramet2);
-                        // num == 0 only means "nothing picked yet". An event whose threshold is 0
+                        float eventThreshold = Utility.ToFloat(funcEvent.Paramet1);
+                        float eventScale = Utility.ToFloat(funcEvent.Paramet2);
+                        // hpThreshold == 0 only means "nothing picked yet". An event whose threshold is 0
                         // never takes the place of a chosen one, and it cannot start the choice
                         // either, because 0 also fails the > 0 check below.
-                        if ((num == 0f) || (num > num3))
+                        if ((hpThreshold == 0f) || (hpThreshold > eventThreshold))
                         {
-                            num = num3;
-                            num2 = num4;
+                            hpThreshold = eventThreshold;
+                            damageScale = eventScale;
                         }
                     }
                 }
-                if (num > 0f)
+                if (hpThreshold > 0f)
                 {
                     // LifeLimit is the divisor. With a zero limit the float division gives
                     // infinity or NaN instead of throwing.
-                    float num5 = ((float)component.RoleStatus.CurHP) / ((float)component.RoleStatus.FightAttribute.LifeLimit);
-                    if (num5 > num)
+                    float hpFraction = ((float)launcherModel.RoleStatus.CurHP) / ((float)launcherModel.RoleStatus.FightAttribute.LifeLimit);
+                    if (hpFraction > hpThreshold)
                     {
                         // Example: HP at 0.9, threshold 0.5 and scale 1 give 0.4, so 100 damage
                         // becomes 140. The added part is truncated toward zero.
-                        float num6 = (num5 - num) * num2;
-                        currentDamage += (int)(currentDamage * num6);
+                        float bonusFactor = (hpFraction - hpThreshold) * damageScale;
+                        currentDamage += (int)(currentDamage * bonusFactor);
                     }
                 }
             }
@@ -448,43 +448,43 @@ namespace Assets.Scripts.Model.Logic
         /// </summary>
         public static int TriggerTargetLowerHPIncreaseDamage(GameObject Launcher, GameObject Recevier, int currentDamage)
         {
-            CharInstanceModel component = Launcher.GetComponent<CharInstanceModel>();
-            if (component == null)
+            CharInstanceModel launcherModel = Launcher.GetComponent<CharInstanceModel>();
+            if (launcherModel == null)
             {
                 return currentDamage;
             }
-            CharInstanceModel model2 = Recevier.GetComponent<CharInstanceModel>();
-            if (model2 == null)
+            CharInstanceModel receiverModel = Recevier.GetComponent<CharInstanceModel>();
+            if (receiverModel == null)
             {
                 return currentDamage;
             }
-            if (component.IsHaveCurrentStatus(StatusFuncType.TargetLowerHPIncreaseDamage))
+            if (launcherModel.IsHaveCurrentStatus(StatusFuncType.TargetLowerHPIncreaseDamage))
             {
-                float num = ((float)model2.RoleStatus.CurHP) / ((float)model2.RoleStatus.FightAttribute.LifeLimit);
+                float targetHPFraction = ((float)receiverModel.RoleStatus.CurHP) / ((float)receiverModel.RoleStatus.FightAttribute.LifeLimit);
                 List<EStatusFuncEvent> funcEventList = GetCurrentStatusFuncEventList(StatusFuncType.TargetLowerHPIncreaseDamage, Launcher);
                 if (funcEventList.Count > 0)
                 {
                     for (int i = 0; i < funcEventList.Count; i++)
                     {
-                        EStatusFuncEvent event2 = funcEventList[i];
-                        if (IsExecuteEvent(event2, Launcher))
+                        EStatusFuncEvent funcEvent = funcEventList[i];
+                        if (IsExecuteEvent(funcEvent, Launcher))
                         {
-                            float num2 = Utility.ToFloat(event2.Paramet1);
-                            float a = Utility.ToFloat(event2.Paramet2);
-                            a *= 100f;
-                            if (num < num2)
+                            float hpThreshold = Utility.ToFloat(funcEvent.Paramet1);
+                            float damageFactor = Utility.ToFloat(funcEvent.Paramet2);
+                            damageFactor *= 100f;
+                            if (targetHPFraction < hpThreshold)
                             {
                                 // Example: 200 damage against 1000 maximum HP with Paramet2 0.01
                                 // gives a factor of 0.2 * 1. The factor is capped at threshold *
                                 // factor, so a threshold of 0.3 caps it at 0.3.
-                                float num4 = Mathf.Abs(currentDamage) / ((float)model2.RoleStatus.FightAttribute.LifeLimit);
-                                num4 *= a;
-                                float num5 = num2 * a;
-                                if (num4 > num5)
+                                float bonusFactor = Mathf.Abs(currentDamage) / ((float)receiverModel.RoleStatus.FightAttribute.LifeLimit);
+                                bonusFactor *= damageFactor;
+                                float maxBonusFactor = hpThreshold * damageFactor;
+                                if (bonusFactor > maxBonusFactor)
                                 {
-                                    num4 = num5;
+                                    bonusFactor = maxBonusFactor;
                                 }
-                                currentDamage += (int)(currentDamage * num4);
+                                currentDamage += (int)(currentDamage * bonusFactor);
                                 // The event list for this function type is cleared after one
                                 // boost, so the bonus is spent. Later events in the current loop
                                 // still use the list that was already fetched.
@@ -504,54 +504,54 @@ namespace Assets.Scripts.Model.Logic
         /// </summary>
         public static void TriggerInjuredCountToDefend(GameObject Launcher, AttackDistanceType type)
         {
-            CharInstanceModel component = Launcher.GetComponent<CharInstanceModel>();
-            if (component == null)
+            CharInstanceModel launcherModel = Launcher.GetComponent<CharInstanceModel>();
+            if (launcherModel == null)
             {
                 return;
             }
-            if (component.IsHaveCurrentStatus(StatusFuncType.InjuredCount))
+            if (launcherModel.IsHaveCurrentStatus(StatusFuncType.InjuredCount))
             {
                 List<EStatusFuncEvent> funcEventList = GetCurrentStatusFuncEventList(StatusFuncType.InjuredCount, Launcher);
                 for (int index = 0; index < funcEventList.Count; index++)
                 {
-                    EStatusFuncEvent event2 = funcEventList[index];
-                    int num = Utility.ToInt(event2.Paramet1);
-                    string strA = event2.Paramet4;
-                    int num2 = 0;
+                    EStatusFuncEvent funcEvent = funcEventList[index];
+                    int requiredCount = Utility.ToInt(funcEvent.Paramet1);
+                    string distanceTypeName = funcEvent.Paramet4;
+                    int injuredCount = 0;
                     CharStatesParams charStateParams = Launcher.GetComponent<CharCtr>().GetCharStateParams();
                     // An empty Paramet4 counts hits from every distance together. Otherwise only
                     // hits of the incoming type are counted, and only if the type name matches
                     // Paramet4 exactly.
-                    if (string.IsNullOrEmpty(strA))
+                    if (string.IsNullOrEmpty(distanceTypeName))
                     {
-                        num2 = (((charStateParams.m_NormalDisInjuredCount + charStateParams.m_NearDisInjuredCount) + charStateParams.m_FarDisInjuredCount) + charStateParams.m_SpecialDisInjuredCount);
+                        injuredCount = (((charStateParams.m_NormalDisInjuredCount + charStateParams.m_NearDisInjuredCount) + charStateParams.m_FarDisInjuredCount) + charStateParams.m_SpecialDisInjuredCount);
                     }
-                    else if (strA == type.ToString())
+                    else if (distanceTypeName == type.ToString())
                     {
                         switch (type)
                         {
                             case AttackDistanceType.Normal:
-                                num2 = charStateParams.m_NormalDisInjuredCount;
+                                injuredCount = charStateParams.m_NormalDisInjuredCount;
                                 break;
 
                             case AttackDistanceType.Far:
-                                num2 = charStateParams.m_FarDisInjuredCount;
+                                injuredCount = charStateParams.m_FarDisInjuredCount;
                                 break;
 
                             case AttackDistanceType.Near:
-                                num2 = charStateParams.m_NearDisInjuredCount;
+                                injuredCount = charStateParams.m_NearDisInjuredCount;
                                 break;
 
                             case AttackDistanceType.Special:
-                                num2 = charStateParams.m_SpecialDisInjuredCount;
+                                injuredCount = charStateParams.m_SpecialDisInjuredCount;
                                 break;
                         }
                     }
                     // IsExecuteEvent is checked last, so it only runs once the hit count has
                     // qualified. A threshold of 0 or less still needs at least one recorded hit.
-                    if ((num2 > 0) && (num2 >= num) && IsExecuteEvent(event2, Launcher))
+                    if ((injuredCount > 0) && (injuredCount >= requiredCount) && IsExecuteEvent(funcEvent, Launcher))
                     {
-                        if (string.IsNullOrEmpty(strA))
+                        if (string.IsNullOrEmpty(distanceTypeName))
                         {
                             charStateParams.m_NormalDisInjuredCount = 0;
                             charStateParams.m_FarDisInjuredCount = 0;
@@ -579,26 +579,26 @@ namespace Assets.Scripts.Model.Logic
                                     break;
                             }
                         }
-                        if (!string.IsNullOrEmpty(event2.Paramet2))
+                        if (!string.IsNullOrEmpty(funcEvent.Paramet2))
                         {
                             // Paramet2 is passed to the skill executor as text. The numeric
                             // arguments are passed as they stand.
-                            LCharSkillExecutor.Executor(Launcher.GetComponent<CharActionCallBacks>(), Launcher.GetComponent<CharCtr>().m_RoleName, event2.Paramet2, 0, 1, Launcher.GetComponent<CharCtr>().OtherWeaponID);
+                            LCharSkillExecutor.Executor(Launcher.GetComponent<CharActionCallBacks>(), Launcher.GetComponent<CharCtr>().m_RoleName, funcEvent.Paramet2, 0, 1, Launcher.GetComponent<CharCtr>().OtherWeaponID);
                         }
-                        if (string.IsNullOrEmpty(event2.Paramet3))
+                        if (string.IsNullOrEmpty(funcEvent.Paramet3))
                         {
                             // Without a defend skill in Paramet3, the method stops scanning events
                             // after the reset and action, the same way the return below does.
                             break;
                         }
-                        int skillId = Utility.ToInt(event2.Paramet3);
+                        int skillId = Utility.ToInt(funcEvent.Paramet3);
                         // A defend skill only starts when none is already active, the skill is not
                         // silenced, and SkillBreak accepts it. Its clip name is then recorded as
                         // the current defend skill.
                         if (((skillId > 0) && string.IsNullOrEmpty(Launcher.GetComponent<CharCtr>().GetCharStateParams().m_CurrentDefendSkill)) && (!IsSilenceSkill(Launcher, skillId, false) && Launcher.GetComponent<CharSkillCtr>().SkillBreak(skillId, Launcher.GetComponent<CharCtr>().GetCharStateParams().IsCharForword, 0f, false, false, false, 0, false, false)))
                         {
-                            ESkills skills = LBase.Get<ESkills>(skillId);
-                            Launcher.GetComponent<CharCtr>().GetCharStateParams().m_CurrentDefendSkill = skills.ClipName;
+                            ESkills defendSkill = LBase.Get<ESkills>(skillId);
+                            Launcher.GetComponent<CharCtr>().GetCharStateParams().m_CurrentDefendSkill = defendSkill.ClipName;
                         }
                         return;
                     }
@@ -613,51 +613,51 @@ namespace Assets.Scripts.Model.Logic
         /// </summary>
         public static int ReplaceSkill(GameObject Launcher, int skillID, bool isCombo, bool IsTrigger)
         {
-            CharInstanceModel component = Launcher.GetComponent<CharInstanceModel>();
-            if (component == null)
+            CharInstanceModel launcherModel = Launcher.GetComponent<CharInstanceModel>();
+            if (launcherModel == null)
             {
                 return 0;
             }
-            bool flag = false;
-            int num = skillID;
-            if (component.IsHaveCurrentStatus(StatusFuncType.ReplaceSkill))
+            bool isReplaced = false;
+            int resultSkillID = skillID;
+            if (launcherModel.IsHaveCurrentStatus(StatusFuncType.ReplaceSkill))
             {
                 List<EStatusFuncEvent> funcEventList = GetCurrentStatusFuncEventList(StatusFuncType.ReplaceSkill, Launcher);
                 for (int index = 0; index < funcEventList.Count; index++)
                 {
-                    EStatusFuncEvent event2 = funcEventList[index];
-                    string[] strArray = new string[0];
-                    if (!string.IsNullOrEmpty(event2.Paramet1))
+                    EStatusFuncEvent funcEvent = funcEventList[index];
+                    string[] preSkillIDs = new string[0];
+                    if (!string.IsNullOrEmpty(funcEvent.Paramet1))
                     {
-                        strArray = event2.Paramet1.Split(new char[] { '#' });
+                        preSkillIDs = funcEvent.Paramet1.Split(new char[] { '#' });
                     }
-                    int curSkill = Utility.ToInt(event2.Paramet2);
-                    int num3 = Utility.ToInt(event2.Paramet3);
-                    if (((num3 > 0) && (curSkill > 0)) && (curSkill == skillID))
+                    int curSkill = Utility.ToInt(funcEvent.Paramet2);
+                    int replaceSkillID = Utility.ToInt(funcEvent.Paramet3);
+                    if (((replaceSkillID > 0) && (curSkill > 0)) && (curSkill == skillID))
                     {
-                        IMRoleSkillCast skillCast = component.RoleStatus.SkillCastList.FirstOrDefault<IMRoleSkillCast>(s => s.SkillID == curSkill);
-                        CharStatusRes res = GetCurrentCharStatusInfo(event2, Launcher);
+                        IMRoleSkillCast skillCast = launcherModel.RoleStatus.SkillCastList.FirstOrDefault<IMRoleSkillCast>(s => s.SkillID == curSkill);
+                        CharStatusRes res = GetCurrentCharStatusInfo(funcEvent, Launcher);
                         // If the replacement skill is already running, the replacement ID is
                         // returned without spending any of the status.
-                        if (Launcher.GetComponent<CharSkillCtr>().GetCurrentSkillID(null, false) == num3)
+                        if (Launcher.GetComponent<CharSkillCtr>().GetCurrentSkillID(null, false) == replaceSkillID)
                         {
-                            flag = true;
-                            num = num3;
+                            isReplaced = true;
+                            resultSkillID = replaceSkillID;
                             break;
                         }
                         // Works only inside the trigger window opened by
                         // TriggerReplaceSkillWaitingTime.
                         if (res.m_isTrigger && (res.TriggerValidTime > 0f))
                         {
-                            if (strArray.Length != 0)
+                            if (preSkillIDs.Length != 0)
                             {
-                                for (int i = 0; i < strArray.Length; i++)
+                                for (int i = 0; i < preSkillIDs.Length; i++)
                                 {
-                                    int preSkill = Utility.ToInt(strArray[i]);
-                                    IMRoleSkillCast cast2 = component.RoleStatus.SkillCastList.FirstOrDefault<IMRoleSkillCast>(s => s.SkillID == preSkill);
+                                    int preSkill = Utility.ToInt(preSkillIDs[i]);
+                                    IMRoleSkillCast preSkillCast = launcherModel.RoleStatus.SkillCastList.FirstOrDefault<IMRoleSkillCast>(s => s.SkillID == preSkill);
                                     // A prerequisite counts as met if it was cast at least once or
                                     // has no cast record at all.
-                                    if (((cast2 != null) && (cast2.CastCount > 0)) || (cast2 == null))
+                                    if (((preSkillCast != null) && (preSkillCast.CastCount > 0)) || (preSkillCast == null))
                                     {
                                         // During another skill, the replacement only interrupts
                                         // when IsTrigger is set. When not in a skill, it always
@@ -667,12 +667,12 @@ namespace Assets.Scripts.Model.Logic
                                             // skillCast is read here without a null check, so a
                                             // cast record for curSkill has to exist when this
                                             // point is reached.
-                                            if (Launcher.GetComponent<CharSkillCtr>().SkillBreak(num3, Launcher.GetComponent<CharCtr>().GetCharStateParams().IsCharForword, res.TriggerValidTime, false, false, true, skillCast.CommandID, isCombo, true))
+                                            if (Launcher.GetComponent<CharSkillCtr>().SkillBreak(replaceSkillID, Launcher.GetComponent<CharCtr>().GetCharStateParams().IsCharForword, res.TriggerValidTime, false, false, true, skillCast.CommandID, isCombo, true))
                                             {
-                                                flag = true;
-                                                if (cast2 != null)
+                                                isReplaced = true;
+                                                if (preSkillCast != null)
                                                 {
-                                                    cast2.CastCount = 0;
+                                                    preSkillCast.CastCount = 0;
                                                 }
                                                 ExcuteStatusEvent(ModelType.StatusTrigger, res.MoldeID, Launcher, 0);
                                                 if (res.m_CurLastCount > 0)
@@ -694,16 +694,16 @@ namespace Assets.Scripts.Model.Logic
                                         {
                                             // While busy in another skill, the replacement ID is
                                             // still returned, but nothing is interrupted or spent.
-                                            flag = true;
+                                            isReplaced = true;
                                         }
                                     }
                                 }
                             }
                             else if (IsTrigger)
                             {
-                                if (Launcher.GetComponent<CharSkillCtr>().SkillBreak(num3, Launcher.GetComponent<CharCtr>().GetCharStateParams().IsCharForword, res.TriggerValidTime, false, false, true, skillCast.CommandID, isCombo, false))
+                                if (Launcher.GetComponent<CharSkillCtr>().SkillBreak(replaceSkillID, Launcher.GetComponent<CharCtr>().GetCharStateParams().IsCharForword, res.TriggerValidTime, false, false, true, skillCast.CommandID, isCombo, false))
                                 {
-                                    flag = true;
+                                    isReplaced = true;
                                     ExcuteStatusEvent(ModelType.StatusTrigger, res.MoldeID, Launcher, 0);
                                     if (res.m_CurLastCount > 0)
                                     {
@@ -720,18 +720,18 @@ namespace Assets.Scripts.Model.Logic
                             {
                                 // Without IsTrigger, the replacement ID is returned and the status
                                 // is not spent.
-                                flag = true;
+                                isReplaced = true;
                             }
                         }
-                        if (flag)
+                        if (isReplaced)
                         {
-                            num = num3;
+                            resultSkillID = replaceSkillID;
                             break;
                         }
                     }
                 }
             }
-            return num;
+            return resultSkillID;
         }
 
         /// <summary>
@@ -741,48 +741,48 @@ namespace Assets.Scripts.Model.Logic
         /// </summary>
         public static void TriggerReplaceSkillWaitingTime(GameObject Launcher, string skillName)
         {
-            CharInstanceModel component = Launcher.GetComponent<CharInstanceModel>();
-            if (component == null)
+            CharInstanceModel launcherModel = Launcher.GetComponent<CharInstanceModel>();
+            if (launcherModel == null)
             {
                 return;
             }
-            if (component.IsHaveCurrentStatus(StatusFuncType.ReplaceSkill))
+            if (launcherModel.IsHaveCurrentStatus(StatusFuncType.ReplaceSkill))
             {
-                int num = 0;
+                int playedSkillID = 0;
                 string realRoleName = Launcher.GetComponent<CharCtr>().GetRealRoleName();
                 if (LSkills.AllMotionList(false).ContainsKey(skillName + "_" + realRoleName))
                 {
-                    ESkills item = LSkills.AllMotionList(false)[skillName + "_" + realRoleName];
-                    if (item != null)
+                    ESkills motionSkill = LSkills.AllMotionList(false)[skillName + "_" + realRoleName];
+                    if (motionSkill != null)
                     {
-                        num = item.ID;
+                        playedSkillID = motionSkill.ID;
                     }
                 }
-                if (num == 0)
+                if (playedSkillID == 0)
                 {
                     return;
                 }
                 List<EStatusFuncEvent> funcEventList = GetCurrentStatusFuncEventList(StatusFuncType.ReplaceSkill, Launcher);
                 for (int i = 0; i < funcEventList.Count; i++)
                 {
-                    EStatusFuncEvent event2 = funcEventList[i];
-                    float time = Utility.ToFloat(event2.Paramet4);
-                    CharStatusRes res = GetCurrentCharStatusInfo(event2, Launcher);
+                    EStatusFuncEvent funcEvent = funcEventList[i];
+                    float time = Utility.ToFloat(funcEvent.Paramet4);
+                    CharStatusRes res = GetCurrentCharStatusInfo(funcEvent, Launcher);
                     if ((res != null) && !res.m_isTrigger)
                     {
-                        if (!string.IsNullOrEmpty(event2.Paramet1))
+                        if (!string.IsNullOrEmpty(funcEvent.Paramet1))
                         {
-                            string[] strArray = event2.Paramet1.Split(new char[] { '#' });
+                            string[] preSkillIDs = funcEvent.Paramet1.Split(new char[] { '#' });
                             // Listed prerequisites arm only the first matching status, then
                             // return.
-                            if (strArray.Contains<string>(num.ToString()))
+                            if (preSkillIDs.Contains<string>(playedSkillID.ToString()))
                             {
                                 res.m_isTrigger = true;
                                 res.TriggerValidTime = time;
                                 return;
                             }
                         }
-                        else if (event2.Paramet3 != num.ToString())
+                        else if (funcEvent.Paramet3 != playedSkillID.ToString())
                         {
                             res.m_isTrigger = true;
                             res.TriggerValidTime = time;
@@ -794,12 +794,12 @@ namespace Assets.Scripts.Model.Logic
 
         public static void TriggerKillEnemy(GameObject Launcher)
         {
-            CharInstanceModel component = Launcher.GetComponent<CharInstanceModel>();
-            if (component == null)
+            CharInstanceModel launcherModel = Launcher.GetComponent<CharInstanceModel>();
+            if (launcherModel == null)
             {
                 return;
             }
-            if (component.IsHaveCurrentStatus(StatusFuncType.KillEnemy))
+            if (launcherModel.IsHaveCurrentStatus(StatusFuncType.KillEnemy))
             {
                 ExcuteStatusTriggerEvent(StatusFuncType.KillEnemy, Launcher);
             }
@@ -811,8 +811,8 @@ namespace Assets.Scripts.Model.Logic
         /// </summary>
         public static void CheckMoveAddStatus(GameObject Recevier)
         {
-            CharInstanceModel component = Recevier.GetComponent<CharInstanceModel>();
-            if ((component != null) && component.IsHaveCurrentStatus(StatusFuncType.MoveAddStatus))
+            CharInstanceModel receiverModel = Recevier.GetComponent<CharInstanceModel>();
+            if ((receiverModel != null) && receiverModel.IsHaveCurrentStatus(StatusFuncType.MoveAddStatus))
             {
                 List<EStatusFuncEvent> eventList = GetCurrentStatusFuncEventList(StatusFuncType.MoveAddStatus, Recevier);
                 if (IsExecuteEvent(eventList[0], Recevier))
@@ -836,18 +836,18 @@ namespace Assets.Scripts.Model.Logic
         /// </summary>
         public static void TriggerMoveAddStatus(GameObject Recevier)
         {
-            CharInstanceModel component = Recevier.GetComponent<CharInstanceModel>();
-            if ((component != null) && component.IsHaveCurrentStatus(StatusFuncType.MoveAddStatus))
+            CharInstanceModel receiverModel = Recevier.GetComponent<CharInstanceModel>();
+            if ((receiverModel != null) && receiverModel.IsHaveCurrentStatus(StatusFuncType.MoveAddStatus))
             {
                 List<CharStatusRes> charStatusInfo = GetCharStatusInfo(StatusFuncType.MoveAddStatus, Recevier);
-                foreach (CharStatusRes res2 in charStatusInfo)
+                foreach (CharStatusRes moveStatus in charStatusInfo)
                 {
-                    if (res2.m_ExtrasStatusID > 0)
+                    if (moveStatus.m_ExtrasStatusID > 0)
                     {
-                        CharStatusRes res3 = GetStatus(Recevier, res2.m_ExtrasStatusID);
-                        if (res3 != null)
+                        CharStatusRes extraStatus = GetStatus(Recevier, moveStatus.m_ExtrasStatusID);
+                        if (extraStatus != null)
                         {
-                            res3.m_CurLastTime = 0f;
+                            extraStatus.m_CurLastTime = 0f;
                         }
                     }
                 }
@@ -863,8 +863,8 @@ namespace Assets.Scripts.Model.Logic
             GameObject currentPlayer = LPlayerStatus.GetCurrentPlayer();
             if (currentPlayer != null)
             {
-                CharInstanceModel component = currentPlayer.GetComponent<CharInstanceModel>();
-                if ((component != null) && component.IsHaveCurrentStatus(StatusFuncType.PickProp))
+                CharInstanceModel playerModel = currentPlayer.GetComponent<CharInstanceModel>();
+                if ((playerModel != null) && playerModel.IsHaveCurrentStatus(StatusFuncType.PickProp))
                 {
                     ExcuteStatusTriggerEvent(StatusFuncType.PickProp, currentPlayer);
                 }

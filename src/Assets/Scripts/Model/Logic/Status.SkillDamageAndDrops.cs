@@ -114,10 +114,10 @@ namespace Assets.Scripts.Model.Logic
                 skillDic = new Dictionary<int, string>();
                 for (int i = 0; i < skillsArr.Length; i++)
                 {
-                    string[] t = skillsArr[i].Split('#');
+                    string[] stackAndSkill = skillsArr[i].Split('#');
                     // Each entry must contain a '#' with a value after it, and stack numbers must
                     // not repeat, or the Add call throws.
-                    skillDic.Add(Utility.ToInt(t[0]), t[1]);
+                    skillDic.Add(Utility.ToInt(stackAndSkill[0]), stackAndSkill[1]);
                 }
             }
             
@@ -201,7 +201,7 @@ namespace Assets.Scripts.Model.Logic
             {
                 return 0;
             }
-            int num = 0;
+            int extraComboCount = 0;
             for (int i = 0; i < list.Count; i++)
             {
                 var model = list[i];
@@ -211,10 +211,10 @@ namespace Assets.Scripts.Model.Logic
                 {
                     int value = 0;
                     Utility.TryToInt(model.Paramet2, out value);
-                    num += value;
+                    extraComboCount += value;
                 }
             }
-            return num;
+            return extraComboCount;
         }
 
         #region 技能额外连击攻击力与攻击力百分比加成
@@ -230,23 +230,23 @@ namespace Assets.Scripts.Model.Logic
                 // '#'.
                 return "0#0";
             }
-            string str = "0#0";
+            string comboAttack = "0#0";
             for (int i = 0; i < list.Count; i++)
             {
                 var model = list[i];
                 if (model.Paramet1 == skillID.ToString() && !string.IsNullOrEmpty(model.Paramet3))
                 {
-                    string[] arr = model.Paramet3.Split('|');
+                    string[] comboAttackEntries = model.Paramet3.Split('|');
                     // Paramet3 holds one "attack#percent" entry per extra hit, separated by '|',
                     // indexed by count. Later matching events overwrite earlier ones, and an
                     // out-of-range count keeps "0#0".
-                    if(arr.Length > count)
+                    if(comboAttackEntries.Length > count)
                     {
-                        str = arr[count];
+                        comboAttack = comboAttackEntries[count];
                     }
                 }
             }
-            return str;
+            return comboAttack;
         }
         #endregion
 
@@ -417,10 +417,10 @@ namespace Assets.Scripts.Model.Logic
         {
             if (!string.IsNullOrEmpty(Equipment.PropsPassiveSkillIDs))
             {
-                string[] arr = Equipment.PropsPassiveSkillIDs.Split('|');
-                foreach (var item in arr)
+                string[] passiveSkillIDs = Equipment.PropsPassiveSkillIDs.Split('|');
+                foreach (var passiveSkillID in passiveSkillIDs)
                 {
-                    EPassiveSkills skill = LBase.Get<EPassiveSkills>(Utility.ToInt(item));
+                    EPassiveSkills skill = LBase.Get<EPassiveSkills>(Utility.ToInt(passiveSkillID));
                     // Only the first passive skill with status IDs is considered. The search
                     // returns from there and does not continue to later passive skills.
                     if (skill != null && !string.IsNullOrEmpty(skill.CharStatusIDs))
@@ -791,10 +791,10 @@ namespace Assets.Scripts.Model.Logic
                 }
                 else
                 {
-                    int num = count - status_Res.m_AddBufferCount;
-                    if (num > 0)
+                    int missingCount = count - status_Res.m_AddBufferCount;
+                    if (missingCount > 0)
                     {
-                        for (; num > 0; num--)
+                        for (; missingCount > 0; missingCount--)
                         {
                             AddStatusToChar(Launcher, Launcher, statusID, 0);
                         }
@@ -892,10 +892,10 @@ namespace Assets.Scripts.Model.Logic
                 }
                 else
                 {
-                    int num = count - status_Res.m_AddBufferCount;
-                    if (num > 0)
+                    int missingCount = count - status_Res.m_AddBufferCount;
+                    if (missingCount > 0)
                     {
-                        for (; num > 0; num--)
+                        for (; missingCount > 0; missingCount--)
                         {
                             AddStatusToChar(Launcher, Launcher, statusID, 0);
                         }
