@@ -177,18 +177,18 @@ public class AIContorller : MonoBehaviour
         // whose role ignores collisions, ignore character colliders indefinitely; others have it
         // cancelled.
         this.EnableFrame = (float)Time.frameCount;
-        CharCtr component = base.GetComponent<CharCtr>();
-        if (component == null)
+        CharCtr charCtr = base.GetComponent<CharCtr>();
+        if (charCtr == null)
         {
             return;
         }
-        if (!component.IsStatic && !component.roleEntity.IgnoreCharCollider)
+        if (!charCtr.IsStatic && !charCtr.roleEntity.IgnoreCharCollider)
         {
-            component.CancelIgnoreCharCollider();
+            charCtr.CancelIgnoreCharCollider();
             return;
         }
-        component.IgnoreCharColliderList.Clear();
-        component.IgnoreCharCollider(float.MaxValue);
+        charCtr.IgnoreCharColliderList.Clear();
+        charCtr.IgnoreCharCollider(float.MaxValue);
     }
 
     private void Start()
@@ -255,21 +255,21 @@ public class AIContorller : MonoBehaviour
         // Each PartMeshList entry is split on '|', then on '*'; field 0 is matched against direct
         // child names only and field 2 sets that child's active state. An entry with fewer than
         // three '*' fields throws here.
-        foreach (string text in erole.PartMeshList.Split(new char[]
+        foreach (string partMeshEntry in erole.PartMeshList.Split(new char[]
         {
             '|'
         }))
         {
-            string[] array2 = text.Split(new char[]
+            string[] partMeshFields = partMeshEntry.Split(new char[]
             {
                 '*'
             });
             for (int j = 0; j < base.gameObject.transform.childCount; j++)
             {
                 Transform child = base.gameObject.transform.GetChild(j);
-                if (array2[0] == child.name)
+                if (partMeshFields[0] == child.name)
                 {
-                    child.gameObject.SetActive(array2[2].ToBool());
+                    child.gameObject.SetActive(partMeshFields[2].ToBool());
                 }
             }
         }
@@ -289,23 +289,23 @@ public class AIContorller : MonoBehaviour
         {
             return;
         }
-        CharCtr component = base.GetComponent<CharCtr>();
+        CharCtr charCtr = base.GetComponent<CharCtr>();
         this.MinBornTime -= Time.deltaTime;
-        if (component == null)
+        if (charCtr == null)
         {
             CharPoolManager.DestroyChar(base.gameObject);
             return;
         }
-        if (component.GetCharStateParams().m_IsGravity)
+        if (charCtr.GetCharStateParams().m_IsGravity)
         {
             return;
         }
-        CharSkillCtr component2 = base.GetComponent<CharSkillCtr>();
+        CharSkillCtr skillCtr = base.GetComponent<CharSkillCtr>();
         // A skill running over 5 seconds is force-ended unless the current clip is a cutscene clip
         // (prefix "CS_").
-        if (component2.InSkillLastTime > 5f && !component.GetCurrentPlayingAnimationClip().StartsWith("CS_"))
+        if (skillCtr.InSkillLastTime > 5f && !charCtr.GetCurrentPlayingAnimationClip().StartsWith("CS_"))
         {
-            component2.OnSkillEnds(null, false, false, true);
+            skillCtr.OnSkillEnds(null, false, false, true);
         }
         if (this.InForcePlayMotionState)
         {
@@ -321,7 +321,7 @@ public class AIContorller : MonoBehaviour
                 if (this.MinBornTime > 0f)
                 {
                     // This role alone is pushed to z = -20 while being born, then restored to 0.
-                    if (component.m_RoleName == "Monster_Minotaur_3")
+                    if (charCtr.m_RoleName == "Monster_Minotaur_3")
                     {
                         base.transform.position = new Vector3(base.transform.position.x, base.transform.position.y, -20f);
                     }
@@ -392,7 +392,7 @@ public class AIContorller : MonoBehaviour
             base.GetComponent<CharInstanceModel>().RoleStatus.SideNum = LPlayerStatus.GetBaseInfo(base.GetComponent<CharInstanceModel>().RoleStatus.RoleID).SideNum;
             this.m_IsConfuse = false;
         }
-        if (component.GetCharStateParams().m_InSkill)
+        if (charCtr.GetCharStateParams().m_InSkill)
         {
             return;
         }
@@ -440,21 +440,21 @@ public class AIContorller : MonoBehaviour
         {
             return;
         }
-        CharCtr component = base.GetComponent<CharCtr>();
-        if (component == null)
+        CharCtr charCtr = base.GetComponent<CharCtr>();
+        if (charCtr == null)
         {
             return;
         }
-        if (component.GetCharStateParams().m_IsGravity)
+        if (charCtr.GetCharStateParams().m_IsGravity)
         {
-            component.ForceMoveTimeUpdate();
-            component.ForceMove();
+            charCtr.ForceMoveTimeUpdate();
+            charCtr.ForceMove();
             return;
         }
-        Rigidbody component2 = base.gameObject.GetComponent<Rigidbody>();
+        Rigidbody charRigidbody = base.gameObject.GetComponent<Rigidbody>();
         if (this.InForcePlayMotionState || base.GetComponent<CharCtr>().GetCharStateParams().bLastFreamStop || base.GetComponent<CharCtr>().GetCharStateParams().bLastFreamFrozen)
         {
-            component2.velocity = Vector3.zero;
+            charRigidbody.velocity = Vector3.zero;
             return;
         }
         if (this.SaveStatus && this.CurrentPosition != base.transform.position)
@@ -491,36 +491,36 @@ public class AIContorller : MonoBehaviour
         {
             if (!(this.imNPC.CurrentAction is NPCFightAction))
             {
-                if (!component.isFristTouchGround)
+                if (!charCtr.isFristTouchGround)
                 {
                     // Idle and work poses drop at a fixed 10 units per second until the first
                     // ground touch, then hold still. Fight actions drive their own velocity, so
                     // they are left alone.
-                    component2.velocity = new Vector3(0f, -10f, 0f);
+                    charRigidbody.velocity = new Vector3(0f, -10f, 0f);
                 }
                 else
                 {
-                    component2.velocity = Vector3.zero;
+                    charRigidbody.velocity = Vector3.zero;
                 }
             }
             return;
         }
-        if (component.GetCharStateParams().m_bSleepStatus)
+        if (charCtr.GetCharStateParams().m_bSleepStatus)
         {
             return;
         }
-        if (component.GetCharStateParams().bLastFreamStop)
+        if (charCtr.GetCharStateParams().bLastFreamStop)
         {
             return;
         }
-        if (component.GetCharStateParams().bLastFreamFrozen)
+        if (charCtr.GetCharStateParams().bLastFreamFrozen)
         {
             return;
         }
-        Vector3 a = Vector3.zero;
+        Vector3 toLookAt = Vector3.zero;
         if (this.imNPC.CurrentLookAt != null)
         {
-            a = new Vector3(this.imNPC.CurrentLookAt.Value.x, this.imNPC.CurrentLookAt.Value.y, this.imNPC.CurrentLookAt.Value.z) - base.gameObject.transform.position;
+            toLookAt = new Vector3(this.imNPC.CurrentLookAt.Value.x, this.imNPC.CurrentLookAt.Value.y, this.imNPC.CurrentLookAt.Value.z) - base.gameObject.transform.position;
         }
         ERole erole = LBase.Get<ERole>(base.GetComponent<CharInstanceModel>().RoleStatus.RoleID);
         // erole may be null here, yet the Species check further down dereferences it without a
@@ -532,36 +532,36 @@ public class AIContorller : MonoBehaviour
                 // Vector3.Angle is unsigned, 0 to 180. When the target is more than 0.2 in front
                 // on z, the angle is mirrored into 180 to 360; for example 30 becomes 330, which
                 // still faces right because only angles between 90 and 270 face left.
-                float num = Vector3.Angle(a, Vector3.right);
+                float targetYaw = Vector3.Angle(toLookAt, Vector3.right);
                 if (this.imNPC.CurrentLookAt.Value.z > base.gameObject.transform.position.z)
                 {
                     if (this.imNPC.CurrentLookAt.Value.z - base.gameObject.transform.position.z > 0.2f)
                     {
-                        num = 360f - num;
+                        targetYaw = 360f - targetYaw;
                     }
                 }
-                if (num > 90f && num < 270f)
+                if (targetYaw > 90f && targetYaw < 270f)
                 {
-                    component.SetCharForword(false, false, false, false);
+                    charCtr.SetCharForword(false, false, false, false);
                 }
                 else
                 {
-                    component.SetCharForword(true, false, false, false);
+                    charCtr.SetCharForword(true, false, false, false);
                 }
-                float num2 = base.gameObject.transform.localEulerAngles.y;
-                if (num2 != num)
+                float currentYaw = base.gameObject.transform.localEulerAngles.y;
+                if (currentYaw != targetYaw)
                 {
                     // Turns toward the target yaw by a 5 * deltaTime fraction each step. Once
                     // within 1 degree it snaps to the target, so the lerp never leaves a tiny
                     // residual gap.
-                    float num3 = Mathf.LerpAngle(num2, num, Time.deltaTime * 5f);
-                    if (Math.Abs(num2 - num) < 1f)
+                    float smoothedYaw = Mathf.LerpAngle(currentYaw, targetYaw, Time.deltaTime * 5f);
+                    if (Math.Abs(currentYaw - targetYaw) < 1f)
                     {
-                        base.gameObject.transform.localEulerAngles = new Vector3(0f, num, 0f);
+                        base.gameObject.transform.localEulerAngles = new Vector3(0f, targetYaw, 0f);
                     }
                     else
                     {
-                        base.gameObject.transform.localEulerAngles = new Vector3(0f, num3, 0f);
+                        base.gameObject.transform.localEulerAngles = new Vector3(0f, smoothedYaw, 0f);
                     }
                 }
             }
@@ -573,39 +573,39 @@ public class AIContorller : MonoBehaviour
                 // Speeds were divided by 461 in Start. The move direction is split onto the axes
                 // so that ground characters keep their current vertical velocity and only Air
                 // characters take a vertical component from the direction.
-                Vector3 vector = a.normalized * this.imNPC.RunSpeed * this.imNPC.AdditionSpeed;
+                Vector3 moveVelocity = toLookAt.normalized * this.imNPC.RunSpeed * this.imNPC.AdditionSpeed;
                 if (this.imNPC.MoveType == MoveType.Walk)
                 {
-                    vector = a.normalized * this.imNPC.WalkSpeed * this.imNPC.AdditionSpeed;
+                    moveVelocity = toLookAt.normalized * this.imNPC.WalkSpeed * this.imNPC.AdditionSpeed;
                 }
-                Vector3 b = Vector3.Project(vector, Vector3.right);
-                Vector3 b2 = new Vector3(0f, component2.velocity.y, 0f);
+                Vector3 xVelocity = Vector3.Project(moveVelocity, Vector3.right);
+                Vector3 yVelocity = new Vector3(0f, charRigidbody.velocity.y, 0f);
                 if (this.imNPC.ActionRange == SpaceRange.Air)
                 {
-                    b2 = Vector3.Project(vector, Vector3.up);
+                    yVelocity = Vector3.Project(moveVelocity, Vector3.up);
                 }
-                Vector3 b3 = Vector3.Project(vector, Vector3.forward);
-                component2.velocity = new Vector3(b.x, b2.y, b3.z);
+                Vector3 zVelocity = Vector3.Project(moveVelocity, Vector3.forward);
+                charRigidbody.velocity = new Vector3(xVelocity.x, yVelocity.y, zVelocity.z);
             }
-            else if (component.GetCharStateParams().m_LandingTriggerState)
+            else if (charCtr.GetCharStateParams().m_LandingTriggerState)
             {
-                component2.velocity = Vector3.zero;
+                charRigidbody.velocity = Vector3.zero;
             }
-            if (component.roleEntity.ActivityRange == SpaceRange.Ground)
+            if (charCtr.roleEntity.ActivityRange == SpaceRange.Ground)
             {
-                if (component.GetCharStateParams().m_FloatPara == 0f)
+                if (charCtr.GetCharStateParams().m_FloatPara == 0f)
                 {
                     // Applies to grounded, non-floating ground characters outside a fight. At a
                     // cliff edge or wall it stops and flips facing, but only when the back is
                     // clear, so a character boxed in on both sides is not turned every step.
-                    if (!component.FrontIsNotCliff(0.1f) || component.GetCharStateParams().m_IsTouchWall)
+                    if (!charCtr.FrontIsNotCliff(0.1f) || charCtr.GetCharStateParams().m_IsTouchWall)
                     {
                         if (!this.IsInFighting())
                         {
-                            if (!component.BackIsWallOrCliff(0.3f))
+                            if (!charCtr.BackIsWallOrCliff(0.3f))
                             {
-                                component2.velocity = Vector3.zero;
-                                component.SetCharForword(!component.GetCharStateParams().IsCharForword, true, false, true);
+                                charRigidbody.velocity = Vector3.zero;
+                                charCtr.SetCharForword(!charCtr.GetCharStateParams().IsCharForword, true, false, true);
                             }
                         }
                     }
@@ -618,23 +618,23 @@ public class AIContorller : MonoBehaviour
             {
                 // Gravity is off on the Rigidbody (see Start), so ground characters get mass * g
                 // as a force while moving, or while not standing in the landing trigger.
-                component2.AddForce(0f, component2.mass * Physics.gravity.y, 0f);
+                charRigidbody.AddForce(0f, charRigidbody.mass * Physics.gravity.y, 0f);
             }
-            else if (!component.GetCharStateParams().m_LandingTriggerState)
+            else if (!charCtr.GetCharStateParams().m_LandingTriggerState)
             {
-                component2.AddForce(0f, component2.mass * Physics.gravity.y, 0f);
+                charRigidbody.AddForce(0f, charRigidbody.mass * Physics.gravity.y, 0f);
             }
         }
     }
 
     private void LateUpdate()
     {
-        CharCtr component = base.GetComponent<CharCtr>();
+        CharCtr charCtr = base.GetComponent<CharCtr>();
         if (!base.GetComponent<CharCtr>().IsStatic)
         {
             return;
         }
-        base.gameObject.GetComponent<Animator>().SetInteger("HandController", component.GetCharStateParams().m_HandController);
+        base.gameObject.GetComponent<Animator>().SetInteger("HandController", charCtr.GetCharStateParams().m_HandController);
     }
 
     public void AddControlDisable(float time)
@@ -644,15 +644,15 @@ public class AIContorller : MonoBehaviour
 
     public void NPCRandomMoveSpeed()
     {
-        CharCtr component = base.gameObject.GetComponent<CharCtr>();
-        if (component == null)
+        CharCtr charCtr = base.gameObject.GetComponent<CharCtr>();
+        if (charCtr == null)
         {
             Debug.Log("Can not find CharCtr in GameObject:" + base.gameObject.name);
         }
         // Scales move power by a random 0.85 to 1.15, truncated; 200 becomes somewhere from 170 to
         // 229. It runs once per Awake, so pooled objects may compound it. A missing CharCtr is
         // logged but still dereferenced.
-        component.m_MovePower = (int)(UnityEngine.Random.Range(0.85f, 1.15f) * (float)component.m_MovePower);
+        charCtr.m_MovePower = (int)(UnityEngine.Random.Range(0.85f, 1.15f) * (float)charCtr.m_MovePower);
     }
 
     /// <summary>
@@ -661,12 +661,12 @@ public class AIContorller : MonoBehaviour
     /// </summary>
     public bool IsMotionComplated(string motionName)
     {
-        Animator component = base.gameObject.GetComponent<Animator>();
-        if (!component.GetCurrentAnimatorStateInfo(0).IsName(motionName))
+        Animator animator = base.gameObject.GetComponent<Animator>();
+        if (!animator.GetCurrentAnimatorStateInfo(0).IsName(motionName))
         {
             return false;
         }
-        if (component.GetCurrentAnimatorStateInfo(0).normalizedTime < 1f)
+        if (animator.GetCurrentAnimatorStateInfo(0).normalizedTime < 1f)
         {
             return false;
         }
@@ -675,8 +675,8 @@ public class AIContorller : MonoBehaviour
 
     public bool IsMotionPlay(string motionName)
     {
-        Animator component = base.gameObject.GetComponent<Animator>();
-        return component.GetCurrentAnimatorStateInfo(0).IsName(motionName);
+        Animator animator = base.gameObject.GetComponent<Animator>();
+        return animator.GetCurrentAnimatorStateInfo(0).IsName(motionName);
     }
 
     /// <summary>
@@ -694,9 +694,9 @@ public class AIContorller : MonoBehaviour
 
     public void ForcePlayMotion(string motionName, NPCAnimatorState state = NPCAnimatorState.Unknown, float? normalizedTime = null)
     {
-        Animator component = base.gameObject.GetComponent<Animator>();
+        Animator animator = base.gameObject.GetComponent<Animator>();
         this.imNPC.NPCAnimatorState = state;
-        component.SetInteger("NPCState", (int)this.imNPC.NPCAnimatorState);
+        animator.SetInteger("NPCState", (int)this.imNPC.NPCAnimatorState);
         if (this.imNPC.NPCAnimatorState != NPCAnimatorState.NPCRun && this.imNPC.NPCAnimatorState != NPCAnimatorState.NPCWalk)
         {
             // Ground characters with m_FloatPara equal to 1 keep their velocity.
@@ -707,7 +707,7 @@ public class AIContorller : MonoBehaviour
         }
         try
         {
-            AnimatorStateInfo currentAnimatorStateInfo = component.GetCurrentAnimatorStateInfo(0);
+            AnimatorStateInfo currentAnimatorStateInfo = animator.GetCurrentAnimatorStateInfo(0);
             // A request for NPCStandBy while walking or running is ignored here; the NPCState
             // integer set above drives that transition instead. A clip not already playing
             // restarts from 0, while the same clip carries on.
@@ -732,27 +732,27 @@ public class AIContorller : MonoBehaviour
         }
         catch (Exception ex)
         {
-            Debug.Log(component.name + "缺少动画状态 " + motionName + " error:" + ex.Message + " " + ex.StackTrace);
+            Debug.Log(animator.name + "缺少动画状态 " + motionName + " error:" + ex.Message + " " + ex.StackTrace);
         }
     }
 
     public void ChangeActionModel(bool init)
     {
-        CharCtr component = base.gameObject.GetComponent<CharCtr>();
-        if (component != null)
+        CharCtr charCtr = base.gameObject.GetComponent<CharCtr>();
+        if (charCtr != null)
         {
             if (this.role == null)
             {
-                this.role = LObjectIndex.GetRoleByRoleName(component.m_RoleName);
+                this.role = LObjectIndex.GetRoleByRoleName(charCtr.m_RoleName);
             }
             if (this.role == null)
             {
                 return;
             }
-            string text = component.m_RoleName;
+            string modelName = charCtr.m_RoleName;
             if (!string.IsNullOrEmpty(this.AppointModel))
             {
-                text = this.AppointModel;
+                modelName = this.AppointModel;
             }
             else
             {
@@ -764,31 +764,31 @@ public class AIContorller : MonoBehaviour
                 ActionConfig actionConfig = actionConfigList.FirstOrDefault((ActionConfig c) => (c.DayAndNight == dayAndNight || c.DayAndNight == DayAndNight.None) && this.PartLifeOtherDead(c.LifeCharParts));
                 if (actionConfig != null)
                 {
-                    text = actionConfig.ModelName;
+                    modelName = actionConfig.ModelName;
                 }
             }
             // Loading is skipped when the chosen model is already current. CurrentActionModel is
             // set even if loading threw, so a failed model is not retried.
-            if (string.IsNullOrEmpty(text) || this.CurrentActionModel == text)
+            if (string.IsNullOrEmpty(modelName) || this.CurrentActionModel == modelName)
             {
                 return;
             }
             if (init)
             {
-                component.IsStatic = true;
-                component.GetCharStateParams().SetMoving(MoveType.None);
+                charCtr.IsStatic = true;
+                charCtr.GetCharStateParams().SetMoving(MoveType.None);
                 base.gameObject.GetComponent<CharSkillCtr>().OnSkillEnds(null, false, false, true);
                 base.gameObject.GetComponent<Animator>().speed = 1f;
             }
             try
             {
-                this.imNPC.LoadActionModel(this, text);
+                this.imNPC.LoadActionModel(this, modelName);
             }
             catch (Exception ex)
             {
-                Debug.Log(base.gameObject.name + "对象加载行为" + text + "失败！" + ex.StackTrace);
+                Debug.Log(base.gameObject.name + "对象加载行为" + modelName + "失败！" + ex.StackTrace);
             }
-            this.CurrentActionModel = text;
+            this.CurrentActionModel = modelName;
             // A pending WalkTo is reapplied, because loading a model replaces the action list.
             if (this.WalkToTarget != null)
             {
@@ -804,17 +804,17 @@ public class AIContorller : MonoBehaviour
     /// </summary>
     private bool PartLifeOtherDead(List<string> lifeParts)
     {
-        CharPartCtr[] componentsInChildren = base.GetComponentsInChildren<CharPartCtr>();
-        for (int i = 0; i < componentsInChildren.Length; i++)
+        CharPartCtr[] charParts = base.GetComponentsInChildren<CharPartCtr>();
+        for (int i = 0; i < charParts.Length; i++)
         {
-            if (!lifeParts.Contains(componentsInChildren[i].CharPartEntity.PartBox))
+            if (!lifeParts.Contains(charParts[i].CharPartEntity.PartBox))
             {
-                if (!componentsInChildren[i].IsDead)
+                if (!charParts[i].IsDead)
                 {
                     return false;
                 }
             }
-            else if (componentsInChildren[i].IsDead)
+            else if (charParts[i].IsDead)
             {
                 return false;
             }
@@ -835,12 +835,12 @@ public class AIContorller : MonoBehaviour
         // Born lasts at least 0.08 s, counted down in Update.
         this.MinBornTime = 0.08f;
         this.IsAfterBorn = false;
-        Animator component = base.gameObject.GetComponent<Animator>();
-        if (component != null)
+        Animator animator = base.gameObject.GetComponent<Animator>();
+        if (animator != null)
         {
             try
             {
-                component.Play("Born", 0);
+                animator.Play("Born", 0);
             }
             catch
             {
@@ -855,13 +855,13 @@ public class AIContorller : MonoBehaviour
     /// </summary>
     public static void ObjAction(GameObject obj, string actionName, string par, MoveType moveType, string signal, bool afterHandIsAIControl, bool autoToStandby, Action complatedEvent = null)
     {
-        AIContorller component = obj.GetComponent<AIContorller>();
-        if (component == null)
+        AIContorller aiController = obj.GetComponent<AIContorller>();
+        if (aiController == null)
         {
             if (obj.GetComponent<PlayerController>() != null)
             {
                 obj.GetComponent<PlayerController>().enabled = false;
-                component = obj.AddComponent<AIContorller>();
+                aiController = obj.AddComponent<AIContorller>();
             }
             else
             {
@@ -869,19 +869,19 @@ public class AIContorller : MonoBehaviour
                 return;
             }
         }
-        component.AfterStoryActionAutoToStandby = autoToStandby;
-        component.OnComplatedEvent = complatedEvent;
-        component.enabled = true;
-        component.GetComponent<CharCtr>().GetCharStateParams().TimeOut = false;
-        component.GetComponent<CharCtr>().GetCharStateParams().m_IsDisable = false;
-        component.GetComponent<CharCtr>().SetStandbyState(0f, null);
-        component.GetComponent<Animator>().SetFloat("StandbyState", 0f);
-        component.SetHandControl(signal, actionName, afterHandIsAIControl);
+        aiController.AfterStoryActionAutoToStandby = autoToStandby;
+        aiController.OnComplatedEvent = complatedEvent;
+        aiController.enabled = true;
+        aiController.GetComponent<CharCtr>().GetCharStateParams().TimeOut = false;
+        aiController.GetComponent<CharCtr>().GetCharStateParams().m_IsDisable = false;
+        aiController.GetComponent<CharCtr>().SetStandbyState(0f, null);
+        aiController.GetComponent<Animator>().SetFloat("StandbyState", 0f);
+        aiController.SetHandControl(signal, actionName, afterHandIsAIControl);
         if (actionName == "WalkTo")
         {
             // For WalkTo, par is "x*y*z"; for example "1.5*0*2" gives (1.5, 0, 2). Fewer than
             // three fields throws.
-            component.WalkToTarget = new Vector3?(new Vector3(par.Split(new char[]
+            aiController.WalkToTarget = new Vector3?(new Vector3(par.Split(new char[]
             {
                 '*'
             })[0].ToFloat(), par.Split(new char[]
@@ -891,8 +891,8 @@ public class AIContorller : MonoBehaviour
             {
                 '*'
             })[2].ToFloat()));
-            component.WalkToMoveType = moveType;
-            component.imNPC.SetWalkTo(component.WalkToTarget.Value, component.WalkToMoveType, false);
+            aiController.WalkToMoveType = moveType;
+            aiController.imNPC.SetWalkTo(aiController.WalkToTarget.Value, aiController.WalkToMoveType, false);
         }
     }
 

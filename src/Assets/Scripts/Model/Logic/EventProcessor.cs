@@ -459,14 +459,14 @@ namespace Assets.Scripts.Model.Logic
             {
                 autoStandby = oneEvent.GetParamsValue<bool>(5);
             }
-            GameObject Actchar = GameObject.Find(actChar);
-            if (Actchar == null)
+            GameObject actCharObj = GameObject.Find(actChar);
+            if (actCharObj == null)
             {
                 Debug.Log("StoryAction Can not find Obj " + actChar);
                 return;
             }
 
-            AIContorller.ObjAction(Actchar, nextPos, clipName, moveType, oneEvent.ID, isTurnToTarget, autoStandby);
+            AIContorller.ObjAction(actCharObj, nextPos, clipName, moveType, oneEvent.ID, isTurnToTarget, autoStandby);
         }
 
         //旁白演出事件
@@ -1010,10 +1010,10 @@ namespace Assets.Scripts.Model.Logic
             }
             else
             {
-                GameObject obj2 = GameObject.Find(targetObj);
-                if(obj2 != null)
+                GameObject targetGameObject = GameObject.Find(targetObj);
+                if(targetGameObject != null)
                 {
-                    targetPosVec3 = obj2.transform.position;
+                    targetPosVec3 = targetGameObject.transform.position;
                 }
                 else
                 {
@@ -1227,11 +1227,11 @@ namespace Assets.Scripts.Model.Logic
                 Debug.Log("Find SharedBattleCtr Failed!");
                 return;
             }
-            float R = oneEvent.GetParamsValue<float>(0);
-            float V = oneEvent.GetParamsValue<float>(1);
-            float G = oneEvent.GetParamsValue<float>(2);
-            float Time = oneEvent.GetParamsValue<float>(3);
-            sharedBattleCtr.RadialBlur(R, V, G, Time);
+            float maxBlurStrength = oneEvent.GetParamsValue<float>(0);
+            float spread = oneEvent.GetParamsValue<float>(1);
+            float lastTime = oneEvent.GetParamsValue<float>(2);
+            float changeTime = oneEvent.GetParamsValue<float>(3);
+            sharedBattleCtr.RadialBlur(maxBlurStrength, spread, lastTime, changeTime);
         }
 
         //障碍物开关
@@ -1359,32 +1359,32 @@ namespace Assets.Scripts.Model.Logic
                 }
                 for (int i = 0; i < maxNum; i++)
                 {
-                    string p = info[i];
+                    string segment = info[i];
                     // The first segment's result becomes the running total directly. Later
                     // segments are added into it key by key, so a prop rolled by two segments
                     // sums, for example 2 + 3 = 5.
                     if (i == 0)
                     {
-                        dropList = LPlayerStatus.OneModelDropProps(p);
-                        LPlayerStatus.CreatDropProps(obj, dropList, true, p);
+                        dropList = LPlayerStatus.OneModelDropProps(segment);
+                        LPlayerStatus.CreatDropProps(obj, dropList, true, segment);
                     }
                     else
                     {
-                        Dictionary<int, int> temp = LPlayerStatus.OneModelDropProps(p);
-                        foreach (var p1 in temp)
+                        Dictionary<int, int> segmentDrops = LPlayerStatus.OneModelDropProps(segment);
+                        foreach (var propDrop in segmentDrops)
                         {
-                            if (dropList.ContainsKey(p1.Key))
+                            if (dropList.ContainsKey(propDrop.Key))
                             {
-                                dropList[p1.Key] += p1.Value;
+                                dropList[propDrop.Key] += propDrop.Value;
                             }
                             else
                             {
-                                dropList.Add(p1.Key, p1.Value);
+                                dropList.Add(propDrop.Key, propDrop.Value);
                             }
                         }
                         // Each segment is spawned with its own roll, so the returned totals are
                         // only a summary of what was created.
-                        LPlayerStatus.CreatDropProps(obj, temp, true, p);
+                        LPlayerStatus.CreatDropProps(obj, segmentDrops, true, segment);
                     }
                 }
             }
@@ -1431,8 +1431,8 @@ namespace Assets.Scripts.Model.Logic
         public static void PlayRobotBallAnimation(OneEvent oneEvent)
         {
             string objName = oneEvent.GetParamsValue<string>(0);
-            GameObject obj = RENNETIXResource.Load("Prefabs/Other/Alpha/" + objName) as GameObject;
-            if (obj == null)
+            GameObject animationPrefab = RENNETIXResource.Load("Prefabs/Other/Alpha/" + objName) as GameObject;
+            if (animationPrefab == null)
             {
                 Debug.Log("Find  Animation failed :" + objName);
                 return;
@@ -1440,20 +1440,20 @@ namespace Assets.Scripts.Model.Logic
 
             // The animation is placed at the robot ball when there is one, and the ball is hidden
             // until the animation reports completion.
-            GameObject Obj = GameObject.Instantiate(obj);
-            Obj.name = objName;
-            Obj.transform.localScale = Vector3.one;
-            Obj.transform.position = obj.transform.position;   
+            GameObject animationObj = GameObject.Instantiate(animationPrefab);
+            animationObj.name = objName;
+            animationObj.transform.localScale = Vector3.one;
+            animationObj.transform.position = animationPrefab.transform.position;   
             GameObject robotBallObj = LPlayerStatus.GetCurrentPlayer().GetComponent<PlayerController>().GetRobotBall();
             if(robotBallObj != null)
             {
                 robotBallObj.SetActive(false);
-                Obj.transform.position = robotBallObj.transform.position;
+                animationObj.transform.position = robotBallObj.transform.position;
             }
             //到达目标位置
-            Obj.GetComponent<AutoAnimatorCtr>().OnCompleated = () =>
+            animationObj.GetComponent<AutoAnimatorCtr>().OnCompleated = () =>
             {
-                LPlayerStatus.GetCurrentPlayer().GetComponent<PlayerController>().ActiveRobotBall(true, Obj);
+                LPlayerStatus.GetCurrentPlayer().GetComponent<PlayerController>().ActiveRobotBall(true, animationObj);
             }; 
             
             return;
@@ -1688,11 +1688,11 @@ namespace Assets.Scripts.Model.Logic
                 return;
             }
             var skillList = player.GetComponent<CharInstanceModel>().RoleStatus.SkillCastList;
-            foreach(var tmp in skillList)
+            foreach(var skillCast in skillList)
             {
-                if(tmp.SkillID == skillID)
+                if(skillCast.SkillID == skillID)
                 {
-                    tmp.CurrentCoolingTime = 0;
+                    skillCast.CurrentCoolingTime = 0;
                     break;
                 }
             }       
@@ -1716,10 +1716,10 @@ namespace Assets.Scripts.Model.Logic
             WarpGate(challengeGateEvent);
             //保存原点信息
             LMapStatus.SaveGame("ChallengeGateID", LMapStatus.CurrentGateName);
-            OneEvent challenge = new OneEvent();
+            OneEvent receiveTasksEvent = new OneEvent();
             //设置任务
-            challenge.Params.Add(tasks);
-            ReceiveTasks(challenge);
+            receiveTasksEvent.Params.Add(tasks);
+            ReceiveTasks(receiveTasksEvent);
         }        
 
         //退出修炼 
@@ -1727,21 +1727,21 @@ namespace Assets.Scripts.Model.Logic
         {            
             // The stored position is rebuilt as "x*y*z" for WarpGate.
             string playerOldPosition = LGame.EnterChallengeGateBeforePlayerPosition.x + "*" + LGame.EnterChallengeGateBeforePlayerPosition.y + "*" + LGame.EnterChallengeGateBeforePlayerPosition.z;
-            OneEvent old = new OneEvent();
+            OneEvent returnWarpEvent = new OneEvent();
             //设置下个场景
-            old.Params.Add(LGame.EnterChallengeGateBeforeGateID.ToString());
+            returnWarpEvent.Params.Add(LGame.EnterChallengeGateBeforeGateID.ToString());
             //设置出生点
-            old.Params.Add(playerOldPosition);
+            returnWarpEvent.Params.Add(playerOldPosition);
             //直接出生
             if(LPlayerStatus.GetCurrentPlayer() == null)
             {
-                old.Params.Add("False");
+                returnWarpEvent.Params.Add("False");
             }
             else
             {
-                old.Params.Add("True");
+                returnWarpEvent.Params.Add("True");
             }
-            WarpGate(old);
+            WarpGate(returnWarpEvent);
             //移除任务
             IMRole role = LPlayerStatus.GetCurrentPlayerStatus();
             var tasklist = LGame.EnterChallengeGateTasks;
@@ -1847,10 +1847,10 @@ namespace Assets.Scripts.Model.Logic
                 }
                 // Any existing cast entry for the skill is replaced, so its cooldown restarts at
                 // zero.
-                var tmp = currRole.SkillCastList.FirstOrDefault(c => c.SkillID == eskill.ID);
-                if(tmp != null)
+                var existingSkillCast = currRole.SkillCastList.FirstOrDefault(c => c.SkillID == eskill.ID);
+                if(existingSkillCast != null)
                 {
-                    currRole.SkillCastList.Remove(tmp);
+                    currRole.SkillCastList.Remove(existingSkillCast);
                 }
                 currRole.SkillCastList.Add(new IMRoleSkillCast
                 {
@@ -1988,11 +1988,11 @@ namespace Assets.Scripts.Model.Logic
         /// </summary> 
         public static void LockCharHP(OneEvent oneEvent)
         {
-            string char1 = oneEvent.GetParamsValue<string>(0);
-            GameObject charObj = GameObject.Find(char1);
+            string charName = oneEvent.GetParamsValue<string>(0);
+            GameObject charObj = GameObject.Find(charName);
             if(charObj == null)
             {
-                Debug.Log("没找到角色对象" + char1);
+                Debug.Log("没找到角色对象" + charName);
                 return;
             }
             if(charObj.GetComponent<CharHPLock>() == null)
@@ -2028,11 +2028,11 @@ namespace Assets.Scripts.Model.Logic
 
         public static void CharDead(OneEvent oneEvent)
         {
-            string char1 = oneEvent.GetParamsValue<string>(0);
-            GameObject charObj = GameObject.Find(char1);
+            string charName = oneEvent.GetParamsValue<string>(0);
+            GameObject charObj = GameObject.Find(charName);
             if (charObj == null)
             {
-                Debug.Log("没找到角色对象" + char1);
+                Debug.Log("没找到角色对象" + charName);
                 return;
             }
             var ctr = charObj.GetComponent<CharCtr>();
@@ -2332,8 +2332,8 @@ namespace Assets.Scripts.Model.Logic
                     SortedDictionary<int, string> sortInfo = new SortedDictionary<int, string>();
                     for (int i = 0; i < dropArr.Length; i++)
                     {
-                        string[] disArr = dropArr[i].Split('#');
-                        sortInfo.Add(disArr[0].ToInt(), disArr[1]);
+                        string[] thresholdAndDrop = dropArr[i].Split('#');
+                        sortInfo.Add(thresholdAndDrop[0].ToInt(), thresholdAndDrop[1]);
                     }
                     // The comparison uses the count as it stands now.
                     foreach (var dropInfo in sortInfo.Reverse())
@@ -2660,17 +2660,17 @@ namespace Assets.Scripts.Model.Logic
             // Keys match by the template's SignName, not by prop ID, and only the first match is
             // used.
             var keyList = roleStatus.PropsList.Where(c => c.Type == PropsType.Key).ToList();
-            IMRoleProps results = null;
+            IMRoleProps keyProp = null;
             foreach(var item in keyList)
             {
                 var prop = LBase.Get<EProps>(item.PropID);
                 if(prop.SignName == objName)
                 {
-                    results = item;
+                    keyProp = item;
                     break;
                 }
             }
-            if(results == null ||results.Num <= 0)
+            if(keyProp == null ||keyProp.Num <= 0)
             {
                 AppUI.GetWindow<HintBoxWindow>("").Show(LLanguageInfo.GetValue("ui_1448"), true);
                 return;
@@ -2686,7 +2686,7 @@ namespace Assets.Scripts.Model.Logic
             //针对钥匙 门的逻辑
             if (OpenDoor(doorName, step))
             {
-                results.Num--;
+                keyProp.Num--;
             }
         }
 
@@ -2715,8 +2715,8 @@ namespace Assets.Scripts.Model.Logic
             IMRoleLicense imLicense = roleStatus.ObtainALicense(licenseType);
             roleStatus.FightAttribute = LPlayerStatus.RecalculateRoleAttribute(roleStatus, LPlayerStatus.GetCurrentPlayer().GetComponent<CharInstanceModel>());
 
-            string Values = LAchievement.GetObtainALicenseValue(licenseType, imLicense.CupType);
-            LAchievement.DoAchievement(AchievementType.ObtainALicense, Values, 0);
+            string licenseValue = LAchievement.GetObtainALicenseValue(licenseType, imLicense.CupType);
+            LAchievement.DoAchievement(AchievementType.ObtainALicense, licenseValue, 0);
             LAchievement.AddLicense(imLicense);
 
             GameObject effectObj = Effect.PlayEffectByViewPos("license_get", new Vector3(0.5f, 0.5f, -1.3f), null, true);
@@ -2813,13 +2813,13 @@ namespace Assets.Scripts.Model.Logic
                 return;
             }
             var gate = LMapStatus.GetCurrentGate();
-            var list = LMapStatus.GetCurrentGateController().allObjList;
+            var gateObjects = LMapStatus.GetCurrentGateController().allObjList;
             var bornList = LObjectIndex.ListGateObjByGateID(gate.ID).Where(c=> c.Type == GateObjectType.NPCBorn || c.Type == GateObjectType.NPCBornTrigger).ToList();
             foreach (var item in bornList)
             {
-                if (list.ContainsKey(item.Name))
+                if (gateObjects.ContainsKey(item.Name))
                 {
-                    var obj = list[item.Name];
+                    var obj = gateObjects[item.Name];
                     if (obj)
                     {
                         if (item.Type == GateObjectType.NPCBorn)
