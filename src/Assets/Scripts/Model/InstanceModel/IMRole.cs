@@ -207,10 +207,10 @@ namespace Assets.Scripts.Model.InstanceModel
 		/// </summary>
 		public void AddCurHP(int addHP)
 		{
-			GameObject gameObject = GameObject.Find(Name);
-			if (gameObject != null && addHP < 0 && gameObject.GetComponent<CharInstanceModel>().IsHaveCurrentStatus(StatusFuncType.LoseLife))
+			GameObject roleObject = GameObject.Find(Name);
+			if (roleObject != null && addHP < 0 && roleObject.GetComponent<CharInstanceModel>().IsHaveCurrentStatus(StatusFuncType.LoseLife))
 			{
-				Status.TriggerLoseLife(gameObject, addHP);
+				Status.TriggerLoseLife(roleObject, addHP);
 			}
 			ChangeCurHP(CurHP + addHP);
 		}
@@ -234,16 +234,16 @@ namespace Assets.Scripts.Model.InstanceModel
 			{
 				Status.CheckHPChange(LPlayerStatus.GetCurrentPlayer());
 			}
-			GameObject gameObject = GameObject.Find(Name);
-			if (gameObject != null)
+			GameObject roleObject = GameObject.Find(Name);
+			if (roleObject != null)
 			{
-				AIContorller component = gameObject.GetComponent<AIContorller>();
+				AIContorller aiController = roleObject.GetComponent<AIContorller>();
 				// Example: LifeLimit 1000 and LimitHP 0.5 trigger when CurHP drops under 500.
-				if (component != null && (float)CurHP < (float)FightAttribute.LifeLimit * component.LimitHP)
+				if (aiController != null && (float)CurHP < (float)FightAttribute.LifeLimit * aiController.LimitHP)
 				{
 					// With no pending phase events the method returns here, so AutomaticInjection
 					// below is skipped for this object.
-					if (component.HPStepEvents.Count == 0)
+					if (aiController.HPStepEvents.Count == 0)
 					{
 						return;
 					}
@@ -253,13 +253,13 @@ namespace Assets.Scripts.Model.InstanceModel
 					{
 						CurHP = 1;
 					}
-					EventManager.ExcuteAllEvent<EGateGameEvent>(component.HPStepEvents);
+					EventManager.ExcuteAllEvent<EGateGameEvent>(aiController.HPStepEvents);
 					// Clearing makes each set of phase events fire only once.
-					component.HPStepEvents.Clear();
+					aiController.HPStepEvents.Clear();
 				}
 			}
 			// Runs even when no scene object matched Name, so it may receive null.
-			Status.AutomaticInjection(gameObject);
+			Status.AutomaticInjection(roleObject);
 		}
 
 		/// <summary>
@@ -300,28 +300,28 @@ namespace Assets.Scripts.Model.InstanceModel
 		/// </summary>
 		public int GetWillHP(int changHP)
 		{
-			int num = CurHP + changHP;
-			if (num < 0)
+			int predictedHP = CurHP + changHP;
+			if (predictedHP < 0)
 			{
-				num = 0;
+				predictedHP = 0;
 			}
-			if (num > FightAttribute.LifeLimit)
+			if (predictedHP > FightAttribute.LifeLimit)
 			{
-				num = FightAttribute.LifeLimit;
+				predictedHP = FightAttribute.LifeLimit;
 			}
-			GameObject gameObject = GameObject.Find(Name);
-			if (gameObject != null)
+			GameObject roleObject = GameObject.Find(Name);
+			if (roleObject != null)
 			{
-				AIContorller component = gameObject.GetComponent<AIContorller>();
-				if (component != null && (float)num < (float)FightAttribute.LifeLimit * component.LimitHP && component.HPStepEvents.Count != 0)
+				AIContorller aiController = roleObject.GetComponent<AIContorller>();
+				if (aiController != null && (float)predictedHP < (float)FightAttribute.LifeLimit * aiController.LimitHP && aiController.HPStepEvents.Count != 0)
 				{
-					if (num < 1)
+					if (predictedHP < 1)
 					{
-						num = 1;
+						predictedHP = 1;
 					}
 				}
 			}
-			return num;
+			return predictedHP;
 		}
 
 		public List<IMRoleEquipment> ListMChips()
@@ -362,26 +362,26 @@ namespace Assets.Scripts.Model.InstanceModel
 			{
 				licenseCupType = LicenseCupType.Silver;
 			}
-			IMRoleLicense iMRoleLicense = new IMRoleLicense
+			IMRoleLicense earnedLicense = new IMRoleLicense
 			{
 				LicenseID = license.ID,
 				CupType = licenseCupType
 			};
 			// An existing entry is only ever upgraded, never lowered, and no duplicate is added.
-			IMRoleLicense iMRoleLicense2 = LicenseList.FirstOrDefault((IMRoleLicense c) => c.LicenseID == license.ID);
-			if (iMRoleLicense2 != null)
+			IMRoleLicense existingLicense = LicenseList.FirstOrDefault((IMRoleLicense c) => c.LicenseID == license.ID);
+			if (existingLicense != null)
 			{
-				if (iMRoleLicense2.CupType < iMRoleLicense.CupType)
+				if (existingLicense.CupType < earnedLicense.CupType)
 				{
-					iMRoleLicense2.CupType = iMRoleLicense.CupType;
+					existingLicense.CupType = earnedLicense.CupType;
 				}
 			}
 			else
 			{
-				LicenseList.Add(iMRoleLicense);
+				LicenseList.Add(earnedLicense);
 			}
 			// Returns the cup earned this run, which can be lower than the one stored.
-			return iMRoleLicense;
+			return earnedLicense;
 		}
 
 		private bool IsGetAllMagicCore()
@@ -403,24 +403,24 @@ namespace Assets.Scripts.Model.InstanceModel
 			commandGroup.Clear();
 			for (int i = 0; i < SkillCastList.Count; i++)
 			{
-				IMRoleSkillCast iMRoleSkillCast = SkillCastList[i];
+				IMRoleSkillCast skillCast = SkillCastList[i];
 				// Called for each skill before grouping; its return value is discarded.
-				iMRoleSkillCast.GetSpaceRange();
-				if (commandGroup.ContainsKey(iMRoleSkillCast.ComboType))
+				skillCast.GetSpaceRange();
+				if (commandGroup.ContainsKey(skillCast.ComboType))
 				{
-					commandGroup[iMRoleSkillCast.ComboType].Add(iMRoleSkillCast);
+					commandGroup[skillCast.ComboType].Add(skillCast);
 				}
 				else
 				{
-					commandGroup.Add(iMRoleSkillCast.ComboType, new List<IMRoleSkillCast> { iMRoleSkillCast });
+					commandGroup.Add(skillCast.ComboType, new List<IMRoleSkillCast> { skillCast });
 				}
 			}
 			// Keys are copied first because assigning to the dictionary while enumerating its live
 			// key collection would throw.
-			foreach (string item in new List<string>(commandGroup.Keys))
+			foreach (string comboType in new List<string>(commandGroup.Keys))
 			{
 				// Each combo group is sorted by Index so input matching sees its steps in order.
-				commandGroup[item] = commandGroup[item].OrderBy((IMRoleSkillCast c) => c.Index).ToList();
+				commandGroup[comboType] = commandGroup[comboType].OrderBy((IMRoleSkillCast c) => c.Index).ToList();
 			}
 		}
 
@@ -545,10 +545,10 @@ namespace Assets.Scripts.Model.InstanceModel
 		public string GetAttributeDefind(string type)
 		{
 			string result = null;
-			EAttributeDefind eAttributeDefind = LBase.ListAll<EAttributeDefind>().FirstOrDefault((EAttributeDefind a) => a.AttrType.ToString() == type);
-			if (eAttributeDefind != null)
+			EAttributeDefind attributeDefind = LBase.ListAll<EAttributeDefind>().FirstOrDefault((EAttributeDefind a) => a.AttrType.ToString() == type);
+			if (attributeDefind != null)
 			{
-				result = eAttributeDefind.AttrDefind;
+				result = attributeDefind.AttrDefind;
 			}
 			return result;
 		}

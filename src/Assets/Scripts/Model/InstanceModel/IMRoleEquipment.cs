@@ -220,11 +220,11 @@ namespace Assets.Scripts.Model.InstanceModel
 
         public string GetBaseEnergyRevertSpeed()
         {
-            // num minus (num minus base) reduces to the quality-scaled base, shown to one decimal
+            // storedSpeed minus (storedSpeed minus base) reduces to the quality-scaled base, shown to one decimal
             // place.
-            double num = Attribute.EnergyRevertSpeed;
+            double storedSpeed = Attribute.EnergyRevertSpeed;
             double addnum = Attribute.EnergyRevertSpeed - BaseEnergyRevertSpeed();
-            var baseEnergyRevertSpeed = num - addnum;
+            var baseEnergyRevertSpeed = storedSpeed - addnum;
             return baseEnergyRevertSpeed.ToString("F1") ?? "";
         }
 
@@ -253,9 +253,9 @@ namespace Assets.Scripts.Model.InstanceModel
         public string GetBaseLifeRevertSpeed()
         {
             // This also reduces to the quality-scaled base, shown to one decimal place.
-            double num = Attribute.LifeRevertSpeed;
+            double storedSpeed = Attribute.LifeRevertSpeed;
             double addnum = Attribute.LifeRevertSpeed - BaseLifeRevertSpeed();
-            var baseLifeRevertSpeed = num - addnum;
+            var baseLifeRevertSpeed = storedSpeed - addnum;
             return baseLifeRevertSpeed.ToString("F1") ?? "";
         }
 
@@ -288,9 +288,9 @@ namespace Assets.Scripts.Model.InstanceModel
             // The shown odds keep the achievement bonus from GetCriticalStrikeOddsValue and drop
             // only the upgrade gain. The result is converted to a percentage, so 0.0725 shows as
             // "7.3%".
-            double num = GetCriticalStrikeOddsValue();
+            double totalOdds = GetCriticalStrikeOddsValue();
             double addnum = Attribute.CriticalStrikeOdds - BaseCriticalStrikeOdds();
-            var baseprob = num - addnum;
+            var baseprob = totalOdds - addnum;
             return (baseprob * 100).ToString("F1") + "%";
         }
 
@@ -302,10 +302,10 @@ namespace Assets.Scripts.Model.InstanceModel
         {
             // Returns null, not "0", when the stored attack is not above base, so callers must
             // handle null.
-            string num = null;
+            string gainText = null;
             if (Attribute.Attack > BaseAttackValue())
-                num = (Attribute.Attack - BaseAttackValue()).ToString();
-            return num;
+                gainText = (Attribute.Attack - BaseAttackValue()).ToString();
+            return gainText;
         }
 
         /// <summary>
@@ -315,10 +315,10 @@ namespace Assets.Scripts.Model.InstanceModel
         public string GetStrengthenDefendValue()
         {
             // Returns null when there is no gain over base.
-            string num = null;
+            string gainText = null;
             if (Attribute.Defend > BaseDefendValue())
-                num = (Attribute.Defend - BaseDefendValue()).ToString();
-            return num;
+                gainText = (Attribute.Defend - BaseDefendValue()).ToString();
+            return gainText;
         }
 
         /// <summary>
@@ -328,10 +328,10 @@ namespace Assets.Scripts.Model.InstanceModel
         public string GetStrengthenifeLimit()
         {
             // Returns null when there is no gain over base.
-            string num = null;
+            string gainText = null;
             if (Attribute.LifeLimit > BaseLifeLimit())
-                num = (Attribute.LifeLimit - BaseLifeLimit()).ToString();
-            return num;
+                gainText = (Attribute.LifeLimit - BaseLifeLimit()).ToString();
+            return gainText;
         }
 
         /// <summary>
@@ -342,30 +342,30 @@ namespace Assets.Scripts.Model.InstanceModel
         {
             // Returns null when there is no gain over base. The gain is formatted to one decimal
             // place.
-            string num = null;
+            string gainText = null;
             if (Attribute.EnergyRevertSpeed > BaseEnergyRevertSpeed())
-                num = ((Attribute.EnergyRevertSpeed - BaseEnergyRevertSpeed()).ToString("F1")) ?? "";
-            return num;
+                gainText = ((Attribute.EnergyRevertSpeed - BaseEnergyRevertSpeed()).ToString("F1")) ?? "";
+            return gainText;
         }
 
         public string GetStrengthenLifeRevertSpeed()
         {
             // Returns null when there is no gain over base. The gain is formatted to one decimal
             // place.
-            string num = null;
+            string gainText = null;
             if (Attribute.LifeRevertSpeed > BaseLifeRevertSpeed())
-                num = ((Attribute.LifeRevertSpeed - BaseLifeRevertSpeed()).ToString("F1")) ?? "";
-            return num;
+                gainText = ((Attribute.LifeRevertSpeed - BaseLifeRevertSpeed()).ToString("F1")) ?? "";
+            return gainText;
         }
 
         public string GetStrengthenCriticalStrikeOdds()
         {
-            string num = null;
+            string gainText = null;
             // Gains of 0.01 or less, which is one percentage point, return null rather than a tiny
             // percentage.
             if (Attribute.CriticalStrikeOdds - BaseCriticalStrikeOdds() > 0.01f)
-                num = ((Attribute.CriticalStrikeOdds - BaseCriticalStrikeOdds()) * 100).ToString("F1") + "%";
-            return num;
+                gainText = ((Attribute.CriticalStrikeOdds - BaseCriticalStrikeOdds()) * 100).ToString("F1") + "%";
+            return gainText;
         }
 
         /// <summary>

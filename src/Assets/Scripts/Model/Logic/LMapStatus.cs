@@ -284,19 +284,19 @@ namespace Assets.Scripts.Model.Logic
             }
             if (!string.IsNullOrEmpty(WarpGateTargetObjP))
             {
-                GameObject objTemp = GameObject.Find(WarpGateTargetObjP);
+                GameObject targetObj = GameObject.Find(WarpGateTargetObjP);
                 // A named target found only through allObjList still works when the object is
                 // inactive, since GameObject.Find skips inactive objects.
-                if (objTemp == null && GetCurrentGateController().allObjList.ContainsKey(WarpGateTargetObjP))
+                if (targetObj == null && GetCurrentGateController().allObjList.ContainsKey(WarpGateTargetObjP))
                 {
-                    objTemp = GetCurrentGateController().allObjList[WarpGateTargetObjP];
+                    targetObj = GetCurrentGateController().allObjList[WarpGateTargetObjP];
                 }
-                if (objTemp != null)
+                if (targetObj != null)
                 {
                     // The player is placed half a unit above the target object, at z = 0.
-                    LPlayerStatus.GetCurrentPlayer().transform.position = new Vector3(objTemp.transform.position.x, objTemp.transform.position.y + 0.5f, 0);
-                    GameObject caneraObj = LPlayerStatus.GetCurrentPlayer();
-                    LWeather.GetGateCamera().transform.position = new Vector3(LWeather.GetGateCamera().transform.position.x, LWeather.GetGateCamera().transform.position.y, caneraObj.transform.position.z);
+                    LPlayerStatus.GetCurrentPlayer().transform.position = new Vector3(targetObj.transform.position.x, targetObj.transform.position.y + 0.5f, 0);
+                    GameObject playerObj = LPlayerStatus.GetCurrentPlayer();
+                    LWeather.GetGateCamera().transform.position = new Vector3(LWeather.GetGateCamera().transform.position.x, LWeather.GetGateCamera().transform.position.y, playerObj.transform.position.z);
 
                 }
             }
@@ -651,24 +651,24 @@ namespace Assets.Scripts.Model.Logic
                 Status.RoleStatusTrigger(player, StatusFuncType.CharIllustrationTrigger, false);
                 Status.RoleStatusTrigger(player, StatusFuncType.MaterialTrigger, false);
                 IsGameFirstOpened = false;
-                var roleStatus1 = LPlayerStatus.GetCurrentPlayerStatus();
+                var currentRoleStatus = LPlayerStatus.GetCurrentPlayerStatus();
                 // Equipped hair and fashion items are removed from the inventory, so worn items
                 // are not also listed as props.
-                var hairEquipment = roleStatus1.EquipmentList.FirstOrDefault(c => c.Slot == EquipmentSlot.Hair);
-                var fashionEquipment = roleStatus1.EquipmentList.FirstOrDefault(c => c.Slot == EquipmentSlot.Fashion);
+                var hairEquipment = currentRoleStatus.EquipmentList.FirstOrDefault(c => c.Slot == EquipmentSlot.Hair);
+                var fashionEquipment = currentRoleStatus.EquipmentList.FirstOrDefault(c => c.Slot == EquipmentSlot.Fashion);
                 if (hairEquipment != null)
                 {
-                    roleStatus1.PropsList.RemoveAll(c => c.PropID == hairEquipment.PropsID);
+                    currentRoleStatus.PropsList.RemoveAll(c => c.PropID == hairEquipment.PropsID);
                 }
                 if (fashionEquipment != null)
                 {
-                    roleStatus1.PropsList.RemoveAll(c => c.PropID == fashionEquipment.PropsID);
+                    currentRoleStatus.PropsList.RemoveAll(c => c.PropID == fashionEquipment.PropsID);
                 }
                 List<IMRoleProps> willremove = new List<IMRoleProps>();
 
                 // When a hair or fashion prop appears more than once, only the entry with the
                 // lowest Num is removed, one per group.
-                foreach (var group in roleStatus1.PropsList.Where(c => c.EquippedPart == EquipmentType.Hair || c.EquippedPart == EquipmentType.Fashion).GroupBy(c => c.PropID))
+                foreach (var group in currentRoleStatus.PropsList.Where(c => c.EquippedPart == EquipmentType.Hair || c.EquippedPart == EquipmentType.Fashion).GroupBy(c => c.PropID))
                 {
                     if (group.Count() > 1)
                     {
@@ -676,7 +676,7 @@ namespace Assets.Scripts.Model.Logic
                         willremove.Add(first);
                     }
                 }
-                willremove.ForEach(c => roleStatus1.PropsList.Remove(c));
+                willremove.ForEach(c => currentRoleStatus.PropsList.Remove(c));
 
                 string localGameVersion = StatusManager.Instance.GStatus.GameVersion.TrimStart('v');
                 Debug.Log("GameVersion:" + localGameVersion);
@@ -721,10 +721,10 @@ namespace Assets.Scripts.Model.Logic
                             var door = LBase.ListAll<EGateObject>().First(c => c.GateID == gateController.MyGate.ID && c.Type == GateObjectType.Door && c.Paramet6 == "rest_2");
                             if (door != null && gateController.allObjList.ContainsKey(door.Name))
                             {
-                                var obj = gateController.allObjList[door.Name];
-                                if (obj != null)
+                                var doorObj = gateController.allObjList[door.Name];
+                                if (doorObj != null)
                                 {
-                                    player.transform.position = new Vector3(obj.transform.position.x,obj.transform.position.y,0);
+                                    player.transform.position = new Vector3(doorObj.transform.position.x,doorObj.transform.position.y,0);
                                 }
                             }
                         }
@@ -740,10 +740,10 @@ namespace Assets.Scripts.Model.Logic
                     var door = LBase.ListAll<EGateObject>().First(c => c.GateID == gateController.MyGate.ID && c.Type == GateObjectType.Door && c.Paramet6 == "rest_2");
                     if (door != null && gateController.allObjList.ContainsKey(door.Name))
                     {
-                        var obj = gateController.allObjList[door.Name];
-                        if (obj != null)
+                        var doorObj = gateController.allObjList[door.Name];
+                        if (doorObj != null)
                         {
-                            displayPos = obj.transform.position;
+                            displayPos = doorObj.transform.position;
                         }
                     }
                     if (displayPos == Vector3.zero)
@@ -818,9 +818,9 @@ namespace Assets.Scripts.Model.Logic
             cameraMainCtr.CancelAnimatorPlay();
             GameObject player = LPlayerStatus.GetCurrentPlayer();
             cameraMainCtr.m_TargetTransform = player.transform;
-            Vector3 campos1 = LWeather.GetGateCamera().transform.position;
+            Vector3 cameraPos = LWeather.GetGateCamera().transform.position;
             Vector3 playerpos = LPlayerStatus.GetCurrentPlayer().transform.position;
-            LWeather.GetGateCamera().transform.position = new Vector3(playerpos.x, playerpos.y, campos1.z);
+            LWeather.GetGateCamera().transform.position = new Vector3(playerpos.x, playerpos.y, cameraPos.z);
 
             MountCameraAfterEffects(LWeather.GetGateCamera());
         }
@@ -830,20 +830,20 @@ namespace Assets.Scripts.Model.Logic
             // Any earlier copied effects are destroyed first, then every MonoBehaviour on the
             // level's Art object is copied onto the camera. Only public fields are copied over.
             GameObject art = GetCurrentGateController().Art;
-            foreach (var camera in  CameraAfterEffectList)
+            foreach (var oldEffect in  CameraAfterEffectList)
             {
-                UnityEngine.Object.DestroyImmediate(camera);
+                UnityEngine.Object.DestroyImmediate(oldEffect);
             }
             CameraAfterEffectList.Clear();
-            MonoBehaviour[] moneSets = art.GetComponents<MonoBehaviour>();
-            foreach (MonoBehaviour cost in moneSets)
+            MonoBehaviour[] artBehaviours = art.GetComponents<MonoBehaviour>();
+            foreach (MonoBehaviour artBehaviour in artBehaviours)
             {
-                object method = (object)cost;
-                Type temp = method.GetType();
+                object sourceBehaviour = (object)artBehaviour;
+                Type behaviourType = sourceBehaviour.GetType();
 
-                Component addSet = cameraObj.AddComponent(temp);
-                AttrCopy(method, addSet);
-                CameraAfterEffectList.Add(addSet);
+                Component addedEffect = cameraObj.AddComponent(behaviourType);
+                AttrCopy(sourceBehaviour, addedEffect);
+                CameraAfterEffectList.Add(addedEffect);
             }
         }
 
@@ -875,9 +875,9 @@ namespace Assets.Scripts.Model.Logic
             battleObj.transform.position = Vector3.zero;
             
             
-            GameObject tcObj = new GameObject();
-            tcObj.name = "Gate_TaskCtr";
-            tcObj.AddComponent<TaskCtr>();
+            GameObject taskCtrObj = new GameObject();
+            taskCtrObj.name = "Gate_TaskCtr";
+            taskCtrObj.AddComponent<TaskCtr>();
         }
 
         ///<summary>
@@ -1233,10 +1233,10 @@ namespace Assets.Scripts.Model.Logic
 
                                     // A saved position, if any, overrides the placeholder's
                                     // position.
-                                    var aiObj = LPlayerStatus.FindPlayerStatus(roleObj.name);
-                                    if (aiObj != null)
+                                    var savedRoleStatus = LPlayerStatus.FindPlayerStatus(roleObj.name);
+                                    if (savedRoleStatus != null)
                                     {
-                                        roleObj.transform.position = new Vector3((float)aiObj.PositionX, (float)aiObj.PositionY, (float)aiObj.PositionZ);
+                                        roleObj.transform.position = new Vector3((float)savedRoleStatus.PositionX, (float)savedRoleStatus.PositionY, (float)savedRoleStatus.PositionZ);
                                     }
                                 }
                             }
@@ -1246,10 +1246,10 @@ namespace Assets.Scripts.Model.Logic
                         {
                             // Find returns only active objects, so an inactive save point gets no
                             // controller.
-                            GameObject sp = GameObject.Find(obj.name);
-                            if (sp != null)
+                            GameObject savePointObj = GameObject.Find(obj.name);
+                            if (savePointObj != null)
                             {
-                                var saveCtrObj = sp.AddComponent<SavePointCtr>();
+                                var saveCtrObj = savePointObj.AddComponent<SavePointCtr>();
                                 saveCtrObj.CheckItemIDs = (string)OneParamet.GetParametValue(gobj.Paramet1, "string", "");
                             }
 
@@ -1291,13 +1291,13 @@ namespace Assets.Scripts.Model.Logic
                         break;
                     case GateObjectType.MissileBorn:
                         {
-                            MissileBorn mb = obj.AddComponent<MissileBorn>();
-                            mb.SureDestory = gobj.Paramet1.ToBool();
-                            mb.ObjectList =
+                            MissileBorn missileBorn = obj.AddComponent<MissileBorn>();
+                            missileBorn.SureDestory = gobj.Paramet1.ToBool();
+                            missileBorn.ObjectList =
                                 gobj.Paramet2.Split('|')
                                     .ToList();
-                            mb.BornLazyTime = gobj.Paramet3.ToFloat();
-                            mb.AutoBorn = gobj.Paramet4.ToBool();
+                            missileBorn.BornLazyTime = gobj.Paramet3.ToFloat();
+                            missileBorn.AutoBorn = gobj.Paramet4.ToBool();
                         }
                         break;
                     case GateObjectType.GreetingTrigger:
@@ -1507,7 +1507,7 @@ namespace Assets.Scripts.Model.Logic
                 // modulo by zero.
                 int step = count/9;
                 step = step == 0 ? 1 : step;
-                int currnum = 0;
+                int processedCount = 0;
                 Vector3 cameraPosition = LWeather.GetGateCamera().transform.position;
                 cameraPosition = new Vector3(cameraPosition.x, cameraPosition.y, 0);
                 // These defaults are set once, outside the loops. After a character or door
@@ -1518,8 +1518,8 @@ namespace Assets.Scripts.Model.Logic
                 {
                     foreach (EGateObject gateObject in gateController.NoStateGateObjList)
                     {
-                        currnum++;
-                        if (currnum%step == 0)
+                        processedCount++;
+                        if (processedCount%step == 0)
                         {
                             yield return new WaitForSeconds(0.006f);
                         }
@@ -1595,8 +1595,8 @@ namespace Assets.Scripts.Model.Logic
 
                     foreach (EGateObject gateObject in gateController.StateGateObjList)
                     {
-                        currnum++;
-                        if (currnum%step == 0)
+                        processedCount++;
+                        if (processedCount%step == 0)
                         {
                             yield return new WaitForSeconds(0.006f);
                         }
@@ -1939,7 +1939,7 @@ namespace Assets.Scripts.Model.Logic
             string statusName = (objName + suffix).ToLower();
             IMStageMoveBox moveBox;
             IMObjectBase objectBase;
-            IMStageTreasureBox tbox;
+            IMStageTreasureBox treasureBox;
             string moveBoxName = objName + suffix;
 
             // Finding never returns null once the map exists: a missing record is created and
@@ -1957,13 +1957,13 @@ namespace Assets.Scripts.Model.Logic
             }
             if (typeof(T) == typeof(IMStageTreasureBox))
             {
-                tbox = currMapInfo.TreasureBoxInfoList.FirstOrDefault(c => string.Equals(c.Name, statusName, StringComparison.OrdinalIgnoreCase));
-                if (tbox == null)
+                treasureBox = currMapInfo.TreasureBoxInfoList.FirstOrDefault(c => string.Equals(c.Name, statusName, StringComparison.OrdinalIgnoreCase));
+                if (treasureBox == null)
                 {
-                    tbox = new IMStageTreasureBox() { Name = moveBoxName };
-                    currMapInfo.TreasureBoxInfoList.Add(tbox);
+                    treasureBox = new IMStageTreasureBox() { Name = moveBoxName };
+                    currMapInfo.TreasureBoxInfoList.Add(treasureBox);
                 }
-                return (object)tbox as T;
+                return (object)treasureBox as T;
             }
             objectBase = currMapInfo.ObjectStatusList.FirstOrDefault(c => string.Equals(c.Name, statusName, StringComparison.OrdinalIgnoreCase));
             if (objectBase == null)
@@ -1983,7 +1983,7 @@ namespace Assets.Scripts.Model.Logic
             var stageIM = GetCurrentStageStatus();
             IMStageMoveBox moveBox;
             IMObjectBase objectBase;
-            IMStageTreasureBox tbox;
+            IMStageTreasureBox treasureBox;
 
 
             if (typeof(T) == typeof(IMStageMoveBox))
@@ -1998,13 +1998,13 @@ namespace Assets.Scripts.Model.Logic
             }
             if (typeof(T) == typeof(IMStageTreasureBox))
             {
-                tbox = stageIM.TreasureBoxInfoList.FirstOrDefault(c => c.Name == id);
-                if (tbox == null)
+                treasureBox = stageIM.TreasureBoxInfoList.FirstOrDefault(c => c.Name == id);
+                if (treasureBox == null)
                 {
-                    tbox = new IMStageTreasureBox() { Name = id };
-                    stageIM.TreasureBoxInfoList.Add(tbox);
+                    treasureBox = new IMStageTreasureBox() { Name = id };
+                    stageIM.TreasureBoxInfoList.Add(treasureBox);
                 }
-                return (object)tbox as T;
+                return (object)treasureBox as T;
             }
             // Unlike FindObjectStatus, matching here is by exact, case-sensitive name.
             objectBase = (T)stageIM.ObjectStatusList.FirstOrDefault(c => c.Name == id);
@@ -2080,9 +2080,9 @@ namespace Assets.Scripts.Model.Logic
         ///</summary>
         public static GameObject CreateChar(GateController gateController, string charName, string objName = null, int level = 1, string initAction = "StandBy")
         {
-            DateTime dt = DateTime.Now;
+            DateTime startTime = DateTime.Now;
             GameObject charObj = CreateObj(gateController, charName);
-            Utility.DebugLog("创建角色模型" + charName + "耗时:" + (DateTime.Now - dt).TotalMilliseconds);
+            Utility.DebugLog("创建角色模型" + charName + "耗时:" + (DateTime.Now - startTime).TotalMilliseconds);
             if (charObj == null)
             {
                 return null;
@@ -2132,11 +2132,11 @@ namespace Assets.Scripts.Model.Logic
                 charObj.name = charName + "_new" + NewObjID;
             }
 
-            dt = DateTime.Now;
+            startTime = DateTime.Now;
             LPlayerStatus.InitRoleData(charObj, level); //加载角色行为方法
             ERole role = LPlayerStatus.GetBaseInfo(charName);
             LPlayerStatus.InitBuffs(charObj, role);
-            Utility.DebugLog("初始化角色状态数据" + charName + "耗时:" + (DateTime.Now - dt).TotalMilliseconds);
+            Utility.DebugLog("初始化角色状态数据" + charName + "耗时:" + (DateTime.Now - startTime).TotalMilliseconds);
             foreach (var charpart in charObj.GetComponentsInChildren<CharPartCtr>())
             {
                 charpart.Init();
@@ -2256,11 +2256,11 @@ namespace Assets.Scripts.Model.Logic
             {
                 var sTime = DateTime.Now;
                 MountOneScript(gateController, gateController.m_HaveMountObjList, npcList[i]);
-                var conllection = LObjectIndex.ListGateObjByGateID(gateController.MyGate.ID).Where(c=>c.Name ==npcList[i].Name && !(c.Type == GateObjectType.NPC)).ToList();
+                var sameNameGateObjs = LObjectIndex.ListGateObjByGateID(gateController.MyGate.ID).Where(c=>c.Name ==npcList[i].Name && !(c.Type == GateObjectType.NPC)).ToList();
 
-                for (int j = 0; j < conllection.Count; j++)
+                for (int j = 0; j < sameNameGateObjs.Count; j++)
                 {
-                    MountOneScript(gateController, gateController.m_HaveMountObjList, conllection[j]);
+                    MountOneScript(gateController, gateController.m_HaveMountObjList, sameNameGateObjs[j]);
                 }
             }
         }
@@ -2283,13 +2283,13 @@ namespace Assets.Scripts.Model.Logic
             {
                 DateTime sTime = DateTime.Now;
                 MountOneScript(gateController, gateController.m_HaveMountObjList, npcList[i]);
-                var conllection =
+                var sameNameGateObjs =
                     LObjectIndex.ListGateObjByGateID(gateController.MyGate.ID)
                         .Where(c => c.Name == npcList[i].Name && !(c.Type == GateObjectType.NPC)).ToList();
 
-                for (int j = 0; j < conllection.Count; j++)
+                for (int j = 0; j < sameNameGateObjs.Count; j++)
                 {
-                    MountOneScript(gateController, gateController.m_HaveMountObjList, conllection[j]);
+                    MountOneScript(gateController, gateController.m_HaveMountObjList, sameNameGateObjs[j]);
                 }
                 if ((DateTime.Now - sTime).TotalMilliseconds > 100)
                 {
@@ -2309,15 +2309,15 @@ namespace Assets.Scripts.Model.Logic
             var randomLocks = LBase.ListAll<ERandomLock>();
             foreach (var randomLock in randomLocks)
             {
-                IMRandomLock im = new IMRandomLock();
-                im.EntityID = randomLock.ID;
+                IMRandomLock lockStatus = new IMRandomLock();
+                lockStatus.EntityID = randomLock.ID;
                 // Each random lock gets four digits, each from 0 to 9, since the upper bound is
                 // excluded.
-                im.Num1 = UnityEngine.Random.Range(0, 10);
-                im.Num2 = UnityEngine.Random.Range(0, 10);
-                im.Num3 = UnityEngine.Random.Range(0, 10);
-                im.Num4 = UnityEngine.Random.Range(0, 10);
-                StatusManager.Instance.GStatus.RandomLockList.Add(im);
+                lockStatus.Num1 = UnityEngine.Random.Range(0, 10);
+                lockStatus.Num2 = UnityEngine.Random.Range(0, 10);
+                lockStatus.Num3 = UnityEngine.Random.Range(0, 10);
+                lockStatus.Num4 = UnityEngine.Random.Range(0, 10);
+                StatusManager.Instance.GStatus.RandomLockList.Add(lockStatus);
             }
         }
 
@@ -2327,23 +2327,23 @@ namespace Assets.Scripts.Model.Logic
             List<string> roleList = new List<string>();
             // PlayerBorn rows are not selected by this filter, so the PlayerBorn branch below
             // never runs.
-            var gos = LBase.ListAll<EGateObject>().Where(c => c.GateID == gateid  && (c.Type == GateObjectType.NPC || c.Type == GateObjectType.NPCBorn || c.Type == GateObjectType.MonsterLairObj)).ToList();
+            var gateObjects = LBase.ListAll<EGateObject>().Where(c => c.GateID == gateid  && (c.Type == GateObjectType.NPC || c.Type == GateObjectType.NPCBorn || c.Type == GateObjectType.MonsterLairObj)).ToList();
 
-            foreach (EGateObject go in gos)
+            foreach (EGateObject gateObject in gateObjects)
             {
-                if (go.Type == GateObjectType.PlayerBorn)
+                if (gateObject.Type == GateObjectType.PlayerBorn)
                 {
-                    string roleName = go.Paramet1;
+                    string roleName = gateObject.Paramet1;
                     roleList.Add(roleName);
                 }
-                else if (go.Type == GateObjectType.NPC)
+                else if (gateObject.Type == GateObjectType.NPC)
                 {
-                    string roleName = go.Paramet1;
+                    string roleName = gateObject.Paramet1;
                     roleList.Add(roleName);
                 }
-                else if (go.Type == GateObjectType.NPCBorn)
+                else if (gateObject.Type == GateObjectType.NPCBorn)
                 {
-                    foreach (string npc in go.Paramet2.Split('|'))
+                    foreach (string npc in gateObject.Paramet2.Split('|'))
                     {
                         if(string.IsNullOrEmpty(npc)) continue;
                         // NPCBorn entries may carry a ":" suffix. Only the part before it is the
@@ -2354,10 +2354,10 @@ namespace Assets.Scripts.Model.Logic
 
                     }
                 }
-                else if (go.Type == GateObjectType.MonsterLairObj)
+                else if (gateObject.Type == GateObjectType.MonsterLairObj)
                 {
                     //读取Monster数据
-                    foreach (string monsterObjParam in go.Paramet1.Split('|'))
+                    foreach (string monsterObjParam in gateObject.Paramet1.Split('|'))
                     {
                         if(string.IsNullOrEmpty(monsterObjParam)) continue;
                         // The role name is field 4 in the MonsterLair '*' layout, so an entry
@@ -2374,7 +2374,7 @@ namespace Assets.Scripts.Model.Logic
         public static List<string> ListRoleSkillEffectList(string roleName)
         {
             var eventIds = new List<string>();
-            List<string> res = new List<string>();
+            List<string> effectNames = new List<string>();
             var skills = LObjectIndex.GetSkillByCharName(roleName);
             for (int i = 0; i < skills.Count; i++)
             {
@@ -2395,27 +2395,27 @@ namespace Assets.Scripts.Model.Logic
             {
                 if (skillEvents[i].Paramet1 == ParmaEventType.PlayEffectBindObj.ToString())
                 {
-                    res.Add(skillEvents[i].Paramet3);
+                    effectNames.Add(skillEvents[i].Paramet3);
                 }
                 else if (skillEvents[i].Paramet1 == ParmaEventType.PlayEffectByPos.ToString())
                 {
-                    res.Add(skillEvents[i].Paramet3);
+                    effectNames.Add(skillEvents[i].Paramet3);
                 }
                 else if (skillEvents[i].Paramet1 == ParmaEventType.PlayObstacleEffect.ToString())
                 {
-                    res.Add(skillEvents[i].Paramet3);
+                    effectNames.Add(skillEvents[i].Paramet3);
                 }
                 else if (skillEvents[i].Paramet1  == ParmaEventType.LaunchMissile.ToString())
                 {
                     missileNameList.Add(skillEvents[i].Paramet3);
-                    EGameObject mObj =
+                    EGameObject missileObject =
                         LBase.ListAll<EGameObject>().FirstOrDefault(c => c.ObjectName == skillEvents[i].Paramet3);
-                    if (mObj != null)
+                    if (missileObject != null)
                     {
                         var skillBornEvent =
                             LBase.ListAll<EGameObjectEvent>()
                                 .Where(
-                                    c => c.ObjectID == mObj.ID && c.EventName == ParmaEventType.LaunchMissile)
+                                    c => c.ObjectID == missileObject.ID && c.EventName == ParmaEventType.LaunchMissile)
                                 .ToList();
                         for (int j = 0; j < skillBornEvent.Count; j++)
                         {
@@ -2428,7 +2428,7 @@ namespace Assets.Scripts.Model.Logic
             var missileList = LBase.ListAll<EGameObject>().Where(c => missileNameList.Contains(c.ObjectName)).ToList();
             for (int i = 0; i < missileList.Count; i++)
             {
-                res.Add(missileList[i].EffectsName);
+                effectNames.Add(missileList[i].EffectsName);
                 var eventsBornList =LBase.ListAll<EGameObjectEvent>()
                                 .Where(c => c.ObjectID == missileList[i].ID).ToList();
                 for (int j = 0; j < eventsBornList.Count; j++)
@@ -2436,19 +2436,19 @@ namespace Assets.Scripts.Model.Logic
 
                     if (eventsBornList[j].EventName == ParmaEventType.PlayEffectBindObj)
                     {
-                        res.Add(eventsBornList[j].EventParam2);
+                        effectNames.Add(eventsBornList[j].EventParam2);
                     }
                     else if (eventsBornList[j].EventName == ParmaEventType.PlayEffectByPos)
                     {
-                        res.Add(eventsBornList[j].EventParam2);
+                        effectNames.Add(eventsBornList[j].EventParam2);
                     }
                     else if (eventsBornList[j].EventName == ParmaEventType.PlayObstacleEffect)
                     {
-                        res.Add(eventsBornList[j].EventParam2);
+                        effectNames.Add(eventsBornList[j].EventParam2);
                     }
                 }
             }
-            return res;
+            return effectNames;
         }
         #endregion
 
@@ -2591,36 +2591,36 @@ namespace Assets.Scripts.Model.Logic
                 // valid OUTK exit index. The previous block must have at least one child whose
                 // name starts with "OUTK", or the next line indexes an empty list.
                 int randomCount = UnityEngine.Random.Range(0, gateOutList.Count);
-                var actGo = gateOutList[randomCount];
+                var chosenExit = gateOutList[randomCount];
 
-                foreach (GameObject go in gateOutList)
+                foreach (GameObject exitObj in gateOutList)
                 {
-                    Transform doorT = go.transform.Find("Door");
+                    Transform exitDoor = exitObj.transform.Find("Door");
                     // The chosen exit's door is hidden so it stays open. Every other exit gets its
                     // door shown, which blocks it. The new block is then placed at the chosen
                     // exit's position.
-                    if (actGo == go)
+                    if (chosenExit == exitObj)
                     {
-                        if (doorT != null)
-                            doorT.gameObject.SetActive(false);
+                        if (exitDoor != null)
+                            exitDoor.gameObject.SetActive(false);
                     }
                     else
                     {
-                        if (doorT != null)
-                            doorT.gameObject.SetActive(true);
+                        if (exitDoor != null)
+                            exitDoor.gameObject.SetActive(true);
                     }
 
 
                 }
 
-                prefabGameobj.transform.position = actGo.transform.position;
+                prefabGameobj.transform.position = chosenExit.transform.position;
                 var preBlockName = preBlock.name;
                 // The chosen exit's name is written onto the previous block's saved entry, so
                 // LoadOneBlockByStatus can restore the same open door on reload.
-                var map = stageIM.BlockList.FirstOrDefault(c => c.Name == preBlockName);
-                if (map != null)
+                var preBlockStatus = stageIM.BlockList.FirstOrDefault(c => c.Name == preBlockName);
+                if (preBlockStatus != null)
                 {
-                    map.OutName = actGo.name;
+                    preBlockStatus.OutName = chosenExit.name;
                 }
 
             }
@@ -2639,13 +2639,13 @@ namespace Assets.Scripts.Model.Logic
         private static GameObject LoadOneBlock(string blockInfo)
         {
             if (string.IsNullOrEmpty(blockInfo)) return null;
-            // blockInfo has the form "prefix*count". For "Cave*3", rand is 0..2 and the prefab
+            // blockInfo has the form "prefix*count". For "Cave*3", variantIndex is 0..2 and the prefab
             // loaded is Cave_1, Cave_2 or Cave_3 from ScenesPrefabs. There must be a '*' part, or
-            // infos[1] throws.
-            string[] infos = blockInfo.Split('*');
-            int rand = UnityEngine.Random.Range(0, infos[1].ToInt());
+            // blockInfoParts[1] throws.
+            string[] blockInfoParts = blockInfo.Split('*');
+            int variantIndex = UnityEngine.Random.Range(0, blockInfoParts[1].ToInt());
 
-            string blockName = infos[0] + "_" + (rand + 1);
+            string blockName = blockInfoParts[0] + "_" + (variantIndex + 1);
             UnityEngine.Object prefab = Resources.Load("ScenesPrefabs/" + blockName);
             if (prefab == null)
             {
@@ -2676,18 +2676,18 @@ namespace Assets.Scripts.Model.Logic
             for (int i = 0; i < prefabGameobj.transform.childCount; i++)
             {
                 var child = prefabGameobj.transform.GetChild(i);
-                Transform doorT = child.transform.Find("Door");
-                if (doorT != null)
+                Transform door = child.transform.Find("Door");
+                if (door != null)
                 {
                     if (child.name == b.OutName)
                     {
-                        if (doorT != null)
-                            doorT.gameObject.SetActive(false);
+                        if (door != null)
+                            door.gameObject.SetActive(false);
                     }
                     else
                     {
-                        if (doorT != null)
-                            doorT.gameObject.SetActive(true);
+                        if (door != null)
+                            door.gameObject.SetActive(true);
                     }
                 }
 

@@ -565,19 +565,19 @@ namespace Assets.Scripts.Model.Logic
             {
                 // Equipping a weapon enables only the skill casts tied to that weapon's name.
                 // Casts with no weapon name are left as they are.
-                foreach (var sc in playerStatus.SkillCastList)
+                foreach (var skillCast in playerStatus.SkillCastList)
                 {
-                    if (string.IsNullOrEmpty(sc.WeaponName))
+                    if (string.IsNullOrEmpty(skillCast.WeaponName))
                     {
                         continue;
                     }
-                    if (sc.WeaponName == props.EquipmentName)
+                    if (skillCast.WeaponName == props.EquipmentName)
                     {
-                        sc.IsEnable = true;
+                        skillCast.IsEnable = true;
                     }
                     else
                     {
-                        sc.IsEnable = false;
+                        skillCast.IsEnable = false;
                     }
                 }
             }
@@ -618,11 +618,11 @@ namespace Assets.Scripts.Model.Logic
         public static void CloseAllFashionOrHairOrWeapon(GameObject obj)
         {
             var children = obj.GetComponentsInChildren<Transform>(true);
-            foreach (Transform t in children)
+            foreach (Transform childTransform in children)
             {
-                if (t.name.StartsWith("Lachesis_Fashion") || t.name.StartsWith("Lachesis_Hair") || t.name.StartsWith("Lachesis_weapon"))
+                if (childTransform.name.StartsWith("Lachesis_Fashion") || childTransform.name.StartsWith("Lachesis_Hair") || childTransform.name.StartsWith("Lachesis_weapon"))
                 {
-                    t.gameObject.SetActive(false);
+                    childTransform.gameObject.SetActive(false);
                 }
             }
         }
@@ -656,21 +656,21 @@ namespace Assets.Scripts.Model.Logic
             }
             // Child objects are matched by prefix, in lower case: "<role>_<part>_<name>". Other
             // children of the same part are hidden, so only one look per part shows.
-            var staffCh = charname + "_" + equipmentPosition.ToString().ToLower() + "_";
-            var staff = staffCh + name;
-            staff = staff.ToLower();
+            var partPrefix = charname + "_" + equipmentPosition.ToString().ToLower() + "_";
+            var modelPrefix = partPrefix + name;
+            modelPrefix = modelPrefix.ToLower();
             var children = obj.GetComponentsInChildren<Transform>(true);
-            foreach (Transform t in children)
+            foreach (Transform childTransform in children)
             {
-                if (t.name.ToLower().StartsWith(staffCh))
+                if (childTransform.name.ToLower().StartsWith(partPrefix))
                 {
-                    if (t.name.ToLower().StartsWith(staff))
+                    if (childTransform.name.ToLower().StartsWith(modelPrefix))
                     {
-                        t.gameObject.SetActive(true);
+                        childTransform.gameObject.SetActive(true);
                     }
                     else
                     {
-                        t.gameObject.SetActive(false);
+                        childTransform.gameObject.SetActive(false);
                     }
                 }
             }
@@ -927,24 +927,24 @@ namespace Assets.Scripts.Model.Logic
 
 
             List<IMRoleSkillCast> skillCastList = new List<IMRoleSkillCast>();
-            cfgs.ForEach(delegate (ERoleSkillCastInit s)
+            cfgs.ForEach(delegate (ERoleSkillCastInit castInit)
             {
-                ESkills skill = LObjectIndex.GetSkillByCharNameCode(charName, s.SkillID);
+                ESkills skill = LObjectIndex.GetSkillByCharNameCode(charName, castInit.SkillID);
                 skillCastList.Add(new IMRoleSkillCast()
                 {
-                    CastRange = s.CastRange,
-                    ComboType = s.ComboType,
-                    CommandID = s.CommandID,
-                    Index = s.IndexID,
+                    CastRange = castInit.CastRange,
+                    ComboType = castInit.ComboType,
+                    CommandID = castInit.CommandID,
+                    Index = castInit.IndexID,
                     SkillID = skill == null ? 0 : skill.ID,
-                    SkillCode = s.SkillID,
+                    SkillCode = castInit.SkillID,
                     CurrentCoolingTime = 0,
-                    CastType = s.CastType,
-                    WeaponName = s.WeaponName,
-                    IsEnable = s.IsEnable,
-                    IsLianZhao = s.IsLianZhao,
-                    IsInherentSkills = s.IsInherentSkills,
-                    IsCheckJumpState = s.JumpType,
+                    CastType = castInit.CastType,
+                    WeaponName = castInit.WeaponName,
+                    IsEnable = castInit.IsEnable,
+                    IsLianZhao = castInit.IsLianZhao,
+                    IsInherentSkills = castInit.IsInherentSkills,
+                    IsCheckJumpState = castInit.JumpType,
                     DisplayGroup = skill == null ? 0 : skill.ID,
                     InherentSkillsOrder = skill == null ? 0 : skill.InherentSkillOrder,
                     EmphasisID = skill == null ? 0 : skill.InherentSkillInitLevel,
@@ -962,31 +962,31 @@ namespace Assets.Scripts.Model.Logic
             {
                 charName = relatedName;
             }
-            cfgs.ForEach(delegate (ERoleSkillCastInit s)
+            cfgs.ForEach(delegate (ERoleSkillCastInit castInit)
             {
-                ESkills skill = LObjectIndex.GetSkillByCharNameCode(charName, s.SkillID);
+                ESkills skill = LObjectIndex.GetSkillByCharNameCode(charName, castInit.SkillID);
                 if (skill != null)
                 {
                     // A cast is matched on skill ID, command and combo type. Matches are updated
                     // from config and keep their enable flag and EmphasisID. New ones are added.
-                    IMRoleSkillCast existingSkill = playerStatus.SkillCastList.FirstOrDefault(c => c.SkillID == skill.ID && c.CommandID == s.CommandID && c.ComboType == s.ComboType);
+                    IMRoleSkillCast existingSkill = playerStatus.SkillCastList.FirstOrDefault(c => c.SkillID == skill.ID && c.CommandID == castInit.CommandID && c.ComboType == castInit.ComboType);
                     if (existingSkill == null)
                     {
                         playerStatus.SkillCastList.Add(new IMRoleSkillCast()
                         {
-                            CastRange = s.CastRange,
-                            ComboType = s.ComboType,
-                            CommandID = s.CommandID,
-                            Index = s.IndexID,
+                            CastRange = castInit.CastRange,
+                            ComboType = castInit.ComboType,
+                            CommandID = castInit.CommandID,
+                            Index = castInit.IndexID,
                             SkillID = skill == null ? 0 : skill.ID,
-                            SkillCode = s.SkillID,
+                            SkillCode = castInit.SkillID,
                             CurrentCoolingTime = 0,
-                            CastType = s.CastType,
-                            WeaponName = s.WeaponName,
-                            IsEnable = s.IsEnable,
-                            IsLianZhao = s.IsLianZhao,
-                            IsInherentSkills = s.IsInherentSkills,
-                            IsCheckJumpState = s.JumpType,
+                            CastType = castInit.CastType,
+                            WeaponName = castInit.WeaponName,
+                            IsEnable = castInit.IsEnable,
+                            IsLianZhao = castInit.IsLianZhao,
+                            IsInherentSkills = castInit.IsInherentSkills,
+                            IsCheckJumpState = castInit.JumpType,
                             DisplayGroup = skill == null ? 0 : skill.ID,
                             InherentSkillsOrder = skill == null ? 0 : skill.InherentSkillOrder,
                             EmphasisID = skill == null ? 0 : skill.InherentSkillInitLevel,
@@ -994,17 +994,17 @@ namespace Assets.Scripts.Model.Logic
                     }
                     else
                     {
-                        existingSkill.CastRange = s.CastRange;
-                        existingSkill.ComboType = s.ComboType;
-                        existingSkill.CommandID = s.CommandID;
-                        existingSkill.Index = s.IndexID;
+                        existingSkill.CastRange = castInit.CastRange;
+                        existingSkill.ComboType = castInit.ComboType;
+                        existingSkill.CommandID = castInit.CommandID;
+                        existingSkill.Index = castInit.IndexID;
                         existingSkill.SkillID = skill == null ? 0 : skill.ID;
-                        existingSkill.SkillCode = s.SkillID;
-                        existingSkill.CastType = s.CastType;
-                        existingSkill.WeaponName = s.WeaponName;
-                        existingSkill.IsLianZhao = s.IsLianZhao;
-                        existingSkill.IsInherentSkills = s.IsInherentSkills;
-                        existingSkill.IsCheckJumpState = s.JumpType;
+                        existingSkill.SkillCode = castInit.SkillID;
+                        existingSkill.CastType = castInit.CastType;
+                        existingSkill.WeaponName = castInit.WeaponName;
+                        existingSkill.IsLianZhao = castInit.IsLianZhao;
+                        existingSkill.IsInherentSkills = castInit.IsInherentSkills;
+                        existingSkill.IsCheckJumpState = castInit.JumpType;
                         existingSkill.DisplayGroup = skill == null ? 0 : skill.ID;
                         existingSkill.InherentSkillsOrder = skill == null ? 0 : skill.InherentSkillOrder;
 
@@ -1012,7 +1012,7 @@ namespace Assets.Scripts.Model.Logic
                 }
                 else
                 {
-                    Debug.Log("GetSkillByCharNameCode charName:" + charName + " SkillID:" + s.SkillID);
+                    Debug.Log("GetSkillByCharNameCode charName:" + charName + " SkillID:" + castInit.SkillID);
                 }
             });
             playerStatus.BulidGroupCastSkill();
@@ -1036,7 +1036,7 @@ namespace Assets.Scripts.Model.Logic
             // This is the life limit from before the recalculation. It is compared at the end to
             // decide whether a character at zero HP is brought back to 1.
             int imrolelifelimit = imRole.FightAttribute.LifeLimit;
-            IMRoleAttribute roleato = new IMRoleAttribute();
+            IMRoleAttribute resultAttribute = new IMRoleAttribute();
             EFightRoleAttribute role = null;
             //基础属性无限制读取
             EFightRoleAttribute baseRole = LObjectIndex.GetFightRoleAttributeByTypeAndOwnerID(ModelType.Role, imRole.RoleID);
@@ -1096,7 +1096,7 @@ namespace Assets.Scripts.Model.Logic
                 role.Defend = (int)(role.Defend * defenddifficulty);
             }
             #region 计算装备加成           
-            EFightRoleAttribute tdEq = new EFightRoleAttribute();
+            EFightRoleAttribute equipmentTotal = new EFightRoleAttribute();
             foreach (IMRoleEquipment roleEquipment in imRole.EquipmentList)
             {
                 // Only the weapon slot gets the skill attack scale and the upgrade bonus. All
@@ -1108,22 +1108,22 @@ namespace Assets.Scripts.Model.Logic
                     {
                         AttackerAddition = Status.GetWeaponAttackScale(charInstanceModel.gameObject, skillID);
                     }
-                    EFightRoleAttribute eq = roleEquipment.Attribute.ConvertToEntity(AttackerAddition);// 伤害加成
+                    EFightRoleAttribute weaponAttribute = roleEquipment.Attribute.ConvertToEntity(AttackerAddition);// 伤害加成
                     EProps props = LBase.Get<EProps>(roleEquipment.PropsID);
 
-                    var token = imRole.EquipmentUpgradeList.FirstOrDefault(c => c.PropsSignal == props.SignName);
-                    if (token != null)
+                    var weaponUpgrade = imRole.EquipmentUpgradeList.FirstOrDefault(c => c.PropsSignal == props.SignName);
+                    if (weaponUpgrade != null)
                     {
                         // The upgrade bonus is a fraction of the weapon's own attack. For example,
                         // 80 attack with AttackAddition 0.25 adds 20, giving 100.
-                        eq.Attack += (int)(eq.Attack * token.AttackAddition);//新武器强化
+                        weaponAttribute.Attack += (int)(weaponAttribute.Attack * weaponUpgrade.AttackAddition);//新武器强化
                     }
-                    tdEq += eq;
+                    equipmentTotal += weaponAttribute;
 
                 }
                 else
                 {
-                    tdEq += roleEquipment.Attribute.ConvertToEntity(0);
+                    equipmentTotal += roleEquipment.Attribute.ConvertToEntity(0);
                 }
             }
             foreach (IMRoleProps prop in imRole.PropsList)
@@ -1139,24 +1139,24 @@ namespace Assets.Scripts.Model.Logic
                 {
                     for (int i = 0; i < prop.Num; i++)
                     {
-                        EFightRoleAttribute eq = prop.GetPropBaseAttribute();
-                        tdEq += eq;
+                        EFightRoleAttribute coreAttribute = prop.GetPropBaseAttribute();
+                        equipmentTotal += coreAttribute;
                     }
                 }
             }
 
             // Equipment-triggered statuses may rewrite the equipment total before it is merged
             // into the role.
-            tdEq = Status.TriggerEquipmentAdd(charInstanceModel.gameObject, tdEq);
-            role += tdEq;
+            equipmentTotal = Status.TriggerEquipmentAdd(charInstanceModel.gameObject, equipmentTotal);
+            role += equipmentTotal;
             #endregion
             #region 提升角色属性
             foreach (int id in imRole.FightAttributeList)
             {
-                EFightRoleAttribute r = LBase.Get<EFightRoleAttribute>(id);
-                if (r != null)
+                EFightRoleAttribute boostAttribute = LBase.Get<EFightRoleAttribute>(id);
+                if (boostAttribute != null)
                 {
-                    role += r;
+                    role += boostAttribute;
                 }
             }
 
@@ -1164,10 +1164,10 @@ namespace Assets.Scripts.Model.Logic
             // difficulty, equipment and boosts.
             if (charInstanceModel.gameObject.GetComponent<ReplisomeObj>() != null)
             {
-                var imrptra = charInstanceModel.gameObject.GetComponent<ReplisomeObj>().GetBaseFightAttribute();
-                if (imrptra != null)
+                var replisomeAttribute = charInstanceModel.gameObject.GetComponent<ReplisomeObj>().GetBaseFightAttribute();
+                if (replisomeAttribute != null)
                 {
-                    role = imrptra.ConvertToEntity(0);
+                    role = replisomeAttribute.ConvertToEntity(0);
                 }
                 else
                 {
@@ -1187,121 +1187,121 @@ namespace Assets.Scripts.Model.Logic
             #region 整合属性
             // The life limit scale multiplies the level row's HPMax, not the accumulated life
             // limit. For example, 500 HPMax with a 0.2 scale adds 100.
-            roleato.LifeLimit = role.LifeLimit + bufferAdd.LifeLimit + (int)((role.LifeLimitScale + bufferAdd.LifeLimitScale) * roleLevel.HPMax);
-            roleato.LifeRevertSpeed = roleLevel.HPRevertSpeed + role.LifeRevertSpeed + (int)((role.LifeRevertSpeedScale + bufferAdd.LifeRevertSpeedScale) * roleSrc.FightAttribute.LifeRevertSpeed) + bufferAdd.LifeRevertSpeed;
-            roleato.EnergyLimit = (role.EnergyLimit) + bufferAdd.EnergyLimit;
-            roleato.EnergyRevertSpeed = roleLevel.MPRevertSpeed + role.EnergyRevertSpeed + (int)((role.EnergyRevertSpeedScale + bufferAdd.EnergyRevertSpeedScale) * roleSrc.FightAttribute.EnergyRevertSpeed) + bufferAdd.EnergyRevertSpeed;
-            roleato.Attack = role.Attack + bufferAdd.Attack;
-            roleato.Defend = role.Defend + bufferAdd.Defend;
-            roleato.Tolerance = role.Tolerance + bufferAdd.Tolerance;
-            roleato.Sunder = role.Sunder + bufferAdd.Sunder;
+            resultAttribute.LifeLimit = role.LifeLimit + bufferAdd.LifeLimit + (int)((role.LifeLimitScale + bufferAdd.LifeLimitScale) * roleLevel.HPMax);
+            resultAttribute.LifeRevertSpeed = roleLevel.HPRevertSpeed + role.LifeRevertSpeed + (int)((role.LifeRevertSpeedScale + bufferAdd.LifeRevertSpeedScale) * roleSrc.FightAttribute.LifeRevertSpeed) + bufferAdd.LifeRevertSpeed;
+            resultAttribute.EnergyLimit = (role.EnergyLimit) + bufferAdd.EnergyLimit;
+            resultAttribute.EnergyRevertSpeed = roleLevel.MPRevertSpeed + role.EnergyRevertSpeed + (int)((role.EnergyRevertSpeedScale + bufferAdd.EnergyRevertSpeedScale) * roleSrc.FightAttribute.EnergyRevertSpeed) + bufferAdd.EnergyRevertSpeed;
+            resultAttribute.Attack = role.Attack + bufferAdd.Attack;
+            resultAttribute.Defend = role.Defend + bufferAdd.Defend;
+            resultAttribute.Tolerance = role.Tolerance + bufferAdd.Tolerance;
+            resultAttribute.Sunder = role.Sunder + bufferAdd.Sunder;
             // The crit chance is capped before the buff percentage below is added, so that later
             // addition can take it past Damage_MaxCriticalScale.
-            roleato.CriticalStrikeOdds = Mathf.Min(role.CriticalStrikeOdds + roleSrc.FightAttribute.CriticalStrikeOdds + bufferAdd.CriticalStrikeOdds, LConfig.Damage_MaxCriticalScale);
-            roleato.Critical = role.Critical + bufferAdd.Critical;
-            roleato.PenetrateScale = role.PenetrateScale + roleSrc.FightAttribute.PenetrateScale + bufferAdd.PenetrateScale;
+            resultAttribute.CriticalStrikeOdds = Mathf.Min(role.CriticalStrikeOdds + roleSrc.FightAttribute.CriticalStrikeOdds + bufferAdd.CriticalStrikeOdds, LConfig.Damage_MaxCriticalScale);
+            resultAttribute.Critical = role.Critical + bufferAdd.Critical;
+            resultAttribute.PenetrateScale = role.PenetrateScale + roleSrc.FightAttribute.PenetrateScale + bufferAdd.PenetrateScale;
             // Penetrate uses role.PenetrateScale only. The buff's penetrate scale is not part of
             // this term.
-            roleato.Penetrate = role.Penetrate + (int)(role.PenetrateScale * roleSrc.FightAttribute.Penetrate) + bufferAdd.Penetrate;
-            roleato.MoveSpeed = role.MoveSpeed + bufferAdd.MoveSpeed;
-            roleato.Jump1Height = role.Jump1Height + bufferAdd.Jump1Height;
-            roleato.CanJump2 = role.CanJump2 || bufferAdd.CanJump2;
-            roleato.Jump2Height = role.Jump2Height + bufferAdd.Jump2Height;
-            roleato.SwordDamageAdd = role.SwordDamageAdd + bufferAdd.SwordDamageAdd;
-            roleato.BlowDamageAdd = role.BlowDamageAdd + bufferAdd.BlowDamageAdd;
-            roleato.EnergyDamageAdd = role.EnergyDamageAdd + bufferAdd.EnergyDamageAdd;
-            roleato.SwordDamageDerate = role.SwordDamageDerate + bufferAdd.SwordDamageDerate;
-            roleato.BlowDamageDerate = role.BlowDamageDerate + bufferAdd.BlowDamageDerate;
-            roleato.EnergyDamageDerate = role.EnergyDamageDerate + bufferAdd.EnergyDamageDerate;
-            roleato.ChaosDamageAdd = role.ChaosDamageAdd + bufferAdd.ChaosDamageAdd;
-            roleato.ChaosDamageDerate = role.ChaosDamageDerate + bufferAdd.ChaosDamageDerate;
-            roleato.SATK = role.SATK + bufferAdd.SATK;
+            resultAttribute.Penetrate = role.Penetrate + (int)(role.PenetrateScale * roleSrc.FightAttribute.Penetrate) + bufferAdd.Penetrate;
+            resultAttribute.MoveSpeed = role.MoveSpeed + bufferAdd.MoveSpeed;
+            resultAttribute.Jump1Height = role.Jump1Height + bufferAdd.Jump1Height;
+            resultAttribute.CanJump2 = role.CanJump2 || bufferAdd.CanJump2;
+            resultAttribute.Jump2Height = role.Jump2Height + bufferAdd.Jump2Height;
+            resultAttribute.SwordDamageAdd = role.SwordDamageAdd + bufferAdd.SwordDamageAdd;
+            resultAttribute.BlowDamageAdd = role.BlowDamageAdd + bufferAdd.BlowDamageAdd;
+            resultAttribute.EnergyDamageAdd = role.EnergyDamageAdd + bufferAdd.EnergyDamageAdd;
+            resultAttribute.SwordDamageDerate = role.SwordDamageDerate + bufferAdd.SwordDamageDerate;
+            resultAttribute.BlowDamageDerate = role.BlowDamageDerate + bufferAdd.BlowDamageDerate;
+            resultAttribute.EnergyDamageDerate = role.EnergyDamageDerate + bufferAdd.EnergyDamageDerate;
+            resultAttribute.ChaosDamageAdd = role.ChaosDamageAdd + bufferAdd.ChaosDamageAdd;
+            resultAttribute.ChaosDamageDerate = role.ChaosDamageDerate + bufferAdd.ChaosDamageDerate;
+            resultAttribute.SATK = role.SATK + bufferAdd.SATK;
             //Buff调整甲物
-            roleato.ArmorType = role.ArmorType;
+            resultAttribute.ArmorType = role.ArmorType;
             ArmorType armorType = bufferAdd.ArmorType;
             // A buff armor type overrides the base only when it is non-zero.
-            if (roleato.ArmorType != armorType && armorType.GetHashCode() != 0)
+            if (resultAttribute.ArmorType != armorType && armorType.GetHashCode() != 0)
             {
-                roleato.ArmorType = armorType;
+                resultAttribute.ArmorType = armorType;
             }
-            if (roleato.ArmorType.GetHashCode() == 0)
+            if (resultAttribute.ArmorType.GetHashCode() == 0)
             {
-                roleato.ArmorType = baseRole.ArmorType;
+                resultAttribute.ArmorType = baseRole.ArmorType;
             }
             // This line overwrites the result of the two checks above. The body armor from
             // equipment, or else the base armor type, always wins.
-            roleato.ArmorType = SetArmorType(imRole.EquipmentList, baseRole.ArmorType);
+            resultAttribute.ArmorType = SetArmorType(imRole.EquipmentList, baseRole.ArmorType);
 
             EStatusAttributeScale bufferScale = Status.GetBufferScale(imRole, charInstanceModel, skillID);
             //实现BUFF级别的属性缩放           
-            roleato.Attack = (int)(roleato.Attack + (role.Attack) * bufferScale.AttackPerent);
-            roleato.Defend = (int)(roleato.Defend + (role.Defend) * bufferScale.DefendPerent);
-            roleato.Critical = roleato.Critical + role.Critical * bufferScale.CriticalPerent;
-            roleato.CriticalStrikeOdds = roleato.CriticalStrikeOdds + (role.CriticalStrikeOdds) * bufferScale.CriticalStrikePerent;
-            roleato.EnergyDamageAdd = roleato.EnergyDamageAdd + (role.EnergyDamageAdd) * bufferScale.EnergyDamageAddPerent;
-            roleato.EnergyDamageDerate = roleato.EnergyDamageDerate + (role.EnergyDamageDerate) * bufferScale.EnergyDamageDeratePerent;
-            roleato.SwordDamageAdd = roleato.SwordDamageAdd + (role.SwordDamageAdd) * bufferScale.SwordDamageAddPerent;
-            roleato.BlowDamageAdd = roleato.BlowDamageAdd + (role.BlowDamageAdd) * bufferScale.BlowDamageAddPerent;
-            roleato.SwordDamageDerate = roleato.SwordDamageDerate + (role.SwordDamageDerate) * bufferScale.SwordDamageDeratePerent;
-            roleato.BlowDamageDerate = roleato.BlowDamageDerate + (role.BlowDamageDerate) * bufferScale.BlowDamageDeratePerent;
-            roleato.Penetrate = (int)(roleato.Penetrate + (role.Penetrate) * bufferScale.PenetratePerent);
-            roleato.Sunder = (int)(roleato.Sunder + (role.Sunder) * bufferScale.SunderPerent);
-            roleato.Tolerance = (int)(roleato.Tolerance + (role.Tolerance) * bufferScale.TolerancePerent);
+            resultAttribute.Attack = (int)(resultAttribute.Attack + (role.Attack) * bufferScale.AttackPerent);
+            resultAttribute.Defend = (int)(resultAttribute.Defend + (role.Defend) * bufferScale.DefendPerent);
+            resultAttribute.Critical = resultAttribute.Critical + role.Critical * bufferScale.CriticalPerent;
+            resultAttribute.CriticalStrikeOdds = resultAttribute.CriticalStrikeOdds + (role.CriticalStrikeOdds) * bufferScale.CriticalStrikePerent;
+            resultAttribute.EnergyDamageAdd = resultAttribute.EnergyDamageAdd + (role.EnergyDamageAdd) * bufferScale.EnergyDamageAddPerent;
+            resultAttribute.EnergyDamageDerate = resultAttribute.EnergyDamageDerate + (role.EnergyDamageDerate) * bufferScale.EnergyDamageDeratePerent;
+            resultAttribute.SwordDamageAdd = resultAttribute.SwordDamageAdd + (role.SwordDamageAdd) * bufferScale.SwordDamageAddPerent;
+            resultAttribute.BlowDamageAdd = resultAttribute.BlowDamageAdd + (role.BlowDamageAdd) * bufferScale.BlowDamageAddPerent;
+            resultAttribute.SwordDamageDerate = resultAttribute.SwordDamageDerate + (role.SwordDamageDerate) * bufferScale.SwordDamageDeratePerent;
+            resultAttribute.BlowDamageDerate = resultAttribute.BlowDamageDerate + (role.BlowDamageDerate) * bufferScale.BlowDamageDeratePerent;
+            resultAttribute.Penetrate = (int)(resultAttribute.Penetrate + (role.Penetrate) * bufferScale.PenetratePerent);
+            resultAttribute.Sunder = (int)(resultAttribute.Sunder + (role.Sunder) * bufferScale.SunderPerent);
+            resultAttribute.Tolerance = (int)(resultAttribute.Tolerance + (role.Tolerance) * bufferScale.TolerancePerent);
             // Replisomes and nether characters that attack for the player take the player's
             // current attack in place of their own.
             if ((charInstanceModel.gameObject.GetComponent<ReplisomeObj>() != null && charInstanceModel.gameObject.GetComponent<ReplisomeObj>().isPlayerAttack) ||
                 (charInstanceModel.gameObject.GetComponent<NetherCharStateCtr>() != null && charInstanceModel.gameObject.GetComponent<NetherCharStateCtr>().IsPlayerAttack))
             {
-                roleato.Attack = GetCurrentPlayerStatus().FightAttribute.Attack;
+                resultAttribute.Attack = GetCurrentPlayerStatus().FightAttribute.Attack;
             }
-            roleato.Attack += Status.HunterIsGloryAttackAdd(charInstanceModel.gameObject);//视界内猎手获胜额外加成
+            resultAttribute.Attack += Status.HunterIsGloryAttackAdd(charInstanceModel.gameObject);//视界内猎手获胜额外加成
             // Attack is floored at 1 and defence at 0 before the scale. Continuing the example,
             // 130 with attackScale 0.5 becomes 130 + 65 = 195.
-            roleato.Attack = Mathf.Max(1, roleato.Attack);
+            resultAttribute.Attack = Mathf.Max(1, resultAttribute.Attack);
 
-            roleato.Defend = Mathf.Max(0, roleato.Defend);
+            resultAttribute.Defend = Mathf.Max(0, resultAttribute.Defend);
 
             // 伤害倍数最后计算(角色升级百分比+装备百分比+技能百分比+状态百分比+时装百分比)
-            roleato.Attack += (int)(roleato.Attack * attackScale);
-            roleato.Defend += (int)(roleato.Defend * defendScale);
-            roleato.AttackScale = attackScale;
-            roleato.DefendScale = defendScale;
+            resultAttribute.Attack += (int)(resultAttribute.Attack * attackScale);
+            resultAttribute.Defend += (int)(resultAttribute.Defend * defendScale);
+            resultAttribute.AttackScale = attackScale;
+            resultAttribute.DefendScale = defendScale;
             #endregion
 
-            roleato.EnergyLimit += imRole.EntityLimitAdd;
+            resultAttribute.EnergyLimit += imRole.EntityLimitAdd;
             // A positive energy limit from statuses replaces the computed limit entirely,
             // including EntityLimitAdd.
-            int temmp = Status.GetEnergyLimit(charInstanceModel.gameObject);
-            if (temmp > 0)
+            int statusEnergyLimit = Status.GetEnergyLimit(charInstanceModel.gameObject);
+            if (statusEnergyLimit > 0)
             {
-                roleato.EnergyLimit = temmp;
+                resultAttribute.EnergyLimit = statusEnergyLimit;
             }
 
-            if (charInstanceModel.RoleStatus.CurHP > roleato.LifeLimit)
+            if (charInstanceModel.RoleStatus.CurHP > resultAttribute.LifeLimit)
             {
-                charInstanceModel.RoleStatus.CurHP = roleato.LifeLimit;
+                charInstanceModel.RoleStatus.CurHP = resultAttribute.LifeLimit;
             }
-            if (charInstanceModel.RoleStatus.CurMP > roleato.EnergyLimit)
+            if (charInstanceModel.RoleStatus.CurMP > resultAttribute.EnergyLimit)
             {
-                charInstanceModel.RoleStatus.CurMP = roleato.EnergyLimit;
+                charInstanceModel.RoleStatus.CurMP = resultAttribute.EnergyLimit;
             }
             // When the life limit grew and the character sits below 1 HP, it is set to 1.
-            if (roleato.LifeLimit - imrolelifelimit > 0 && charInstanceModel.RoleStatus.CurHP < 1)
+            if (resultAttribute.LifeLimit - imrolelifelimit > 0 && charInstanceModel.RoleStatus.CurHP < 1)
             {
                 charInstanceModel.RoleStatus.CurHP = 1;
             }
             // The hunter defence change must stay the last step, after all scaling and clamping.
-            roleato.Defend = Status.HunterIsGloryDefenseAdd(charInstanceModel.gameObject, roleato.Defend);//视界内猎手获胜减防，这个要放最后                                             
-            return roleato;
+            resultAttribute.Defend = Status.HunterIsGloryDefenseAdd(charInstanceModel.gameObject, resultAttribute.Defend);//视界内猎手获胜减防，这个要放最后                                             
+            return resultAttribute;
         }
         #endregion
         #region 其他方法
         public static void ChangeStatus(IMObjectBase objStatus, bool saveStatus)
         {
-            var st = FindPlayerStatus(objStatus.Name);
-            if (st != null)
+            var existingStatus = FindPlayerStatus(objStatus.Name);
+            if (existingStatus != null)
             {
-                StatusManager.Instance.GStatus.RoleStatusList.Remove(st);
+                StatusManager.Instance.GStatus.RoleStatusList.Remove(existingStatus);
             }
             StatusManager.Instance.GStatus.RoleStatusList.Add((IMRole)objStatus);
         }
@@ -1318,32 +1318,32 @@ namespace Assets.Scripts.Model.Logic
             IMRole roleStatus_1 = FindPlayerStatus(id_1);
             IMRole roleStatus_2 = FindPlayerStatus(id_2);
             double value1 = roleStatus_1.RoleFavorabilityList.FirstOrDefault(c => c.ID == id_2).FavorabilityNum;
-            IMCampFavorability tmp = StatusManager.Instance.GStatus.IMCampFavorabilityDictionary[roleStatus_1.SideNum];
+            IMCampFavorability campFavorability = StatusManager.Instance.GStatus.IMCampFavorabilityDictionary[roleStatus_1.SideNum];
 
             // Adds the first role's camp bias toward the second role's camp. A camp not listed
             // here returns 0, ignoring value1.
             if (roleStatus_2.SideNum == CampType.None)
-                returnValue = value1 + tmp.campType;
+                returnValue = value1 + campFavorability.campType;
             else if (roleStatus_2.SideNum == CampType.Player)
-                returnValue = value1 + tmp.campType1;
+                returnValue = value1 + campFavorability.campType1;
             else if (roleStatus_2.SideNum == CampType.ZYZX)
-                returnValue = value1 + tmp.campType2;
+                returnValue = value1 + campFavorability.campType2;
             else if (roleStatus_2.SideNum == CampType.ZEJY)
-                returnValue = value1 + tmp.campType3;
+                returnValue = value1 + campFavorability.campType3;
             else if (roleStatus_2.SideNum == CampType.QHZR)
-                returnValue = value1 + tmp.campType4;
+                returnValue = value1 + campFavorability.campType4;
             else if (roleStatus_2.SideNum == CampType.LWTWSZWD)
-                returnValue = value1 + tmp.campType5;
+                returnValue = value1 + campFavorability.campType5;
             else if (roleStatus_2.SideNum == CampType.HTXGS)
-                returnValue = value1 + tmp.campType6;
+                returnValue = value1 + campFavorability.campType6;
             else if (roleStatus_2.SideNum == CampType.BBLZT)
-                returnValue = value1 + tmp.campType7;
+                returnValue = value1 + campFavorability.campType7;
             else if (roleStatus_2.SideNum == CampType.LWTWS)
-                returnValue = value1 + tmp.campType8;
+                returnValue = value1 + campFavorability.campType8;
             else if (roleStatus_2.SideNum == CampType.CCZ)
-                returnValue = value1 + tmp.campType9;
+                returnValue = value1 + campFavorability.campType9;
             else if(roleStatus_2.SideNum == CampType.NonStandPoint)
-                returnValue = value1 + tmp.campType10;
+                returnValue = value1 + campFavorability.campType10;
             return (float)returnValue;
         }
         /// <summary>
@@ -1378,21 +1378,21 @@ namespace Assets.Scripts.Model.Logic
                 {
                     // The DropPercent status scales both chances by a fraction. For example, 30
                     // with 0.5 becomes 30 + 15 = 45.
-                    float temporyValue = (float)Status.TriggerStatusByReturnValue(StatusFuncType.DropPercent, player);
-                    worldDropPercent += (int)(worldDropPercent * temporyValue);
-                    selfDropPercent += (int)(selfDropPercent * temporyValue);
+                    float dropPercentBonus = (float)Status.TriggerStatusByReturnValue(StatusFuncType.DropPercent, player);
+                    worldDropPercent += (int)(worldDropPercent * dropPercentBonus);
+                    selfDropPercent += (int)(selfDropPercent * dropPercentBonus);
                 }
 
                 // The int roll is 0 to 99, and the drop passes when the percent is at least the
                 // roll. For example, a percent of 30 passes on 31 of the 100 rolls.
-                int tmpWorldPercent = UnityEngine.Random.Range(0, 100);
-                if (worldDropPercent >= tmpWorldPercent)
+                int worldDropRoll = UnityEngine.Random.Range(0, 100);
+                if (worldDropPercent >= worldDropRoll)
                 {
                     wordDropList = OneModelDropProps("World");//随机次数到世界属性容器中       
                 }
 
-                int tmpSelfPercent = UnityEngine.Random.Range(0, 100);
-                if (selfDropPercent >= tmpSelfPercent)
+                int selfDropRoll = UnityEngine.Random.Range(0, 100);
+                if (selfDropPercent >= selfDropRoll)
                 {
                     isCreatPorps = true;
                 }
@@ -1441,7 +1441,7 @@ namespace Assets.Scripts.Model.Logic
                 {
                     continue;
                 }
-                EProps p = oldP;
+                EProps dropProps = oldP;
                 // Chip drops are swapped for the config row of the same SignName at the level the
                 // player has upgraded it to.
                 if (oldP.EquippedPart == EquipmentType.MChip)
@@ -1450,29 +1450,29 @@ namespace Assets.Scripts.Model.Logic
                     IMRoleEquipmentUpgrade equUpgrade = roleStatus.EquipmentUpgradeList.FirstOrDefault(c => c.PropsSignal == oldP.SignName);
                     if (equUpgrade != null)
                     {
-                        p = LBase.ListAll<EProps>().FirstOrDefault(c => c.SignName == oldP.SignName && c.Level == equUpgrade.Level);
+                        dropProps = LBase.ListAll<EProps>().FirstOrDefault(c => c.SignName == oldP.SignName && c.Level == equUpgrade.Level);
                     }
                 }
                 QualityType quality = QualityType.Ordinary;
-                if (p.Type == PropsType.Equipment && !p.IsIngoreQuailty)
+                if (dropProps.Type == PropsType.Equipment && !dropProps.IsIngoreQuailty)
                 {
-                    if (p.EquippedPart != EquipmentType.MChip
-                        && p.EquippedPart != EquipmentType.Fashion
-                        && p.EquippedPart != EquipmentType.Hair)
+                    if (dropProps.EquippedPart != EquipmentType.MChip
+                        && dropProps.EquippedPart != EquipmentType.Fashion
+                        && dropProps.EquippedPart != EquipmentType.Hair)
                     {
-                        EDropModel dropModelOld = LObjectIndex.GetDropModeByPropsID(p.ID);
+                        EDropModel dropModelOld = LObjectIndex.GetDropModeByPropsID(dropProps.ID);
                         // The roll is 0 to 99: below 50 gives Legend, otherwise Rare. The Ordinary
                         // branch cannot be reached by this roll.
-                        int n = UnityEngine.Random.Range(0, 100);
-                        if (n < 50)     //色阶_神品
+                        int qualityRoll = UnityEngine.Random.Range(0, 100);
+                        if (qualityRoll < 50)     //色阶_神品
                         {
                             quality = QualityType.Legend;
                         }
-                        else if (n >= 50 && n < 100) //色阶_珍品
+                        else if (qualityRoll >= 50 && qualityRoll < 100) //色阶_珍品
                         {
                             quality = QualityType.Rare;
                         }
-                        else if (n >= 100) //色阶_凡品
+                        else if (qualityRoll >= 100) //色阶_凡品
                         {
                             quality = QualityType.Ordinary;
                         }
@@ -1489,24 +1489,24 @@ namespace Assets.Scripts.Model.Logic
                     }
                     else
                     {
-                        quality = p.Quality;
+                        quality = dropProps.Quality;
                     }
                 }
                 // When models are created, the rolled quality is not passed on. Dropped models
                 // always start as Ordinary.
                 if (isCreateAsset)
                 {
-                    CreateDropPropsModel(obj, p.ID, kv.Value, dropModelName);
+                    CreateDropPropsModel(obj, dropProps.ID, kv.Value, dropModelName);
                 }
                 else
                 {
-                    if (p.Type == PropsType.Equipment)
+                    if (dropProps.Type == PropsType.Equipment)
                     {
-                        LPlayerPropsStatus.PickEquipment(p.ID, quality.ToString(), kv.Value);
+                        LPlayerPropsStatus.PickEquipment(dropProps.ID, quality.ToString(), kv.Value);
                     }
                     else
                     {
-                        LPlayerPropsStatus.GetProps(p.ID, kv.Value, true);
+                        LPlayerPropsStatus.GetProps(dropProps.ID, kv.Value, true);
                     }
                 }
             }
@@ -1547,7 +1547,7 @@ namespace Assets.Scripts.Model.Logic
             // second on 4 to 10.
             int denominator = noDependDropModelList.MySum(item => item.Weight);
             int before = 0;
-            int tmpRandom = UnityEngine.Random.Range(0, denominator + 1);
+            int weightRoll = UnityEngine.Random.Range(0, denominator + 1);
 
             foreach (EDropModel item in noDependDropModelList)
             {                
@@ -1560,7 +1560,7 @@ namespace Assets.Scripts.Model.Logic
                 }
                 else
                 {
-                    drop = tmpRandom >= before && tmpRandom <= before + item.Weight;
+                    drop = weightRoll >= before && weightRoll <= before + item.Weight;
                 }
                 if (drop)
                 {
@@ -1680,18 +1680,18 @@ namespace Assets.Scripts.Model.Logic
 
         public static bool isHaveStatus(int ID)
         {
-            var res = LBase.ListAll<ECharStatusModel>();
-            if (res == null) { return false; }
-            ECharStatusModel temp = null;
-            foreach (ECharStatusModel k in res)
+            var statusModels = LBase.ListAll<ECharStatusModel>();
+            if (statusModels == null) { return false; }
+            ECharStatusModel matchedStatus = null;
+            foreach (ECharStatusModel statusModel in statusModels)
             {
-                if (k.ID == ID)
+                if (statusModel.ID == ID)
                 {
-                    temp = k;
+                    matchedStatus = statusModel;
                     break;
                 }
             }
-            if (temp == null)
+            if (matchedStatus == null)
             {
                 return false;
             }
@@ -1714,14 +1714,14 @@ namespace Assets.Scripts.Model.Logic
             {
                 return;
             }
-            InteractionCooling temTalk = roleStatus.InteractionCoolingList.FirstOrDefault(c => c.Type == interactionType);
-            if (temTalk == null)
+            InteractionCooling existingCooling = roleStatus.InteractionCoolingList.FirstOrDefault(c => c.Type == interactionType);
+            if (existingCooling == null)
             {
                 roleStatus.InteractionCoolingList.Add(new InteractionCooling() { Type = interactionType, Cooling = coolingTime });
             }
             else
             {
-                temTalk.Cooling = coolingTime;
+                existingCooling.Cooling = coolingTime;
             }
         }
 
@@ -1737,13 +1737,13 @@ namespace Assets.Scripts.Model.Logic
             {
                 return true;
             }
-            InteractionCooling tmp = roleStatus.InteractionCoolingList.FirstOrDefault(c => c.Type == interactionType);
-            if (tmp == null)
+            InteractionCooling coolingEntry = roleStatus.InteractionCoolingList.FirstOrDefault(c => c.Type == interactionType);
+            if (coolingEntry == null)
             {
                 return true;
             }
             // Missing records or missing entries count as cooling, so the interaction is blocked.
-            if (tmp.Cooling > 0)
+            if (coolingEntry.Cooling > 0)
             {
                 return true;
             }
@@ -1756,25 +1756,25 @@ namespace Assets.Scripts.Model.Logic
         /// <param name="context"></param>
         public static void ShowErrorTip(string context)
         {
-            GameObject Obj = GameObject.Find("SubtitlesObject");
-            if (Obj == null)
+            GameObject subtitlesObject = GameObject.Find("SubtitlesObject");
+            if (subtitlesObject == null)
             {
-                Obj = UnityEngine.Object.Instantiate((GameResource.Load("Prefabs/UI/PlotRoot")) as GameObject);
-                Obj.name = "SubtitlesObject";
+                subtitlesObject = UnityEngine.Object.Instantiate((GameResource.Load("Prefabs/UI/PlotRoot")) as GameObject);
+                subtitlesObject.name = "SubtitlesObject";
                 GameObject.Find("PRTalkNamePic").SetActive(false);
             }
-            GameObject tmp1 = Obj.gameObject.transform.GetChild(0).GetChild(2).GetChild(3).gameObject;
-            GameObject tmp2 = Obj.gameObject.transform.GetChild(0).GetChild(2).GetChild(5).gameObject;
+            GameObject keyboardHint = subtitlesObject.gameObject.transform.GetChild(0).GetChild(2).GetChild(3).gameObject;
+            GameObject gamepadHint = subtitlesObject.gameObject.transform.GetChild(0).GetChild(2).GetChild(5).gameObject;
 
             if (OtherStatusManager.Instance.OtherStatus.HandlePlan == 0)
             {
-                tmp1.SetActive(true);
-                tmp2.SetActive(false);
+                keyboardHint.SetActive(true);
+                gamepadHint.SetActive(false);
             }
             else
             {
-                tmp1.SetActive(false);
-                tmp2.SetActive(true);
+                keyboardHint.SetActive(false);
+                gamepadHint.SetActive(true);
             }
         }
         #endregion
@@ -1814,7 +1814,7 @@ namespace Assets.Scripts.Model.Logic
             }
             else
             {
-                bool flag = false;
+                bool armorTypeFound = false;
                 if (!string.IsNullOrEmpty(Equipment.PropsPassiveSkillIDs))
                 {
                     foreach (string skillIDStr in Equipment.PropsPassiveSkillIDs.Split('|'))
@@ -1833,7 +1833,7 @@ namespace Assets.Scripts.Model.Logic
                                         {
                                             if (charModel.FightAttribute.ArmorType.GetHashCode() > 0)
                                             {
-                                                flag = true;
+                                                armorTypeFound = true;
                                                 armorType = charModel.FightAttribute.ArmorType;
                                                 break;
                                             }
@@ -1842,7 +1842,7 @@ namespace Assets.Scripts.Model.Logic
                                 }
                             }
                         }
-                        if (flag)
+                        if (armorTypeFound)
                         {
                             break;
                         }
@@ -1885,7 +1885,7 @@ namespace Assets.Scripts.Model.Logic
             TimeHurtPool.Add(new PlayerTimeHurt() { Time = Time.time, Hurt = Mathf.Abs(hpchange) });
             // Keeps only hits from the last 5 seconds. The sum is the damage taken in that window.
             TimeHurtPool.RemoveAll(c => c.Time < Time.time - 5f);
-            var value = TimeHurtPool.Sum(c => c.Hurt);
+            var recentHurtTotal = TimeHurtPool.Sum(c => c.Hurt);
 
 
         }
@@ -1900,10 +1900,10 @@ namespace Assets.Scripts.Model.Logic
         {
             string typeStr = null;
 
-            var temmp = LBase.ListAll<EAttributeDefind>().FirstOrDefault(a => a.AttrType.ToString() == type);
-            if (temmp != null)
+            var attributeDefind = LBase.ListAll<EAttributeDefind>().FirstOrDefault(a => a.AttrType.ToString() == type);
+            if (attributeDefind != null)
             {
-                typeStr = temmp.AttrDefind;
+                typeStr = attributeDefind.AttrDefind;
             }
             return typeStr;
         }
@@ -1966,8 +1966,8 @@ namespace Assets.Scripts.Model.Logic
 
         public static void UninstallAllOtherWeapon(IMRole playerStatus)
         {
-            List<IMRoleOtherWeapon> cpList = new List<IMRoleOtherWeapon>(playerStatus.OtherWeaponList);
-            foreach (IMRoleOtherWeapon otherWeapon in cpList)
+            List<IMRoleOtherWeapon> otherWeaponsCopy = new List<IMRoleOtherWeapon>(playerStatus.OtherWeaponList);
+            foreach (IMRoleOtherWeapon otherWeapon in otherWeaponsCopy)
             {
                 UninstallOtherWeapon(playerStatus, otherWeapon);
             }
@@ -1981,38 +1981,38 @@ namespace Assets.Scripts.Model.Logic
         public static void EnableCastSkill(IMRole playerStatus, InputCode inputCode, int skillCode)
         {
             int commandid = (int)inputCode;
-            List<IMRoleSkillCast> imrs = playerStatus.SkillCastList.Where(c => c.CommandID == commandid).ToList();
+            List<IMRoleSkillCast> commandSkillCasts = playerStatus.SkillCastList.Where(c => c.CommandID == commandid).ToList();
             bool isGet = false;
-            foreach (IMRoleSkillCast info in imrs)
+            foreach (IMRoleSkillCast skillCast in commandSkillCasts)
             {
-                if (info.SkillCode == skillCode)
+                if (skillCast.SkillCode == skillCode)
                 {
                     isGet = true;
-                    info.IsEnable = true;
+                    skillCast.IsEnable = true;
                 }
                 else
                 {
-                    info.IsEnable = false;
+                    skillCast.IsEnable = false;
                 }
             }
             if (!isGet)
             {
                 // Missing casts are built from the "Lachesis" skills, with combo type
                 // "<range>:<skill id>".
-                ESkills s = LObjectIndex.GetSkillByCharNameCode("Lachesis", skillCode);
+                ESkills skill = LObjectIndex.GetSkillByCharNameCode("Lachesis", skillCode);
                 playerStatus.SkillCastList.Add(new IMRoleSkillCast()
                 {
                     EmphasisID = 0,
                     Index = 0,
-                    ComboType = s.CastingRange.ToString() + ":" + s.ID,
+                    ComboType = skill.CastingRange.ToString() + ":" + skill.ID,
                     CommandID = commandid,
-                    SkillID = s.ID,
-                    SkillCode = s.GetSkillCode(),
-                    CastRange = s.CastingRange,
+                    SkillID = skill.ID,
+                    SkillCode = skill.GetSkillCode(),
+                    CastRange = skill.CastingRange,
                     CurrentCoolingTime = 0,
-                    DisplayGroup = s.ID,
+                    DisplayGroup = skill.ID,
                     IsEnable = true,
-                    InherentSkillsOrder = s.InherentSkillOrder
+                    InherentSkillsOrder = skill.InherentSkillOrder
                 });
             }
         }
@@ -2038,8 +2038,8 @@ namespace Assets.Scripts.Model.Logic
             for (int i = 0; i < num; i++)
             {
                 EProps propsCfg = LBase.Get<EProps>(propid);
-                var load = (RENNETIXResource.Load("Prefabs/Props/" + propsCfg.Model));
-                GameObject propsRes = load as GameObject;
+                var loadedAsset = (RENNETIXResource.Load("Prefabs/Props/" + propsCfg.Model));
+                GameObject propsRes = loadedAsset as GameObject;
                 if (propsRes == null)
                 {
                     Debug.Log("没找到道具模型" + propsCfg.Model);
@@ -2104,8 +2104,8 @@ namespace Assets.Scripts.Model.Logic
         public static GameObject CreateDropPropsModelByStatus(IMStageProps iMStageProps)
         {
             EProps propsCfg = LBase.Get<EProps>(iMStageProps.PropsID);
-            var load = (RENNETIXResource.Load("Prefabs/Props/" + propsCfg.Model));
-            GameObject propsRes = load as GameObject;
+            var loadedAsset = (RENNETIXResource.Load("Prefabs/Props/" + propsCfg.Model));
+            GameObject propsRes = loadedAsset as GameObject;
             if (propsRes == null)
             {
                 Debug.Log("没找到道具模型" + propsCfg.Model);
