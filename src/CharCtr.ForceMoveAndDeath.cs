@@ -379,13 +379,13 @@ public partial class CharCtr : MonoBehaviour
         // limit, and the status with ID 24 is added. Example: a life limit of 1000 gives 700 HP.
         if (charModel.IsHaveCurrentStatus(StatusFuncType.FeatherOfAngel))
         {
-            List<CharStatusRes> res = Status.GetCharStatusInfo(StatusFuncType.FeatherOfAngel, charModel.gameObject);
+            List<CharStatusRes> featherStatuses = Status.GetCharStatusInfo(StatusFuncType.FeatherOfAngel, charModel.gameObject);
             // The item is only removed if the status query returns a result.
-            if (res.Count > 0)
+            if (featherStatuses.Count > 0)
             {
-                int propsid = res.FirstOrDefault().PropID;
-                IMRoleEquipment equ = charModel.RoleStatus.EquipmentList.FirstOrDefault(c => c.PropsID == propsid);
-                LPlayerStatus.DemountEquipment(charModel.RoleStatus, equ, false);
+                int propsid = featherStatuses.FirstOrDefault().PropID;
+                IMRoleEquipment featherEquipment = charModel.RoleStatus.EquipmentList.FirstOrDefault(equipment => equipment.PropsID == propsid);
+                LPlayerStatus.DemountEquipment(charModel.RoleStatus, featherEquipment, false);
             }
             charModel.RoleStatus.CurHP = (int)(charModel.RoleStatus.FightAttribute.LifeLimit * 0.7f);
             PlayAnimator("Dead2");
@@ -410,10 +410,10 @@ public partial class CharCtr : MonoBehaviour
                     PlayAnimator("CS_BossOracleS_5");
                     if (GetCharStateParams().m_DeadStatus > 0)
                     {
-                        CharStatusRes sres = Status.GetStatus(gameObject, GetCharStateParams().m_DeadStatus);
-                        if (sres != null)
+                        CharStatusRes deadStatus = Status.GetStatus(gameObject, GetCharStateParams().m_DeadStatus);
+                        if (deadStatus != null)
                         {
-                            sres.m_CurLastTime = 0f;
+                            deadStatus.m_CurLastTime = 0f;
                         }
                         GetCharStateParams().m_DeadStatus = 0;
                     }
@@ -442,10 +442,10 @@ public partial class CharCtr : MonoBehaviour
                 this.GetComponent<CharInstanceModel>().RoleStatus.CurHP = 0;
                 if (GetCharStateParams().m_DeadStatus > 0)
                 {
-                    CharStatusRes sres = Status.GetStatus(gameObject, GetCharStateParams().m_DeadStatus);
-                    if (sres != null)
+                    CharStatusRes deadStatus = Status.GetStatus(gameObject, GetCharStateParams().m_DeadStatus);
+                    if (deadStatus != null)
                     {
-                        sres.m_CurLastTime = 0f;
+                        deadStatus.m_CurLastTime = 0f;
                     }
                     GetCharStateParams().m_DeadStatus = 0;
                 }
@@ -459,10 +459,10 @@ public partial class CharCtr : MonoBehaviour
                     // The grab-end event is found by scanning this character's skill event IDs, a
                     // comma-separated list, for the first ID whose event type is GraspTheCastEnd.
                     // Blank entries are skipped.
-                    List<ESkills> list = LBase.ListAll<ESkills>().Where(s => s.CharName == GetRealRoleName() && s.ClipName.Contains("CS_")).ToList();
-                    List<int> eventList = LBase.ListAll<EModelEvents>().Where(e => e.Paramet1 == ParmaEventType.GraspTheCastEnd.ToString()).Select(s => s.ID).ToList();
-                    int mEventId = 0;
-                    foreach (ESkills item in list)
+                    List<ESkills> roleSkills = LBase.ListAll<ESkills>().Where(skill => skill.CharName == GetRealRoleName() && skill.ClipName.Contains("CS_")).ToList();
+                    List<int> eventList = LBase.ListAll<EModelEvents>().Where(modelEvent => modelEvent.Paramet1 == ParmaEventType.GraspTheCastEnd.ToString()).Select(modelEvent => modelEvent.ID).ToList();
+                    int graspEndEventId = 0;
+                    foreach (ESkills item in roleSkills)
                     {
                         if (!string.IsNullOrEmpty(item.EventID))
                         {
@@ -471,23 +471,23 @@ public partial class CharCtr : MonoBehaviour
                             {
                                 if (!string.IsNullOrEmpty(id))
                                 {
-                                    int mId = id.ToInt();
-                                    if (eventList.Contains(mId))
+                                    int eventId = id.ToInt();
+                                    if (eventList.Contains(eventId))
                                     {
-                                        mEventId = mId;
+                                        graspEndEventId = eventId;
                                         break;
                                     }
                                 }
                             }
                         }
-                        if (mEventId != 0)
+                        if (graspEndEventId != 0)
                             break;
                     }
-                    if (mEventId > 0)
+                    if (graspEndEventId > 0)
                     {
-                        EModelEvents mEvents = LBase.Get<EModelEvents>(mEventId);
-                        if (mEvents != null)
-                            GraspTheCastEnd(gameObject, mEvents.Paramet5, mEvents.Paramet2.ToInt(), mEvents.Paramet3.ToFloat(), mEvents.Paramet4.ToFloat(), mEvents.Paramet6.ToFloat(), mEvents.Paramet7, mEvents.Paramet8.ToBool());
+                        EModelEvents graspEndEvent = LBase.Get<EModelEvents>(graspEndEventId);
+                        if (graspEndEvent != null)
+                            GraspTheCastEnd(gameObject, graspEndEvent.Paramet5, graspEndEvent.Paramet2.ToInt(), graspEndEvent.Paramet3.ToFloat(), graspEndEvent.Paramet4.ToFloat(), graspEndEvent.Paramet6.ToFloat(), graspEndEvent.Paramet7, graspEndEvent.Paramet8.ToBool());
                         else
                         {
                             GraspTheCastTarget.GetComponent<CharCtr>().PlayAnimator("StandBy");
@@ -500,13 +500,13 @@ public partial class CharCtr : MonoBehaviour
 
                 ClearAllStatusMaterial();
                 //角色死亡的时候清除目标区域，攻击区域
-                AreaDetectionCtr[] ts = gameObject.GetComponentsInChildren<AreaDetectionCtr>();
-                for (int i = 0; i < ts.Length; i++)
+                AreaDetectionCtr[] areas = gameObject.GetComponentsInChildren<AreaDetectionCtr>();
+                for (int i = 0; i < areas.Length; i++)
                 {
                     // Only the child areas whose names start with "JN_" are removed here.
-                    if (ts[i].gameObject.name.StartsWith("JN_"))
+                    if (areas[i].gameObject.name.StartsWith("JN_"))
                     {
-                        ts[i].DestoryArea();
+                        areas[i].DestoryArea();
                     }
                 }
                 if (gameObject.tag.CompareTo("Player") == 0)
@@ -549,20 +549,20 @@ public partial class CharCtr : MonoBehaviour
         if (gameObject.tag == "NPC" && !LMapStatus.IsInDlcLevel)
         {
             ERole entity = LBase.Get<ERole>(gameObject.GetComponent<CharInstanceModel>().RoleStatus.RoleID);
-            GameObject go = GameObject.Find(LPlayerStatus.CurrentPlayer);
+            GameObject player = GameObject.Find(LPlayerStatus.CurrentPlayer);
             LPlayerStatus.GetCurrentPlayerStatus().KilledCharIllustratedList.Add(entity.IllustratedID);
-            int value = entity.DeadExperience;
+            int experience = entity.DeadExperience;
             // This kill gives no experience when IsNetherImp is true.
             if (IsNetherImp)
             {
-                value = 0;
+                experience = 0;
             }
-            if (LPlayerStatus.ChangeExp(go.name, value, go.GetComponent<CharInstanceModel>()))
+            if (LPlayerStatus.ChangeExp(player.name, experience, player.GetComponent<CharInstanceModel>()))
             {
-                GameObject ui = Effect.PlayEffectByWorldPos("NewUpgrade_" + LGame.CurrentLanguage);
-                ui.transform.parent = LWeather.GetGateCamera().transform;
-                ui.transform.localPosition = Vector3.zero;
-                GameObject obj = GameObject.Find("UIMissionsName");
+                GameObject upgradeEffect = Effect.PlayEffectByWorldPos("NewUpgrade_" + LGame.CurrentLanguage);
+                upgradeEffect.transform.parent = LWeather.GetGateCamera().transform;
+                upgradeEffect.transform.localPosition = Vector3.zero;
+                GameObject missionsNameObj = GameObject.Find("UIMissionsName");
             }
         }
 
@@ -585,12 +585,12 @@ public partial class CharCtr : MonoBehaviour
         RemoveAllEffect();
 
         //撤销角色游戏物体自己引起的模糊区域
-        TriggerObstacleEffectCtr[] ts = gameObject.GetComponentsInChildren<TriggerObstacleEffectCtr>();
-        for (int i = 0; i < ts.Length; i++)
+        TriggerObstacleEffectCtr[] obstacleEffects = gameObject.GetComponentsInChildren<TriggerObstacleEffectCtr>();
+        for (int i = 0; i < obstacleEffects.Length; i++)
         {
-            Component c = ts[i];
-            Assets.Scripts.Utility.Destroy(c.GetComponent<TriggerObstacleEffectCtr>());
-            SkillAreaPoolManager.Destroy(c.transform);
+            Component obstacleEffect = obstacleEffects[i];
+            Assets.Scripts.Utility.Destroy(obstacleEffect.GetComponent<TriggerObstacleEffectCtr>());
+            SkillAreaPoolManager.Destroy(obstacleEffect.transform);
         }
 
         // The colliders are put back to their normal sizes so a pooled character starts with the
@@ -613,9 +613,9 @@ public partial class CharCtr : MonoBehaviour
             GetComponent<Rigidbody>().isKinematic = true;
             GetComponent<Rigidbody>().velocity = Vector3.zero;
             //碰撞器设置为不激活状态
-            foreach (Collider c in GetComponents<Collider>())
+            foreach (Collider ownCollider in GetComponents<Collider>())
             {
-                c.enabled = false;
+                ownCollider.enabled = false;
             }
             //是我方的人物死亡还是敌方的人物死亡
             if (GetComponent<CharInstanceModel>().RoleStatus.SideNum == 0)
@@ -635,19 +635,19 @@ public partial class CharCtr : MonoBehaviour
             }
             if (!string.IsNullOrEmpty(roleEntity.FrozenDeadEffect) || !string.IsNullOrEmpty(roleEntity.BurnDeadEffect) || !string.IsNullOrEmpty(roleEntity.NormalDeadEffect))
             {
-                CharDeadCtr ctr = gameObject.AddComponent<CharDeadCtr>();
+                CharDeadCtr deadCtr = gameObject.AddComponent<CharDeadCtr>();
                 // A character that dies frozen uses the frozen death effect, and every other one
                 // uses the normal effect. The burn effect only decides whether the component is
                 // added at all.
                 if (GetComponent<CharInstanceModel>().IsHaveCurrentStatus(StatusFuncType.Frozen))
                 {
-                    ctr.DeadType = DeadType.Frozen;
-                    ctr.Name = roleEntity.FrozenDeadEffect;
+                    deadCtr.DeadType = DeadType.Frozen;
+                    deadCtr.Name = roleEntity.FrozenDeadEffect;
                 }
                 else
                 {
-                    ctr.DeadType = DeadType.Normal;
-                    ctr.Name = roleEntity.NormalDeadEffect;
+                    deadCtr.DeadType = DeadType.Normal;
+                    deadCtr.Name = roleEntity.NormalDeadEffect;
                 }
             }
         }
@@ -658,10 +658,10 @@ public partial class CharCtr : MonoBehaviour
 
 
         //死亡事件监听
-        AIContorller c1 = GetComponent<AIContorller>();
-        if (c1 != null && c1.DeathEvents.Count > 0)
+        AIContorller aiController = GetComponent<AIContorller>();
+        if (aiController != null && aiController.DeathEvents.Count > 0)
         {
-            EventManager.ExcuteAllEvent(c1.DeathEvents, gameObject);
+            EventManager.ExcuteAllEvent(aiController.DeathEvents, gameObject);
         }
 
         if (ani.HasState(0, DeadHash))
@@ -683,9 +683,9 @@ public partial class CharCtr : MonoBehaviour
         RemoveAllEffect();
         gameObject.GetComponent<CharSkillCtr>().OnSkillEnds(null);
 
-        foreach (Collider c in GetComponents<Collider>())
+        foreach (Collider ownCollider in GetComponents<Collider>())
         {
-            c.enabled = true;
+            ownCollider.enabled = true;
         }
         GetComponent<Rigidbody>().isKinematic = false;
 
@@ -712,7 +712,7 @@ public partial class CharCtr : MonoBehaviour
     /// </summary>
     private void PlayerDeadBegin()
     {
-        IMRole ro = LPlayerStatus.GetCurrentPlayerStatus();
+        IMRole playerStatus = LPlayerStatus.GetCurrentPlayerStatus();
 
         gameOverData.ArrivalsAddress = LLanguageInfo.GetValue(LMapStatus.GetCurrentGateController().MyGate.Description) + "(" + LMapStatus.GetCurrentGateController().GetPlayerInArea()?.BlockName + ")";
 
@@ -720,10 +720,10 @@ public partial class CharCtr : MonoBehaviour
         // seconds shows as "1:2:5".
         gameOverData.UseTime = (int)(StatusManager.Instance.GStatus.GameTimeLength / 3600f) + ":" + (int)(((StatusManager.Instance.GStatus.GameTimeLength % 3600f)) / 60f) + ":" + (int)((StatusManager.Instance.GStatus.GameTimeLength % 3600f) % 60f);
 
-        gameOverData.KilledNum = ro.KilledCharRecord.GetTotalNum();
-        gameOverData.CurrentGold = (int)ro.Gold;
+        gameOverData.KilledNum = playerStatus.KilledCharRecord.GetTotalNum();
+        gameOverData.CurrentGold = (int)playerStatus.Gold;
 
-        IMRoleLicense license = ro.GetLastLicense();
+        IMRoleLicense license = playerStatus.GetLastLicense();
 
         if (license != null)
         {
@@ -754,14 +754,14 @@ public partial class CharCtr : MonoBehaviour
 
         // The gold is read before it is halved so the loss can be worked out. Example: 101 gold
         // becomes 50, and the loss is 51.
-        int gold = (int)ro.Gold;
-        ro.CurHP = ro.FightAttribute.LifeLimit;
-        ro.Gold = (int)(ro.Gold * 0.5);
-        ro.KilledCharRecord.Clear();
-        gameOverData.LoseGold = (int)(gold - ro.Gold);
+        int gold = (int)playerStatus.Gold;
+        playerStatus.CurHP = playerStatus.FightAttribute.LifeLimit;
+        playerStatus.Gold = (int)(playerStatus.Gold * 0.5);
+        playerStatus.KilledCharRecord.Clear();
+        gameOverData.LoseGold = (int)(gold - playerStatus.Gold);
         // HP is refilled and the dead flag is cleared so the reset game starts with a living
         // player.
-        ro.IsDead = false;
+        playerStatus.IsDead = false;
         AppUI.GetPage<Page_BattleUI>().BossBattleBegin.Close();
         AppUI.GetPage<Page_BattleUI>().BossBattleEnd.Close();
         StatusManager.Instance.GStatus.InBoosBattle = false;

@@ -384,9 +384,9 @@ public partial class CharCtr : MonoBehaviour
         GetComponent<BoxCollider>().enabled = true;
 
         ClimbTriggerCtr[] ClimbTriggerCtrObjs = GetComponentsInChildren<ClimbTriggerCtr>();
-        foreach (ClimbTriggerCtr cntr in ClimbTriggerCtrObjs)
+        foreach (ClimbTriggerCtr climbTrigger in ClimbTriggerCtrObjs)
         {
-            cntr.SetClimbTriggerState(false);
+            climbTrigger.SetClimbTriggerState(false);
         }
 
         // Runs last, once every child is enabled and reset.
@@ -396,11 +396,11 @@ public partial class CharCtr : MonoBehaviour
 
     public void AddSoundEffect(int casterID, float delayTime, GameObject effObj)
     {
-        SoundInfo obj = new SoundInfo();
-        obj.effObj = effObj;
-        obj.CasterID = casterID;
-        obj.DestoryDelayTime = delayTime;
-        m_SoundList.Add(obj);
+        SoundInfo soundInfo = new SoundInfo();
+        soundInfo.effObj = effObj;
+        soundInfo.CasterID = casterID;
+        soundInfo.DestoryDelayTime = delayTime;
+        m_SoundList.Add(soundInfo);
     }
 
     /// <summary>
@@ -477,16 +477,16 @@ public partial class CharCtr : MonoBehaviour
 
     public List<EffectInfo> GetEffectList(int type)
     {
-        List<EffectInfo> list = new List<EffectInfo>();
+        List<EffectInfo> effects = new List<EffectInfo>();
         for (int i = 0; i < m_EffectList.Count; ++i)
         {
             EffectInfo info = m_EffectList[i];
             if (info.type == type)
             {
-                list.Add(info);
+                effects.Add(info);
             }
         }
-        return list;
+        return effects;
     }
 
     /// <summary>
@@ -500,10 +500,10 @@ public partial class CharCtr : MonoBehaviour
             return;
 
         List<EffectInfo> DestoryObj = new List<EffectInfo>();
-        List<EffectInfo> list = GetEffectList((int)SkillEffectType.EFFECT_TYPE_ONCE);
-        for (int i = 0; i < list.Count; i++)
+        List<EffectInfo> onceEffects = GetEffectList((int)SkillEffectType.EFFECT_TYPE_ONCE);
+        for (int i = 0; i < onceEffects.Count; i++)
         {
-            EffectInfo info = list[i];
+            EffectInfo info = onceEffects[i];
             if (info.effObj == null)
             {
                 DestoryObj.Add(info);
@@ -545,10 +545,10 @@ public partial class CharCtr : MonoBehaviour
         List<EffectInfo> DestoryObj = new List<EffectInfo>();
         // Entries come only from the until-real-end list, so the type test below matches only when
         // type equals that same value.
-        List<EffectInfo> list = GetEffectList((int)SkillEffectType.EFFECT_TYPE_UNTIL_CHARACTOR_REALEND);
-        for (int i = 0; i < list.Count; i++)
+        List<EffectInfo> realEndEffects = GetEffectList((int)SkillEffectType.EFFECT_TYPE_UNTIL_CHARACTOR_REALEND);
+        for (int i = 0; i < realEndEffects.Count; i++)
         {
-            EffectInfo info = list[i];
+            EffectInfo info = realEndEffects[i];
             if (info.effObj == null)
             {
                 DestoryObj.Add(info);
@@ -687,12 +687,12 @@ public partial class CharCtr : MonoBehaviour
         List<GameObject> effectList = new List<GameObject>();
         if (casterID == 0)
             return effectList;
-        List<EffectInfo> list = GetEffectList((int)SkillEffectType.EFFECT_TYPE_NEVER);
-        for (int i = 0; i < list.Count; i++)
+        List<EffectInfo> statusEffects = GetEffectList((int)SkillEffectType.EFFECT_TYPE_NEVER);
+        for (int i = 0; i < statusEffects.Count; i++)
         {
-            if (list[i].CasterID == casterID)
+            if (statusEffects[i].CasterID == casterID)
             {
-                effectList.Add(list[i].effObj);
+                effectList.Add(statusEffects[i].effObj);
             }
         }
 
@@ -709,17 +709,17 @@ public partial class CharCtr : MonoBehaviour
             return;
 
         List<EffectInfo> DestoryObj = new List<EffectInfo>();
-        List<EffectInfo> list = GetEffectList((int)SkillEffectType.EFFECT_TYPE_NEVER);
-        for (int i = 0; i < list.Count; i++)
+        List<EffectInfo> statusEffects = GetEffectList((int)SkillEffectType.EFFECT_TYPE_NEVER);
+        for (int i = 0; i < statusEffects.Count; i++)
         {
-            if (list[i].CasterID == casterID)
+            if (statusEffects[i].CasterID == casterID)
             {
-                if (list[i].effObj != null && !list[i].effObj.GetComponent<EffectCtr>().IsDestory())
+                if (statusEffects[i].effObj != null && !statusEffects[i].effObj.GetComponent<EffectCtr>().IsDestory())
                 {
-                    list[i].effObj.GetComponent<EffectCtr>().lasttime = 0;
+                    statusEffects[i].effObj.GetComponent<EffectCtr>().lasttime = 0;
                 }
 
-                DestoryObj.Add(list[i]);
+                DestoryObj.Add(statusEffects[i]);
             }
         }
 
@@ -762,7 +762,7 @@ public partial class CharCtr : MonoBehaviour
         {
             // Only child effects whose caster has an entry in the list are killed; the list is
             // cleared afterwards either way.
-            if (m_EffectList.Any(c => c.CasterID == effs[i].CasterId))
+            if (m_EffectList.Any(effectInfo => effectInfo.CasterID == effs[i].CasterId))
             {
                 if (effs[i] && !effs[i].IsDestory() && effs[i].lasttime > 0)
                 {
@@ -785,17 +785,17 @@ public partial class CharCtr : MonoBehaviour
             return;
 
         List<EffectInfo> DestoryObj = new List<EffectInfo>();
-        List<EffectInfo> list = GetEffectList((int)SkillEffectType.EFFECT_TYPE_NEVER);
-        for (int i = 0; i < list.Count; i++)
+        List<EffectInfo> statusEffects = GetEffectList((int)SkillEffectType.EFFECT_TYPE_NEVER);
+        for (int i = 0; i < statusEffects.Count; i++)
         {
-            if (list[i].CasterID == casterID)
+            if (statusEffects[i].CasterID == casterID)
             {
-                if (list[i].effObj != null && list[i].effObj.name.Contains(name) && !list[i].effObj.GetComponent<EffectCtr>().IsDestory())
+                if (statusEffects[i].effObj != null && statusEffects[i].effObj.name.Contains(name) && !statusEffects[i].effObj.GetComponent<EffectCtr>().IsDestory())
                 {
-                    list[i].effObj.GetComponent<EffectCtr>().lasttime = 0;
+                    statusEffects[i].effObj.GetComponent<EffectCtr>().lasttime = 0;
                 }
 
-                DestoryObj.Add(list[i]);
+                DestoryObj.Add(statusEffects[i]);
             }
         }
 
@@ -852,24 +852,24 @@ public partial class CharCtr : MonoBehaviour
 
             if (bodyInterrupt == null)
             {
-                List<Transform> ts = Utility.FindAllChildStartName(transform, "Lachesis_Fashion");
-                if (ts.Count > 0)
+                List<Transform> fashionTransforms = Utility.FindAllChildStartName(transform, "Lachesis_Fashion");
+                if (fashionTransforms.Count > 0)
                 {
-                    GameObject gFashion = ts[0].gameObject;
+                    GameObject gFashion = fashionTransforms[0].gameObject;
                     if (gFashion && gFashion.GetComponent<SkinnedMeshRenderer>())
                     {
                         bodyInterrupt = Instantiate(gFashion) as GameObject;
                         bodyInterrupt.transform.parent = gFashion.transform.parent;
                         bodyInterrupt.name = "body_interrupt";
 
-                        Material mt = new Material(RENNETIXResource.Load("DynamicArtRes/yingsheng_15") as Material);
-                        int num = gFashion.GetComponent<SkinnedMeshRenderer>().materials.Length;
-                        Material[] mts = new Material[num];
-                        for (int m = 0; m < num; m++)
+                        Material overlayMaterial = new Material(RENNETIXResource.Load("DynamicArtRes/yingsheng_15") as Material);
+                        int materialCount = gFashion.GetComponent<SkinnedMeshRenderer>().materials.Length;
+                        Material[] overlayMaterials = new Material[materialCount];
+                        for (int m = 0; m < materialCount; m++)
                         {
-                            mts[m] = mt;
+                            overlayMaterials[m] = overlayMaterial;
                         }
-                        bodyInterrupt.GetComponent<SkinnedMeshRenderer>().materials = mts;
+                        bodyInterrupt.GetComponent<SkinnedMeshRenderer>().materials = overlayMaterials;
                     }
                 }
             }
@@ -882,9 +882,9 @@ public partial class CharCtr : MonoBehaviour
     /// </summary>
     public void BodyAddMaterial(string name, float time)
     {
-        Material mt = new Material(RENNETIXResource.Load("DynamicArtRes/" + name) as Material);
+        Material overlayMaterial = new Material(RENNETIXResource.Load("DynamicArtRes/" + name) as Material);
 
-        List<GameObject> list = new List<GameObject>();
+        List<GameObject> bodyParts = new List<GameObject>();
         for (int i = 0; i < transform.childCount; i++)
         {
             Transform child = transform.GetChild(i);
@@ -894,34 +894,34 @@ public partial class CharCtr : MonoBehaviour
                 {
                     continue;
                 }
-                list.Add(child.gameObject);
+                bodyParts.Add(child.gameObject);
             }
         }
-        foreach(GameObject obj in list)
+        foreach(GameObject bodyPart in bodyParts)
         {  
-            foreach (SkinnedMeshRenderer mesh in obj.GetComponentsInChildren<SkinnedMeshRenderer>())
+            foreach (SkinnedMeshRenderer mesh in bodyPart.GetComponentsInChildren<SkinnedMeshRenderer>())
             {
                 if(mesh.gameObject.activeInHierarchy)
-                    BodyAddMaterialOne(mesh.gameObject, mt, name, time);
+                    BodyAddMaterialOne(mesh.gameObject, overlayMaterial, name, time);
             }
         }
     }
 
     public void BodyAddMaterialOne(GameObject obj, Material mt, string name, float time)
     {
-        GameObject m_bodyObj = Instantiate(obj) as GameObject;
-        m_bodyObj.transform.parent = obj.transform.parent;
+        GameObject bodyCopy = Instantiate(obj) as GameObject;
+        bodyCopy.transform.parent = obj.transform.parent;
 
-        int num = obj.GetComponent<SkinnedMeshRenderer>().materials.Length;
-        Material[] mts = new Material[num];
-        for (int m = 0; m < num; m++)
+        int materialCount = obj.GetComponent<SkinnedMeshRenderer>().materials.Length;
+        Material[] overlayMaterials = new Material[materialCount];
+        for (int m = 0; m < materialCount; m++)
         {
-            mts[m] = mt;
+            overlayMaterials[m] = mt;
         }
-        m_bodyObj.GetComponent<SkinnedMeshRenderer>().materials = mts;
+        bodyCopy.GetComponent<SkinnedMeshRenderer>().materials = overlayMaterials;
         // BodyObjList and BodyTimeList must stay the same length; they are added to here and
         // cleared together.
-        BodyObjList.Add(m_bodyObj);
+        BodyObjList.Add(bodyCopy);
         BodyTimeList.Add(time);
     }
 

@@ -20,7 +20,7 @@ public partial class CharCtr : MonoBehaviour
         }
 
         IMRole playerStatus = LPlayerStatus.GetCurrentPlayerStatus();
-        var weaponEquipment = playerStatus.EquipmentList.FirstOrDefault(c => c.Slot == EquipmentSlot.Weapon);
+        var weaponEquipment = playerStatus.EquipmentList.FirstOrDefault(equipment => equipment.Slot == EquipmentSlot.Weapon);
 
         if (weaponEquipment != null)
         {
@@ -47,10 +47,10 @@ public partial class CharCtr : MonoBehaviour
         }
 
         // Removal happens after iteration for the same reason.
-        deleteProps.ForEach(p => playerStatus.PropsList.Remove(p));
-        var player = this.GetComponent<CharCtr>().GetCharStateParams().IsCharForword;
+        deleteProps.ForEach(propToDelete => playerStatus.PropsList.Remove(propToDelete));
+        var isCharForword = this.GetComponent<CharCtr>().GetCharStateParams().IsCharForword;
 
-        LPlayerStatus.ChangePlayerPosition(this.gameObject.name, new Vector3(-45.232f, -0.466f, 0), player);
+        LPlayerStatus.ChangePlayerPosition(this.gameObject.name, new Vector3(-45.232f, -0.466f, 0), isCharForword);
 
         StatusManager.Instance.ClearRoundStatus(playerStatus);
 
@@ -74,9 +74,9 @@ public partial class CharCtr : MonoBehaviour
     {
         IMRole playerStatus = LPlayerStatus.GetCurrentPlayerStatus();
 
-        var player = this.GetComponent<CharCtr>().GetCharStateParams().IsCharForword;
+        var isCharForword = this.GetComponent<CharCtr>().GetCharStateParams().IsCharForword;
 
-        LPlayerStatus.ChangePlayerPosition(this.gameObject.name, new Vector3(-45.232f, -0.466f, 0), player);
+        LPlayerStatus.ChangePlayerPosition(this.gameObject.name, new Vector3(-45.232f, -0.466f, 0), isCharForword);
 
         StatusManager.Instance.ClearRoundStatus(playerStatus);
 
@@ -93,7 +93,7 @@ public partial class CharCtr : MonoBehaviour
             }
         }
 
-        deleteProps.ForEach(p => playerStatus.PropsList.Remove(p));
+        deleteProps.ForEach(propToDelete => playerStatus.PropsList.Remove(propToDelete));
 
 
         StatusManager.Instance.GStatus.ReStart = false;
@@ -145,9 +145,9 @@ public partial class CharCtr : MonoBehaviour
 
                 RemoveAllEffect();
 
-                foreach (TriggerObstacleEffectCtr skill in GetComponentsInChildren<TriggerObstacleEffectCtr>())
+                foreach (TriggerObstacleEffectCtr obstacleEffect in GetComponentsInChildren<TriggerObstacleEffectCtr>())
                 {
-                    Component triggerEffect = skill;
+                    Component triggerEffect = obstacleEffect;
                     // The trigger component is removed before its transform goes back to the skill
                     // area pool.
                     Utility.Destroy(triggerEffect.GetComponent<TriggerObstacleEffectCtr>());
@@ -198,12 +198,12 @@ public partial class CharCtr : MonoBehaviour
     public void LauchIllusion(float LastTime)
     {
         // The copy is made from the whole character, with all its components.
-        GameObject go = Instantiate(gameObject, gameObject.transform.position, gameObject.transform.rotation);
+        GameObject illusionObj = Instantiate(gameObject, gameObject.transform.position, gameObject.transform.rotation);
         // The afterimage is pushed 0.1 behind on z so it does not fight with the character for
         // depth.
-        go.transform.position += new Vector3(0, 0, 0.1f);
-        go.name = gameObject.name + "_Illusion";
-        Animator animator = go.GetComponent<Animator>();
+        illusionObj.transform.position += new Vector3(0, 0, 0.1f);
+        illusionObj.name = gameObject.name + "_Illusion";
+        Animator animator = illusionObj.GetComponent<Animator>();
 
         if (animator == null)
         {
@@ -233,8 +233,8 @@ public partial class CharCtr : MonoBehaviour
         animator.speed = 0;
 
 
-        IllusionCtr ctrl = go.AddComponent<IllusionCtr>();
-        ctrl.Init(LastTime);
+        IllusionCtr illusionCtr = illusionObj.AddComponent<IllusionCtr>();
+        illusionCtr.Init(LastTime);
     }
 
     public void ContinuingIllusion(float LaunchTime, int FreamInterval, float IllusionLifeTime)
@@ -289,9 +289,9 @@ public partial class CharCtr : MonoBehaviour
             return "";
         }
 
-        AnimatorClipInfo[] current = animator.GetCurrentAnimatorClipInfo(0);
+        AnimatorClipInfo[] clipInfos = animator.GetCurrentAnimatorClipInfo(0);
 
-        foreach (AnimatorClipInfo clip in current)
+        foreach (AnimatorClipInfo clip in clipInfos)
         {
             // Only the clip that matches the current state on layer 0 is returned. During a
             // transition this can give an empty string.
@@ -451,12 +451,12 @@ public partial class CharCtr : MonoBehaviour
             angle = 360 - angle;
         }
 
-        Vector3 vector = new Vector3(0, angle, 0);
-        Vector3 v = gameObject.transform.localEulerAngles;
+        Vector3 targetEuler = new Vector3(0, angle, 0);
+        Vector3 originalEuler = gameObject.transform.localEulerAngles;
 
         ///根据目标所在方向设定角色朝向
         // Only angles between 90 and 270 face left; a mirrored one such as 330 faces right.
-        if (vector.y > 90 && vector.y < 270)
+        if (targetEuler.y > 90 && targetEuler.y < 270)
         {
             charCtr.SetCharForword(false, false, false, true);
         }
@@ -467,7 +467,7 @@ public partial class CharCtr : MonoBehaviour
 
         // SetCharForword may rotate the transform. The old rotation is put back so
         // LookAtSomeOneTalkUpdate can turn smoothly toward LookAtSomeOneAngle instead.
-        gameObject.transform.localEulerAngles = v;
+        gameObject.transform.localEulerAngles = originalEuler;
 
         LookAtSomeOneAngle = angle;
         // The character keeps turning toward the speaker for one second.
@@ -586,31 +586,31 @@ public partial class CharCtr : MonoBehaviour
         }
 
         // Both rays start at the top of the collider, above its left and right edges.
-        Vector3 begin_ = new Vector3(transform.position.x - coll.size.x * 0.5f, transform.position.y + coll.size.y * 0.5f, transform.position.z);
-        Vector3 begin2_ = new Vector3(transform.position.x + coll.size.x * 0.5f, transform.position.y + coll.size.y * 0.5f, transform.position.z);
+        Vector3 leftRayOrigin = new Vector3(transform.position.x - coll.size.x * 0.5f, transform.position.y + coll.size.y * 0.5f, transform.position.z);
+        Vector3 rightRayOrigin = new Vector3(transform.position.x + coll.size.x * 0.5f, transform.position.y + coll.size.y * 0.5f, transform.position.z);
 
-        Ray ray = new Ray();
-        ray.direction = Vector3.down;
-        ray.origin = begin_;
-        RaycastHit hit;
-        bool isHit = Physics.Raycast(ray, out hit, coll.size.y, 8193);
+        Ray leftRay = new Ray();
+        leftRay.direction = Vector3.down;
+        leftRay.origin = leftRayOrigin;
+        RaycastHit leftHit;
+        bool isLeftHit = Physics.Raycast(leftRay, out leftHit, coll.size.y, 8193);
 
-        Ray ray2 = new Ray();
-        ray2.direction = Vector3.down;
-        ray2.origin = begin2_;
-        RaycastHit hit2;
-        bool isHit2 = Physics.Raycast(ray2, out hit2, coll.size.y, 8193);
+        Ray rightRay = new Ray();
+        rightRay.direction = Vector3.down;
+        rightRay.origin = rightRayOrigin;
+        RaycastHit rightHit;
+        bool isRightHit = Physics.Raycast(rightRay, out rightHit, coll.size.y, 8193);
 
-        if (isHit && isHit2)
+        if (isLeftHit && isRightHit)
         {
             // The slope is the angle between the line joining the two foot hits and the world
             // right axis. Vector3.Angle returns 0 to 180, so the sign is added by hand below.
-            float angle = Vector3.Angle(hit2.point - hit.point, Vector3.right);
+            float angle = Vector3.Angle(rightHit.point - leftHit.point, Vector3.right);
             angle = angle % 360;
 
             // When the right foot hits lower than the left, the ground slopes down to the right,
             // so the angle becomes negative.
-            if (hit2.point.y < hit.point.y)
+            if (rightHit.point.y < leftHit.point.y)
             {
                 angle = -angle;
             }
@@ -633,11 +633,11 @@ public partial class CharCtr : MonoBehaviour
         // facing right, and the right one when facing left.
         if (GetCharStateParams().IsCharForword)
         {
-            ray.origin = new Vector3(ray.origin.x - 0.5f, ray.origin.y, ray.origin.z);
+            leftRay.origin = new Vector3(leftRay.origin.x - 0.5f, leftRay.origin.y, leftRay.origin.z);
 
             // The ray length is the collider height, and it starts at the top of the collider, so
             // it reaches only down to the feet. Any gap below the feet counts as a cliff.
-            if (Physics.Raycast(ray, (coll.size.y), 8193))
+            if (Physics.Raycast(leftRay, (coll.size.y), 8193))
             {
                 BackHaveCliff = false;
             }
@@ -648,9 +648,9 @@ public partial class CharCtr : MonoBehaviour
         }
         else
         {
-            ray2.origin = new Vector3(ray2.origin.x + 0.5f, ray2.origin.y, ray2.origin.z);
+            rightRay.origin = new Vector3(rightRay.origin.x + 0.5f, rightRay.origin.y, rightRay.origin.z);
 
-            if (Physics.Raycast(ray2, (coll.size.y), 8193))
+            if (Physics.Raycast(rightRay, (coll.size.y), 8193))
             {
                 BackHaveCliff = false;
             }
@@ -664,7 +664,7 @@ public partial class CharCtr : MonoBehaviour
         {
             GetCharStateParams().GroundTiltAngle = 360;
         }
-        else if (!isHit || !isHit2)
+        else if (!isLeftHit || !isRightHit)
         {
             GetCharStateParams().GroundTiltAngle = 0;
         }
@@ -708,11 +708,11 @@ public partial class CharCtr : MonoBehaviour
     {
         for (int i = 0; i < this.gameObject.transform.childCount; i++)
         {
-            Transform trans = this.gameObject.transform.GetChild(i);
+            Transform child = this.gameObject.transform.GetChild(i);
             // Only direct children with landing, climb or touch-wall triggers are toggled.
-            if (trans.GetComponent<LandingTriggerCtr>() != null || trans.GetComponent<ClimbTriggerCtr>() != null || trans.GetComponent<TouchWallTriggerCtr>() != null)
+            if (child.GetComponent<LandingTriggerCtr>() != null || child.GetComponent<ClimbTriggerCtr>() != null || child.GetComponent<TouchWallTriggerCtr>() != null)
             {
-                trans.gameObject.SetActive(isActive);
+                child.gameObject.SetActive(isActive);
             }
         }
     }
@@ -762,20 +762,20 @@ public partial class CharCtr : MonoBehaviour
 
         // The oldest summon is sent back first. It is removed from the record even if it is
         // already inactive or null.
-        GameObject obj = SummonRecord[rolename].FirstOrDefault(); ;
+        GameObject oldestSummon = SummonRecord[rolename].FirstOrDefault(); ;
 
-        if (obj != null && obj.activeInHierarchy)
+        if (oldestSummon != null && oldestSummon.activeInHierarchy)
         {
             // The summon is disabled but not destroyed, so it can still play its SendBack
             // animation.
-            obj.GetComponent<CharCtr>().PlayAnimator("SendBack");
-            obj.GetComponent<CharCtr>().enabled = false;
-            if (obj.GetComponent<AIContorller>())
+            oldestSummon.GetComponent<CharCtr>().PlayAnimator("SendBack");
+            oldestSummon.GetComponent<CharCtr>().enabled = false;
+            if (oldestSummon.GetComponent<AIContorller>())
             {
-                obj.GetComponent<AIContorller>().enabled = false;
+                oldestSummon.GetComponent<AIContorller>().enabled = false;
             }
         }
-        SummonRecord[rolename].Remove(obj);
+        SummonRecord[rolename].Remove(oldestSummon);
     }
 
     /// <summary>
@@ -787,9 +787,9 @@ public partial class CharCtr : MonoBehaviour
     {
         if (!SummonObjRecord.ContainsKey(key))
         {
-            var lst = new List<GameObject>();
-            lst.Add(obj);
-            SummonObjRecord.Add(key, lst);
+            var summons = new List<GameObject>();
+            summons.Add(obj);
+            SummonObjRecord.Add(key, summons);
         }
         else
         {
@@ -803,13 +803,13 @@ public partial class CharCtr : MonoBehaviour
         {
             return 0;
         }
-        var lst = SummonObjRecord[key];
+        var summons = SummonObjRecord[key];
 
         // Entries that are destroyed or inactive are dropped from the back of the list, so the
         // indexes still to be checked stay valid.
-        for (int i = lst.Count - 1; i >= 0; i--)
+        for (int i = summons.Count - 1; i >= 0; i--)
         {
-            if (lst[i] == null || !lst[i].activeInHierarchy)
+            if (summons[i] == null || !summons[i].activeInHierarchy)
             {
                 SummonObjRecord[key].RemoveAt(i);
             }
@@ -825,7 +825,7 @@ public partial class CharCtr : MonoBehaviour
     /// <returns></returns>
     public int GetSummonObjNumByName(string key)
     {
-        List<string> lst = new List<string>();
+        List<string> matchingKeys = new List<string>();
 
         if (SummonObjRecord.Count > 0)
         {
@@ -835,32 +835,32 @@ public partial class CharCtr : MonoBehaviour
                 // "ImpKing".
                 if (item.Contains(key))
                 {
-                    lst.Add(item);
+                    matchingKeys.Add(item);
                 }
             }
         }
 
-        if (lst.Count == 0)
+        if (matchingKeys.Count == 0)
         {
             return 0;
         }
 
         int length = 0;
 
-        for (int j = 0; j < lst.Count; j++)
+        for (int j = 0; j < matchingKeys.Count; j++)
         {
-            if (SummonObjRecord.ContainsKey(lst[j]))
+            if (SummonObjRecord.ContainsKey(matchingKeys[j]))
             {
-                var lsObj = SummonObjRecord[lst[j]];
+                var summons = SummonObjRecord[matchingKeys[j]];
 
-                for (int i = lsObj.Count - 1; i >= 0; i--)
+                for (int i = summons.Count - 1; i >= 0; i--)
                 {
-                    if (lsObj[i] == null || !lsObj[i].activeInHierarchy)
+                    if (summons[i] == null || !summons[i].activeInHierarchy)
                     {
-                        SummonObjRecord[lst[j]].RemoveAt(i);
+                        SummonObjRecord[matchingKeys[j]].RemoveAt(i);
                     }
                 }
-                length = length + SummonObjRecord[lst[j]].Count;
+                length = length + SummonObjRecord[matchingKeys[j]].Count;
             }
         }
         return length;
@@ -912,17 +912,17 @@ public partial class CharCtr : MonoBehaviour
 
     public bool CheckObstacle(GameObject target, int layerMask)
     {
-        Vector3 v = CharCtr.GetColliderMiddle(this.gameObject);
-        Vector3 v2 = CharCtr.GetColliderMiddle(target);
+        Vector3 selfMiddle = CharCtr.GetColliderMiddle(this.gameObject);
+        Vector3 targetMiddle = CharCtr.GetColliderMiddle(target);
         // The ray goes from this collider's center to the target's center and reaches exactly the
         // target. It returns true when something on the mask is hit on the way.
-        Vector3 direction = Vector3.Normalize(v2 - v);
-        float distance = Vector3.Distance(v2, v);
+        Vector3 direction = Vector3.Normalize(targetMiddle - selfMiddle);
+        float distance = Vector3.Distance(targetMiddle, selfMiddle);
         Ray ray = new Ray();
-        ray.origin = v;
+        ray.origin = selfMiddle;
         ray.direction = direction;
 
-        Debug.DrawLine(v, v2);
+        Debug.DrawLine(selfMiddle, targetMiddle);
 
         return Physics.Raycast(ray, distance, layerMask);
     }
@@ -939,7 +939,7 @@ public partial class CharCtr : MonoBehaviour
         {
             // The ignore lasts for the whole motion, so the check runs every frame and the ignore
             // ends as soon as the state leaves the list.
-            if (!MotionIgnoreCharColliderList.Any(c => animator.GetCurrentAnimatorStateInfo(0).IsName(c)))
+            if (!MotionIgnoreCharColliderList.Any(stateName => animator.GetCurrentAnimatorStateInfo(0).IsName(stateName)))
             {
                 CancelIgnoreCharCollider();
                 InMotionIgnoreCharCollider = false;
@@ -947,7 +947,7 @@ public partial class CharCtr : MonoBehaviour
         }
         else
         {
-            if (MotionIgnoreCharColliderList.Any(c => animator.GetCurrentAnimatorStateInfo(0).IsName(c)))
+            if (MotionIgnoreCharColliderList.Any(stateName => animator.GetCurrentAnimatorStateInfo(0).IsName(stateName)))
             {
                 // float.MaxValue keeps the ignore active until it is canceled here.
                 IgnoreCharCollider(float.MaxValue);

@@ -22,27 +22,27 @@ public partial class CharCtr : MonoBehaviour
             m_CharStatesParams.m_IsInDeadSkill = false;
             if (GetCharStateParams().m_DeadStatus > 0)
             {
-                CharStatusRes tempRes = Status.GetStatus(this.gameObject, GetCharStateParams().m_DeadStatus);
+                CharStatusRes deadStatusRes = Status.GetStatus(this.gameObject, GetCharStateParams().m_DeadStatus);
                 if (model.name.Contains("BossOracleS"))
                 {
-                    if (tempRes != null)
+                    if (deadStatusRes != null)
                     {
                         if (m_CharStatesParams.m_DeadSkill == "CS_BossOracleS_5")
                         {
-                            tempRes.m_CurLastTime = 0f;
+                            deadStatusRes.m_CurLastTime = 0f;
                             GetCharStateParams().m_DeadStatus = 0;
                         }
                         else
                         {
-                            tempRes.m_CurLastTime = 1f;
+                            deadStatusRes.m_CurLastTime = 1f;
                         }
                     }
                 }
                 else
                 {
-                    if (tempRes != null)
+                    if (deadStatusRes != null)
                     {
-                        tempRes.m_CurLastTime = 0f;
+                        deadStatusRes.m_CurLastTime = 0f;
                     }
                     GetCharStateParams().m_DeadStatus = 0;
                 }
@@ -176,15 +176,15 @@ public partial class CharCtr : MonoBehaviour
             #region !OnSkillEnds
             // On leaving paralysis, skills are ended unless a dead skill or its _End clip is
             // playing, so that animation is not cut short.
-            bool flagInvisible = false;
+            bool notInDeadSkillClip = false;
             if (!string.IsNullOrEmpty(m_CharStatesParams.m_DeadSkill) && (animState.IsName(m_CharStatesParams.m_DeadSkill)
                                                                           || animState.IsName(m_CharStatesParams.m_DeadSkill + "_End"))){
-                flagInvisible = false;
+                notInDeadSkillClip = false;
             }
             else{
-                flagInvisible = true;
+                notInDeadSkillClip = true;
             }
-            if (string.IsNullOrEmpty(m_CharStatesParams.m_DeadSkill) || flagInvisible){
+            if (string.IsNullOrEmpty(m_CharStatesParams.m_DeadSkill) || notInDeadSkillClip){
                 this.gameObject.GetComponent<CharSkillCtr>().OnSkillEnds(null);
             }
             #endregion
@@ -263,17 +263,17 @@ public partial class CharCtr : MonoBehaviour
                 FinishRunTurn();
             }
             #region !OnSkillEnds
-            bool flagInvisible = false;
+            bool notInDeadSkillClip = false;
             if (!string.IsNullOrEmpty(m_CharStatesParams.m_DeadSkill) && (animState.IsName(m_CharStatesParams.m_DeadSkill)
                                                                           || animState.IsName(m_CharStatesParams.m_DeadSkill + "_End")))
             {
-                flagInvisible = false;
+                notInDeadSkillClip = false;
             }
             else
             {
-                flagInvisible = true;
+                notInDeadSkillClip = true;
             }
-            if (string.IsNullOrEmpty(m_CharStatesParams.m_DeadSkill) || flagInvisible)
+            if (string.IsNullOrEmpty(m_CharStatesParams.m_DeadSkill) || notInDeadSkillClip)
             {
                 this.gameObject.GetComponent<CharSkillCtr>().OnSkillEnds(null);
                 if (this.gameObject.tag == "NPC")
@@ -311,8 +311,8 @@ public partial class CharCtr : MonoBehaviour
                 // The first Decelerate entry's Paramet1 scales the move power once when the effect
                 // starts; the list must hold at least one entry while the status is active.
                 // RecoverInitMovePower restores it when the status ends.
-                float param = Utility.ToFloat(Status.GetCurrentStatusFuncEventList(StatusFuncType.Decelerate, this.gameObject)[0].Paramet1);
-                m_MovePower *= param;
+                float decelerateFactor = Utility.ToFloat(Status.GetCurrentStatusFuncEventList(StatusFuncType.Decelerate, this.gameObject)[0].Paramet1);
+                m_MovePower *= decelerateFactor;
                 m_bDecStatus = true;
             }
         }
@@ -371,7 +371,7 @@ public partial class CharCtr : MonoBehaviour
                     // current level. FirstOrDefault gives null when no entry matches.
                     if (roleLevel == null)
                     {
-                        roleLevel = roleEntity.LevelModelList.FirstOrDefault(c => c.Level == model.RoleStatus.Level);
+                        roleLevel = roleEntity.LevelModelList.FirstOrDefault(levelModel => levelModel.Level == model.RoleStatus.Level);
                     }
                     model.RoleStatus.FightAttribute.Tolerance = roleLevel.Tolerance;
                 }
@@ -514,7 +514,7 @@ public partial class CharCtr : MonoBehaviour
         #region 不受角色时停影响,即受到无限间隔的特殊伤害修正
         if (m_CharStatesParams.m_SpecialCountCoolingTime > 0)
         {
-            float tempDeltaTime = m_CharStatesParams.m_CurrentSpecialCountCoolingDeltaTime;
+            float previousCoolingDeltaTime = m_CharStatesParams.m_CurrentSpecialCountCoolingDeltaTime;
             m_CharStatesParams.m_CurrentSpecialCountCoolingDeltaTime -= deltaTime;
             m_CharStatesParams.m_CurrentSpecialCountCoolingDeltaTime = Mathf.Max(-1.0f, m_CharStatesParams.m_CurrentSpecialCountCoolingDeltaTime);
             if (m_CharStatesParams.m_CurrentSpecialCountCoolingDeltaTime <= 0)
@@ -524,7 +524,7 @@ public partial class CharCtr : MonoBehaviour
             }
             // Once the per-hit delay first reaches zero, the cooling time is refilled to its full
             // value, so every stack always waits one full cooling period before it starts to drop.
-            if (tempDeltaTime > 0 && m_CharStatesParams.m_CurrentSpecialCountCoolingDeltaTime <= 0)
+            if (previousCoolingDeltaTime > 0 && m_CharStatesParams.m_CurrentSpecialCountCoolingDeltaTime <= 0)
             {
                 m_CharStatesParams.m_CurrentSpecialCountCoolingTime = m_CharStatesParams.m_SpecialCountCoolingTime;
             }
@@ -559,11 +559,11 @@ public partial class CharCtr : MonoBehaviour
             // History keeps one entry per call, capped at timeDelta * 60 entries: 3 s gives 180,
             // 1.5 s with the time-shift status gives 90. Entry count stands for seconds only when
             // this runs once per frame at 60 frames per second.
-            int tempmaxnum = (int)(timeDelta * 60f);
+            int maxHistoryCount = (int)(timeDelta * 60f);
             // The four history lists are appended and trimmed together so that index i in each
             // describes the same moment; removing from only one would misalign position, gate,
             // energy and health.
-            while (vecQue.Count > tempmaxnum)
+            while (vecQue.Count > maxHistoryCount)
             {
                 vecQue.RemoveAt(0);
                 GateQue.RemoveAt(0);
@@ -572,7 +572,7 @@ public partial class CharCtr : MonoBehaviour
             }
         }
 
-        List<string> tempKeys = new List<string>();
+        List<string> expiredMaterialNames = new List<string>();
 
         for (int i = 0; i < AddMaterialsList.Count; i ++)
         {
@@ -585,13 +585,13 @@ public partial class CharCtr : MonoBehaviour
             {
                 // Names are collected first and removed in a second pass because RemoveMaterials
                 // may change AddMaterialsList while it is being indexed.
-                tempKeys.Add(AddMaterialsList[i].name);
+                expiredMaterialNames.Add(AddMaterialsList[i].name);
             }
         }
 
-        for (int i = 0; i < tempKeys.Count; i++)
+        for (int i = 0; i < expiredMaterialNames.Count; i++)
         {
-            RemoveMaterials(tempKeys[i]);
+            RemoveMaterials(expiredMaterialNames[i]);
         }
     }
 
@@ -636,7 +636,7 @@ public partial class CharCtr : MonoBehaviour
             return;
         }
 
-        int tempGateIndex = 0;
+        int gateIndex = 0;
         if (GateQue.Count > 0)
         {
             if (GateQue[0] != Assets.Scripts.Model.Logic.LMapStatus.CurrentGateName)
@@ -645,7 +645,7 @@ public partial class CharCtr : MonoBehaviour
                 {
                     if (GateQue[i] == Assets.Scripts.Model.Logic.LMapStatus.CurrentGateName)
                     {
-                        tempGateIndex = i;
+                        gateIndex = i;
                         break;
                     }
                 }
@@ -653,7 +653,7 @@ public partial class CharCtr : MonoBehaviour
             // Health is restored from the same index chosen for the position, so rewinding never
             // crosses into a previous gate. With no match, index 0 is used even though it belongs
             // to another gate.
-            model.RoleStatus.CurHP = LifeQue[tempGateIndex];
+            model.RoleStatus.CurHP = LifeQue[gateIndex];
         }
     }
 

@@ -54,11 +54,11 @@ public class LandingTriggerCtr : MonoBehaviour
 			// its top at 2.5, so y 2.4 snaps to 2.5.
 			if (m_State && CharCtr.gameObject == LPlayerStatus.GetCurrentPlayer() && CurrentCollider is BoxCollider)
 			{
-				float num = CurrentCollider.transform.position.y + CurrentCollider.transform.lossyScale.y * 0.5f;
-				if (Mathf.Abs(CharCtr.transform.position.y - num) < 0.2f && CurrentCollider.transform.eulerAngles == Vector3.zero)
+				float boxTopY = CurrentCollider.transform.position.y + CurrentCollider.transform.lossyScale.y * 0.5f;
+				if (Mathf.Abs(CharCtr.transform.position.y - boxTopY) < 0.2f && CurrentCollider.transform.eulerAngles == Vector3.zero)
 				{
 					CharCtr.GetComponent<Rigidbody>().velocity = Vector3.zero;
-					CharCtr.transform.position = new Vector3(CharCtr.transform.position.x, num, 0f);
+					CharCtr.transform.position = new Vector3(CharCtr.transform.position.x, boxTopY, 0f);
 				}
 			}
 		}
@@ -160,29 +160,29 @@ public class LandingTriggerCtr : MonoBehaviour
 		}
 		if (collider.gameObject.layer == 0 || collider.gameObject.layer == 13 || collider.gameObject.layer == 24)
 		{
-			bool flag = true;
+			bool countsAsLanding = true;
 			// On layer 24 the collider "X_Obs" is matched to a sibling "X"; parts flagged
 			// IsNotTriggerLanding and PlayerStopCtr objects do not count as landing.
 			if (collider.gameObject.layer == 24)
 			{
 				Transform parent = collider.transform.parent;
-				string name = collider.name;
-				Transform transform = Utility.FindChild(parent, name.Replace("_Obs", ""));
-				if (transform != null && transform.GetComponent<CharPartCtr>() != null && transform.GetComponent<CharPartCtr>().CharPartEntity.IsNotTriggerLanding)
+				string colliderName = collider.name;
+				Transform partTransform = Utility.FindChild(parent, colliderName.Replace("_Obs", ""));
+				if (partTransform != null && partTransform.GetComponent<CharPartCtr>() != null && partTransform.GetComponent<CharPartCtr>().CharPartEntity.IsNotTriggerLanding)
 				{
-					flag = false;
+					countsAsLanding = false;
 					CharCtr.GetCharStateParams().m_LandingCharPart = true;
 				}
 				else if (collider.GetComponent<PlayerStopCtr>() != null)
 				{
-					flag = false;
+					countsAsLanding = false;
 				}
 			}
 			if (CharCtr.TouchWallObj == collider.gameObject)
 			{
-				flag = false;
+				countsAsLanding = false;
 			}
-			if (flag)
+			if (countsAsLanding)
 			{
 				CharCtr.GetCharStateParams().m_LandingCharPart = false;
 				// Collision is restored with characters in TouchCharList unless either side lists
@@ -193,8 +193,8 @@ public class LandingTriggerCtr : MonoBehaviour
 					{
 						continue;
 					}
-					CharCtr component = touchChar.GetComponent<CharCtr>();
-					if (CharCtr != null && component != null && !component.IgnoreCharColliderList.ContainsKey(CharCtr.m_CharGUID) && !CharCtr.IgnoreCharColliderList.ContainsKey(component.m_CharGUID) && touchChar.gameObject.GetComponent<Collider>() != null && CharCtr.charCollider != null && touchChar.gameObject.activeSelf && CharCtr.gameObject.activeSelf && CharCtr.charCollider.enabled && touchChar.gameObject.GetComponent<Collider>().enabled)
+					CharCtr touchCharCtr = touchChar.GetComponent<CharCtr>();
+					if (CharCtr != null && touchCharCtr != null && !touchCharCtr.IgnoreCharColliderList.ContainsKey(CharCtr.m_CharGUID) && !CharCtr.IgnoreCharColliderList.ContainsKey(touchCharCtr.m_CharGUID) && touchChar.gameObject.GetComponent<Collider>() != null && CharCtr.charCollider != null && touchChar.gameObject.activeSelf && CharCtr.gameObject.activeSelf && CharCtr.charCollider.enabled && touchChar.gameObject.GetComponent<Collider>().enabled)
 					{
 						Utility.PhysicsIgnoreCollosion(CharCtr.gameObject, touchChar.gameObject, false);
 					}

@@ -66,16 +66,16 @@ namespace Assets.Scripts
             // Restores the rotation recorded in OldEuler before any unparenting below.
             gameObject.transform.localEulerAngles = OldEuler;
             //如果技能范围是需要无视时间大小，则强制动画片必须是无视时间大小的
-            foreach (Animator tempAni in GetComponentsInChildren<Animator>())
+            foreach (Animator animator in GetComponentsInChildren<Animator>())
             {
                 if (m_UnscaledTime)
                 {
-                    tempAni.updateMode = UnityEngine.AnimatorUpdateMode.UnscaledTime;
+                    animator.updateMode = UnityEngine.AnimatorUpdateMode.UnscaledTime;
 
                 }
                 else
                 {
-                    tempAni.updateMode = UnityEngine.AnimatorUpdateMode.Normal;
+                    animator.updateMode = UnityEngine.AnimatorUpdateMode.Normal;
                 }
             }
             // Unparenting happens after the rotation is set, so the saved local angles become
@@ -157,13 +157,13 @@ namespace Assets.Scripts
                         // HaveTriggeredBreakItem makes each BreakItem explode at most once per
                         // Init, even if it stays in range across ticks. The catch swallows any
                         // failure and moves on.
-                        BreakItemCtr tempCtr = thisObj.GetComponent<BreakItemCtr>();
-                        if(HaveTriggeredBreakItem.Contains(tempCtr))
+                        BreakItemCtr breakItem = thisObj.GetComponent<BreakItemCtr>();
+                        if(HaveTriggeredBreakItem.Contains(breakItem))
                         {
                             continue;
                         }
-                        HaveTriggeredBreakItem.Add(tempCtr);
-                        tempCtr.ExplodeBreak(m_Father, this.gameObject);
+                        HaveTriggeredBreakItem.Add(breakItem);
+                        breakItem.ExplodeBreak(m_Father, this.gameObject);
 
                         if (m_Father.GetComponent<CharCtr>() != null)
                         {
@@ -205,7 +205,7 @@ namespace Assets.Scripts
             {
                 if (m_InAreaFriendlyChar.Count > 0)
                 {
-                    RealObjList = m_InAreaFriendlyChar.OrderBy(c => Vector3.Distance(m_Father.transform.position, c.transform.position)).Take(m_TriggerCountLimit).ToList();
+                    RealObjList = m_InAreaFriendlyChar.OrderBy(character => Vector3.Distance(m_Father.transform.position, character.transform.position)).Take(m_TriggerCountLimit).ToList();
                 }
                 // The owner is appended after the cap is applied, so the list can hold
                 // m_TriggerCountLimit + 1 entries. OnTriggerStay never adds the owner itself.
@@ -221,7 +221,7 @@ namespace Assets.Scripts
             {
                 if (m_InAreaChar.Count > 0)
                 {
-                    RealObjList = m_InAreaChar.OrderBy(c => Vector3.Distance(m_Father.transform.position, c.transform.position)).Take(m_TriggerCountLimit).ToList();
+                    RealObjList = m_InAreaChar.OrderBy(character => Vector3.Distance(m_Father.transform.position, character.transform.position)).Take(m_TriggerCountLimit).ToList();
                 }
                
             }
@@ -233,8 +233,8 @@ namespace Assets.Scripts
                 {
                     // Requires an Animator on every selected object; state layer 0 must be in
                     // Knockdown or FloatKnockdownEnd for the target to stay.
-                    AnimatorStateInfo tempInfo = RealObjList[i].GetComponent<Animator>().GetCurrentAnimatorStateInfo(0);
-                    if (!tempInfo.IsName("Knockdown") && !tempInfo.IsName("FloatKnockdownEnd"))
+                    AnimatorStateInfo stateInfo = RealObjList[i].GetComponent<Animator>().GetCurrentAnimatorStateInfo(0);
+                    if (!stateInfo.IsName("Knockdown") && !stateInfo.IsName("FloatKnockdownEnd"))
                     {
                         RealList.Remove(RealObjList[i]);
                     }
@@ -256,15 +256,15 @@ namespace Assets.Scripts
                 //选择最近的对象
                 if (envelopedSceneObjList.Count > 0)
                 {
-                    // Where(c => c) drops destroyed objects via Unity's bool conversion, then
+                    // Where(target => target) drops destroyed objects via Unity's bool conversion, then
                     // re-sorts and re-caps the merged characters and boss parts. Example: cap 3,
                     // four characters and two parts in range gives the three nearest of all six.
-                    envelopedSceneObjList = envelopedSceneObjList.Where(c => c).OrderBy(c => Vector3.Distance(m_Father.transform.position, c.transform.position)).Take(m_TriggerCountLimit).ToList();
+                    envelopedSceneObjList = envelopedSceneObjList.Where(target => target).OrderBy(target => Vector3.Distance(m_Father.transform.position, target.transform.position)).Take(m_TriggerCountLimit).ToList();
                 }
                 List<GameObject> triggeredBefore = new List<GameObject>(m_AllTriggeredObjs);
 
                 //触发事件
-                m_FullEventInfoList.ForEach(e => {
+                m_FullEventInfoList.ForEach(eventInfo => {
 
                     // Events fire only while the owner still has a CharCtr and its skill has not
                     // ended. needTrigger below is still set, so the tick counts against
@@ -278,11 +278,11 @@ namespace Assets.Scripts
                             {
                                 // Filtering uses the objects recorded before this tick, so every
                                 // event in m_FullEventInfoList reaches the same new targets.
-                                envelopedSceneObjList = envelopedSceneObjList.Where(c => !triggeredBefore.Contains(c)).ToList();
+                                envelopedSceneObjList = envelopedSceneObjList.Where(target => !triggeredBefore.Contains(target)).ToList();
                             }
                             //记录所有触发的对象
                             m_AllTriggeredObjs.AddRange(envelopedSceneObjList);
-                            SkillEventsAct.ExecuteEvent(e, envelopedSceneObjList, m_Father, this);
+                            SkillEventsAct.ExecuteEvent(eventInfo, envelopedSceneObjList, m_Father, this);
                         }
                     }
                 });
@@ -294,19 +294,19 @@ namespace Assets.Scripts
             {
                 List<GameObject> deadTriggeredBefore = new List<GameObject>(m_AllTriggeredObjs);
                 //触发事件
-                m_FullEventInfoList.ForEach(e => {
+                m_FullEventInfoList.ForEach(eventInfo => {
                     //如果是只会触发一次的范围检测，则对已经触发过得对象在过滤一次
                     if (m_IsOneObjTriggerOnce)
                     {
                         // Same narrowing as for characters, but m_InAreaDeadBody itself
                         // is replaced, so filtered corpses stay out of the list until they exit
                         // and re-enter.
-                        m_InAreaDeadBody = m_InAreaDeadBody.Where(c => !deadTriggeredBefore.Contains(c)).ToList();
+                        m_InAreaDeadBody = m_InAreaDeadBody.Where(deadBody => !deadTriggeredBefore.Contains(deadBody)).ToList();
                     }
                     //记录所有触发的对象
                     m_AllTriggeredObjs.AddRange(m_InAreaDeadBody);
                     //执行对尸体的操作
-                    SkillEventsAct.DeadBodyExecuteEvent(e, m_Father, m_InAreaDeadBody);
+                    SkillEventsAct.DeadBodyExecuteEvent(eventInfo, m_Father, m_InAreaDeadBody);
                 });
             }
 
@@ -334,14 +334,14 @@ namespace Assets.Scripts
         public void Init(UnityEngine.GameObject Father, bool needRemoveParent = false)
         {
             //所有权
-            CharCtr tempCharCtr = null;
-            CharSkillCtr tempCharSkillCtr = null;
+            CharCtr ownerCharCtr = null;
+            CharSkillCtr ownerSkillCtr = null;
             // GetComponent on a null Father throws, so a null owner returns early and leaves
             // m_Father unset; Start then destroys the area.
             try
             {
-                tempCharCtr = Father.GetComponent<CharCtr>();
-                tempCharSkillCtr = Father.GetComponent<CharSkillCtr>();
+                ownerCharCtr = Father.GetComponent<CharCtr>();
+                ownerSkillCtr = Father.GetComponent<CharSkillCtr>();
             }
             catch
             {
@@ -357,8 +357,8 @@ namespace Assets.Scripts
             }
             initName = Father.name;
             m_Father = Father;
-            m_FatherCharCtr = tempCharCtr;
-            m_FatherSkillCtr = tempCharSkillCtr;
+            m_FatherCharCtr = ownerCharCtr;
+            m_FatherSkillCtr = ownerSkillCtr;
 
             NeedRemoveParent = needRemoveParent;
 
@@ -422,14 +422,14 @@ namespace Assets.Scripts
                 if (ColLayer == 8)   //CharLayer
                 {
                     //碰撞对象只要带有CharCtr即可
-                    CharCtr temp = other.gameObject.GetComponent<CharCtr>();
-                    if (temp == null || other.gameObject.GetComponent<CharInstanceModel>() == null)
+                    CharCtr otherCharCtr = other.gameObject.GetComponent<CharCtr>();
+                    if (otherCharCtr == null || other.gameObject.GetComponent<CharInstanceModel>() == null)
                     {
                         UnityEngine.Debug.Log("name :" + other.gameObject.name);
                         return;
                     }
                     //如果对方已经处于死亡状态，那么跳过此次触发
-                    if (temp.IsInDeading)
+                    if (otherCharCtr.IsInDeading)
                     {
                         return;
                     }
@@ -462,19 +462,19 @@ namespace Assets.Scripts
                             {
                                 continue;
                             }
-                            CharInstanceModel temptempCtr = charObjs[j].GetComponent<CharInstanceModel>();
+                            CharInstanceModel targetModel = charObjs[j].GetComponent<CharInstanceModel>();
                             if (m_FatherCharCtr == null || m_FatherCharCtr.gameObject.GetComponent<CharInstanceModel>() == null)
                             {
                                 continue;
                             }
                             // Friendly mode needs the same side, and neutral (NonStandPoint) on
                             // either side excludes the target.
-                            if (m_FatherCharCtr.gameObject.GetComponent<CharInstanceModel>().RoleStatus.SideNum != temptempCtr.RoleStatus.SideNum)
+                            if (m_FatherCharCtr.gameObject.GetComponent<CharInstanceModel>().RoleStatus.SideNum != targetModel.RoleStatus.SideNum)
                             {
                                 continue;
                             }
                             if (m_FatherCharCtr.gameObject.GetComponent<CharInstanceModel>().RoleStatus.SideNum == CampType.NonStandPoint
-                             || temptempCtr.RoleStatus.SideNum == CampType.NonStandPoint)
+                             || targetModel.RoleStatus.SideNum == CampType.NonStandPoint)
                             {
                                 continue;
                             }
@@ -490,19 +490,19 @@ namespace Assets.Scripts
                             {
                                 continue;
                             }
-                            CharInstanceModel tempCtr = charObjs[j].GetComponent<CharInstanceModel>();
+                            CharInstanceModel targetModel = charObjs[j].GetComponent<CharInstanceModel>();
                             if (m_FatherCharCtr == null || m_FatherCharCtr.gameObject.GetComponent<CharInstanceModel>() == null)
                             {
                                 continue;
                             }
                             // Enemy mode needs different sides; neutral on either side is excluded
                             // as well.
-                            if (m_FatherCharCtr.gameObject.GetComponent<CharInstanceModel>().RoleStatus.SideNum == tempCtr.RoleStatus.SideNum)
+                            if (m_FatherCharCtr.gameObject.GetComponent<CharInstanceModel>().RoleStatus.SideNum == targetModel.RoleStatus.SideNum)
                             {
                                 continue;
                             }
                             if (m_FatherCharCtr.gameObject.GetComponent<CharInstanceModel>().RoleStatus.SideNum == CampType.NonStandPoint
-                                || tempCtr.RoleStatus.SideNum == CampType.NonStandPoint)
+                                || targetModel.RoleStatus.SideNum == CampType.NonStandPoint)
                             {
                                 continue;
                             }
@@ -526,7 +526,7 @@ namespace Assets.Scripts
                             Vector3 Direction = Vector3.Normalize(EndPoint - StartPoint);
                             float distance = Vector3.Distance(EndPoint, StartPoint);
 
-                            RaycastHit hit1;
+                            RaycastHit blockHit;
                             Ray ray = new Ray();
                             ray.origin = StartPoint;
                             ray.direction = Direction;
@@ -538,14 +538,14 @@ namespace Assets.Scripts
                                 {
                                     // For players, layer 26 blocks outright. A layer 25 hit blocks
                                     // only if it is a mirror that accepts this skill.
-                                    hitMirrorBeforeEntityBody = Physics.Raycast(ray, out hit1, distance, (1 << 26));
-                                    RaycastHit hit2;
-                                    if (!hitMirrorBeforeEntityBody && Physics.Raycast(ray, out hit2, distance, (1 << 25)))
+                                    hitMirrorBeforeEntityBody = Physics.Raycast(ray, out blockHit, distance, (1 << 26));
+                                    RaycastHit mirrorHit;
+                                    if (!hitMirrorBeforeEntityBody && Physics.Raycast(ray, out mirrorHit, distance, (1 << 25)))
                                     {
                                         //表明命中了其他对象，在判断是否是镜子
-                                        if (hit2.collider.gameObject.GetComponent<ObstacleBaseOnSideCtr>()!=null &&
-                                            hit2.collider.gameObject.GetComponent<ObstacleBaseOnSideCtr>().IsMirror() &&
-                                           hit2.collider.gameObject.GetComponent<ObstacleBaseOnSideCtr>().IsTriggerSkill(m_FullEventInfoList[0].SkillID))
+                                        if (mirrorHit.collider.gameObject.GetComponent<ObstacleBaseOnSideCtr>()!=null &&
+                                            mirrorHit.collider.gameObject.GetComponent<ObstacleBaseOnSideCtr>().IsMirror() &&
+                                           mirrorHit.collider.gameObject.GetComponent<ObstacleBaseOnSideCtr>().IsTriggerSkill(m_FullEventInfoList[0].SkillID))
                                         {
                                             hitMirrorBeforeEntityBody = true;
                                         }
@@ -554,17 +554,17 @@ namespace Assets.Scripts
                                 else if (m_Father.gameObject.tag == "NPC")
                                 {
                                     //npc打人，没法反射
-                                    hitMirrorBeforeEntityBody = Physics.Raycast(ray, out hit1, distance, (1 << 25));
+                                    hitMirrorBeforeEntityBody = Physics.Raycast(ray, out blockHit, distance, (1 << 25));
                                 }
                             }
 
                             if (!hitMirrorBeforeEntityBody)
                             {
-                                RaycastHit hit;
+                                RaycastHit obstacleHit;
                                 // Obstacle layers 0, 12, 13, 15 and 19 block line of sight.
                                 // Because 12 is the boss-part layer, a part between caster and
                                 // target also blocks.
-                                bool hitObstacleBeforeEntityBody = Physics.Raycast(ray, out hit, distance, (1 << 0) + (1 << 12) + (1 << 13) + (1 << 15) + (1 << 19));
+                                bool hitObstacleBeforeEntityBody = Physics.Raycast(ray, out obstacleHit, distance, (1 << 0) + (1 << 12) + (1 << 13) + (1 << 15) + (1 << 19));
 
                                 Debug.DrawLine(StartPoint, EndPoint);
 
@@ -595,30 +595,30 @@ namespace Assets.Scripts
             }
             if (ColLayer == 12)
             {
-                CharPartCtr temptempCtr = other.gameObject.GetComponent <CharPartCtr>();
+                CharPartCtr charPart = other.gameObject.GetComponent <CharPartCtr>();
                 if (!m_InAreaBossPart.Contains(other.gameObject))
                 {
                     // The first alternative (no CharPartCtr) has no owning character to compare
                     // sides with, so it adds nothing.
-                    if ((temptempCtr == null && other.gameObject != this.m_Father && m_Father.layer != 12) ||
-                        (temptempCtr != null && temptempCtr.CharObj != m_Father))
+                    if ((charPart == null && other.gameObject != this.m_Father && m_Father.layer != 12) ||
+                        (charPart != null && charPart.CharObj != m_Father))
                     {
-                        CharInstanceModel tempCtr = temptempCtr != null ? temptempCtr.CharObj.GetComponent<CharInstanceModel>() : null;
-                        if (tempCtr != null && m_FatherCharCtr != null && m_FatherCharCtr.gameObject.GetComponent<CharInstanceModel>() != null)
+                        CharInstanceModel partOwnerModel = charPart != null ? charPart.CharObj.GetComponent<CharInstanceModel>() : null;
+                        if (partOwnerModel != null && m_FatherCharCtr != null && m_FatherCharCtr.gameObject.GetComponent<CharInstanceModel>() != null)
                         {
                             //敌对的不触发
-                            if ((m_FatherCharCtr.gameObject.GetComponent<CharInstanceModel>().RoleStatus.SideNum != CampType.NonStandPoint && tempCtr.RoleStatus.SideNum != CampType.NonStandPoint))
+                            if ((m_FatherCharCtr.gameObject.GetComponent<CharInstanceModel>().RoleStatus.SideNum != CampType.NonStandPoint && partOwnerModel.RoleStatus.SideNum != CampType.NonStandPoint))
                             {
-                                if (!m_IsFriendlyEvent && m_FatherCharCtr.gameObject.GetComponent<CharInstanceModel>().RoleStatus.SideNum != tempCtr.RoleStatus.SideNum)
+                                if (!m_IsFriendlyEvent && m_FatherCharCtr.gameObject.GetComponent<CharInstanceModel>().RoleStatus.SideNum != partOwnerModel.RoleStatus.SideNum)
                                 {
                                     m_InAreaBossPart.Add(other.gameObject);
                                 }
-                                else if (m_IsFriendlyEvent && m_FatherCharCtr.gameObject.GetComponent<CharInstanceModel>().RoleStatus.SideNum == tempCtr.RoleStatus.SideNum)
+                                else if (m_IsFriendlyEvent && m_FatherCharCtr.gameObject.GetComponent<CharInstanceModel>().RoleStatus.SideNum == partOwnerModel.RoleStatus.SideNum)
                                 {
                                     // In friendly mode a boss part adds its owning character to
                                     // the friendly list rather than the part itself.
-                                    if (!m_InAreaFriendlyChar.Contains(temptempCtr.CharObj))
-                                        m_InAreaFriendlyChar.Add(temptempCtr.CharObj);
+                                    if (!m_InAreaFriendlyChar.Contains(charPart.CharObj))
+                                        m_InAreaFriendlyChar.Add(charPart.CharObj);
                                 }
                             }
                         }
@@ -645,13 +645,13 @@ namespace Assets.Scripts
                 {
                     if (m_SceneBreakID != 0)
                     {
-                        string[] tempName = (other.gameObject.name.Split('_'));
+                        string[] nameParts = (other.gameObject.name.Split('_'));
                         bool IsAdd = false;
                         try
                         {
                             // Name must look like BreakItem_<n> with n ≤ m_SceneBreakID. A
                             // malformed name throws and is skipped.
-                            if (Utility.ToInt(tempName[1]) <= m_SceneBreakID && tempName[0] == "BreakItem")
+                            if (Utility.ToInt(nameParts[1]) <= m_SceneBreakID && nameParts[0] == "BreakItem")
                             {
                                 IsAdd = true;
                             }
@@ -666,13 +666,13 @@ namespace Assets.Scripts
                         }
                         
                     }
-                    else if (m_FullEventInfoList.Any(c => c.EventName == ParmaEventType.HPChange.ToString()))
+                    else if (m_FullEventInfoList.Any(eventInfo => eventInfo.EventName == ParmaEventType.HPChange.ToString()))
                     {
-                        BreakItemCtr tempCtr = other.gameObject.GetComponent<BreakItemCtr>();
-                        if (!HaveTriggeredBreakItem.Contains(tempCtr))
+                        BreakItemCtr breakItem = other.gameObject.GetComponent<BreakItemCtr>();
+                        if (!HaveTriggeredBreakItem.Contains(breakItem))
                         {
-                            HaveTriggeredBreakItem.Add(tempCtr);
-                            tempCtr.SetShake();
+                            HaveTriggeredBreakItem.Add(breakItem);
+                            breakItem.SetShake();
                         }
                         
                     }
@@ -752,10 +752,10 @@ namespace Assets.Scripts
             }
             if (ColLayer == 13 )
             {
-                BreakObject tempBreakObject = other.gameObject.GetComponent<BreakObject>();
-                if (tempBreakObject != null)
+                BreakObject breakObject = other.gameObject.GetComponent<BreakObject>();
+                if (breakObject != null)
                 {
-                    m_InAreaBreakObject.Remove(tempBreakObject);
+                    m_InAreaBreakObject.Remove(breakObject);
                 }
                 if (m_InAreaItem.Contains(other.gameObject))
                 {
@@ -774,10 +774,10 @@ namespace Assets.Scripts
         //获取对象的模型中心，没有模型的情况下直接使用
         public static Vector3 GetColliderMiddle(GameObject obj)
         {
-            Collider tempCom = obj.GetComponent<Collider>();
-            if (tempCom != null)
+            Collider objCollider = obj.GetComponent<Collider>();
+            if (objCollider != null)
             {
-                return tempCom.bounds.center;
+                return objCollider.bounds.center;
             }
             return obj.transform.position;
         }
@@ -789,10 +789,10 @@ namespace Assets.Scripts
         /// </summary>
         public static Vector3 GetRealColliderMiddle(GameObject Launcher, GameObject target)
         {
-            Collider tempCom = target.GetComponent<Collider>();
-            if (tempCom != null)
+            Collider targetCollider = target.GetComponent<Collider>();
+            if (targetCollider != null)
             {
-                return tempCom.bounds.center;
+                return targetCollider.bounds.center;
             }
             return Vector3.zero;
         }

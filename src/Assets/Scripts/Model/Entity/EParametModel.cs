@@ -218,30 +218,30 @@ namespace Assets.Scripts.Model.Entity
             {
                 return null;
             }
-            var temp = new List<string>();
-            temp.Add(Paramet1);
-            temp.Add(Paramet2);
-            temp.Add(Paramet3);
-            temp.Add(Paramet4);
-            temp.Add(Paramet5);
-            temp.Add(Paramet6);
-            temp.Add(Paramet7);
-            temp.Add(Paramet8);
-            temp.Add(Paramet9);
-            temp.Add(Paramet10);
-            temp.Add(Paramet11);
-            temp.Add(Paramet12);
-            temp.Add(Paramet13);
-            temp.Add(Paramet14);
-            temp.Add(Paramet15);
-            temp.Add(Paramet16);
-            temp.Add(Paramet17);
-            temp.Add(Paramet18);
-            temp.Add(Paramet19);
-            temp.Add(Paramet20);
+            var definitions = new List<string>();
+            definitions.Add(Paramet1);
+            definitions.Add(Paramet2);
+            definitions.Add(Paramet3);
+            definitions.Add(Paramet4);
+            definitions.Add(Paramet5);
+            definitions.Add(Paramet6);
+            definitions.Add(Paramet7);
+            definitions.Add(Paramet8);
+            definitions.Add(Paramet9);
+            definitions.Add(Paramet10);
+            definitions.Add(Paramet11);
+            definitions.Add(Paramet12);
+            definitions.Add(Paramet13);
+            definitions.Add(Paramet14);
+            definitions.Add(Paramet15);
+            definitions.Add(Paramet16);
+            definitions.Add(Paramet17);
+            definitions.Add(Paramet18);
+            definitions.Add(Paramet19);
+            definitions.Add(Paramet20);
             // An unset slot means the model defines no parameter at this position, and the result
             // is null.
-            if (string.IsNullOrEmpty(temp[index]))
+            if (string.IsNullOrEmpty(definitions[index]))
             {
                 return null;
             }
@@ -249,7 +249,7 @@ namespace Assets.Scripts.Model.Entity
             // "Speed,float,1.5,move speed" gives Name "Speed", Type "float", DefaultValue "1.5"
             // and Description "move speed". Extra commas produce more parts, and anything past the
             // fourth part is dropped, so a description cannot contain commas.
-            var results = temp[index].Split(',');
+            var results = definitions[index].Split(',');
             if (results.Length < 4)
             {
                 // Fewer than four parts counts as malformed and gives null rather than a partial
@@ -296,28 +296,28 @@ namespace Assets.Scripts.Model.Entity
             // Counts the non-empty definition slots wherever they are. For example, if Paramet1,
             // Paramet2 and Paramet5 are set, the result is 3. This is not the highest used index,
             // so gaps make the count smaller than the last valid index plus one.
-            var temp = new List<string>();
-            temp.Add(Paramet1);
-            temp.Add(Paramet2);
-            temp.Add(Paramet3);
-            temp.Add(Paramet4);
-            temp.Add(Paramet5);
-            temp.Add(Paramet6);
-            temp.Add(Paramet7);
-            temp.Add(Paramet8);
-            temp.Add(Paramet9);
-            temp.Add(Paramet10);
-            temp.Add(Paramet11);
-            temp.Add(Paramet12);
-            temp.Add(Paramet13);
-            temp.Add(Paramet14);
-            temp.Add(Paramet15);
-            temp.Add(Paramet16);
-            temp.Add(Paramet17);
-            temp.Add(Paramet18);
-            temp.Add(Paramet19);
-            temp.Add(Paramet20);
-            return temp.Count(c => !string.IsNullOrEmpty(c));
+            var definitions = new List<string>();
+            definitions.Add(Paramet1);
+            definitions.Add(Paramet2);
+            definitions.Add(Paramet3);
+            definitions.Add(Paramet4);
+            definitions.Add(Paramet5);
+            definitions.Add(Paramet6);
+            definitions.Add(Paramet7);
+            definitions.Add(Paramet8);
+            definitions.Add(Paramet9);
+            definitions.Add(Paramet10);
+            definitions.Add(Paramet11);
+            definitions.Add(Paramet12);
+            definitions.Add(Paramet13);
+            definitions.Add(Paramet14);
+            definitions.Add(Paramet15);
+            definitions.Add(Paramet16);
+            definitions.Add(Paramet17);
+            definitions.Add(Paramet18);
+            definitions.Add(Paramet19);
+            definitions.Add(Paramet20);
+            return definitions.Count(definition => !string.IsNullOrEmpty(definition));
         }
     }
 
@@ -429,10 +429,10 @@ namespace Assets.Scripts.Model.Entity
                         // Vector components are separated by '*'. For example, "1*2.5*0" becomes
                         // (1, 2.5, 0). Any count other than three parts gives Vector3.zero, not
                         // def.
-                        var v3 = value.Split('*');
-                        if (v3.Length == 3)
+                        var vectorParts = value.Split('*');
+                        if (vectorParts.Length == 3)
                         {
-                            result = new Vector3(Utility.ToFloat(v3[0]), Utility.ToFloat(v3[1]), Utility.ToFloat(v3[2]));
+                            result = new Vector3(Utility.ToFloat(vectorParts[0]), Utility.ToFloat(vectorParts[1]), Utility.ToFloat(vectorParts[2]));
                         }
                         else
                         {
@@ -445,123 +445,123 @@ namespace Assets.Scripts.Model.Entity
                         result = value.Split('|').ToList();
                         break;
                     case ParametType.List_Skill:
-                        var list = new List<NPCSkillCommands>();
+                        var skillCommands = new List<NPCSkillCommands>();
                         // Entries are separated by '|' and their fields by '*'. Empty entries,
                         // such as one from a trailing '|', are skipped.
-                        var ds = value.Split('|').ToList();
-                        for (int i = 0; i < ds.Count; i++)
+                        var skillEntries = value.Split('|').ToList();
+                        for (int i = 0; i < skillEntries.Count; i++)
                         {
-                            String item = ds[i];
+                            String item = skillEntries[i];
                             if (!String.IsNullOrEmpty(item))
                             {
-                                string[] r = item.Split('*');
-                                NPCSkillCommands demon = new NPCSkillCommands()
+                                string[] fields = item.Split('*');
+                                NPCSkillCommands skillCommand = new NPCSkillCommands()
                                 {
-                                    SkillCommand = r[0],
-                                    NextSkillDelayTime = Utility.ToFloat(r[1]),
-                                    MinAttackX = Utility.ToFloat(r[2]),
-                                    MaxAttackX = Utility.ToFloat(r[3]),
-                                    MinAttackY = Utility.ToFloat(r[4]),
-                                    MaxAttackY = Utility.ToFloat(r[5]),
-                                    AttackHeight = UnityEngine.Random.Range(Utility.ToFloat(r[4]), Utility.ToFloat(r[5])),
-                                    IsNormal = Utility.ToBool(r[6]),
+                                    SkillCommand = fields[0],
+                                    NextSkillDelayTime = Utility.ToFloat(fields[1]),
+                                    MinAttackX = Utility.ToFloat(fields[2]),
+                                    MaxAttackX = Utility.ToFloat(fields[3]),
+                                    MinAttackY = Utility.ToFloat(fields[4]),
+                                    MaxAttackY = Utility.ToFloat(fields[5]),
+                                    AttackHeight = UnityEngine.Random.Range(Utility.ToFloat(fields[4]), Utility.ToFloat(fields[5])),
+                                    IsNormal = Utility.ToBool(fields[6]),
                                 };
-                                if (r.Length > 8)
+                                if (fields.Length > 8)
                                 {
-                                    demon.TimeOutTime = Utility.ToFloat(r[8]);
+                                    skillCommand.TimeOutTime = Utility.ToFloat(fields[8]);
                                 }
                                 // Field 7 is optional. It is read only when the entry has more
                                 // than seven fields.
-                                if (r.Length > 7)
+                                if (fields.Length > 7)
                                 {
-                                    demon.IsPrior = Utility.ToBool(r[7]);
+                                    skillCommand.IsPrior = Utility.ToBool(fields[7]);
                                 }
-                                list.Add(demon);
+                                skillCommands.Add(skillCommand);
                             }
                         }
-                        result = list;
+                        result = skillCommands;
                         break;
                     case ParametType.List_Vector3:
-                        var listV3 = new List<Vector3>();
+                        var vectors = new List<Vector3>();
                         // An empty value returns an empty list straight away, bypassing the shared
                         // return at the end.
                         if (String.IsNullOrEmpty(value))
                         {
-                            return listV3;
+                            return vectors;
                         }
-                        var ls = value.Split('|').ToList();
-                        for (int i = 0; i < ls.Count; i++)
+                        var vectorEntries = value.Split('|').ToList();
+                        for (int i = 0; i < vectorEntries.Count; i++)
                         {
-                            string item = ls[i];
+                            string item = vectorEntries[i];
                             if (!String.IsNullOrEmpty(item))
                             {
-                                string[] r = item.Split('*');
+                                string[] coordinates = item.Split('*');
                                 // Each entry needs at least three '*' parts. Fewer raise an
                                 // exception, and the whole value then falls back to def.
-                                listV3.Add(new Vector3(Utility.ToFloat(r[0]), Utility.ToFloat(r[1]), Utility.ToFloat(r[2])));
+                                vectors.Add(new Vector3(Utility.ToFloat(coordinates[0]), Utility.ToFloat(coordinates[1]), Utility.ToFloat(coordinates[2])));
                             }
                         }
-                        result = listV3;
+                        result = vectors;
                         break;
                     case ParametType.List_KeyValue:
-                        var list1 = new List<KeyValue>();
-                        var dss = value.Split('|').ToList();
-                        for (int i = 0; i < dss.Count; i++)
+                        var keyValues = new List<KeyValue>();
+                        var keyValueEntries = value.Split('|').ToList();
+                        for (int i = 0; i < keyValueEntries.Count; i++)
                         {
-                            string item = dss[i];
+                            string item = keyValueEntries[i];
                             if (!String.IsNullOrEmpty(item))
                             {
-                                string[] r = item.Split('*');
+                                string[] fields = item.Split('*');
                                 // Each entry is "key*value". Parts after the second are ignored,
                                 // and a missing value raises an exception, which gives def.
-                                list1.Add(new KeyValue { Key = r[0], Value = r[1] });
+                                keyValues.Add(new KeyValue { Key = fields[0], Value = fields[1] });
                             }
                         }
-                        result = list1;
+                        result = keyValues;
                         break;
                     case ParametType.List_AutoOpenDoor:
-                        var list2 = new List<AutoOpenDoor>();
-                        var ls2 = value.Split('|').ToList();
-                        for (int i = 0; i < ls2.Count; i++)
+                        var autoOpenDoors = new List<AutoOpenDoor>();
+                        var doorEntries = value.Split('|').ToList();
+                        for (int i = 0; i < doorEntries.Count; i++)
                         {
-                            string item = ls2[i];
+                            string item = doorEntries[i];
                             if (!String.IsNullOrEmpty(item))
                             {
-                                string[] r = item.Split('*');
+                                string[] fields = item.Split('*');
                                 // Each entry is "switchName*switchStep*doorStep". For example,
                                 // "S1*2*3" gives switch S1, switch step 2, door step 3.
-                                list2.Add(new AutoOpenDoor
+                                autoOpenDoors.Add(new AutoOpenDoor
                                               {
-                                                  SwitchName = r[0],
-                                                  SwitchStep = Utility.ToInt(r[1]),
-                                                  DoorStep = Utility.ToInt(r[2])
+                                                  SwitchName = fields[0],
+                                                  SwitchStep = Utility.ToInt(fields[1]),
+                                                  DoorStep = Utility.ToInt(fields[2])
                                               });
                             }
                         }
-                        result = list2;
+                        result = autoOpenDoors;
                         break;
                     case ParametType.List_FightStep:
-                        var list3 = new List<FightActionStep>();
-                        var ls3 = value.Split('|').ToList();
-                        for (int i = 0; i < ls3.Count; i++)
+                        var fightSteps = new List<FightActionStep>();
+                        var stepEntries = value.Split('|').ToList();
+                        for (int i = 0; i < stepEntries.Count; i++)
                         {
-                            string item = ls3[i];
+                            string item = stepEntries[i];
                             if (!String.IsNullOrEmpty(item))
                             {
-                                string[] r = item.Split('*');
+                                string[] fields = item.Split('*');
                                 // Each entry is "minHP*maxHP*beforeMotion*actionModel", and all
                                 // four parts are required.
-                                var demon = new FightActionStep()
+                                var fightStep = new FightActionStep()
                                 {
-                                    MinHP = Utility.ToFloat(r[0]),
-                                    MaxHP = Utility.ToFloat(r[1]),
-                                    BeforeFightMotion = r[2],
-                                    FightActionModel = r[3],
+                                    MinHP = Utility.ToFloat(fields[0]),
+                                    MaxHP = Utility.ToFloat(fields[1]),
+                                    BeforeFightMotion = fields[2],
+                                    FightActionModel = fields[3],
                                 };
-                                list3.Add(demon);
+                                fightSteps.Add(fightStep);
                             }
                         }
-                        result = list3;
+                        result = fightSteps;
                         break;
                 }
             }
