@@ -12,7 +12,6 @@ class PlayingEffInfo
     public int ID;
     public GameObject obj;
     public bool IsScale;
-    public float ProgressTime;
     public Dictionary<Animation, float> AnimProgress = new Dictionary<Animation, float>();
 };
 
