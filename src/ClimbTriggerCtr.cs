@@ -27,13 +27,13 @@ public class ClimbTriggerCtr : MonoBehaviour
 		// The trigger index comes from the last character of the object name minus one, so
 		// "ClimbTrigger1" reports as index 0; a name not ending in a digit gives an index that
 		// depends on what Utility.ToInt returns.
-		int num = Assets.Scripts.Utility.ToInt(base.gameObject.name.Substring(base.gameObject.name.Length - 1)) - 1;
-		CharCtr component = gameObject.transform.parent.gameObject.GetComponent<CharCtr>();
-		if (component == null)
+		int triggerIndex = Assets.Scripts.Utility.ToInt(base.gameObject.name.Substring(base.gameObject.name.Length - 1)) - 1;
+		CharCtr charCtr = gameObject.transform.parent.gameObject.GetComponent<CharCtr>();
+		if (charCtr == null)
 		{
 			return;
 		}
-		if (component.roleEntity != null && component.roleEntity.ActivityRange != 0)
+		if (charCtr.roleEntity != null && charCtr.roleEntity.ActivityRange != 0)
 		{
 			return;
 		}
@@ -43,7 +43,7 @@ public class ClimbTriggerCtr : MonoBehaviour
 		{
 			TriggerExit();
 		}
-		component.SetClimbTriggerState(num, m_ClimbTriggerState);
+		charCtr.SetClimbTriggerState(triggerIndex, m_ClimbTriggerState);
 	}
 
 	private void OnTriggerEnter(Collider collider)
@@ -57,17 +57,17 @@ public class ClimbTriggerCtr : MonoBehaviour
 		{
 			return;
 		}
-		GameObject gameObject = this.gameObject.transform.parent.gameObject;
-		CharCtr component = gameObject.GetComponent<CharCtr>();
-		if (component == null || component.gameObject.tag.CompareTo("NPC") == 0)
+		GameObject parentObject = this.gameObject.transform.parent.gameObject;
+		CharCtr charCtr = parentObject.GetComponent<CharCtr>();
+		if (charCtr == null || charCtr.gameObject.tag.CompareTo("NPC") == 0)
 		{
 			return;
 		}
-		if (component.roleEntity.ActivityRange != 0)
+		if (charCtr.roleEntity.ActivityRange != 0)
 		{
 			return;
 		}
-		if (component.GetCharStateParams().m_IgnoreHoldingEdgeTime > 0f)
+		if (charCtr.GetCharStateParams().m_IgnoreHoldingEdgeTime > 0f)
 		{
 			return;
 		}
@@ -75,26 +75,26 @@ public class ClimbTriggerCtr : MonoBehaviour
 		// unknown tag leaves the previous type in place.
 		if (collider.gameObject.layer == 11)
 		{
-			if (!component.IsInterrupt() && CanClimb(component, collider))
+			if (!charCtr.IsInterrupt() && CanClimb(charCtr, collider))
 			{
-				component.CurrentLadder = collider.gameObject;
+				charCtr.CurrentLadder = collider.gameObject;
 				m_ClimbTriggerState = true;
 				m_LastClimbTriggerFrame = Time.frameCount;
 				if (collider.gameObject.tag.CompareTo("RockLadder") == 0)
 				{
-					component.CurrentLadderType = Assets.Scripts.Model.LadderType.Rock;
+					charCtr.CurrentLadderType = Assets.Scripts.Model.LadderType.Rock;
 				}
 				else if (collider.gameObject.tag.CompareTo("GrassLadder") == 0)
 				{
-					component.CurrentLadderType = Assets.Scripts.Model.LadderType.Grass;
+					charCtr.CurrentLadderType = Assets.Scripts.Model.LadderType.Grass;
 				}
 				else if (collider.gameObject.tag.CompareTo("MetalLadder") == 0)
 				{
-					component.CurrentLadderType = Assets.Scripts.Model.LadderType.Metal;
+					charCtr.CurrentLadderType = Assets.Scripts.Model.LadderType.Metal;
 				}
 				else if (collider.gameObject.tag.CompareTo("WoodLadder") == 0)
 				{
-					component.CurrentLadderType = Assets.Scripts.Model.LadderType.Wood;
+					charCtr.CurrentLadderType = Assets.Scripts.Model.LadderType.Wood;
 				}
 			}
 			else
@@ -111,7 +111,7 @@ public class ClimbTriggerCtr : MonoBehaviour
 		ray.direction = Vector3.up;
 		// The probe starts half a unit behind the facing direction and casts half a unit up; a hit
 		// on mask 8193 (layers 0 and 13) means something is above the edge, so no hold starts.
-		if (component.GetCharStateParams().IsCharForword)
+		if (charCtr.GetCharStateParams().IsCharForword)
 		{
 			ray.origin = this.gameObject.transform.position - new Vector3(0.5f, 0f, 0f);
 		}
@@ -119,22 +119,22 @@ public class ClimbTriggerCtr : MonoBehaviour
 		{
 			ray.origin = this.gameObject.transform.position + new Vector3(0.5f, 0f, 0f);
 		}
-		if (!Physics.Raycast(ray, 0.5f, 8193) && !component.GetCharStateParams().m_IsHoldingEdge && CanClimb(component, collider))
+		if (!Physics.Raycast(ray, 0.5f, 8193) && !charCtr.GetCharStateParams().m_IsHoldingEdge && CanClimb(charCtr, collider))
 		{
-			if (component.GetCharStateParams().m_FloatPara == 0)
+			if (charCtr.GetCharStateParams().m_FloatPara == 0)
 			{
-				component.PlayAnimator("StandBy", 0, 0f);
+				charCtr.PlayAnimator("StandBy", 0, 0f);
 			}
-			component.GetCharStateParams().m_IsHoldingEdge = true;
-			component.PlayAnimator("HoldEdge", 0, 0f);
-			component.GetCharStateParams().m_ClimbTrigger1TouchObj = collider.gameObject;
+			charCtr.GetCharStateParams().m_IsHoldingEdge = true;
+			charCtr.PlayAnimator("HoldEdge", 0, 0f);
+			charCtr.GetCharStateParams().m_ClimbTrigger1TouchObj = collider.gameObject;
 			// Landing detection is switched off while hanging so the character is not treated as
 			// grounded on the edge.
-			component.GetComponentInChildren<LandingTriggerCtr>().enabled = false;
-			component.GetCharStateParams().m_ClimbEnd = 1;
-			if (component.GetComponent<Animator>().GetCurrentAnimatorStateInfo(0).IsName("Climb"))
+			charCtr.GetComponentInChildren<LandingTriggerCtr>().enabled = false;
+			charCtr.GetCharStateParams().m_ClimbEnd = 1;
+			if (charCtr.GetComponent<Animator>().GetCurrentAnimatorStateInfo(0).IsName("Climb"))
 			{
-				component.PlayAnimator("ClimbEnd", 0, 0f);
+				charCtr.PlayAnimator("ClimbEnd", 0, 0f);
 			}
 		}
 	}
@@ -152,16 +152,16 @@ public class ClimbTriggerCtr : MonoBehaviour
 	/// </summary>
 	private void TriggerExit()
 	{
-		CharCtr component = gameObject.transform.parent.gameObject.GetComponent<CharCtr>();
-		if (component != null && component.roleEntity != null && component.roleEntity.ActivityRange != 0)
+		CharCtr charCtr = gameObject.transform.parent.gameObject.GetComponent<CharCtr>();
+		if (charCtr != null && charCtr.roleEntity != null && charCtr.roleEntity.ActivityRange != 0)
 		{
 			return;
 		}
 		m_ClimbTriggerState = false;
-		if (component != null)
+		if (charCtr != null)
 		{
-			component.CurrentLadderType = Assets.Scripts.Model.LadderType.None;
-			component.CurrentLadder = null;
+			charCtr.CurrentLadderType = Assets.Scripts.Model.LadderType.None;
+			charCtr.CurrentLadder = null;
 		}
 	}
 
@@ -184,19 +184,19 @@ public class ClimbTriggerCtr : MonoBehaviour
 		{
 			return false;
 		}
-		GameObject gameObject = collider.gameObject;
-		if (!gameObject.name.Contains("Climb_Left") && !gameObject.name.Contains("Hang_Left") && !gameObject.name.Contains("Climb_Right") && !gameObject.name.Contains("Hang_Right"))
+		GameObject colliderObject = collider.gameObject;
+		if (!colliderObject.name.Contains("Climb_Left") && !colliderObject.name.Contains("Hang_Left") && !colliderObject.name.Contains("Climb_Right") && !colliderObject.name.Contains("Hang_Right"))
 		{
 			return true;
 		}
-		if (gameObject.name.Contains("Climb_Left") || gameObject.name.Contains("Hang_Left"))
+		if (colliderObject.name.Contains("Climb_Left") || colliderObject.name.Contains("Hang_Left"))
 		{
 			if (ctr.GetCharStateParams().IsCharForword)
 			{
 				return true;
 			}
 		}
-		if (gameObject.name.Contains("Climb_Right") || gameObject.name.Contains("Hang_Right"))
+		if (colliderObject.name.Contains("Climb_Right") || colliderObject.name.Contains("Hang_Right"))
 		{
 			if (!ctr.GetCharStateParams().IsCharForword)
 			{

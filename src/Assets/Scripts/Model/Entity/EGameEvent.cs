@@ -139,30 +139,30 @@ namespace Assets.Scripts.Model.Entity
             // record. It always holds 20 entries in order Paramet1..Paramet20, and the list index
             // is the parameter number minus one. Empty or null parameters keep their slot, so
             // positions never shift.
-            var temp = new List<string>();
-            temp.Add(Paramet1);
-            temp.Add(Paramet2);
-            temp.Add(Paramet3);
-            temp.Add(Paramet4);
-            temp.Add(Paramet5);
-            temp.Add(Paramet6);
-            temp.Add(Paramet7);
-            temp.Add(Paramet8);
-            temp.Add(Paramet9);
-            temp.Add(Paramet10);
-            temp.Add(Paramet11);
-            temp.Add(Paramet12);
-            temp.Add(Paramet13);
-            temp.Add(Paramet14);
-            temp.Add(Paramet15);
-            temp.Add(Paramet16);
-            temp.Add(Paramet17);
-            temp.Add(Paramet18);
-            temp.Add(Paramet19);
+            var paramets = new List<string>();
+            paramets.Add(Paramet1);
+            paramets.Add(Paramet2);
+            paramets.Add(Paramet3);
+            paramets.Add(Paramet4);
+            paramets.Add(Paramet5);
+            paramets.Add(Paramet6);
+            paramets.Add(Paramet7);
+            paramets.Add(Paramet8);
+            paramets.Add(Paramet9);
+            paramets.Add(Paramet10);
+            paramets.Add(Paramet11);
+            paramets.Add(Paramet12);
+            paramets.Add(Paramet13);
+            paramets.Add(Paramet14);
+            paramets.Add(Paramet15);
+            paramets.Add(Paramet16);
+            paramets.Add(Paramet17);
+            paramets.Add(Paramet18);
+            paramets.Add(Paramet19);
             // Paramet20 is the last slot. A Paramet21 column would also need adding here, or it
             // would never reach callers.
-            temp.Add(Paramet20);
-            return temp;
+            paramets.Add(Paramet20);
+            return paramets;
         }
     }
 }

@@ -148,15 +148,15 @@ namespace Assets.Scripts.Model.Logic
                     FightBeforeMoveToComplated = true;
                     if(string.IsNullOrEmpty(FightBeforeMotion))
                     {
-                        var interval= Self.GetComponent<CharInstanceModel>();
-                        var array =UnityEngine.Object.FindObjectsOfType<CharInstanceModel>();
-                        foreach (var item in array)
+                        var selfModel= Self.GetComponent<CharInstanceModel>();
+                        var allCharModels =UnityEngine.Object.FindObjectsOfType<CharInstanceModel>();
+                        foreach (var charModel in allCharModels)
                         {
-                            AIContorller aictr= item.GetComponent<AIContorller>();
+                            AIContorller aictr= charModel.GetComponent<AIContorller>();
                             // FindTarget is re-run for every candidate. It can also replace
                             // CurrentTarget, and nothing is passed to allies unless a target
                             // exists.
-                            if(Vector3.Distance(item.transform.position, SelfAICtr.transform.position)<CallDistance&& item.RoleStatus.SideNum==interval.RoleStatus.SideNum
+                            if(Vector3.Distance(charModel.transform.position, SelfAICtr.transform.position)<CallDistance&& charModel.RoleStatus.SideNum==selfModel.RoleStatus.SideNum
                                 && aictr!=null&& FindTarget())
                             {
                                 aictr.imNPC.AddFightHostility(this.CurrentTarget);
@@ -189,12 +189,12 @@ namespace Assets.Scripts.Model.Logic
 
 
                
-                        var interval = Self.GetComponent<CharInstanceModel>();
-                        var array = UnityEngine.Object.FindObjectsOfType<CharInstanceModel>();
-                        foreach (var item in array)
+                        var selfModel = Self.GetComponent<CharInstanceModel>();
+                        var allCharModels = UnityEngine.Object.FindObjectsOfType<CharInstanceModel>();
+                        foreach (var charModel in allCharModels)
                         {
-                            AIContorller aictr = item.GetComponent<AIContorller>();
-                            if (Vector3.Distance(item.transform.position, SelfAICtr.transform.position) < CallDistance && item.RoleStatus.SideNum == interval.RoleStatus.SideNum
+                            AIContorller aictr = charModel.GetComponent<AIContorller>();
+                            if (Vector3.Distance(charModel.transform.position, SelfAICtr.transform.position) < CallDistance && charModel.RoleStatus.SideNum == selfModel.RoleStatus.SideNum
                                 && aictr != null && FindTarget())
                             {
                                 aictr.imNPC.AddFightHostility(this.CurrentTarget);
@@ -256,8 +256,8 @@ namespace Assets.Scripts.Model.Logic
             // NPCs off the player's depth lane by more than HeightFloat move back toward the
             // battle position first. Plants are excluded. Character collisions are ignored for 0.3
             // s so others do not block the move.
-            float z = LPlayerStatus.GetCurrentPlayer().transform.position.z;
-            if (Mathf.Abs(Self.transform.position.z - z) > HeightFloat && charInstance.RoleStatus.Species != SpeciesType.Plant)
+            float playerZ = LPlayerStatus.GetCurrentPlayer().transform.position.z;
+            if (Mathf.Abs(Self.transform.position.z - playerZ) > HeightFloat && charInstance.RoleStatus.Species != SpeciesType.Plant)
             {
                 if (!Self.GetComponent<CharCtr>().GetCharStateParams().bLastFreamStop
                     && !Self.GetComponent<CharCtr>().GetCharStateParams().bLastFreamFrozen
@@ -281,7 +281,7 @@ namespace Assets.Scripts.Model.Logic
                         }
                         MoveTo(new Vector3(FindTargetInBattlePosition.x,
                                 height,
-                                z), MoveType.Run);
+                                playerZ), MoveType.Run);
                     }
                     else
                     {
@@ -312,7 +312,7 @@ namespace Assets.Scripts.Model.Logic
             if (charInstance.RoleStatus.Species != SpeciesType.Plant)
             {
                 // Once on the lane, Z is snapped exactly to the player's depth.
-                SelfAICtr.gameObject.transform.position = new Vector3(SelfAICtr.gameObject.transform.position.x, SelfAICtr.gameObject.transform.position.y, z);
+                SelfAICtr.gameObject.transform.position = new Vector3(SelfAICtr.gameObject.transform.position.x, SelfAICtr.gameObject.transform.position.y, playerZ);
             }
 
             SelfAICtrNPCData.AdditionSpeed = 1;
@@ -488,18 +488,18 @@ namespace Assets.Scripts.Model.Logic
                         NPCSkillCommands enableSkill = GetEnableSkill();
                         if (enableSkill != null)
                         {
-                            float xjl = Mathf.Abs(CurrentTargetPosition.x - this.Self.transform.position.x);
-                            float yjl = Mathf.Abs(CurrentTargetPosition.y - this.Self.transform.position.y);
+                            float xDistance = Mathf.Abs(CurrentTargetPosition.x - this.Self.transform.position.x);
+                            float yDistance = Mathf.Abs(CurrentTargetPosition.y - this.Self.transform.position.y);
                             //XYZ轴方向距离判定
-                            if (xjl < enableSkill.MinAttackX || xjl > enableSkill.MaxAttackX)
+                            if (xDistance < enableSkill.MinAttackX || xDistance > enableSkill.MaxAttackX)
                             {
                                 enableSkill = null;
                             }
-                            else if (enableSkill.MinAttackY != 0 && enableSkill.MaxAttackY != 0 && yjl < enableSkill.MinAttackY)
+                            else if (enableSkill.MinAttackY != 0 && enableSkill.MaxAttackY != 0 && yDistance < enableSkill.MinAttackY)
                             {
                                 enableSkill = null;
                             }
-                            else if (enableSkill.MinAttackY != 0 && enableSkill.MaxAttackY != 0 && yjl > enableSkill.MaxAttackY)
+                            else if (enableSkill.MinAttackY != 0 && enableSkill.MaxAttackY != 0 && yDistance > enableSkill.MaxAttackY)
                             {
 
                                 enableSkill = null;
@@ -618,8 +618,8 @@ namespace Assets.Scripts.Model.Logic
                     continue;
                 }
                 float distance = Vector3.Distance(this.Self.transform.position, charObj.transform.position);
-                float xjl = Math.Abs(this.Self.transform.position.x - charObj.transform.position.x);
-                float yjl = Math.Abs(this.Self.transform.position.y - charObj.transform.position.y);
+                float xDistance = Math.Abs(this.Self.transform.position.x - charObj.transform.position.x);
+                float yDistance = Math.Abs(this.Self.transform.position.y - charObj.transform.position.y);
                 float targetDistance=Vector3.Distance(LPlayerStatus.GetCurrentPlayer().transform.position, Self.transform.position);
 
                 //有可能已经在仇恨列表中
@@ -631,7 +631,7 @@ namespace Assets.Scripts.Model.Logic
                 // The alert box is axis-aligned, with half-widths WarnDistanceX and WarnDistanceY.
                 // Both are scaled by a status factor between the player and the candidate.
                 // Example: WarnDistanceX 8 with factor 0.5 needs X under 4.
-                if (xjl < WarnDistanceX*Status.LowerAlertDistance(Assets.Scripts.Model.Logic.LPlayerStatus.GetCurrentPlayer(), charObj) && yjl < WarnDistanceY * Status.LowerAlertDistance(Assets.Scripts.Model.Logic.LPlayerStatus.GetCurrentPlayer(), charObj)
+                if (xDistance < WarnDistanceX*Status.LowerAlertDistance(Assets.Scripts.Model.Logic.LPlayerStatus.GetCurrentPlayer(), charObj) && yDistance < WarnDistanceY * Status.LowerAlertDistance(Assets.Scripts.Model.Logic.LPlayerStatus.GetCurrentPlayer(), charObj)
                     && targetDistance<= ChaseDistanceLimit)
                 {
                     if (insModel != null && insModel.IsHaveCurrentStatus(StatusFuncType.Hide))
@@ -645,19 +645,19 @@ namespace Assets.Scripts.Model.Logic
                             if ((charCtr.roleEntity.FindIgnoreBlock||( IgnoreObstacles==true|| (IgnoreObstacles == false && charCtr.CheckObstacle(charObj) == false))) &&
                             (charCtr.roleEntity.ActivityRange != SpaceRange.Ground || charCtr.FrontIsNotCliff()))
                         {
-                            bool tmp = true;
+                            bool canAdd = true;
                             if (justRemoveList.ContainsKey(charObj))
                             {
                                 if (UnityEngine.Time.frameCount - justRemoveList[charObj] < 30) // 帧数 30帧LOG  1秒钟
                                 {
-                                    tmp = false;
+                                    canAdd = false;
                                 }
                                 else
                                 {
                                     justRemoveList.Remove(charObj);
                                 }
                             }
-                            if (tmp)
+                            if (canAdd)
                             {
                                 findResult = new TargetInfo();
                                 findResult.TargetObj = charObj;
@@ -776,19 +776,19 @@ namespace Assets.Scripts.Model.Logic
                     // capped at the X gap to the player. Example: z = 5 gives tan(20°)*5 ≈ 1.82.
                     // The sign points toward the player.
                     var distanceX = Mathf.Tan(Mathf.PI * 20 / 180) * (Mathf.Abs(Self.transform.position.z));
-                    var lpy= LPlayerStatus.GetCurrentPlayer().transform.position;
-                    if (Self.transform.position.x <= lpy.x)// 面向右
+                    var playerPosition= LPlayerStatus.GetCurrentPlayer().transform.position;
+                    if (Self.transform.position.x <= playerPosition.x)// 面向右
                     {
-                        if (lpy.x - Self.transform.position.x < distanceX)
+                        if (playerPosition.x - Self.transform.position.x < distanceX)
                         {
-                            distanceX = lpy.x - Self.transform.position.x;
+                            distanceX = playerPosition.x - Self.transform.position.x;
                         }
                     }
                     else
                     { // 面向左
-                        if (Self.transform.position.x - lpy.x < distanceX)
+                        if (Self.transform.position.x - playerPosition.x < distanceX)
                         {
-                            distanceX = Self.transform.position.x - lpy.x;
+                            distanceX = Self.transform.position.x - playerPosition.x;
                         }
                         distanceX = -distanceX;
                     }
@@ -796,20 +796,20 @@ namespace Assets.Scripts.Model.Logic
                     // A 3.4-unit downward ray centred on the NPC's height, on layer mask 1, finds
                     // ground under the offset point. When it misses, the player's position is used
                     // instead.
-                    var rayPos = new Vector3(worldpoint.x, worldpoint.y + 1.7f, 0);
-                    var rayPos2 = new Vector3(worldpoint.x, worldpoint.y - 1.7f, 0);
+                    var rayStart = new Vector3(worldpoint.x, worldpoint.y + 1.7f, 0);
+                    var rayEnd = new Vector3(worldpoint.x, worldpoint.y - 1.7f, 0);
                     Vector3 Direction = new Vector3();
-                    Direction = Vector3.Normalize(rayPos2 - rayPos);
-                    float distance = Vector3.Distance(rayPos2, rayPos);
+                    Direction = Vector3.Normalize(rayEnd - rayStart);
+                    float distance = Vector3.Distance(rayEnd, rayStart);
                     RaycastHit hit;
-                    Ray ray = new Ray { direction = Direction, origin = rayPos };
+                    Ray ray = new Ray { direction = Direction, origin = rayStart };
                     if (Physics.Raycast(ray, out hit, distance, 1))
                     {
                         FindTargetInBattlePosition = new Vector3(Self.transform.position.x + distanceX, hit.point.y, 0);
                     }
                     else
                     {
-                        FindTargetInBattlePosition = lpy;
+                        FindTargetInBattlePosition = playerPosition;
                     }
                 }
             }
@@ -842,8 +842,8 @@ namespace Assets.Scripts.Model.Logic
             //植物系怪物只要满足 技能技能命中区间，就进行技能释放
             if (ctr.GetComponent<CharInstanceModel>().RoleStatus.Species == SpeciesType.Plant)
             {
-                bool skillFlag = SkillOrThink(enableSkill, ctr);
-                if (skillFlag)
+                bool canCast = SkillOrThink(enableSkill, ctr);
+                if (canCast)
                     return enableSkill;
                 else return null;
             }
@@ -881,22 +881,22 @@ namespace Assets.Scripts.Model.Logic
                 return effectiveSkill;
             }
 
-            float xjl = Mathf.Abs(CurrentTargetPosition.x - this.Self.transform.position.x);
-            float yjl = Mathf.Abs(CurrentTargetPosition.y - this.Self.transform.position.y);
+            float xDistance = Mathf.Abs(CurrentTargetPosition.x - this.Self.transform.position.x);
+            float yDistance = Mathf.Abs(CurrentTargetPosition.y - this.Self.transform.position.y);
             // The Y window is ignored when both bounds are 0, and always for flying NPCs. Their
             // height is handled by the BackToSky and MoveHeight logic instead.
-            if (((yjl <= effectiveSkill.MaxAttackY && yjl >= effectiveSkill.MinAttackY) ||
+            if (((yDistance <= effectiveSkill.MaxAttackY && yDistance >= effectiveSkill.MinAttackY) ||
                      (effectiveSkill.MaxAttackY == 0 && effectiveSkill.MinAttackY == 0) ||
                      SelfAICtrNPCData.ActionRange == SpaceRange.Air)
                      )
             {
-                if (xjl <= effectiveSkill.MaxAttackX && xjl >= effectiveSkill.MinAttackX)
+                if (xDistance <= effectiveSkill.MaxAttackX && xDistance >= effectiveSkill.MinAttackX)
                 {
-                    bool skillFlag = SkillOrThink(enableSkill, ctr);
-                    if (skillFlag)
+                    bool canCast = SkillOrThink(enableSkill, ctr);
+                    if (canCast)
                         return enableSkill;
                 }
-                else if (xjl > effectiveSkill.MaxAttackX)
+                else if (xDistance > effectiveSkill.MaxAttackX)
                 {
                     // A grounded NPC almost directly under or over the target (within 0.3 on X)
                     // thinks rather than chases. Otherwise it would keep running in place beneath
@@ -910,7 +910,7 @@ namespace Assets.Scripts.Model.Logic
                         FightActionState = NPCFightActionState.Chase;
                     }
                 }
-                else if (xjl < effectiveSkill.MinAttackX)//保持距离
+                else if (xDistance < effectiveSkill.MinAttackX)//保持距离
                 {
                     FightActionState = NPCFightActionState.KeepAway;
                     KeepAwayLastTime += Time.deltaTime;
@@ -1093,13 +1093,13 @@ namespace Assets.Scripts.Model.Logic
                     ctr.CancelForceMove();
                     break;
                 case NPCFightActionState.BackToSky:
-                    float xjl = Math.Abs(direcition.x);
-                    if (xjl > enableSkill.MaxAttackX)
+                    float xDistance = Math.Abs(direcition.x);
+                    if (xDistance > enableSkill.MaxAttackX)
                     {
                         ctr.SetCharForword(currentForward);
                         ctr.GetCharStateParams().SetMoving(MoveType.Run);
                     }
-                    else if (xjl < enableSkill.MinAttackX)
+                    else if (xDistance < enableSkill.MinAttackX)
                     {
                         ctr.SetCharForword(!currentForward);
                         ctr.GetCharStateParams().SetMoving(MoveType.Run);
@@ -1123,10 +1123,10 @@ namespace Assets.Scripts.Model.Logic
         /// </summary>
         private void MoveHeight(CharCtr ctr, bool forword)
         {
-            NPCSkillCommands tmpSkillCommands = GetEnableSkill();
-            if (tmpSkillCommands == null)
+            NPCSkillCommands heightSkill = GetEnableSkill();
+            if (heightSkill == null)
             {
-                tmpSkillCommands = NextSpecialSkill;
+                heightSkill = NextSpecialSkill;
             }
 
             if (SelfAICtrNPCData.ActionRange != SpaceRange.Air)
@@ -1135,9 +1135,9 @@ namespace Assets.Scripts.Model.Logic
             }
 
             float height = SkillList.Min(c => c.AttackHeight);
-            if (tmpSkillCommands != null)
+            if (heightSkill != null)
             {
-                height = tmpSkillCommands.AttackHeight;
+                height = heightSkill.AttackHeight;
             }
 
             float dy = Self.transform.position.y - CurrentTargetPosition.y;
@@ -1215,11 +1215,11 @@ namespace Assets.Scripts.Model.Logic
         /// <returns></returns>
         private NPCSkillCommands GetEnableSkill()
         {
-            float xjl = Mathf.Abs(CurrentTargetPosition.x - this.Self.transform.position.x);
-            float yjl = Mathf.Abs(CurrentTargetPosition.y - this.Self.transform.position.y);
+            float xDistance = Mathf.Abs(CurrentTargetPosition.x - this.Self.transform.position.x);
+            float yDistance = Mathf.Abs(CurrentTargetPosition.y - this.Self.transform.position.y);
             List<NPCSkillCommands> enableSkillList = new List<NPCSkillCommands>();
 
-            List<NPCSkillCommands> visibleSkillList = new List<NPCSkillCommands>();
+            List<NPCSkillCommands> silencedSkillList = new List<NPCSkillCommands>();
             CharInstanceModel charIns = Self.GetComponent<CharInstanceModel>();
 
             //Status 技能特殊检测
@@ -1231,27 +1231,27 @@ namespace Assets.Scripts.Model.Logic
                     IMRoleSkillCast findResult = charIns.RoleStatus.SkillCastList.FirstOrDefault(s => s.CommandID == SkillId);
                     if (findResult != null && findResult.GetSkillInfo().IsCheckSilence)
                     {
-                        visibleSkillList.Add(SkillList[i]);
+                        silencedSkillList.Add(SkillList[i]);
                     }
                 }
             }
             
-            List<NPCSkillCommands> tmpSkillList = new List<NPCSkillCommands>();
-            tmpSkillList.AddRange(SkillList);
-            if (visibleSkillList.Count > 0)
+            List<NPCSkillCommands> candidateSkillList = new List<NPCSkillCommands>();
+            candidateSkillList.AddRange(SkillList);
+            if (silencedSkillList.Count > 0)
             {
                 for (int i = 0; i < SkillList.Count; i++)
                 {
-                    if (visibleSkillList.Contains(SkillList[i]))
+                    if (silencedSkillList.Contains(SkillList[i]))
                     {
-                        tmpSkillList.Remove(SkillList[i]);
+                        candidateSkillList.Remove(SkillList[i]);
                     }
                 }
             }
 
             // Materialised once so that every filter below sees the same cooldown snapshot.
             // Without this, IsCoolingTime would be re-run on each enumeration.
-            var readyList = tmpSkillList.Where(c=> c.IsCoolingTime(SelfAICtr.GetComponent<CharInstanceModel>()) == false);
+            var readyList = candidateSkillList.Where(c=> c.IsCoolingTime(SelfAICtr.GetComponent<CharInstanceModel>()) == false);
             readyList = readyList.ToList();
             if (IsSelectedSkillByDistance == false)
             {
@@ -1261,8 +1261,8 @@ namespace Assets.Scripts.Model.Logic
                 if (CurrentSpecialSkillChaseInterval <= 0 || NormalSkillChaseInterval <= 0)
                 {
                     enableSkillList = readyList
-                        .Where(c => c.IsPrior && xjl >= c.MinAttackX && xjl <= c.MaxAttackX && c.IsCoolingTime(SelfAICtr.GetComponent<CharInstanceModel>()) == false
-                        && ((yjl >= c.MinAttackY && yjl <= c.MaxAttackY) || ((c.MinAttackY == 0 && c.MaxAttackY == 0) || SelfAICtrNPCData.ActionRange == SpaceRange.Air))
+                        .Where(c => c.IsPrior && xDistance >= c.MinAttackX && xDistance <= c.MaxAttackX && c.IsCoolingTime(SelfAICtr.GetComponent<CharInstanceModel>()) == false
+                        && ((yDistance >= c.MinAttackY && yDistance <= c.MaxAttackY) || ((c.MinAttackY == 0 && c.MaxAttackY == 0) || SelfAICtrNPCData.ActionRange == SpaceRange.Air))
                         )
                     .OrderBy(c => c.Index)
                     .ToList();
@@ -1316,7 +1316,7 @@ namespace Assets.Scripts.Model.Logic
 
 // 更具现在技能索引得到其他技能索引
 
-            NPCSkillCommands tmpResult = null;
+            NPCSkillCommands chosenSkill = null;
             // Special skills are only considered after the delay set by the last special skill.
             // Until then only the normal skill can be returned, and only when its own interval is
             // also up.
@@ -1330,8 +1330,8 @@ namespace Assets.Scripts.Model.Logic
                     // closest-range fitting skill wins. A zero Y window (both bounds 0), or an
                     // airborne NPC, skips the Y test.
                     prepareList = readyList.Where(c =>
-                        xjl >= c.MinAttackX && xjl <= c.MaxAttackX
-                        && ((yjl >= c.MinAttackY && yjl <= c.MaxAttackY) || ((c.MinAttackY == 0 && c.MaxAttackY == 0) || SelfAICtrNPCData.ActionRange == SpaceRange.Air))
+                        xDistance >= c.MinAttackX && xDistance <= c.MaxAttackX
+                        && ((yDistance >= c.MinAttackY && yDistance <= c.MaxAttackY) || ((c.MinAttackY == 0 && c.MaxAttackY == 0) || SelfAICtrNPCData.ActionRange == SpaceRange.Air))
                         )
                         .OrderBy(c => c.MaxAttackX)//按预警最大长度排序
                         .ToList();
@@ -1350,7 +1350,7 @@ namespace Assets.Scripts.Model.Logic
                 {
                     if (NormalSkillChaseInterval <= 0)
                     {
-                        tmpResult = NormalSkill;
+                        chosenSkill = NormalSkill;
                     }
                     else
                     {
@@ -1361,13 +1361,13 @@ namespace Assets.Scripts.Model.Logic
                     # region 
                     if (IsSelectedSkillByDistance)
                     {
-                        tmpResult = prepareList.FirstOrDefault();
+                        chosenSkill = prepareList.FirstOrDefault();
                     }
                     else
                     {
                         if (PreSpecialSkill == null)
                         {
-                            tmpResult = prepareList.FirstOrDefault();
+                            chosenSkill = prepareList.FirstOrDefault();
                         }
                         else
                         {
@@ -1377,37 +1377,37 @@ namespace Assets.Scripts.Model.Logic
                                 index = prepareList.IndexOf(PreSpecialSkill);
                                 if (index >= prepareList.Count - 1)
                                 {
-                                    tmpResult = prepareList.FirstOrDefault();
+                                    chosenSkill = prepareList.FirstOrDefault();
                                 }
                                 else
                                 {
-                                    tmpResult = prepareList[index + 1];
+                                    chosenSkill = prepareList[index + 1];
                                 }
                             }
                             else
                             {
                                 index = SkillList.IndexOf(PreSpecialSkill);
-                                NPCSkillCommands temp = null;
+                                NPCSkillCommands nextCandidate = null;
                                 // Walks SkillList forward from PreSpecialSkill, wrapping to the
                                 // start, until it lands on a skill in prepareList. prepareList is
                                 // non-empty here and built from SkillList entries, so a match
                                 // exists. If PreSpecialSkill is not in SkillList, IndexOf gives -1
                                 // and the walk starts at SkillList[0].
-                                while (temp == null || !prepareList.Contains(temp))
+                                while (nextCandidate == null || !prepareList.Contains(nextCandidate))
                                 {
                                     if (index >= SkillList.Count - 1)
                                     {
                                         index = 0;
-                                        temp = SkillList.FirstOrDefault();
+                                        nextCandidate = SkillList.FirstOrDefault();
                                     }
                                     else
                                     {
-                                        temp = SkillList[index + 1];
+                                        nextCandidate = SkillList[index + 1];
                                         index++;
                                     }
                                 }
 
-                                tmpResult = temp;
+                                chosenSkill = nextCandidate;
                             }
                         }
                     }
@@ -1418,7 +1418,7 @@ namespace Assets.Scripts.Model.Logic
             {
                 if (NormalSkillChaseInterval <= 0)
                 {
-                    tmpResult = NormalSkill;
+                    chosenSkill = NormalSkill;
                 }
                 else
                 {
@@ -1428,16 +1428,16 @@ namespace Assets.Scripts.Model.Logic
             if (IsSelectedSkillByDistance)
             {
                 //没有满足释放条件的技能   0 攻击  已经有技能设置完成，无有效近身技能
-                if (tmpResult == null)
+                if (chosenSkill == null)
                 {
                     // In distance mode with nothing in range, it falls back to the ready skill
                     // with the longest reach. The NPC then has something to chase toward instead
                     // of returning null.
-                    tmpResult = readyList.OrderByDescending(c => c.MaxAttackX).FirstOrDefault();
+                    chosenSkill = readyList.OrderByDescending(c => c.MaxAttackX).FirstOrDefault();
                 }
-                if (tmpResult != null)
+                if (chosenSkill != null)
                 {
-                    CurrentSpecialSkill = tmpResult;
+                    CurrentSpecialSkill = chosenSkill;
                     if (CurrentSpecialSkill.CurrentTimeOutTime <= 0)
                     {
                         CurrentSpecialSkill.CurrentTimeOutTime = CurrentSpecialSkill.TimeOutTime;
@@ -1448,29 +1448,29 @@ namespace Assets.Scripts.Model.Logic
             }
             else
             {
-                if (tmpResult != null)
+                if (chosenSkill != null)
                 {
-                    if (tmpResult.IsNormal == false)
+                    if (chosenSkill.IsNormal == false)
                     {
-                        CurrentSpecialSkill = tmpResult;
+                        CurrentSpecialSkill = chosenSkill;
                         if (CurrentSpecialSkill.CurrentTimeOutTime <= 0)
                         {
                             CurrentSpecialSkill.CurrentTimeOutTime = CurrentSpecialSkill.TimeOutTime;
                         }
                         // Precomputes the following special skill in Index order, wrapping to the
                         // first after the last. ChangeState uses NextSpecialSkill as the target
-                        // when GetEnableSkill returns null. If CurrentSpecialSkill is not in tmp,
+                        // when GetEnableSkill returns null. If CurrentSpecialSkill is not in orderedSpecialSkills,
                         // IndexOf gives -1 and the first entry is picked.
-                        List<NPCSkillCommands> tmp = readyList.Where(c => c.IsPrior == false && c.IsNormal == false)
+                        List<NPCSkillCommands> orderedSpecialSkills = readyList.Where(c => c.IsPrior == false && c.IsNormal == false)
                             .OrderBy(c => c.Index).ToList();
-                        var index = tmp.IndexOf(CurrentSpecialSkill);
-                        if (index >= tmp.Count - 1)
+                        var index = orderedSpecialSkills.IndexOf(CurrentSpecialSkill);
+                        if (index >= orderedSpecialSkills.Count - 1)
                         {
-                            NextSpecialSkill = tmp.FirstOrDefault();
+                            NextSpecialSkill = orderedSpecialSkills.FirstOrDefault();
                         }
                         else
                         {
-                            NextSpecialSkill = tmp[index + 1];
+                            NextSpecialSkill = orderedSpecialSkills[index + 1];
                         }
                     }
                     else
@@ -1481,7 +1481,7 @@ namespace Assets.Scripts.Model.Logic
                 {
                 }
             }
-            return tmpResult;
+            return chosenSkill;
         }
         #endregion
 

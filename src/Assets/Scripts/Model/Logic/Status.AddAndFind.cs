@@ -13,20 +13,20 @@ namespace Assets.Scripts.Model.Logic
 		/// list. Entries with no passive skill ID (0 or less) are never touched.
 		/// </summary>
 		public static void ClearCharStatusAboutPassiveSkill(GameObject Receiver, List<int> ClearPassiveSkillList){
-			CharInstanceModel component = Receiver.GetComponent<CharInstanceModel>();
-			if(component == null){
+			CharInstanceModel charModel = Receiver.GetComponent<CharInstanceModel>();
+			if(charModel == null){
 				if (Receiver.GetComponent<CharPartCtr> () != null) {
-					component = Receiver.GetComponent<CharPartCtr>().CharObj.GetComponent<CharInstanceModel>();
+					charModel = Receiver.GetComponent<CharPartCtr>().CharObj.GetComponent<CharInstanceModel>();
 				}
-				if(component == null){
+				if(charModel == null){
 					Debug.Log("Find CharInstanceModel faild in gameobject: "+ Receiver.name);
 					return;
 				}
 			}
 
 			// Only entries whose passive skill ID appears in ClearPassiveSkillList are expired.
-			for (int i = 0; i < component.m_CharStatusResList.Count; i++) {
-				CharStatusRes curRes = component.m_CharStatusResList[i];
+			for (int i = 0; i < charModel.m_CharStatusResList.Count; i++) {
+				CharStatusRes curRes = charModel.m_CharStatusResList[i];
 				if (curRes.PassiveSkillID > 0) {
 					if (ClearPassiveSkillList.Contains(curRes.PassiveSkillID)) {
 						curRes.m_CurLastTime = 0;
@@ -40,19 +40,19 @@ namespace Assets.Scripts.Model.Logic
 		/// </summary>
 		public static void ClearCurrentStatus(int modelID, GameObject Receiver)
 		{
-			CharInstanceModel component = Receiver.GetComponent<CharInstanceModel>();
-			if(component == null){
+			CharInstanceModel charModel = Receiver.GetComponent<CharInstanceModel>();
+			if(charModel == null){
 				if (Receiver.GetComponent<CharPartCtr> () != null) {
-					component = Receiver.GetComponent<CharPartCtr>().CharObj.GetComponent<CharInstanceModel>();
+					charModel = Receiver.GetComponent<CharPartCtr>().CharObj.GetComponent<CharInstanceModel>();
 				}
-				if(component == null){
+				if(charModel == null){
 					return;
 				}
 			}
 
 			// FirstOrDefault stops at the first match. A second entry with the same model ID is
 			// left running.
-			CharStatusRes sRes = component.m_CharStatusResList.FirstOrDefault(s => s.MoldeID == modelID);
+			CharStatusRes sRes = charModel.m_CharStatusResList.FirstOrDefault(s => s.MoldeID == modelID);
 			if(sRes != null){
 				if(sRes.PassiveSkillID > 0){
 					LPlayerStatus.RemovePassiveSkills(sRes.PassiveSkillID);
@@ -69,18 +69,18 @@ namespace Assets.Scripts.Model.Logic
 		public static CharStatusRes GetStatus(GameObject Recevier, int statusID)
 		{
 			CharStatusRes res = null;
-			CharInstanceModel component = Recevier.GetComponent<CharInstanceModel>();
-			if(component == null){
+			CharInstanceModel charModel = Recevier.GetComponent<CharInstanceModel>();
+			if(charModel == null){
 				if (Recevier.GetComponent<CharPartCtr> () != null) {
-					component = Recevier.GetComponent<CharPartCtr>().CharObj.GetComponent<CharInstanceModel>();
+					charModel = Recevier.GetComponent<CharPartCtr>().CharObj.GetComponent<CharInstanceModel>();
 				}
-				if(component == null){
+				if(charModel == null){
 					Debug.Log("Find CharInstanceModel faild in gameobject: "+ Recevier.name);
 					return res;
 				}
 			}
-			for(int i = 0; i < component.m_CharStatusResList.Count; i++){
-				CharStatusRes curRes = component.m_CharStatusResList[i];
+			for(int i = 0; i < charModel.m_CharStatusResList.Count; i++){
+				CharStatusRes curRes = charModel.m_CharStatusResList[i];
 				if(curRes.MoldeID == statusID){
 					res = curRes;
 					break;
@@ -100,17 +100,17 @@ namespace Assets.Scripts.Model.Logic
 		{
 			List<CharStatusRes> resList = new List<CharStatusRes> ();
 
-			CharInstanceModel component = Recevier.GetComponent<CharInstanceModel>();
-			if(component == null){
+			CharInstanceModel charModel = Recevier.GetComponent<CharInstanceModel>();
+			if(charModel == null){
 				if (Recevier.GetComponent<CharPartCtr> () != null) {
-					component = Recevier.GetComponent<CharPartCtr>().CharObj.GetComponent<CharInstanceModel>();
+					charModel = Recevier.GetComponent<CharPartCtr>().CharObj.GetComponent<CharInstanceModel>();
 				}
-				if(component == null){
+				if(charModel == null){
 					return resList;
 				}
 			}
-			for(int i = 0; i < component.m_CharStatusResList.Count; i++){
-				CharStatusRes res = component.m_CharStatusResList[i];
+			for(int i = 0; i < charModel.m_CharStatusResList.Count; i++){
+				CharStatusRes res = charModel.m_CharStatusResList[i];
 				if(res.GetModel() != null){
 					if(isDebuff){
 						if(!res.GetModel().isBuff){
@@ -136,28 +136,28 @@ namespace Assets.Scripts.Model.Logic
 		/// </summary>
 		public static List<EStatusFuncEvent> GetCurrentStatusFuncEventListForStatusID(StatusFuncType type,GameObject Receiver, int statusID)
 		{
-			List<EStatusFuncEvent> list = new List<EStatusFuncEvent>();
-			CharInstanceModel component = Receiver.GetComponent<CharInstanceModel>();
-			if(component == null){
+			List<EStatusFuncEvent> eventList = new List<EStatusFuncEvent>();
+			CharInstanceModel charModel = Receiver.GetComponent<CharInstanceModel>();
+			if(charModel == null){
 				if (Receiver.GetComponent<CharPartCtr> () != null) {
-					component = Receiver.GetComponent<CharPartCtr>().CharObj.GetComponent<CharInstanceModel>();
+					charModel = Receiver.GetComponent<CharPartCtr>().CharObj.GetComponent<CharInstanceModel>();
 				}
-				if(component == null){
+				if(charModel == null){
 					Debug.Log("Find CharInstanceModel faild in gameobject: "+ Receiver.name);
-					return list;
+					return eventList;
 				}
 			}
-            List<CharStatusRes> res = component.m_CharStatusResList.Where(l => l.MoldeID == statusID).ToList();
-            for (int j = 0; j < res.Count; j++)
+            List<CharStatusRes> matchingResList = charModel.m_CharStatusResList.Where(l => l.MoldeID == statusID).ToList();
+            for (int j = 0; j < matchingResList.Count; j++)
 			{
-				CharStatusRes curRes = res[j];
-				List<EStatusFuncEvent> res1 = null;
+				CharStatusRes curRes = matchingResList[j];
+				List<EStatusFuncEvent> typeEvents = null;
 				if(curRes.statusFuncEventList.ContainsKey(type)){
-					res1 = curRes.statusFuncEventList[type];
-					list.AddRange(res1);
+					typeEvents = curRes.statusFuncEventList[type];
+					eventList.AddRange(typeEvents);
 				}
 			}
-			return list;
+			return eventList;
 		}
 
 		/// <summary>
@@ -167,16 +167,16 @@ namespace Assets.Scripts.Model.Logic
 		{
 			//获取获得当前目标身上装载的所有状态
 			CharInstanceModel charMode = Receiver.GetComponent<CharInstanceModel>();
-			List<CharStatusRes> list = new List<CharStatusRes>();
+			List<CharStatusRes> matchingResList = new List<CharStatusRes>();
 			CharStatusRes res = null;
 			for (int j = 0; j < charMode.m_CharStatusResList.Count; j++)
 			{
 				res = charMode.m_CharStatusResList[j];
 				if(IsHaveCurStatusFunc(type, res)){
-					list.Add(res);
+					matchingResList.Add(res);
 				}
 			}
-			return list;
+			return matchingResList;
 		}
 
 		/// <summary>
@@ -226,12 +226,12 @@ namespace Assets.Scripts.Model.Logic
 				return;
 			}
 			CharCtr charCtr = Receiver.GetComponent<CharCtr>();
-			List<EStatusFuncEvent> res = LObjectIndex.ListStatusFuncByModelID((int)ID);
+			List<EStatusFuncEvent> funcEvents = LObjectIndex.ListStatusFuncByModelID((int)ID);
 			if(charCtr)
 			{
                 // Bosses never receive a status whose events include Frozen or Sleep. This check
                 // runs only when the receiver has a CharCtr.
-                if (res.Any(c => c.EventName == StatusFuncType.Frozen || c.EventName == StatusFuncType.Sleep))
+                if (funcEvents.Any(c => c.EventName == StatusFuncType.Frozen || c.EventName == StatusFuncType.Sleep))
                 {
                     if (charCtr.roleEntity.Type == CharType.Boss)
                     {
@@ -290,12 +290,12 @@ namespace Assets.Scripts.Model.Logic
 			if(!JudgeFoward(Launcher, Receiver, Model.isJudgeFoward)){
 				return;
 			}
-			bool isBoll = false;
+			bool foundExisting = false;
 			for (int i = 0; i < charModel.m_CharStatusResList.Count; i++) {
 				CharStatusRes curRes = charModel.m_CharStatusResList[i];
 				// An existing entry matches only when both the model ID and the passive skill ID
 				// are equal. Passive-skill entries and expired entries leave the loop without
-				// setting isBoll, so a fresh entry is created below. The expired entry stays in
+				// setting foundExisting, so a fresh entry is created below. The expired entry stays in
 				// the list.
 				if (curRes.MoldeID == Model.ID && PassiveSkillID == curRes.PassiveSkillID) {
 					//被动技能上的buff，或者已经没有时间的buff，就要重新加入
@@ -303,7 +303,7 @@ namespace Assets.Scripts.Model.Logic
 						break;
 					}
 
-					// A refresh happens only when the re-add cooldown has run out. isBoll is still
+					// A refresh happens only when the re-add cooldown has run out. foundExisting is still
 					// set while cooling, so a repeat during the cooldown neither refreshes nor
 					// adds a second copy.
 					if (curRes.m_CurrentAddStatusCoolingTime <= 0) {
@@ -359,21 +359,21 @@ namespace Assets.Scripts.Model.Logic
 							UpdateStatusEffect(Receiver, curRes);
 						}
 					}
-					isBoll = true;
+					foundExisting = true;
 					break;
 				}
 			}
 
 			// The integer overload of Random.Range excludes its maximum, so this yields 1..99. An
 			// AddSuccessScale of 99 or more always succeeds, and 0 or less never does.
-			int SuccessScale = UnityEngine.Random.Range (1, 100);
+			int successRoll = UnityEngine.Random.Range (1, 100);
 			bool isAdd = true;
 			// Status 210 is never newly added to a boss. A boss entry that already exists can
 			// still be refreshed above.
 			if (Receiver.GetComponent<CharInstanceModel> ().GetComponent<CharCtr> () && Receiver.GetComponent<CharInstanceModel> ().GetComponent<CharCtr> ().roleEntity!= null && Receiver.GetComponent<CharInstanceModel> ().GetComponent<CharCtr> ().roleEntity.Type == CharType.Boss && Model.ID == 210) {
 				isAdd = false;
 			}
-			if (isAdd && !isBoll && SuccessScale <= Model.AddSuccessScale ) {
+			if (isAdd && !foundExisting && successRoll <= Model.AddSuccessScale ) {
 				CharStatusRes NewRes = new CharStatusRes ();
 				NewRes.MoldeID = Model.ID;
 				NewRes.PropID = propsId;
@@ -396,15 +396,15 @@ namespace Assets.Scripts.Model.Logic
 				NewRes.StatusCaster = Launcher;
 				NewRes.CasterSkillID = skillID;
 				NewRes.m_CurrentAddStatusCoolingTime = Model.AddStatusCoolingTime;
-				List<EStatusFuncEvent> res = LObjectIndex.ListStatusFuncByModelID((int)Model.ID);
+				List<EStatusFuncEvent> funcEvents = LObjectIndex.ListStatusFuncByModelID((int)Model.ID);
 				NewRes.statusFuncEventList = new Dictionary<StatusFuncType, List<EStatusFuncEvent>> ();
-				for (int i = 0; i < res.Count; i++) {
-					if (NewRes.statusFuncEventList.ContainsKey (res [i].EventName)) {
-						NewRes.statusFuncEventList [res [i].EventName].Add (res [i]);
+				for (int i = 0; i < funcEvents.Count; i++) {
+					if (NewRes.statusFuncEventList.ContainsKey (funcEvents [i].EventName)) {
+						NewRes.statusFuncEventList [funcEvents [i].EventName].Add (funcEvents [i]);
 					} else {
-						List<EStatusFuncEvent> list = new List<EStatusFuncEvent> ();
-						list.Add (res [i]);
-						NewRes.statusFuncEventList.Add (res [i].EventName, list);
+						List<EStatusFuncEvent> typeEvents = new List<EStatusFuncEvent> ();
+						typeEvents.Add (funcEvents [i]);
+						NewRes.statusFuncEventList.Add (funcEvents [i].EventName, typeEvents);
 					}
 				}
 				NewRes.StatusScale = LBase.ListAll<EStatusAttributeScale>().FirstOrDefault(s=>s.OwnerID == Model.ID);
@@ -457,16 +457,16 @@ namespace Assets.Scripts.Model.Logic
 					TriggerEnergyTransformTime (Receiver, NewRes, skillID);
 					//不可叠加的伤害计时器事件
 					if (!charModel.IsHaveCurrentStatus (StatusFuncType.InjuredCount) && IsHaveCurStatusFunc (StatusFuncType.InjuredCount, NewRes)) {
-						List<EStatusFuncEvent> list = NewRes.statusFuncEventList [StatusFuncType.InjuredCount];
-						for(int i = 0; i < list.Count; i++)
+						List<EStatusFuncEvent> injuredCountEvents = NewRes.statusFuncEventList [StatusFuncType.InjuredCount];
+						for(int i = 0; i < injuredCountEvents.Count; i++)
 						{
-							if(string.IsNullOrEmpty(list [i].Paramet4)){
+							if(string.IsNullOrEmpty(injuredCountEvents [i].Paramet4)){
 								Receiver.GetComponent<CharCtr>().GetCharStateParams().m_NormalDisInjuredCount = 0;
 								Receiver.GetComponent<CharCtr>().GetCharStateParams().m_FarDisInjuredCount = 0;
 								Receiver.GetComponent<CharCtr>().GetCharStateParams().m_NearDisInjuredCount = 0;
 								Receiver.GetComponent<CharCtr>().GetCharStateParams().m_SpecialDisInjuredCount = 0;
 							}else{
-								switch (list [i].Paramet4) {
+								switch (injuredCountEvents [i].Paramet4) {
 								case "Normal":
 									Receiver.GetComponent<CharCtr>().GetCharStateParams().m_NormalDisInjuredCount = 0;
 									break;
@@ -490,9 +490,9 @@ namespace Assets.Scripts.Model.Logic
 					}
 					// Silence is checked before the new entry is added, so only the first Silence
 					// can interrupt a skill. Later stacks leave the current skill running.
-					bool frear = charModel.IsHaveCurrentStatus (StatusFuncType.Silence);
+					bool hadSilence = charModel.IsHaveCurrentStatus (StatusFuncType.Silence);
 					charModel.m_CharStatusResList.Add (NewRes);
-					if (!frear && IsHaveCurStatusFunc (StatusFuncType.Silence, NewRes)) {
+					if (!hadSilence && IsHaveCurStatusFunc (StatusFuncType.Silence, NewRes)) {
 						//沉默中断技能
 						var skillId = Receiver.GetComponent<CharSkillCtr> ().GetCurrentSkillID();
 						if (IsSilenceSkill (Receiver, skillId, true)) {
@@ -501,9 +501,9 @@ namespace Assets.Scripts.Model.Logic
 						}
 					}
 					//技能强调的状态事件
-					List<EStatusFuncEvent> list1 = GetCurrentStatusFuncEventListForStatusID (StatusFuncType.SelfSkillEmphasis , Receiver, Model.ID);
-					for(int i = 0; i < list1.Count; i++){
-						SelfSkillEmphasis (list1 [i], Receiver);
+					List<EStatusFuncEvent> emphasisEvents = GetCurrentStatusFuncEventListForStatusID (StatusFuncType.SelfSkillEmphasis , Receiver, Model.ID);
+					for(int i = 0; i < emphasisEvents.Count; i++){
+						SelfSkillEmphasis (emphasisEvents [i], Receiver);
 					}
 
 					TriggerStatusCasterDamege(Launcher,Receiver, NewRes);
@@ -595,15 +595,15 @@ namespace Assets.Scripts.Model.Logic
 		/// <param name="Receiver">接收者 也就是执行对象</param>
 		private static bool ExcuteStatusEvent(ModelType type, int statusID, GameObject Receiver, int layerCount=0)
 		{
-			List<EStatusEvent> list= null;
-			string param = type.ToString ();
+			List<EStatusEvent> statusEvents= null;
+			string eventTypeName = type.ToString ();
 			if (type == ModelType.StatusTrigger || type == ModelType.StatusLoopEvent) {
-				list = LObjectIndex.ListStatusEventByEventTypeAndOwnerIdAndLayer(param, statusID, layerCount);
+				statusEvents = LObjectIndex.ListStatusEventByEventTypeAndOwnerIdAndLayer(eventTypeName, statusID, layerCount);
 			} else {
-				list = LObjectIndex.ListStatusEventByEventTypeAndOwnerId(param, statusID);
+				statusEvents = LObjectIndex.ListStatusEventByEventTypeAndOwnerId(eventTypeName, statusID);
 			}
-			if (list.Count > 0) {
-				EventManager.ExcuteAllEvent<EStatusEvent> (list, Receiver);
+			if (statusEvents.Count > 0) {
+				EventManager.ExcuteAllEvent<EStatusEvent> (statusEvents, Receiver);
 				return true;
 			} else {
 				return false;
@@ -619,13 +619,13 @@ namespace Assets.Scripts.Model.Logic
 		/// <returns>是否复合条件</returns>
 		public static bool IsJudgeForward(StatusFuncType type, GameObject Launcher, GameObject Recevier)
 		{
-			List<CharStatusRes> list = GetCharStatusInfo (type, Launcher);
+			List<CharStatusRes> statusResList = GetCharStatusInfo (type, Launcher);
 			DirectionType needForward = DirectionType.None;
-			if (list.Count > 0 && list [0].GetModel () != null) {
-				needForward = list [0].GetModel ().isJudgeFoward;
+			if (statusResList.Count > 0 && statusResList [0].GetModel () != null) {
+				needForward = statusResList [0].GetModel ().isJudgeFoward;
 			}
 			//判定转向进行状态叠加
-			if (list.Count > 0 && JudgeFoward (Launcher, Recevier, needForward)) {
+			if (statusResList.Count > 0 && JudgeFoward (Launcher, Recevier, needForward)) {
 				return true;
 			}
 
