@@ -147,12 +147,12 @@ public class CharActionCallBacks : MonoBehaviour
     {
         RangeObj = RemoveEventIDFromParamStr(RangeObj);
 
-        GameObject _AreaTemp = null;
+        GameObject rangeObject = null;
         try
         {
             // A failed load or instantiate is caught and the event is skipped, so no range object
             // is attached.
-            _AreaTemp = UnityEngine.Object.Instantiate(RENNETIXResource.Load(RangeObj)) as GameObject;
+            rangeObject = UnityEngine.Object.Instantiate(RENNETIXResource.Load(RangeObj)) as GameObject;
 
         }
         catch
@@ -163,7 +163,7 @@ public class CharActionCallBacks : MonoBehaviour
 
         // Passing false keeps the prefab's local position, rotation and scale relative to this
         // character.
-        _AreaTemp.transform.SetParent(gameObject.transform, false);
+        rangeObject.transform.SetParent(gameObject.transform, false);
     }
 
     // 技能动作标识结束
@@ -204,32 +204,32 @@ public class CharActionCallBacks : MonoBehaviour
         }
         try
         {
-            string[] strArray1 = StrParam.Split(',');
-            Vector3 vec3_temp = new Vector3(Utility.ToFloat(strArray1[0]), Utility.ToFloat(strArray1[1]), Utility.ToFloat(strArray1[2]));
-            int forcepow = Utility.ToInt(strArray1[3]);
+            string[] forceFields = StrParam.Split(',');
+            Vector3 forceVector = new Vector3(Utility.ToFloat(forceFields[0]), Utility.ToFloat(forceFields[1]), Utility.ToFloat(forceFields[2]));
+            int forcepow = Utility.ToInt(forceFields[3]);
 
-            if (strArray1.Length > 4)
+            if (forceFields.Length > 4)
             {
                 // Forword flips x when the character faces left; Backword flips x when it faces
                 // right. For example, "1,0,0,300,Forword" pushes +300 on x when facing right and
                 // -300 when facing left.
-                if (strArray1[4] == "Forword")
+                if (forceFields[4] == "Forword")
                 {
                     if (!rightFacingNess)
                     {
-                        vec3_temp = new Vector3(-1 * Utility.ToFloat(strArray1[0]), Utility.ToFloat(strArray1[1]), Utility.ToFloat(strArray1[2]));
+                        forceVector = new Vector3(-1 * Utility.ToFloat(forceFields[0]), Utility.ToFloat(forceFields[1]), Utility.ToFloat(forceFields[2]));
                     }
                 }
-                else if (strArray1[4] == "Backword")
+                else if (forceFields[4] == "Backword")
                 {
                     if (rightFacingNess)
                     {
-                        vec3_temp = new Vector3(-1 * Utility.ToFloat(strArray1[0]), Utility.ToFloat(strArray1[1]), Utility.ToFloat(strArray1[2]));
+                        forceVector = new Vector3(-1 * Utility.ToFloat(forceFields[0]), Utility.ToFloat(forceFields[1]), Utility.ToFloat(forceFields[2]));
                     }
                 }
-                else if (strArray1[4] == "World")
+                else if (forceFields[4] == "World")
                 {
-                    vec3_temp = new Vector3(vec3_temp.x, vec3_temp.y, vec3_temp.z);
+                    forceVector = new Vector3(forceVector.x, forceVector.y, forceVector.z);
                 }
 
 
@@ -238,25 +238,25 @@ public class CharActionCallBacks : MonoBehaviour
 
             // A sixth field makes the same push repeat each physics step for that many seconds, on
             // top of this immediate push.
-            if (strArray1.Length > 5)
+            if (forceFields.Length > 5)
             {
 
-                float lastTime = Utility.ToFloat(strArray1[5]);
+                float lastTime = Utility.ToFloat(forceFields[5]);
                
 
-                UnceasingForceInfo temp = new UnceasingForceInfo();
-                temp.ForcePow = Utility.ToInt(strArray1[3]);
-                temp.Dir = vec3_temp;
-                temp.lasttime = lastTime;
-                temp.Powerobj = gameObject;
+                UnceasingForceInfo unceasingForce = new UnceasingForceInfo();
+                unceasingForce.ForcePow = Utility.ToInt(forceFields[3]);
+                unceasingForce.Dir = forceVector;
+                unceasingForce.lasttime = lastTime;
+                unceasingForce.Powerobj = gameObject;
               
-                m_UnceasingForceAdding.Add(temp);
+                m_UnceasingForceAdding.Add(unceasingForce);
             }
 
                 // Any missing or bad field throws before this point, so an invalid string applies
                 // no push at all.
                 rigidbody.velocity = Vector3.zero;
-                rigidbody.AddForce(vec3_temp * forcepow);
+                rigidbody.AddForce(forceVector * forcepow);
         }
         catch
         {
@@ -287,37 +287,37 @@ public class CharActionCallBacks : MonoBehaviour
         }
         try
         {
-            string[] strArray1 = StrParam.Split(',');
+            string[] forceFields = StrParam.Split(',');
             // Only Forword or Backword give a direction; any other value leaves the vector at
             // zero, which stops the character without pushing it.
-            string forceDirection = strArray1[0];
-            int forcepow = Utility.ToInt(strArray1[1]);
+            string forceDirection = forceFields[0];
+            int forcepow = Utility.ToInt(forceFields[1]);
             // In World coordinate , the vector3.Right stay on the direction of Right ( Not relative to the charcter's body ).
-            Vector3 vec3_temp = Vector3.zero;
+            Vector3 forceVector = Vector3.zero;
             if (forceDirection == "Forword")
             {
                 if (facingright)
                 {
-                    vec3_temp = Vector3.right;
+                    forceVector = Vector3.right;
                 }
                 else if (!facingright)
                 {
-                    vec3_temp = Vector3.left;
+                    forceVector = Vector3.left;
                 }
             }
             else if (forceDirection == "Backword")
             {
                 if (!facingright)
                 {
-                    vec3_temp = Vector3.right;
+                    forceVector = Vector3.right;
                 }
                 else if (facingright)
                 {
-                    vec3_temp = Vector3.left;
+                    forceVector = Vector3.left;
                 }
             }
                 rigidbody.velocity = Vector3.zero;
-                rigidbody.AddForce(vec3_temp * forcepow);
+                rigidbody.AddForce(forceVector * forcepow);
           
         }
         catch
@@ -395,26 +395,26 @@ public class CharActionCallBacks : MonoBehaviour
         // Objects on layer 10 never spawn area skills.
         if (this.gameObject.layer == 10)
             return;
-        SkillEventAnalysisInfo AEBObj = SkillEventsAct.EventParamsAnalysis(EventParams);
-        if (AEBObj == null)
+        SkillEventAnalysisInfo eventInfo = SkillEventsAct.EventParamsAnalysis(EventParams);
+        if (eventInfo == null)
         {
             Debug.Log("Faild to analysis params with str: " + EventParams);
             return;
         }
 
-        if (AEBObj.AreaParams == null)
+        if (eventInfo.AreaParams == null)
         {
             Debug.Log("There's no AreaParams in EventParams: " + EventParams);
             return;
         }
 
         // Area prefabs must sit under Prefabs/SkillArea/ and are named by m_AreaName.
-        GameObject AreaSkill = RENNETIXResource.Load("Prefabs/SkillArea/" + AEBObj.AreaParams.m_AreaName) as GameObject;
+        GameObject AreaSkill = RENNETIXResource.Load("Prefabs/SkillArea/" + eventInfo.AreaParams.m_AreaName) as GameObject;
 
         
         if (AreaSkill == null)
         {
-            Debug.Log("Can not Load Area Obj: " + AEBObj.AreaParams.m_AreaName);
+            Debug.Log("Can not Load Area Obj: " + eventInfo.AreaParams.m_AreaName);
             return;
         }
         
@@ -422,40 +422,40 @@ public class CharActionCallBacks : MonoBehaviour
 
         if (AreaSkillObj == null)
         {
-            Debug.Log("Can not find SkillArea Object named: " + AEBObj.AreaParams.m_AreaName);
+            Debug.Log("Can not find SkillArea Object named: " + eventInfo.AreaParams.m_AreaName);
             return;
         }
 
 
 
         // 将技能效果区域安插到可控制的游戏对象下
-        Vector3 vec3 = AreaSkillObj.transform.position;
+        Vector3 areaLocalPosition = AreaSkillObj.transform.position;
         
         Transform _ParentTransform = this.gameObject.transform;
-        if (!string.IsNullOrEmpty(AEBObj.AreaParams.m_ParentNode))
+        if (!string.IsNullOrEmpty(eventInfo.AreaParams.m_ParentNode))
         {
            // A named parent node is searched for among this object's children.
-           _ParentTransform = Utility.FindChild(_ParentTransform, AEBObj.AreaParams.m_ParentNode);
+           _ParentTransform = Utility.FindChild(_ParentTransform, eventInfo.AreaParams.m_ParentNode);
         }
 
         AreaSkillObj.transform.SetParent(_ParentTransform);
-        AreaSkillObj.transform.localPosition = vec3;
+        AreaSkillObj.transform.localPosition = areaLocalPosition;
 
 
         // All area settings are copied from the parsed event before the detector starts acting on
         // them.
-        AreaDetectionCtr Tempctr = AreaSkillObj.AddComponent<AreaDetectionCtr>();
-        Tempctr.Init(gameObject, false);
-        Tempctr.m_LifeTime = AEBObj.AreaParams.m_LifeTime;
-        Tempctr.m_EffCountLimit = AEBObj.AreaParams.m_LimitEffCount;
-        Tempctr.m_EffInterval = AEBObj.AreaParams.m_EffInterval;
-        Tempctr.m_SceneBreakID = AEBObj.AreaParams.m_SceneBreakParam;
-        Tempctr.m_TriggerCountLimit = AEBObj.AreaParams.m_TriggerCountLimit;
-        Tempctr.m_IsFriendlyEvent = AEBObj.AreaParams.m_IsFriendlyEvent;
-        Tempctr.m_IsContainsSelfByFriendly = AEBObj.AreaParams.m_IsContainsSelfByFriendly;
-        Tempctr.m_IsOneObjTriggerOnce = AEBObj.AreaParams.m_IsOneObjTriggerOnce;
-        Tempctr.m_UnscaledTime = AEBObj.AreaParams.m_UnscaledTime;
-        Tempctr.m_FullEventInfoList.Add(AEBObj);
+        AreaDetectionCtr areaDetector = AreaSkillObj.AddComponent<AreaDetectionCtr>();
+        areaDetector.Init(gameObject, false);
+        areaDetector.m_LifeTime = eventInfo.AreaParams.m_LifeTime;
+        areaDetector.m_EffCountLimit = eventInfo.AreaParams.m_LimitEffCount;
+        areaDetector.m_EffInterval = eventInfo.AreaParams.m_EffInterval;
+        areaDetector.m_SceneBreakID = eventInfo.AreaParams.m_SceneBreakParam;
+        areaDetector.m_TriggerCountLimit = eventInfo.AreaParams.m_TriggerCountLimit;
+        areaDetector.m_IsFriendlyEvent = eventInfo.AreaParams.m_IsFriendlyEvent;
+        areaDetector.m_IsContainsSelfByFriendly = eventInfo.AreaParams.m_IsContainsSelfByFriendly;
+        areaDetector.m_IsOneObjTriggerOnce = eventInfo.AreaParams.m_IsOneObjTriggerOnce;
+        areaDetector.m_UnscaledTime = eventInfo.AreaParams.m_UnscaledTime;
+        areaDetector.m_FullEventInfoList.Add(eventInfo);
     }
 
     public void BossEventBaseOnPart(string Param)
@@ -497,15 +497,15 @@ public class CharActionCallBacks : MonoBehaviour
     {
         // The camera effect is added if it is missing, or re-enabled if present, before the
         // success prefab appears.
-        CameraEffect camera = LWeather.GetGateCamera().GetComponent<CameraEffect>();
+        CameraEffect cameraEffect = LWeather.GetGateCamera().GetComponent<CameraEffect>();
 
-        if (camera == null)
+        if (cameraEffect == null)
         {
             LWeather.GetGateCamera().AddComponent<CameraEffect>(); 
         }
         else
         {
-            camera.enabled = true;
+            cameraEffect.enabled = true;
         }
         GameObject successEffect = UnityEngine.Object.Instantiate(GameResource.Load("Prefabs/UI/MissionSuccess")) as GameObject;
 

@@ -74,8 +74,8 @@ public partial class SkillEventsAct
                 {
                     // LastOrDefault picks the last area child whose name equals or contains the
                     // configured area name; if none matches, the area passed on is null.
-                    GameObject tmpAreaObj = ActChar.GetComponentsInChildren<AreaDetectionCtr>().Where(c => ((info.AreaParams.m_AreaName == c.gameObject.name) ||
-                        (c.gameObject.name.Contains(info.AreaParams.m_AreaName)))).Select(c => c.gameObject).LastOrDefault();
+                    GameObject tmpAreaObj = ActChar.GetComponentsInChildren<AreaDetectionCtr>().Where(areaCtr => ((info.AreaParams.m_AreaName == areaCtr.gameObject.name) ||
+                        (areaCtr.gameObject.name.Contains(info.AreaParams.m_AreaName)))).Select(areaCtr => areaCtr.gameObject).LastOrDefault();
                     for (int i = 0; i < ReceiveChar.Count; i++)
                     {
                         if (ReceiveChar[i] == null)
@@ -104,8 +104,8 @@ public partial class SkillEventsAct
                 else if (info.BaseOnArea && info.EventParams.Count == 2)
                 {
                     Radiationpercent = info.GetEventParams<float>(1);
-                    GameObject tmpAreaObj = ActChar.GetComponentsInChildren<AreaDetectionCtr>().Where(c => ((info.AreaParams.m_AreaName == c.gameObject.name) ||
-                       (c.gameObject.name.Contains(info.AreaParams.m_AreaName)))).Select(c => c.gameObject).LastOrDefault();
+                    GameObject tmpAreaObj = ActChar.GetComponentsInChildren<AreaDetectionCtr>().Where(areaCtr => ((info.AreaParams.m_AreaName == areaCtr.gameObject.name) ||
+                       (areaCtr.gameObject.name.Contains(info.AreaParams.m_AreaName)))).Select(areaCtr => areaCtr.gameObject).LastOrDefault();
                     for (int i = 0; i < ReceiveChar.Count; i++)
                     {
                         if (ReceiveChar[i] == null)
@@ -127,8 +127,8 @@ public partial class SkillEventsAct
                 {
                     Radiationpercent = info.GetEventParams<float>(1);
                     HitType = info.EventParams[2].ToString();
-                    GameObject tmpAreaObj = ActChar.GetComponentsInChildren<AreaDetectionCtr>().Where(c => ((info.AreaParams.m_AreaName == c.gameObject.name) ||
-                       (c.gameObject.name.Contains(info.AreaParams.m_AreaName)))).Select(c => c.gameObject).LastOrDefault();
+                    GameObject tmpAreaObj = ActChar.GetComponentsInChildren<AreaDetectionCtr>().Where(areaCtr => ((info.AreaParams.m_AreaName == areaCtr.gameObject.name) ||
+                       (areaCtr.gameObject.name.Contains(info.AreaParams.m_AreaName)))).Select(areaCtr => areaCtr.gameObject).LastOrDefault();
                     for (int i = 0; i < ReceiveChar.Count; i++)
                     {
                         if (ReceiveChar[i] == null)
@@ -191,8 +191,8 @@ public partial class SkillEventsAct
                     // GetEventParams supplying a default when the index is past the end.
                     bool notDataBaseLogic = info.GetEventParams<bool>(13);
 
-                    GameObject tmpAreaObj = ActChar.GetComponentsInChildren<AreaDetectionCtr>().Where(c => ((info.AreaParams.m_AreaName == c.gameObject.name) ||
-                                          (c.gameObject.name.Contains(info.AreaParams.m_AreaName)))).Select(c => c.gameObject).LastOrDefault();
+                    GameObject tmpAreaObj = ActChar.GetComponentsInChildren<AreaDetectionCtr>().Where(areaCtr => ((info.AreaParams.m_AreaName == areaCtr.gameObject.name) ||
+                                          (areaCtr.gameObject.name.Contains(info.AreaParams.m_AreaName)))).Select(areaCtr => areaCtr.gameObject).LastOrDefault();
                     for (int i = 0; i < ReceiveChar.Count; i++)
                     {
                         if (ReceiveChar[i] == null)
@@ -411,15 +411,15 @@ public partial class SkillEventsAct
                     // slows.
                     if (Ignore > 0)
                     {
-                        Animator tmpAnimator = ActChar.GetComponent<Animator>();
-                        tmpAnimator.updateMode = AnimatorUpdateMode.UnscaledTime;
-                        SharedBattleCtr tmpShared = SharedBattleCtr.GetSharedBattleCtr();
-                        if (tmpShared == null)
+                        Animator actorAnimator = ActChar.GetComponent<Animator>();
+                        actorAnimator.updateMode = AnimatorUpdateMode.UnscaledTime;
+                        SharedBattleCtr sharedBattleCtr = SharedBattleCtr.GetSharedBattleCtr();
+                        if (sharedBattleCtr == null)
                         {
                             Debug.Log("Can not find SharedBattleCtr Compenent!");
                             break;
                         }
-                        tmpShared.AddAnimatorToIgloreTimeList(tmpAnimator);
+                        sharedBattleCtr.AddAnimatorToIgloreTimeList(actorAnimator);
                     }
                     // Without an area, the time scale changes every time, whether or not Ignore
                     // was set.
@@ -441,18 +441,18 @@ public partial class SkillEventsAct
                     if (ReceiveChar[i].layer == 12)
                     {
 
-                        CharInstanceModel tmpCom = ReceiveChar[i].GetComponent<CharPartCtr>().CharObj.GetComponent<CharInstanceModel>();
-                        if (tmpCom != null && (!ActChar.GetComponent<CharInstanceModel>().IsHaveCurrentStatus(StatusFuncType.InvalidInvincible)
-                            && tmpCom.IsHaveCurrentStatus(StatusFuncType.Invincible)))
+                        CharInstanceModel receiverModel = ReceiveChar[i].GetComponent<CharPartCtr>().CharObj.GetComponent<CharInstanceModel>();
+                        if (receiverModel != null && (!ActChar.GetComponent<CharInstanceModel>().IsHaveCurrentStatus(StatusFuncType.InvalidInvincible)
+                            && receiverModel.IsHaveCurrentStatus(StatusFuncType.Invincible)))
                         {
                             invincible = true;
                         }
                     }
                     else if (ReceiveChar[i].layer == 8)
                     {
-                        CharInstanceModel tmpCom = ReceiveChar[i].GetComponent<CharInstanceModel>();
-                        if (tmpCom != null && (!ActChar.GetComponent<CharInstanceModel>().IsHaveCurrentStatus(StatusFuncType.InvalidInvincible)
-                            && tmpCom.IsHaveCurrentStatus(StatusFuncType.Invincible)))
+                        CharInstanceModel receiverModel = ReceiveChar[i].GetComponent<CharInstanceModel>();
+                        if (receiverModel != null && (!ActChar.GetComponent<CharInstanceModel>().IsHaveCurrentStatus(StatusFuncType.InvalidInvincible)
+                            && receiverModel.IsHaveCurrentStatus(StatusFuncType.Invincible)))
                         {
                             invincible = true;
                         }
@@ -472,15 +472,15 @@ public partial class SkillEventsAct
                 // so TimeChange is not called in that case, unlike the non-area form.
                 if (Ignore > 0)
                 {
-                    Animator tmpAnimator = ActChar.GetComponent<Animator>();
-                    tmpAnimator.updateMode = AnimatorUpdateMode.UnscaledTime;
-                    SharedBattleCtr tmpShared = SharedBattleCtr.GetSharedBattleCtr();
-                    if (tmpShared == null)
+                    Animator actorAnimator = ActChar.GetComponent<Animator>();
+                    actorAnimator.updateMode = AnimatorUpdateMode.UnscaledTime;
+                    SharedBattleCtr sharedBattleCtr = SharedBattleCtr.GetSharedBattleCtr();
+                    if (sharedBattleCtr == null)
                     {
                         Debug.Log("Can not find SharedBattleCtr Compenent!");
                         break;
                     }
-                    tmpShared.AddAnimatorToIgloreTimeList(tmpAnimator);
+                    sharedBattleCtr.AddAnimatorToIgloreTimeList(actorAnimator);
                     break;
                 }
                 TimeChange(TargetTimeScale, LastTime, false);
@@ -702,17 +702,17 @@ public partial class SkillEventsAct
                     tmpVol = 0.1f;
                 }
 
-                GameObject myGameObject = null;
+                GameObject soundObj = null;
                 //不基于范围, 并且不携带接收对象
                 if (PosX == 0 && PosY == 0 && PosZ == 0)
                 {
-                    myGameObject = Sound.PlaySoundEffect(SoundName, ActChar, true, "SoundClips/Motion/", 0, 0, 0, tmpVol, _IsLoop, false, 
+                    soundObj = Sound.PlaySoundEffect(SoundName, ActChar, true, "SoundClips/Motion/", 0, 0, 0, tmpVol, _IsLoop, false, 
                         fadeOutTime, unLoadTime);
                 }
                 else//不基于范围, 并且携带接收对象位置
                 {
                     Vector3 _soundPos = new Vector3(PosX, PosY, PosZ);
-                    myGameObject = Sound.PlaySoundEffect(SoundName, _soundPos, true, "SoundClips/Motion/", tmpVol, fadeOutTime, unLoadTime);
+                    soundObj = Sound.PlaySoundEffect(SoundName, _soundPos, true, "SoundClips/Motion/", tmpVol, fadeOutTime, unLoadTime);
                 }
 
                 // Only when limiting is enabled is the sound object handed to the actor for
@@ -723,13 +723,13 @@ public partial class SkillEventsAct
                 }
                 if (ActChar.GetComponent<GameObjectBase>() != null)
                 {
-                    ActChar.GetComponent<GameObjectBase>().AddSoundObj(myGameObject, attachPointLiveTime);
+                    ActChar.GetComponent<GameObjectBase>().AddSoundObj(soundObj, attachPointLiveTime);
                     break;
                 }
                 CharCtr soundChar = ActChar.GetComponent<CharCtr>();
                 if (soundChar != null)
                 {
-                    soundChar.AddSoundEffect(info.SkillID, attachPointLiveTime, myGameObject);
+                    soundChar.AddSoundEffect(info.SkillID, attachPointLiveTime, soundObj);
                     break;
                 }
                 break;
@@ -864,10 +864,10 @@ public partial class SkillEventsAct
                 {
                     for (int i = 0; i < ReceiveChar.Count; i++)
                     {
-                        GameObject fireObj = Effect.PlayEffectByBindObj(ObjEffectName, ReceiveChar[i], false, _IsFriendly_bind, BindPoint, 3, info.SkillID, liveTime, isAttackOfPlayer);
-                        if (fireObj)
+                        GameObject receiverEffect = Effect.PlayEffectByBindObj(ObjEffectName, ReceiveChar[i], false, _IsFriendly_bind, BindPoint, 3, info.SkillID, liveTime, isAttackOfPlayer);
+                        if (receiverEffect)
                         {
-                            fireObj.transform.position += new Vector3(EffectObjPosX, EffectObjPosY, EffectObjPosZ);
+                            receiverEffect.transform.position += new Vector3(EffectObjPosX, EffectObjPosY, EffectObjPosZ);
                         }
                     }
                     break;
@@ -876,10 +876,10 @@ public partial class SkillEventsAct
                 {
                     for (int i = 0; i < ReceiveChar.Count; i++)
                     {
-                        GameObject fireObj = Effect.PlayEffectByBindObj(ObjEffectName, ReceiveChar[i], true, _IsFriendly_bind, BindPoint, 1, info.SkillID, liveTime, isAttackOfPlayer);
-                        if (fireObj)
+                        GameObject receiverEffect = Effect.PlayEffectByBindObj(ObjEffectName, ReceiveChar[i], true, _IsFriendly_bind, BindPoint, 1, info.SkillID, liveTime, isAttackOfPlayer);
+                        if (receiverEffect)
                         {
-                            fireObj.transform.position += new Vector3(EffectObjPosX, EffectObjPosY, EffectObjPosZ);
+                            receiverEffect.transform.position += new Vector3(EffectObjPosX, EffectObjPosY, EffectObjPosZ);
                         }
                     }
                     break;
@@ -1241,11 +1241,11 @@ public partial class SkillEventsAct
                 float focus_y = info.GetEventParams<float>(1);
                 float focus_z = info.GetEventParams<float>(2);
                 float focus_speed = info.GetEventParams<float>(3);
-                Vector3 target;
-                target = new Vector3(focus_x, focus_y, focus_z);
+                Vector3 focusPoint;
+                focusPoint = new Vector3(focus_x, focus_y, focus_z);
                 if (!info.BaseOnArea)
                 {
-                    CameraFocus(ActChar, target, focus_speed);
+                    CameraFocus(ActChar, focusPoint, focus_speed);
                     break;
                 }
                 // The area form focuses the camera only when something was hit, and still focuses
@@ -1254,7 +1254,7 @@ public partial class SkillEventsAct
                 {
                     break;
                 }
-                CameraFocus(ActChar, target, focus_speed);
+                CameraFocus(ActChar, focusPoint, focus_speed);
                 break;
             case "LaunchMissile":
                 //首先判断事件参数是否有效 
@@ -1281,9 +1281,9 @@ public partial class SkillEventsAct
                 Transform launcherTransform = caster.transform.Find(LauncherMounting);
                 if (launcherTransform == null)
                 {
-                    GameObject temp = GameObject.Find(LauncherMounting);
-                    if (temp != null)
-                        launcherTransform = temp.transform;
+                    GameObject mountObj = GameObject.Find(LauncherMounting);
+                    if (mountObj != null)
+                        launcherTransform = mountObj.transform;
                 }
                 // A launcher that already has a BallisticLauncher is left as it is, so repeating
                 // the event never stacks launchers.
@@ -1384,7 +1384,7 @@ public partial class SkillEventsAct
 
                 string SkillAreaName = info.GetEventParams<string>(0);
                 // Target layers are given as a "|" list, for example "8|12" gives layers 8 and 12.
-                string[] LayerName = info.GetEventParams<string>(1).Split('|');
+                string[] layerNumbers = info.GetEventParams<string>(1).Split('|');
                 // Without a skill caster the trigger belongs to the Monster camp.
                 CampType CreatorCamp = CampType.Monster;
                 if (skillCaster != null)
@@ -1406,20 +1406,20 @@ public partial class SkillEventsAct
                 }
                 // The prefab's own position is reused as the local position under the actor, so
                 // the prefab's placement acts as an offset from the actor.
-                Vector3 temppos = (SkillArea as GameObject).transform.position;
+                Vector3 prefabPosition = (SkillArea as GameObject).transform.position;
 
                 result.transform.SetParent(ActChar.gameObject.transform);
-                result.transform.localPosition = temppos;
+                result.transform.localPosition = prefabPosition;
                 result.transform.localRotation = (SkillArea as GameObject).transform.localRotation;
                 result.transform.localScale = (SkillArea as GameObject).transform.localScale;
 
                 CollisionDestroyTrigger result_cdt = result.AddComponent<CollisionDestroyTrigger>();
                 result_cdt.myCamp = CreatorCamp;
                 result_cdt.skillCaster = ActChar.gameObject;
-                foreach (string tempViabble in LayerName)
+                foreach (string layerNumber in layerNumbers)
                 {
 
-                    result_cdt.TargetLayers.Add(Utility.ToInt(tempViabble));
+                    result_cdt.TargetLayers.Add(Utility.ToInt(layerNumber));
                 }
                 break;
             case "RadialBlur":
@@ -1501,10 +1501,10 @@ public partial class SkillEventsAct
                 {
                     for (int i = 0; i < ReceiveChar.Count; i++)
                     {
-                        CharCtr tmpChar = ReceiveChar[i].GetComponent<CharCtr>();
-                        if (tmpChar != null)
+                        CharCtr receiverCtr = ReceiveChar[i].GetComponent<CharCtr>();
+                        if (receiverCtr != null)
                         {
-                            tmpChar.SetForceMove(Move_x, Move_y, Move_time, cancelMove, CharForceMoveType.X, isEmphasis);
+                            receiverCtr.SetForceMove(Move_x, Move_y, Move_time, cancelMove, CharForceMoveType.X, isEmphasis);
                         }
                     }
                 }
@@ -1527,12 +1527,12 @@ public partial class SkillEventsAct
                 {
                     for (int i = 0; i < ReceiveChar.Count; i++)
                     {
-                        CharCtr tmpChar = ReceiveChar[i].GetComponent<CharCtr>();
-                        if (tmpChar != null)
+                        CharCtr receiverCtr = ReceiveChar[i].GetComponent<CharCtr>();
+                        if (receiverCtr != null)
                         {
                             // In ForceMoveY parameter 3 is passed in the emphasis slot, while the
                             // cancel argument is always false, unlike ForceMoveX.
-                            tmpChar.SetForceMove(py_Move_x, py_Move_y, py_Move_time, false, CharForceMoveType.Y, py_cancelMove);
+                            receiverCtr.SetForceMove(py_Move_x, py_Move_y, py_Move_time, false, CharForceMoveType.Y, py_cancelMove);
                         }
                     }
                 }
@@ -1693,16 +1693,16 @@ public partial class SkillEventsAct
 
             case "TaggerCoolingTime":
                 //基于左击右击的技能冷却时间修改事件
-                ESkills commandComponent = LBase.Get<ESkills>(info.SkillID);
-                if (commandComponent == null)
+                ESkills skillModel = LBase.Get<ESkills>(info.SkillID);
+                if (skillModel == null)
                 {
                     break;
                 }
                 // Skills whose clip name contains "JN" take their cooldown from the instance
                 // model; all others are reset from the skill controller below.
-                if (commandComponent.ClipName.Contains("JN"))
+                if (skillModel.ClipName.Contains("JN"))
                 {
-                    ActChar.GetComponent<CharInstanceModel>().AddCoolingTimeOfNoMotionInfo(commandComponent.ClipName, ActChar);
+                    ActChar.GetComponent<CharInstanceModel>().AddCoolingTimeOfNoMotionInfo(skillModel.ClipName, ActChar);
                     break;
                 }
                 foreach (IMRoleSkillCast skillCast in ActChar.GetComponent<CharInstanceModel>().RoleStatus.SkillCastList)
@@ -1929,10 +1929,10 @@ public partial class SkillEventsAct
                 {
                     if (!string.IsNullOrEmpty(cg_attachpoint))
                     {
-                        Transform tmpTran = Utility.FindChild(ActChar.transform, cg_attachpoint);
-                        if (tmpTran != null)
+                        Transform attachTransform = Utility.FindChild(ActChar.transform, cg_attachpoint);
+                        if (attachTransform != null)
                         {
-                            cg_Obj = tmpTran.gameObject;
+                            cg_Obj = attachTransform.gameObject;
                         }
                     }
                     cg_Camp = ActChar.GetComponent<CharInstanceModel>().RoleStatus.SideNum;
@@ -2002,17 +2002,17 @@ public partial class SkillEventsAct
                 if ((!string.IsNullOrEmpty(cstr_type)) && cstr_type != StatusFuncType.None.ToString())
                 {
                     //粗略的清除处理，调用每个目标的清除方法
-                    StatusFuncType tmpType = (StatusFuncType)Enum.Parse(typeof(StatusFuncType), cstr_type);
+                    StatusFuncType statusType = (StatusFuncType)Enum.Parse(typeof(StatusFuncType), cstr_type);
                     if (info.BaseOnArea)
                     {
                         for (int i = 0; i < ReceiveChar.Count; i++)
                         {
-                            Status.ClearCurrentStatusFuncEventList(tmpType, ReceiveChar[i]);
+                            Status.ClearCurrentStatusFuncEventList(statusType, ReceiveChar[i]);
                         }
                     }
                     else
                     {
-                        Status.ClearCurrentStatusFuncEventList(tmpType, ActChar);
+                        Status.ClearCurrentStatusFuncEventList(statusType, ActChar);
                     }
                     break;
                 }
@@ -2130,27 +2130,27 @@ public partial class SkillEventsAct
             case "GraspTheCastEnd":
                 //抓取
 
-                int number = info.GetEventParams<int>(0);
-                float throwForcesX = info.GetEventParams<float>(1);
-                float throwForcesY = info.GetEventParams<float>(2);
-                string point = info.GetEventParams<string>(3);
-                float flyTime = 0;
+                int interruptForce = info.GetEventParams<int>(0);
+                float throwDistance = info.GetEventParams<float>(1);
+                float throwMoveTime = info.GetEventParams<float>(2);
+                string motionName = info.GetEventParams<string>(3);
+                float disableTime = 0;
                 if (info.EventParams.Count > 4 && !string.IsNullOrEmpty(info.GetEventParams<string>(4)))
                 {
-                    flyTime = info.GetEventParams<float>(4);
+                    disableTime = info.GetEventParams<float>(4);
                 }
-                string _eeMode = "None";
+                string attackForward = "None";
                 if (info.EventParams.Count > 5 && !string.IsNullOrEmpty(info.GetEventParams<string>(5)))
                 {
-                    _eeMode = info.GetEventParams<string>(5);
+                    attackForward = info.GetEventParams<string>(5);
                 }
-                bool throwFlag = false;
+                bool isReflectForward = false;
                 if (info.EventParams.Count > 6 && !string.IsNullOrEmpty(info.GetEventParams<string>(6)))
                 {
-                    throwFlag = info.GetEventParams<bool>(6);
+                    isReflectForward = info.GetEventParams<bool>(6);
                 }
 
-                ActChar.GetComponent<CharCtr>().GraspTheCastEnd(ActChar, point, number, throwForcesX, throwForcesY, flyTime, _eeMode, throwFlag);
+                ActChar.GetComponent<CharCtr>().GraspTheCastEnd(ActChar, motionName, interruptForce, throwDistance, throwMoveTime, disableTime, attackForward, isReflectForward);
                 break;
             case "BoundingBoxChange":
                 //Boss被破头部骨骼的碰撞体大小变换事件
@@ -2227,9 +2227,9 @@ public partial class SkillEventsAct
 
                 ActChar.GetComponent<CharCtr>().GetCharStateParams().m_BlackStopAction = ActChar.GetComponent<CharCtr>().GetCurrentPlayingAnimationClip();
 
-                AnimatorStateInfo tmpAnimatorState = ActChar.GetComponent<Animator>().GetCurrentAnimatorStateInfo(0);
+                AnimatorStateInfo actorStateInfo = ActChar.GetComponent<Animator>().GetCurrentAnimatorStateInfo(0);
 
-                ActChar.GetComponent<CharCtr>().GetCharStateParams().m_BlackStopTime = tmpAnimatorState.normalizedTime;
+                ActChar.GetComponent<CharCtr>().GetCharStateParams().m_BlackStopTime = actorStateInfo.normalizedTime;
                 ActChar.GetComponent<CharCtr>().GetCharStateParams().m_BlackTime = blackTime;
 
                 break;
@@ -2270,50 +2270,50 @@ public partial class SkillEventsAct
                 DirectionType tmpDirType = (DirectionType)Enum.Parse(typeof(DirectionType), dirAroundType);
                 GameObject tmpNearestObj = null;
                 float tmpDistance = Vector3.Distance(ActChar.transform.position, ReceiveChar[0].transform.position);
-                CharCtr tmpCharCom = ActChar.GetComponent<CharCtr>();
-                bool tmpIsForword = tmpCharCom.GetCharStateParams().IsCharForword;
+                CharCtr actorCtr = ActChar.GetComponent<CharCtr>();
+                bool tmpIsForword = actorCtr.GetCharStateParams().IsCharForword;
                 tmpNearestObj = GetNearestCharObj(ActChar, ReceiveChar);
                 if (tmpNearestObj == null)
                 {
                     break;
                 }
 
-                CharInstanceModel tmpIns = tmpNearestObj.GetComponent<CharInstanceModel>();
-                if (tmpIns == null)
+                CharInstanceModel nearestModel = tmpNearestObj.GetComponent<CharInstanceModel>();
+                if (nearestModel == null)
                 {
-                    tmpIns = tmpNearestObj.GetComponent<CharPartCtr>().CharObj.GetComponent<CharInstanceModel>();
+                    nearestModel = tmpNearestObj.GetComponent<CharPartCtr>().CharObj.GetComponent<CharInstanceModel>();
                 }
-                if (tmpIns.RoleStatus.CurHP <= 0)
+                if (nearestModel.RoleStatus.CurHP <= 0)
                 {
                     break;
                 }
                 Vector3 tmpTargetPos = tmpNearestObj.transform.position;
-                Vector3 tempAnimPos = new Vector3(tmpTargetPos.x - ActChar.transform.position.x,
+                Vector3 toTarget = new Vector3(tmpTargetPos.x - ActChar.transform.position.x,
                     tmpTargetPos.y - ActChar.transform.position.y, tmpTargetPos.z - ActChar.transform.position.z);
-                if (tmpIsForword && tempAnimPos.x < 0)
+                if (tmpIsForword && toTarget.x < 0)
                 {
-                    tmpCharCom.SetCharForword(false, true, true, true);
+                    actorCtr.SetCharForword(false, true, true, true);
                 }
-                else if (!tmpIsForword && tempAnimPos.x > 0)
+                else if (!tmpIsForword && toTarget.x > 0)
                 {
-                    tmpCharCom.SetCharForword(true, true, true, true);
+                    actorCtr.SetCharForword(true, true, true, true);
                 }
-                tmpCharCom.GetCharStateParams().m_ForbidChangeForwardTime = ForceMoveTime;
+                actorCtr.GetCharStateParams().m_ForbidChangeForwardTime = ForceMoveTime;
 
                 // The actor stops 1.5 units short of the target on its own side; a gap of 5 gives
                 // a move of 3.5.
-                if (tempAnimPos.x > 0)
+                if (toTarget.x > 0)
                 {
-                    tempAnimPos.x = tempAnimPos.x - 1.5f;
+                    toTarget.x = toTarget.x - 1.5f;
                 }
                 else
                 {
-                    tempAnimPos.x = tempAnimPos.x + 1.5f;
+                    toTarget.x = toTarget.x + 1.5f;
                 }
-                tmpCharCom.SetForceMove(Mathf.Abs(tempAnimPos.x), LastTime, ForceMoveTime, stopMove, CharForceMoveType.X, isEmphasisMove);
+                actorCtr.SetForceMove(Mathf.Abs(toTarget.x), LastTime, ForceMoveTime, stopMove, CharForceMoveType.X, isEmphasisMove);
                 if (isMoveY)
                 {
-                    tmpCharCom.SetForceMove(tempAnimPos.y, 0f, ForceMoveTime, stopMove, CharForceMoveType.Y, isEmphasisMove);
+                    actorCtr.SetForceMove(toTarget.y, 0f, ForceMoveTime, stopMove, CharForceMoveType.Y, isEmphasisMove);
                 }
                 break;
             case "ObstacleOnBossPart":
@@ -2387,22 +2387,22 @@ public partial class SkillEventsAct
 
             case "ExchangeHPAndMP":
                 //互换血和蓝
-                CharInstanceModel tmpIM = ActChar.GetComponent<CharInstanceModel>();
-                if (tmpIM != null)
+                CharInstanceModel actorInstanceModel = ActChar.GetComponent<CharInstanceModel>();
+                if (actorInstanceModel != null)
                 {
-                    double tempMPNow = tmpIM.RoleStatus.CurMP;
+                    double tempMPNow = actorInstanceModel.RoleStatus.CurMP;
                     // Health and energy swap as percentages, with energy counted as at least 10%;
                     // at 80% HP and 5% MP the result is 10% HP and 80% MP.
-                    float hpPercent = (float)tmpIM.RoleStatus.CurHP / tmpIM.RoleStatus.FightAttribute.LifeLimit;
-                    float mpPercent = (float)tmpIM.RoleStatus.CurMP / tmpIM.RoleStatus.FightAttribute.EnergyLimit;
+                    float hpPercent = (float)actorInstanceModel.RoleStatus.CurHP / actorInstanceModel.RoleStatus.FightAttribute.LifeLimit;
+                    float mpPercent = (float)actorInstanceModel.RoleStatus.CurMP / actorInstanceModel.RoleStatus.FightAttribute.EnergyLimit;
                     if (mpPercent < 0.1f)
                         mpPercent = 0.1f;
-                    tmpIM.RoleStatus.CurHP = (int)(tmpIM.RoleStatus.FightAttribute.LifeLimit * mpPercent);
-                    tmpIM.RoleStatus.CurMP = tmpIM.RoleStatus.FightAttribute.EnergyLimit * hpPercent;
+                    actorInstanceModel.RoleStatus.CurHP = (int)(actorInstanceModel.RoleStatus.FightAttribute.LifeLimit * mpPercent);
+                    actorInstanceModel.RoleStatus.CurMP = actorInstanceModel.RoleStatus.FightAttribute.EnergyLimit * hpPercent;
                     // A negative result here means energy rose; it is still passed on to the
                     // consume trigger.
-                    int consumeMP = (int)(tempMPNow - tmpIM.RoleStatus.CurMP);
-                    Status.TriggerMoreEnergyConsume(tmpIM.gameObject, consumeMP, false, consumeMP);
+                    int consumeMP = (int)(tempMPNow - actorInstanceModel.RoleStatus.CurMP);
+                    Status.TriggerMoreEnergyConsume(actorInstanceModel.gameObject, consumeMP, false, consumeMP);
                 }
                 break;
             case "ClearDebufferStatus":
@@ -2413,37 +2413,37 @@ public partial class SkillEventsAct
                     Status.ClearAllDebuffer(ActChar);
                     break;
                 }
-                var tmpStatus = info.GetEventParams<string>(1);
-                if (string.IsNullOrEmpty(tmpStatus))
+                var statusTypesText = info.GetEventParams<string>(1);
+                if (string.IsNullOrEmpty(statusTypesText))
                 {
                     break;
                 }
-                var strType = tmpStatus.Split('|');
-                for (int i = 0; i < strType.Length; i++)
+                var statusTypeNames = statusTypesText.Split('|');
+                for (int i = 0; i < statusTypeNames.Length; i++)
                 {
-                    StatusFuncType type = (StatusFuncType)Enum.Parse(typeof(StatusFuncType), strType[i]);
+                    StatusFuncType type = (StatusFuncType)Enum.Parse(typeof(StatusFuncType), statusTypeNames[i]);
                     var debuffers = Status.GetCharStatusInfo(type, ActChar);
-                    foreach (var tmpMode in debuffers)
+                    foreach (var statusInfo in debuffers)
                     {
-                        Status.ClearCurrentStatus(tmpMode.MoldeID, ActChar);
+                        Status.ClearCurrentStatus(statusInfo.MoldeID, ActChar);
                     }
                 }
                 break;
             case "PauseMissleMove":
                 //停止移动
                 float pauseTime = info.GetEventParams<float>(0);
-                GameObjectBase tmpMissCom = ActChar.GetComponent<GameObjectBase>();
-                if (tmpMissCom == null)
+                GameObjectBase missileBase = ActChar.GetComponent<GameObjectBase>();
+                if (missileBase == null)
                 {
                     break;
                 }
-                EGameObject tmpGameObj = tmpMissCom.GetMissleInfo();
+                EGameObject missileInfo = missileBase.GetMissleInfo();
                 // Only boomerang missiles or those that follow a target can be paused.
-                if (tmpGameObj == null || (!tmpGameObj.IsBoomerang && tmpMissCom.GetMissleInfo().MoveWay != MoveWay.Follow))
+                if (missileInfo == null || (!missileInfo.IsBoomerang && missileBase.GetMissleInfo().MoveWay != MoveWay.Follow))
                 {
                     break;
                 }
-                tmpMissCom.PauseMoveTime = pauseTime;
+                missileBase.PauseMoveTime = pauseTime;
                 break;
             case "Occoecatio":
                 break;
@@ -2452,30 +2452,30 @@ public partial class SkillEventsAct
             case "AddStatusBaseOnHP":
                 //HP判断添加BUFF
                 //debuff#0-50#1|500#10-90#3
-                string tmp = info.GetEventParams<string>(0);
+                string hpStatusRules = info.GetEventParams<string>(0);
 
-                if (string.IsNullOrEmpty(tmp))
+                if (string.IsNullOrEmpty(hpStatusRules))
                 {
                     break;
                 }
-                string[] tmpTextList = (tmp.Split('|'));
+                string[] hpRuleList = (hpStatusRules.Split('|'));
                 if (info.BaseOnArea)
                 {
                     for (int i = 0; i < ReceiveChar.Count; i++)
                     {
-                        CharInstanceModel tmpCom = ReceiveChar[i].GetComponent<CharInstanceModel>();
-                        if (tmpCom != null)
+                        CharInstanceModel receiverModel = ReceiveChar[i].GetComponent<CharInstanceModel>();
+                        if (receiverModel != null)
                         {
-                            float tmpRecHpPer = (float)tmpCom.RoleStatus.CurHP / (float)tmpCom.RoleStatus.FightAttribute.LifeLimit;
-                            for (int j = 0; j < tmpTextList.Length; j++)
+                            float tmpRecHpPer = (float)receiverModel.RoleStatus.CurHP / (float)receiverModel.RoleStatus.FightAttribute.LifeLimit;
+                            for (int j = 0; j < hpRuleList.Length; j++)
                             {
-                                string tmpTextType = tmpTextList[j];
+                                string hpRule = hpRuleList[j];
 
-                                if ((tmpTextType.Contains("#")) && (tmpTextType.Contains("-")))
+                                if ((hpRule.Contains("#")) && (hpRule.Contains("-")))
                                 {
-                                    string[] tmpLevelString = tmpTextType.Split('#');
-                                    string[] tmpHpString = tmpLevelString[0].Split('-');
-                                    string tmpAddBuffer = tmpLevelString[1];
+                                    string[] ruleParts = hpRule.Split('#');
+                                    string[] tmpHpString = ruleParts[0].Split('-');
+                                    string tmpAddBuffer = ruleParts[1];
                                     if ((Utility.ToFloat(tmpHpString[0]) <= tmpRecHpPer) && (Utility.ToFloat(tmpHpString[1]) >= tmpRecHpPer))
                                     {
                                         // In the area form the status still goes to the acting
@@ -2495,18 +2495,18 @@ public partial class SkillEventsAct
                 }
                 else
                 {
-                    CharInstanceModel tmpCom = ActChar.GetComponent<CharInstanceModel>();
-                    if (tmpCom != null)
+                    CharInstanceModel actorModel = ActChar.GetComponent<CharInstanceModel>();
+                    if (actorModel != null)
                     {
-                        float tmpActHpPer = (float)tmpCom.RoleStatus.CurHP / (float)tmpCom.RoleStatus.FightAttribute.LifeLimit;
-                        for (int j = 0; j < tmpTextList.Length; j++)
+                        float tmpActHpPer = (float)actorModel.RoleStatus.CurHP / (float)actorModel.RoleStatus.FightAttribute.LifeLimit;
+                        for (int j = 0; j < hpRuleList.Length; j++)
                         {
-                            string tmpTextType = tmpTextList[j];
-                            if ((tmpTextType.Contains("#")) && (tmpTextType.Contains("-")))
+                            string hpRule = hpRuleList[j];
+                            if ((hpRule.Contains("#")) && (hpRule.Contains("-")))
                             {
-                                string[] tmpLevelString = tmpTextType.Split('#');
-                                string[] tmpHpString = tmpLevelString[0].Split('-');
-                                string tmpAddBuffer = tmpLevelString[1];
+                                string[] ruleParts = hpRule.Split('#');
+                                string[] tmpHpString = ruleParts[0].Split('-');
+                                string tmpAddBuffer = ruleParts[1];
                                 if ((Utility.ToFloat(tmpHpString[0]) <= tmpActHpPer) && (Utility.ToFloat(tmpHpString[1]) >= tmpActHpPer))
                                 {
 
@@ -2526,8 +2526,8 @@ public partial class SkillEventsAct
                 LMapStatus.WarpGatePlayerGo();
                 break;
             case "PlayerVisable":
-                var tmpBool = info.GetEventParams<bool>(0);
-                LPlayerStatus.GetCurrentPlayer().GetComponent<CharCtr>().Visable(tmpBool);
+                var playerVisible = info.GetEventParams<bool>(0);
+                LPlayerStatus.GetCurrentPlayer().GetComponent<CharCtr>().Visable(playerVisible);
                 break;
             case "SelfVisable":
                 var tmpVisibleTag = info.GetEventParams<bool>(0);
@@ -2613,19 +2613,19 @@ public partial class SkillEventsAct
                 var delays = info.GetEventParams<float>(2);
                 float powerStorage_exRate = info.GetEventParams<float>(3, 1);
 
-                var lst = new List<IntKeyValue>();
-                foreach (var s in skillIDs)
+                var frameSkillList = new List<IntKeyValue>();
+                foreach (var frameSkillText in skillIDs)
                 {
-                    if (s.IndexOf(',') == -1)
+                    if (frameSkillText.IndexOf(',') == -1)
                         continue;
-                    var kv = s.Split(',');
-                    lst.Add(new IntKeyValue(Utility.ToInt(kv[0]), Utility.ToInt(kv[1])));
+                    var frameSkillPair = frameSkillText.Split(',');
+                    frameSkillList.Add(new IntKeyValue(Utility.ToInt(frameSkillPair[0]), Utility.ToInt(frameSkillPair[1])));
                 }
 
                 // The elapsed frames since charging began choose the skill: the highest frame key
                 // not above it wins; with "10,1|30,2" and 25 frames, skill 1 runs.
-                var frame = Time.frameCount - ActChar.GetComponent<CharCtr>().PowerStorage;
-                var toRelease = lst.OrderByDescending(c => c.Key).FirstOrDefault(c => c.Key <= frame);
+                var chargedFrames = Time.frameCount - ActChar.GetComponent<CharCtr>().PowerStorage;
+                var toRelease = frameSkillList.OrderByDescending(entry => entry.Key).FirstOrDefault(entry => entry.Key <= chargedFrames);
                 // IntKeyValue is compared to null, so when no key is low enough nothing runs.
                 if (toRelease == null) break;
                 var skillId = toRelease.Value;
@@ -2634,18 +2634,18 @@ public partial class SkillEventsAct
                 {
                     break;
                 }
-                GameObject chr = null;
+                GameObject skillLauncher = null;
                 //不基于范围
                 if (!info.BaseOnArea)
                 {
                     if (string.IsNullOrEmpty(charNames))
                     {
-                        chr = ActChar;
+                        skillLauncher = ActChar;
                     }
                     else
                     {
-                        chr = GameObject.Find(charNames);
-                        if (chr == null)
+                        skillLauncher = GameObject.Find(charNames);
+                        if (skillLauncher == null)
                         {
                             break;
                         }
@@ -2655,7 +2655,7 @@ public partial class SkillEventsAct
                 {
                     if (string.IsNullOrEmpty(charNames))
                     {
-                        chr = ActChar;
+                        skillLauncher = ActChar;
                     }
                     else
                     {
@@ -2671,22 +2671,22 @@ public partial class SkillEventsAct
                             }
                             if (ReceiveChar[i].name.Contains(charNames))
                             {
-                                chr = ReceiveChar[i];
+                                skillLauncher = ReceiveChar[i];
                                 break;
                             }
                         }
                     }
                 }
-                if (!chr)
+                if (!skillLauncher)
                 {
                     break;
                 }
                 if (delays > 0)
                 {
-                    behaviour.StartCoroutine(ExcuteOtherSkill(chr, skillId, delays, powerStorage_exRate));
+                    behaviour.StartCoroutine(ExcuteOtherSkill(skillLauncher, skillId, delays, powerStorage_exRate));
                     break;
                 }
-                ExcuteOneOtherSkill(chr, skillId, powerStorage_exRate);
+                ExcuteOneOtherSkill(skillLauncher, skillId, powerStorage_exRate);
 
                 break;
             case "RemoveSelfAllEffect":
@@ -2698,39 +2698,39 @@ public partial class SkillEventsAct
                 }
                 for (int i = 0; i < ReceiveChar.Count; i++)
                 {
-                    CharCtr tmpChar = ReceiveChar[i].GetComponent<CharCtr>();
-                    if (tmpChar == null)
+                    CharCtr receiverCtr = ReceiveChar[i].GetComponent<CharCtr>();
+                    if (receiverCtr == null)
                     {
                         continue;
                     }
-                    tmpChar.RemoveAllEffect();
+                    receiverCtr.RemoveAllEffect();
                 }
                 break;
             case "RemoveSelfEffectByType":
                 //根据特效类型移除角色身上的客户端特效
-                var _type = info.GetEventParams<int>(0);
+                var effectType = info.GetEventParams<int>(0);
                 if (!info.BaseOnArea)
                 {
-                    ActChar.GetComponent<CharCtr>().RemoveEffectByType(_type);
+                    ActChar.GetComponent<CharCtr>().RemoveEffectByType(effectType);
                     break;
                 }
                 for (int i = 0; i < ReceiveChar.Count; i++)
                 {
-                    CharCtr tmpChar = ReceiveChar[i].GetComponent<CharCtr>();
-                    if (tmpChar == null)
+                    CharCtr receiverCtr = ReceiveChar[i].GetComponent<CharCtr>();
+                    if (receiverCtr == null)
                     {
                         continue;
                     }
-                    tmpChar.RemoveEffectByType(_type);
+                    receiverCtr.RemoveEffectByType(effectType);
                 }
                 break;
             case "ExcuteCharSkill":
-                var skillId2 = info.GetEventParams<int>(0);
-                var rname = info.GetEventParams<string>(1);
-                var delay2 = info.GetEventParams<float>(2);
+                var charSkillId = info.GetEventParams<int>(0);
+                var roleName = info.GetEventParams<string>(1);
+                var charSkillDelay = info.GetEventParams<float>(2);
                 var charSkill_exRate = info.GetEventParams<float>(3, 1f);
 
-                if (skillId2 <= 0)
+                if (charSkillId <= 0)
                 {
                     break;
                 }
@@ -2740,13 +2740,13 @@ public partial class SkillEventsAct
                 {
                     // Without an area, all layer 8 characters with the matching role name in the
                     // gate launch the skill.
-                    foreach (var g in LMapStatus.GetCurrentGateController().allObjList.Values)
+                    foreach (var gateObj in LMapStatus.GetCurrentGateController().allObjList.Values)
                     {
-                        if (g.layer != 8) continue;
-                        var guyCtr = g.GetComponent<CharCtr>();
+                        if (gateObj.layer != 8) continue;
+                        var guyCtr = gateObj.GetComponent<CharCtr>();
                         if (guyCtr == null) continue;
-                        if (guyCtr.m_RoleName != rname) continue;
-                        guys.Add(g);
+                        if (guyCtr.m_RoleName != roleName) continue;
+                        guys.Add(gateObj);
                     }
                 }
                 else//基于范围
@@ -2767,7 +2767,7 @@ public partial class SkillEventsAct
                         {
                             continue;
                         }
-                        if (guyCtr.m_RoleName != rname)
+                        if (guyCtr.m_RoleName != roleName)
                         {
                             continue;
                         }
@@ -2778,12 +2778,12 @@ public partial class SkillEventsAct
                 {
                     break;
                 }
-                if (delay2 > 0)
+                if (charSkillDelay > 0)
                 {
-                    behaviour.StartCoroutine(LazyExcuteAllCharSkill(guys, skillId2, delay2, charSkill_exRate));
+                    behaviour.StartCoroutine(LazyExcuteAllCharSkill(guys, charSkillId, charSkillDelay, charSkill_exRate));
                     break;
                 }
-                ExcuteAllCharSkill(guys, skillId2, charSkill_exRate);
+                ExcuteAllCharSkill(guys, charSkillId, charSkill_exRate);
                 break;
             case "CheckMoveAddBuffer":
                 //检查移动的迷雾惩罚
@@ -2890,44 +2890,44 @@ public partial class SkillEventsAct
                 List<int> _copyDebufferKyeList = new List<int>();
                 for (int i = 0; i < ReceiveChar.Count; i++)
                 {
-                    GameObject _tmpChar = null;
+                    GameObject receiverObj = null;
                     if (ReceiveChar[i].GetComponent<CharPartCtr>() != null)
                     {
-                        _tmpChar = ReceiveChar[i].GetComponent<CharPartCtr>().CharObj;
+                        receiverObj = ReceiveChar[i].GetComponent<CharPartCtr>().CharObj;
                     }
                     else
                     {
-                        _tmpChar = ReceiveChar[i];
+                        receiverObj = ReceiveChar[i];
                     }
-                    if (_tmpChar == null)
+                    if (receiverObj == null)
                     {
                         continue;
                     }
-                    if (_tmpChar.activeInHierarchy == false)
+                    if (receiverObj.activeInHierarchy == false)
                     {
                         continue;
                     }
-                    for (int j = 0; j < _tmpChar.GetComponent<CharInstanceModel>().m_CharStatusResList.Count; j++)
+                    for (int j = 0; j < receiverObj.GetComponent<CharInstanceModel>().m_CharStatusResList.Count; j++)
                     {
-                        CharStatusRes _tmpStatus = _tmpChar.GetComponent<CharInstanceModel>().m_CharStatusResList[j];
+                        CharStatusRes charStatus = receiverObj.GetComponent<CharInstanceModel>().m_CharStatusResList[j];
                         // Only statuses whose model name contains "ZT_" followed by the actor's
                         // role name are copied; for each status id the highest stack count seen is
                         // kept.
-                        if (!(_tmpStatus.GetModel().Name).Contains("ZT_" + ActChar.GetComponent<CharCtr>().m_RoleName))
+                        if (!(charStatus.GetModel().Name).Contains("ZT_" + ActChar.GetComponent<CharCtr>().m_RoleName))
                         {
                             continue;
                         }
-                        if (!_copyDebufferListDic.ContainsKey(_tmpStatus.MoldeID))
+                        if (!_copyDebufferListDic.ContainsKey(charStatus.MoldeID))
                         {
-                            _copyDebufferListDic.Add(_tmpStatus.MoldeID, _tmpStatus.m_AddBufferCount);
+                            _copyDebufferListDic.Add(charStatus.MoldeID, charStatus.m_AddBufferCount);
                         }
-                        else if (_copyDebufferListDic[_tmpStatus.MoldeID] < _tmpStatus.m_AddBufferCount)
+                        else if (_copyDebufferListDic[charStatus.MoldeID] < charStatus.m_AddBufferCount)
                         {
-                            _copyDebufferListDic[_tmpStatus.MoldeID] = _tmpStatus.m_AddBufferCount;
+                            _copyDebufferListDic[charStatus.MoldeID] = charStatus.m_AddBufferCount;
                         }
-                        if (!_copyDebufferKyeList.Contains(_tmpStatus.MoldeID))
+                        if (!_copyDebufferKyeList.Contains(charStatus.MoldeID))
                         {
-                            _copyDebufferKyeList.Add(_tmpStatus.MoldeID);
+                            _copyDebufferKyeList.Add(charStatus.MoldeID);
                         }
                     }
                 }
@@ -2997,15 +2997,15 @@ public partial class SkillEventsAct
                     GameObject tempShadowDanceEffObj = Effect.PlayEffectByBindObj(efecName, _tmpReceiveGameObj, false, true, null, 3, info.SkillID);
                     // The integer overload of Random.Range returns -1 or 0, so the effect goes
                     // left or right with equal odds.
-                    float tempRandom = UnityEngine.Random.Range(-1, 1);
-                    if (tempRandom >= 0)
+                    float effectSide = UnityEngine.Random.Range(-1, 1);
+                    if (effectSide >= 0)
                     {
-                        tempRandom = 1;
+                        effectSide = 1;
                     }
-                    else tempRandom = -1;
+                    else effectSide = -1;
                     float _shadowLastTime = tempShadowDanceEffObj.GetComponent<EffectCtr>().lasttime;
-                    tempShadowDanceEffObj.transform.position += new Vector3(tempRandom * 1.2F, 0, 0);
-                    if (tempRandom < 0)
+                    tempShadowDanceEffObj.transform.position += new Vector3(effectSide * 1.2F, 0, 0);
+                    if (effectSide < 0)
                     {
                         tempShadowDanceEffObj.transform.localEulerAngles = new Vector3(0, 0, 0);
                     }
@@ -3047,24 +3047,24 @@ public partial class SkillEventsAct
                 break;
             case "ClearMissile":
                 //清除位移技释放的子弹
-                GameObjectBase[] _tmpGOBase = GameObject.FindObjectsOfType(typeof(GameObjectBase)) as GameObjectBase[];
+                GameObjectBase[] objectBases = GameObject.FindObjectsOfType(typeof(GameObjectBase)) as GameObjectBase[];
                 // Only non-area calls clear missiles; each one whose caster is the actor or shares
                 // its role name is destroyed.
-                if (_tmpGOBase.Length == 0 || info.BaseOnArea)
+                if (objectBases.Length == 0 || info.BaseOnArea)
                 {
                     break;
                 }
-                for (int i = 0; i < _tmpGOBase.Length; i++)
+                for (int i = 0; i < objectBases.Length; i++)
                 {
-                    if (_tmpGOBase[i].SkillCaster == null)
+                    if (objectBases[i].SkillCaster == null)
                     {
                         continue;
                     }
-                    if (_tmpGOBase[i].SkillCaster == ActChar || _tmpGOBase[i].SkillCaster.GetComponent<CharCtr>().roleEntity.RoleName ==
+                    if (objectBases[i].SkillCaster == ActChar || objectBases[i].SkillCaster.GetComponent<CharCtr>().roleEntity.RoleName ==
                                                                 ActChar.GetComponent<CharCtr>().roleEntity.RoleName)
                     {
-                        _tmpGOBase[i].isInterrupt = true;
-                        Utility.Destroy(_tmpGOBase[i].gameObject);
+                        objectBases[i].isInterrupt = true;
+                        Utility.Destroy(objectBases[i].gameObject);
                     }
                 }
                 break;
@@ -3585,7 +3585,7 @@ public partial class SkillEventsAct
                         aet_events.Add(aet_event);
                     }
                 }
-                foreach (EModelEvents aet_event in aet_events.OrderBy(c => c.IndexID))
+                foreach (EModelEvents aet_event in aet_events.OrderBy(modelEvent => modelEvent.IndexID))
                 {
                     ExecuteEvent(new SkillEventAnalysisInfo(info.SkillID, aet_event) { AreaParams = info.AreaParams, BaseOnArea = info.BaseOnArea, OtherWeaponID = info.OtherWeaponID },
                         ReceiveChar, ActChar, behaviour, skillCaster, collider);

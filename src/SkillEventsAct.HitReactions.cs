@@ -28,9 +28,9 @@ public partial class SkillEventsAct
         if (charCtr && charCtr.IsInDeading && i == 4)
             return;
 
-        Transform tf = MultiObjectManager.Spawn("DamageNumber3D");
-        tf.position = position;
-        tf.GetComponent<DamageNumberCtr>().Init(i, position, HpNumber, isPlayer);
+        Transform damageNumber = MultiObjectManager.Spawn("DamageNumber3D");
+        damageNumber.position = position;
+        damageNumber.GetComponent<DamageNumberCtr>().Init(i, position, HpNumber, isPlayer);
     }
 
     /// <summary>
@@ -149,13 +149,13 @@ public partial class SkillEventsAct
                 // launcher Sunder, capped at MaxForce. Example: 10 + 2×3 + 5 = 21, capped at 20
                 // when MaxForce is 20. A MaxForce left at 0 caps the force at 0, so any Tolerance
                 // of 0 or more blocks the hit.
-                float temp = InteruptForce+ MinForce*Status.GetCharComboCount(Receiver) + Launcher.GetComponent<CharInstanceModel>().RoleStatus.FightAttribute.Sunder;
-                if (temp > MaxForce)
+                float comboForce = InteruptForce+ MinForce*Status.GetCharComboCount(Receiver) + Launcher.GetComponent<CharInstanceModel>().RoleStatus.FightAttribute.Sunder;
+                if (comboForce > MaxForce)
                 {
-                    temp = MaxForce;
+                    comboForce = MaxForce;
                 }
 
-                if (aimInstance.RoleStatus.FightAttribute.Tolerance >= temp)
+                if (aimInstance.RoleStatus.FightAttribute.Tolerance >= comboForce)
                 {
                     return;
                 }
@@ -334,13 +334,13 @@ public partial class SkillEventsAct
         {
             if(isRelatedCombo)
             {
-                float temp = InteruptForce + MinForce * Status.GetCharComboCount(Receiver) + Launcher.GetComponent<CharInstanceModel>().RoleStatus.FightAttribute.Sunder;
-                if (temp > MaxForce)
+                float comboForce = InteruptForce + MinForce * Status.GetCharComboCount(Receiver) + Launcher.GetComponent<CharInstanceModel>().RoleStatus.FightAttribute.Sunder;
+                if (comboForce > MaxForce)
                 {
-                    temp = MaxForce;
+                    comboForce = MaxForce;
                 }
 
-                if (aimInstance.RoleStatus.FightAttribute.Tolerance >= temp)
+                if (aimInstance.RoleStatus.FightAttribute.Tolerance >= comboForce)
                 {
                     return;
                 }
@@ -550,13 +550,13 @@ public partial class SkillEventsAct
         {
             if (isRelatedCombo)
             {
-                float temp = InteruptForce + MinForce * Status.GetCharComboCount(Receiver) + Launcher.GetComponent<CharInstanceModel>().RoleStatus.FightAttribute.Sunder;
-                if (temp > MaxForce)
+                float comboForce = InteruptForce + MinForce * Status.GetCharComboCount(Receiver) + Launcher.GetComponent<CharInstanceModel>().RoleStatus.FightAttribute.Sunder;
+                if (comboForce > MaxForce)
                 {
-                    temp = MaxForce;
+                    comboForce = MaxForce;
                 }
 
-                if (aimInstance.RoleStatus.FightAttribute.Tolerance >= temp)
+                if (aimInstance.RoleStatus.FightAttribute.Tolerance >= comboForce)
                 {
                     return;
                 }
@@ -724,16 +724,16 @@ public partial class SkillEventsAct
         aimCtr.PlayAnimator(motionName);
 
 
-        AttackForwad tempAttackForward = (AttackForwad)Enum.Parse(typeof(AttackForwad), attForward);
+        AttackForwad attackDirection = (AttackForwad)Enum.Parse(typeof(AttackForwad), attForward);
 
-        if (tempAttackForward == AttackForwad.None)
+        if (attackDirection == AttackForwad.None)
         {
             if (launcher.GetComponent<CharCtr>() != null)
             {
                 aimCtr.SetCharForword(!launcher.GetComponent<CharCtr>().GetCharStateParams().IsCharForword, true, false, true);
             }
         }
-        else if (tempAttackForward == AttackForwad.Left)
+        else if (attackDirection == AttackForwad.Left)
         {
             aimCtr.SetCharForword(true, true, false, true);
         }
@@ -800,13 +800,13 @@ public partial class SkillEventsAct
         {
             if (isRelatedCombo)
             {
-                float temp = FloatForce + MinForce * Status.GetCharComboCount(Receiver) + Launcher.GetComponent<CharInstanceModel>().RoleStatus.FightAttribute.Sunder;
-                if (temp > MaxForce)
+                float comboForce = FloatForce + MinForce * Status.GetCharComboCount(Receiver) + Launcher.GetComponent<CharInstanceModel>().RoleStatus.FightAttribute.Sunder;
+                if (comboForce > MaxForce)
                 {
-                    temp = MaxForce;
+                    comboForce = MaxForce;
                 }
 
-                if (aimInstance.RoleStatus.FightAttribute.Tolerance >= temp)
+                if (aimInstance.RoleStatus.FightAttribute.Tolerance >= comboForce)
                 {
                     return;
                 }

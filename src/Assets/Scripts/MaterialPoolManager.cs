@@ -19,40 +19,40 @@ namespace Assets.Scripts
 
         public static Material Create(string name)
         {
-            Material temp = null;
+            Material material = null;
             if (MaterialCache.ContainsKey(name))
             {
-                List<Material> m_arr = MaterialCache[name];
-                if (m_arr.Count > 0)
+                List<Material> pooledMaterials = MaterialCache[name];
+                if (pooledMaterials.Count > 0)
                 {
                     // The first free material is taken. An empty list or unknown name falls
                     // through to a new instance.
-                    temp = m_arr[0];
-                    m_arr.RemoveAt(0);
+                    material = pooledMaterials[0];
+                    pooledMaterials.RemoveAt(0);
                 }
             }
-            if (!temp)
+            if (!material)
             {
-                temp = RealCreate(name);
+                material = RealCreate(name);
             }
-            return temp;
+            return material;
         }
 
         private static Material RealCreate(string name)
         {
-            Material temp = new Material(Resources.Load("Materials/" + name) as Material);
+            Material material = new Material(Resources.Load("Materials/" + name) as Material);
            
 
-            if (!temp)
+            if (!material)
             {
                 Debug.Log("没找到材质" + name);
             }
             else
             {
-                temp.name = name;
+                material.name = name;
             }
 
-            return temp;
+            return material;
         }
 
         public static void Destroy(Material metaril)
@@ -90,13 +90,13 @@ namespace Assets.Scripts
 
             foreach (var materialName in arrMaterialName)
             {
-                List<Material> temp = new List<Material>();
-                MaterialCache.Add(materialName, temp);
+                List<Material> pool = new List<Material>();
+                MaterialCache.Add(materialName, pool);
 
                 for (int j = 0; j < PoolSize; j++)
                 {
-                    Material m = RealCreate(materialName);
-                    temp.Add(m);
+                    Material material = RealCreate(materialName);
+                    pool.Add(material);
                 }
             }
         }
