@@ -56,20 +56,20 @@ public class CharInstanceModel : MonoBehaviour
         }
         for(int i = 0; i < RoleStatus.InteractionCoolingList.Count; i++)
         {
-            var tmp = RoleStatus.InteractionCoolingList[i];
-            if (tmp.Cooling > 0)
+            var interactionCooling = RoleStatus.InteractionCoolingList[i];
+            if (interactionCooling.Cooling > 0)
             {
-                tmp.Cooling -= Time.deltaTime;
+                interactionCooling.Cooling -= Time.deltaTime;
             }
         }
-        // SkillCoolTimeInfo is a reference type, so changing tmp changes the entry in the list.
+        // SkillCoolTimeInfo is a reference type, so changing skillCoolTime changes the entry in the list.
         // The last step can leave a small negative value, which still counts as ready.
         for (int i = 0; i < allNoMotionSkillCoolingTimeList.Count; i++)
         {
-            var tmp = allNoMotionSkillCoolingTimeList[i];
-            if(tmp.currentCoolingTime > 0)
+            var skillCoolTime = allNoMotionSkillCoolingTimeList[i];
+            if(skillCoolTime.currentCoolingTime > 0)
             {
-                tmp.currentCoolingTime -= Time.deltaTime;
+                skillCoolTime.currentCoolingTime -= Time.deltaTime;
             }
         }
         Status.UpdateStatusTime(gameObject, this);
@@ -98,10 +98,10 @@ public class CharInstanceModel : MonoBehaviour
     {
         for(int i=0;i< m_CharEnergyTransformList.Count; i++)
         {
-            CharStatusEventTransformRes r = m_CharEnergyTransformList[i] as CharStatusEventTransformRes;
-            if(r.m_SkillID == skillID)
+            CharStatusEventTransformRes transformInfo = m_CharEnergyTransformList[i] as CharStatusEventTransformRes;
+            if(transformInfo.m_SkillID == skillID)
             {
-                return r;
+                return transformInfo;
             }
         }
         return null;
@@ -110,10 +110,10 @@ public class CharInstanceModel : MonoBehaviour
     {
         for (int i = 0; i < m_CharEnergyTransformList.Count; i++)
         {
-            CharStatusEventTransformRes r = m_CharEnergyTransformList[i] as CharStatusEventTransformRes;
-            if (r.m_AddBufferSkill.Contains(skillID.ToString()))
+            CharStatusEventTransformRes transformInfo = m_CharEnergyTransformList[i] as CharStatusEventTransformRes;
+            if (transformInfo.m_AddBufferSkill.Contains(skillID.ToString()))
             {
-                return r;
+                return transformInfo;
             }
         }
         return null;
@@ -152,10 +152,10 @@ public class CharInstanceModel : MonoBehaviour
         CharStatusEventTransformRes cTran = null;
         for (int i = 0; i < m_CharEnergyTransformList.Count; i++)
         {
-            CharStatusEventTransformRes r = m_CharEnergyTransformList[i] as CharStatusEventTransformRes;
-            if (r.ID == ID)
+            CharStatusEventTransformRes transformInfo = m_CharEnergyTransformList[i] as CharStatusEventTransformRes;
+            if (transformInfo.ID == ID)
             {
-                cTran = r;
+                cTran = transformInfo;
                 break;
             }
         }
@@ -220,10 +220,10 @@ public class CharInstanceModel : MonoBehaviour
     /// </summary>
     public bool IsCoolingTimeOfNoMotionTime(string name)
     {
-        var time = allNoMotionSkillCoolingTimeList.FirstOrDefault((s) => s.skillName == name);
-        if (time != null)
+        var coolTimeInfo = allNoMotionSkillCoolingTimeList.FirstOrDefault((s) => s.skillName == name);
+        if (coolTimeInfo != null)
         {
-            if(time.currentCoolingTime > 0)
+            if(coolTimeInfo.currentCoolingTime > 0)
             {
                 return true;
             }
@@ -246,18 +246,18 @@ public class CharInstanceModel : MonoBehaviour
         {
             double coolingTime = skill.SkillCoolingTime;
             coolingTime = coolingTime + coolingTime * Status.GetSkillCoolingTimePercent(Launcher, skill.ID);
-            var time = allNoMotionSkillCoolingTimeList.FirstOrDefault((s) => s.skillName == name);
+            var coolTimeInfo = allNoMotionSkillCoolingTimeList.FirstOrDefault((s) => s.skillName == name);
             // An existing entry is reset to the full time, not extended.
-            if (time != null)
+            if (coolTimeInfo != null)
             {
-                time.currentCoolingTime = coolingTime;
+                coolTimeInfo.currentCoolingTime = coolingTime;
             }
             else
             {
-                time = new SkillCoolTimeInfo();
-                time.skillName = name;
-                time.currentCoolingTime = coolingTime;
-                allNoMotionSkillCoolingTimeList.Add(time);
+                coolTimeInfo = new SkillCoolTimeInfo();
+                coolTimeInfo.skillName = name;
+                coolTimeInfo.currentCoolingTime = coolingTime;
+                allNoMotionSkillCoolingTimeList.Add(coolTimeInfo);
             }
         }
     }
@@ -283,11 +283,11 @@ public class CharInstanceModel : MonoBehaviour
         yield return new WaitForSeconds(time);
         // A snapshot is used so the foreach is not broken if allReplisomeList changes while it
         // runs.
-        var temp = new List<GameObject>();
-        temp.AddRange(allReplisomeList);
-        if(temp.Count > 0)
+        var replisomeSnapshot = new List<GameObject>();
+        replisomeSnapshot.AddRange(allReplisomeList);
+        if(replisomeSnapshot.Count > 0)
         {
-            foreach (var item in temp)
+            foreach (var item in replisomeSnapshot)
             {
                 if (item != null && item.GetComponent<ReplisomeObj>() != null) {
                     item.GetComponent<ReplisomeObj>().LifeTime = 0;

@@ -64,8 +64,8 @@ public class CharMaterialCtr : MonoBehaviour
         defaultMaterialsList.Clear();
         defaultSkinnedMaterialsList.Clear();
 
-        SkinnedMeshRenderer[] renders = this.GetComponentsInChildren<SkinnedMeshRenderer>();
-        foreach (SkinnedMeshRenderer item in renders)
+        SkinnedMeshRenderer[] skinnedRenderers = this.GetComponentsInChildren<SkinnedMeshRenderer>();
+        foreach (SkinnedMeshRenderer item in skinnedRenderers)
         {
             CharDefaultMaterialData defaultData = new CharDefaultMaterialData();
             defaultData.mts = item.materials;
@@ -75,8 +75,8 @@ public class CharMaterialCtr : MonoBehaviour
             defaultSkinnedMaterialsList.Add(defaultData);
         }
 
-        MeshRenderer[] renders2 = this.GetComponentsInChildren<MeshRenderer>();
-        foreach (MeshRenderer item in renders2)
+        MeshRenderer[] meshRenderers = this.GetComponentsInChildren<MeshRenderer>();
+        foreach (MeshRenderer item in meshRenderers)
         {
             CharDefaultMaterialData defaultData = new CharDefaultMaterialData();
             defaultData.mts = item.materials;
@@ -93,15 +93,15 @@ public class CharMaterialCtr : MonoBehaviour
     /// </summary>
     void UpdateAddMaterials()
     {
-        SkinnedMeshRenderer[] renders = this.GetComponentsInChildren<SkinnedMeshRenderer>();
-        MeshRenderer[] renders2 = this.GetComponentsInChildren<MeshRenderer>();
+        SkinnedMeshRenderer[] skinnedRenderers = this.GetComponentsInChildren<SkinnedMeshRenderer>();
+        MeshRenderer[] meshRenderers = this.GetComponentsInChildren<MeshRenderer>();
 
-        foreach (SkinnedMeshRenderer item in renders)
+        foreach (SkinnedMeshRenderer item in skinnedRenderers)
         {
             SaveDefaultIfMissing(defaultSkinnedMaterialsList, item);
             UpdateAddOneMaterials(item);
         }
-        foreach (MeshRenderer item in renders2)
+        foreach (MeshRenderer item in meshRenderers)
         {
             SaveDefaultIfMissing(defaultMaterialsList, item);
             UpdateAddOneMaterials(item);
@@ -140,17 +140,17 @@ public class CharMaterialCtr : MonoBehaviour
 
 
         // 重新 绑定老的材质
-        int temp = 0;
+        int oldIndex = 0;
         for (int i = addMaterialsList.Count; i < newMts.Length; i++)
         {
             // Guard only; newMts has exactly oldMts.Length slots after the overlays, so the loop
             // ends at the same point.
-            if (temp >= oldMts.Length)
+            if (oldIndex >= oldMts.Length)
             {
                 break;
             }
-            newMts[i] = oldMts[temp];
-            temp++;
+            newMts[i] = oldMts[oldIndex];
+            oldIndex++;
         }
 
         m.materials = newMts;

@@ -72,9 +72,9 @@ public class PlayerController : MonoBehaviour
 
         // Only direct children are walked, so a weapon object nested deeper is not picked up. Any
         // child whose name begins with "weapon_" counts, and the list keeps the hierarchy order.
-        foreach (Transform transform in this.gameObject.transform)
+        foreach (Transform childTransform in this.gameObject.transform)
         {
-            var curObj = transform.gameObject;
+            var curObj = childTransform.gameObject;
 
             if (curObj.name.StartsWith("weapon_"))
             {
@@ -181,18 +181,18 @@ public class PlayerController : MonoBehaviour
         {
             Debug.LogError("主角的位置y轴低于250，可能主角正在下落，出现了无限下落");
 
-            var tempEvent = new OneEvent();
-            tempEvent.Params = new List<string>() { LMapStatus.GetCurrentGateController().MyGate.ID.ToString() };
-            var evt = tempEvent;
+            var warpEvent = new OneEvent();
+            warpEvent.Params = new List<string>() { LMapStatus.GetCurrentGateController().MyGate.ID.ToString() };
+            var evt = warpEvent;
             var blockCtr = LMapStatus.GetCurrentGateController().GetPlayerInAreaX();
             if (blockCtr != null)
             {
                 if (blockCtr.BlockName == "2")
                 {
-                    var go = GameObject.Find("area2_start_signal");
-                    if (go != null)
+                    var startSignal = GameObject.Find("area2_start_signal");
+                    if (startSignal != null)
                     {
-                        evt.Params.Add(go.transform.position.x + "*" + go.transform.position.y + "*" + "0");
+                        evt.Params.Add(startSignal.transform.position.x + "*" + startSignal.transform.position.y + "*" + "0");
                     }
                 }
             }
@@ -1184,13 +1184,13 @@ public class PlayerController : MonoBehaviour
         if (CurrentClothesColor.Equals(charModel.ClothesColor))
             return;
 
-        Transform child0 = gameObject.transform.Find("Object012");
-        if (child0 == null)
+        Transform childTransform = gameObject.transform.Find("Object012");
+        if (childTransform == null)
         {
             Debug.Log("can not find 'Object012' in Player Children,GenieDressup Failured!");
             return;
         }
-        GameObject child = child0.gameObject;
+        GameObject child = childTransform.gameObject;
         if (child == null)
         {
             Debug.Log("can not find 'Object012' in Player Children,GenieDressup Failured!");
@@ -1236,15 +1236,15 @@ public class PlayerController : MonoBehaviour
         float raylength = 50.0f;
         bool isHitDown = Physics.Raycast(gameObject.transform.position + new Vector3(0, 1, 0), rayDownDic, out hit, raylength, 1 << 16);
 
-        Vector3 tempPos = new Vector3(0, -1 * raylength, 0) + gameObject.transform.position;
-        Debug.DrawLine(gameObject.transform.position, tempPos);
+        Vector3 rayEndPos = new Vector3(0, -1 * raylength, 0) + gameObject.transform.position;
+        Debug.DrawLine(gameObject.transform.position, rayEndPos);
         if (isHitDown) //射线检测击中了 b
         {
             RaycastHit hitDown;
-            bool isUp = Physics.Raycast(gameObject.transform.position + new Vector3(0, 1, 0), rayDownDic, out hitDown, raylength, 1 << 0);
+            bool isHitGround = Physics.Raycast(gameObject.transform.position + new Vector3(0, 1, 0), rayDownDic, out hitDown, raylength, 1 << 0);
             if (IsDownJump)
             {
-                if (isUp && hit.collider.gameObject.transform.parent == hitDown.collider.gameObject.transform)
+                if (isHitGround && hit.collider.gameObject.transform.parent == hitDown.collider.gameObject.transform)
                 {
                     if (!m_CharStatesParams.m_InSkill)
                     {
@@ -1266,10 +1266,10 @@ public class PlayerController : MonoBehaviour
         // every call.
         if (MirrorWallObjList.Count == 0)
         {
-            var array = GameObject.FindGameObjectsWithTag("MirrorWall");
-            for (int i = 0; i < array.Length; i++)
+            var mirrorWalls = GameObject.FindGameObjectsWithTag("MirrorWall");
+            for (int i = 0; i < mirrorWalls.Length; i++)
             {
-                MirrorWallObjList.Add(array[i]);
+                MirrorWallObjList.Add(mirrorWalls[i]);
             }
         }
 

@@ -31,43 +31,43 @@ public static class UnityExtension
     /// </summary>
     public static List<TSource> OrderBy<TSource, TKey>(IEnumerable<TSource> source, Func<TSource, TKey> keySelector, bool isdesc)
     {
-        List<TSource> list = new List<TSource>();
-        List<TSource> _list = source.ToList<TSource>();
-        TSource tmp;
-        while (_list.Count > 0)
+        List<TSource> sortedList = new List<TSource>();
+        List<TSource> remainingList = source.ToList<TSource>();
+        TSource selected;
+        while (remainingList.Count > 0)
         {
-            tmp = default(TSource);
-            for (int i = 0; i < _list.Count; i++)
+            selected = default(TSource);
+            for (int i = 0; i < remainingList.Count; i++)
             {
                 if (i == 0)
                 {
-                    tmp = _list[i];
+                    selected = remainingList[i];
                 }
                 else
                 {
                     if (isdesc)
                     {
-                        if (Compare<TSource, TKey>(tmp, _list[i], keySelector) > 0)
+                        if (Compare<TSource, TKey>(selected, remainingList[i], keySelector) > 0)
                         {
-                            tmp = _list[i];
+                            selected = remainingList[i];
                         }
                     }
                     else
                     {
-                        if (Compare<TSource, TKey>(tmp, _list[i], keySelector) < 0)
+                        if (Compare<TSource, TKey>(selected, remainingList[i], keySelector) < 0)
                         {
-                            tmp = _list[i];
+                            selected = remainingList[i];
                         }
                     }
                 }
             }
-            list.Add(tmp);
-            // Remove drops the first element equal to tmp; with equal duplicates, which copy goes
+            sortedList.Add(selected);
+            // Remove drops the first element equal to selected; with equal duplicates, which copy goes
             // does not change the result.
-            _list.Remove(tmp);
+            remainingList.Remove(selected);
         }
 
-        return list;
+        return sortedList;
     }
 
     /// <summary>

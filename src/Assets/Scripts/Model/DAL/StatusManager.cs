@@ -100,12 +100,12 @@ namespace Assets.Scripts.Model.DAL
 
             // The key must match the file name DeleteGameSave builds, for example ID "3" gives
             // "3_GStatus.prefs".
-            string value = this.PlayerPrefsGetString(WriteAblePath, statusID + GameStatusKey, "");
+            string statusJson = this.PlayerPrefsGetString(WriteAblePath, statusID + GameStatusKey, "");
             // A missing or unreadable file yields "", and GStatus keeps its current value.
-            if (!string.IsNullOrEmpty(value))
+            if (!string.IsNullOrEmpty(statusJson))
             {
                 // A deserialize failure is not caught here and propagates to the caller.
-                this.GStatus = JsonConvert.DeserializeObject<IMGame>(value);
+                this.GStatus = JsonConvert.DeserializeObject<IMGame>(statusJson);
             }
         }
 
@@ -122,20 +122,20 @@ namespace Assets.Scripts.Model.DAL
 
             // Both are written to temp files first, then copied over the real files, so a failed
             // write leaves the previous save and list untouched.
-            String gold = "GameStatusTemp";
-            String gametable = "GameStatusTableTemp";
+            String tempStatusKey = "GameStatusTemp";
+            String tempTableKey = "GameStatusTableTemp";
 
             // 保险 B
             // 存储到GameStatusTemp
-            this.PlayerPrefsSetString(WriteAblePath, gold, JsonConvert.SerializeObject(GStatus));
+            this.PlayerPrefsSetString(WriteAblePath, tempStatusKey, JsonConvert.SerializeObject(GStatus));
 
             // 在GameStatusTableTemp中添加当前存档
-            SaveGameList(saveStatus, WriteAblePath, gametable);
+            SaveGameList(saveStatus, WriteAblePath, tempTableKey);
             // 保险 C
             // 复制GameStatusTemp到存档文件
-            this.PlayerPrefsCopyTo(WriteAblePath, gold, saveStatus.ID + GameStatusKey);
+            this.PlayerPrefsCopyTo(WriteAblePath, tempStatusKey, saveStatus.ID + GameStatusKey);
             // 同理
-            this.PlayerPrefsCopyTo(WriteAblePath, gametable, GameStatusTableKey);
+            this.PlayerPrefsCopyTo(WriteAblePath, tempTableKey, GameStatusTableKey);
         }
 
         /// <summary>
@@ -148,41 +148,41 @@ namespace Assets.Scripts.Model.DAL
         {
             // The list is read from the real table but written to dir, which SaveAllStatus passes
             // as the temp table.
-            string value = this.PlayerPrefsGetString(rootPath, "GameStatusTable", "");
-            List<IMGameTable> list;
-            if (string.IsNullOrEmpty(value))
+            string tableJson = this.PlayerPrefsGetString(rootPath, "GameStatusTable", "");
+            List<IMGameTable> saveList;
+            if (string.IsNullOrEmpty(tableJson))
             {
-                list = new List<IMGameTable>();
+                saveList = new List<IMGameTable>();
             }
             else
             {
-                list = JsonConvert.DeserializeObject<List<IMGameTable>>(value);
+                saveList = JsonConvert.DeserializeObject<List<IMGameTable>>(tableJson);
             }
             // Slots are matched by ID. An existing slot is updated in place and keeps its position
             // in the list.
-            if (!list.Any((IMGameTable c) => c.ID == gameSave.ID))
+            if (!saveList.Any((IMGameTable c) => c.ID == gameSave.ID))
             {
-                list.Add(gameSave);
+                saveList.Add(gameSave);
             }
             else
             {
-                IMGameTable iMGameTable = list.FirstOrDefault((IMGameTable c) => c.ID == gameSave.ID);
-                iMGameTable.PlayerHp = gameSave.PlayerHp;
-                iMGameTable.MapName = gameSave.MapName;
-                iMGameTable.PlayerLevel = gameSave.PlayerLevel;
+                IMGameTable savedEntry = saveList.FirstOrDefault((IMGameTable c) => c.ID == gameSave.ID);
+                savedEntry.PlayerHp = gameSave.PlayerHp;
+                savedEntry.MapName = gameSave.MapName;
+                savedEntry.PlayerLevel = gameSave.PlayerLevel;
                 // The save time is taken now, not from gameSave.
-                iMGameTable.SaveTime = DateTime.Now;
-                iMGameTable.Screenshot = gameSave.Screenshot;
-                iMGameTable.Tag = gameSave.Tag;
-                iMGameTable.Upgrade = gameSave.Upgrade;
-                iMGameTable.Jobtitle = gameSave.Jobtitle;
-                iMGameTable.Gold = gameSave.Gold;
-                iMGameTable.CupType = gameSave.CupType;
-                iMGameTable.GameModel = gameSave.GameModel;
-                iMGameTable.WeeklyNum = gameSave.WeeklyNum;
+                savedEntry.SaveTime = DateTime.Now;
+                savedEntry.Screenshot = gameSave.Screenshot;
+                savedEntry.Tag = gameSave.Tag;
+                savedEntry.Upgrade = gameSave.Upgrade;
+                savedEntry.Jobtitle = gameSave.Jobtitle;
+                savedEntry.Gold = gameSave.Gold;
+                savedEntry.CupType = gameSave.CupType;
+                savedEntry.GameModel = gameSave.GameModel;
+                savedEntry.WeeklyNum = gameSave.WeeklyNum;
             }
             SingletonBase<StatusManager>.Instance.GetGameList();
-            this.PlayerPrefsSetString(rootPath, dir, JsonConvert.SerializeObject(list));
+            this.PlayerPrefsSetString(rootPath, dir, JsonConvert.SerializeObject(saveList));
         }
 
         /// <summary>
@@ -191,19 +191,19 @@ namespace Assets.Scripts.Model.DAL
         /// <param name="id">存档ID</param>
         public void DeleteGameSave(string id)
         {
-            List<IMGameTable> list = SingletonBase<StatusManager>.Instance.GetGameList();
-            IMGameTable iMGameTable = list.FirstOrDefault((IMGameTable c) => c.ID == id);
+            List<IMGameTable> saveList = SingletonBase<StatusManager>.Instance.GetGameList();
+            IMGameTable savedEntry = saveList.FirstOrDefault((IMGameTable c) => c.ID == id);
             // An unknown ID only logs, and no file or list entry is touched.
-            if (iMGameTable == null)
+            if (savedEntry == null)
             {
                 Debug.Log("not find will delete save");
                 return;
             }
-            string file = iMGameTable.ID + "_GStatus";
+            string file = savedEntry.ID + "_GStatus";
             // File.Delete does not throw when the file is already gone.
             File.Delete(this.WriteAblePath + "PlayerPrefs/" + file + ".prefs");
-            list.Remove(iMGameTable);
-            this.PlayerPrefsSetString(this.WriteAblePath, "GameStatusTable", JsonConvert.SerializeObject(list));
+            saveList.Remove(savedEntry);
+            this.PlayerPrefsSetString(this.WriteAblePath, "GameStatusTable", JsonConvert.SerializeObject(saveList));
         }
 
         /// <summary>
@@ -211,16 +211,16 @@ namespace Assets.Scripts.Model.DAL
         /// </summary>
         public List<IMGameTable> GetGameList()
         {
-            string value = this.PlayerPrefsGetString(this.WriteAblePath, "GameStatusTable", "");
+            string tableJson = this.PlayerPrefsGetString(this.WriteAblePath, "GameStatusTable", "");
             List<IMGameTable> result;
-            if (string.IsNullOrEmpty(value))
+            if (string.IsNullOrEmpty(tableJson))
             {
                 // With no table file or a failed read, this is an empty list, never null.
                 result = new List<IMGameTable>();
             }
             else
             {
-                result = JsonConvert.DeserializeObject<List<IMGameTable>>(value);
+                result = JsonConvert.DeserializeObject<List<IMGameTable>>(tableJson);
             }
             return result;
         }
@@ -261,23 +261,23 @@ namespace Assets.Scripts.Model.DAL
         /// <param name="value">值</param>
         public void PlayerPrefsSetString(string rootPath, string key, string value)
         {
-            string text = rootPath + "PlayerPrefs/";
-            string text2 = text + key + ".prefs";
+            string prefsDir = rootPath + "PlayerPrefs/";
+            string prefsFile = prefsDir + key + ".prefs";
             // Encoded here so PlayerPrefsGetString can decode it.
             byte[] bytes = Encoding.UTF8.GetBytes(CryptoHelper.HttpBase64Encode(value));
-            if (!Directory.Exists(text))
+            if (!Directory.Exists(prefsDir))
             {
                 // The folder must exist before File.Create or WriteAllBytes.
-                Directory.CreateDirectory(text);
+                Directory.CreateDirectory(prefsDir);
             }
-            if (!File.Exists(text2))
+            if (!File.Exists(prefsFile))
             {
-                FileStream fileStream = File.Create(text2);
+                FileStream fileStream = File.Create(prefsFile);
                 fileStream.Write(bytes, 0, bytes.Length);
                 fileStream.Close();
                 return;
             }
-            File.WriteAllBytes(text2, bytes);
+            File.WriteAllBytes(prefsFile, bytes);
         }
 
         /// <summary>

@@ -107,11 +107,11 @@ namespace Assets.Scripts.Model.Logic
             }
             TaskContext context = new TaskContext();
             LPlayerTaskStatus.TaskExcuteSweep(context, TaskExcuteType.GetProps);
-            CharInstanceModel instanceModel2 = LPlayerStatus.GetCurrentPlayer().GetComponent<CharInstanceModel>();
+            CharInstanceModel playerModel = LPlayerStatus.GetCurrentPlayer().GetComponent<CharInstanceModel>();
             // Fight attributes are recalculated after every pickup because new gear or materials
             // can change the totals.
-            instanceModel2.RoleStatus.FightAttribute = LPlayerStatus.RecalculateRoleAttribute(instanceModel2.RoleStatus,
-                instanceModel2);
+            playerModel.RoleStatus.FightAttribute = LPlayerStatus.RecalculateRoleAttribute(playerModel.RoleStatus,
+                playerModel);
             return itemStatusInfo;
         }
 
@@ -148,15 +148,15 @@ namespace Assets.Scripts.Model.Logic
         public static void InitFashion()
         {
             IMRole roleStatus = LPlayerStatus.GetCurrentPlayerStatus();
-            List<int> list = new List<int>();
-            list.Add(400); //拉链衣服
-            list.Add(399); //时尚西服
-            list.Add(396); //牛角
-            list.Add(394); //头发
-            list.Add(397); //遮眼
-            list.Add(395); //企鹅
-            list.Add(393); //格子衣服
-            foreach (int pid in list)
+            List<int> defaultOutfitIDs = new List<int>();
+            defaultOutfitIDs.Add(400); //拉链衣服
+            defaultOutfitIDs.Add(399); //时尚西服
+            defaultOutfitIDs.Add(396); //牛角
+            defaultOutfitIDs.Add(394); //头发
+            defaultOutfitIDs.Add(397); //遮眼
+            defaultOutfitIDs.Add(395); //企鹅
+            defaultOutfitIDs.Add(393); //格子衣服
+            foreach (int pid in defaultOutfitIDs)
             {
                 // The outfit is granted only if it is neither in the bag nor equipped, so calling
                 // this repeatedly does not duplicate outfits.
@@ -358,11 +358,11 @@ namespace Assets.Scripts.Model.Logic
                     // been rolled before. Each one is added once per unit that was logged.
                     for (int iI = 0; iI < roleEquipment.IntensifyMaterialLog.Count; iI++)
                     {
-                        ERandomAttribute tmpRandomAttributeInfo = GetPropsRandomAttribute(equipment,
+                        ERandomAttribute loggedAttributeInfo = GetPropsRandomAttribute(equipment,
                             roleEquipment.IntensifyMaterialLog[iI].MaterialID);
                         // GetPropsRandomAttribute returns null for parts other than Weapon, Body
                         // and Boots, so this line throws for any other part.
-                        if (!roleEquipment.IntensifyLevelMaterialLog.Contains(tmpRandomAttributeInfo.AttributeName.ToString()))
+                        if (!roleEquipment.IntensifyLevelMaterialLog.Contains(loggedAttributeInfo.AttributeName.ToString()))
                         {
                             materialList.Add(roleEquipment.IntensifyMaterialLog[iI]);
                         }
@@ -372,53 +372,53 @@ namespace Assets.Scripts.Model.Logic
                 {
                     for (int iI = 0; iI < roleProps.IntensifyMaterialLog.Count; iI++)
                     {
-                        ERandomAttribute tmpRandomAttributeInfo = GetPropsRandomAttribute(equipment,
+                        ERandomAttribute loggedAttributeInfo = GetPropsRandomAttribute(equipment,
                            roleProps.IntensifyMaterialLog[iI].MaterialID);
-                        if (!roleProps.IntensifyLevelMaterialLog.Contains(tmpRandomAttributeInfo.AttributeName.ToString()))
+                        if (!roleProps.IntensifyLevelMaterialLog.Contains(loggedAttributeInfo.AttributeName.ToString()))
                         {
                             materialList.Add(roleProps.IntensifyMaterialLog[iI]);
                         }
                     }
                 }
-		        List<int> tempList = new List<int>();
+		        List<int> materialPool = new List<int>();
 		        foreach (var materialInfo in materialList)
 		        {
 			         for (int i = 0; i < materialInfo.Num; i++)
 			        {
-				         tempList.Add(materialInfo.MaterialID);
+				         materialPool.Add(materialInfo.MaterialID);
 			        }
 		        }
 		        if (isInBody)
                 {
-	                ERandomAttribute tempRandomAttributeInfo = GetPropsRandomAttribute(equipment, material.ID);
-                    if (!roleEquipment.IntensifyLevelMaterialLog.Contains(tempRandomAttributeInfo.AttributeName.ToString()))
+	                ERandomAttribute currentAttributeInfo = GetPropsRandomAttribute(equipment, material.ID);
+                    if (!roleEquipment.IntensifyLevelMaterialLog.Contains(currentAttributeInfo.AttributeName.ToString()))
                     {
                         // The current material is weighted by needMaterialNum, so at level 7 it
                         // contributes 14 entries against the older logged ones.
                         for (int i = 0; i < needMaterialNum; i++)
                         {
-                            tempList.Add(material.ID);
+                            materialPool.Add(material.ID);
                         }
                     }
 		        }
 		        else
 		        {
-		            ERandomAttribute tempRandomAttributeInfo = GetPropsRandomAttribute(equipment, material.ID);
-                    if (!roleProps.IntensifyLevelMaterialLog.Contains(tempRandomAttributeInfo.AttributeName.ToString()))
+		            ERandomAttribute currentAttributeInfo = GetPropsRandomAttribute(equipment, material.ID);
+                    if (!roleProps.IntensifyLevelMaterialLog.Contains(currentAttributeInfo.AttributeName.ToString()))
                     {
                         for (int i = 0; i < needMaterialNum; i++)
                         {
-                            tempList.Add(material.ID);
+                            materialPool.Add(material.ID);
                         }
                     }
 		        }
 		        
                 // The pool is shuffled and then indexed at random. An empty pool (every attribute
-                // already taken) makes nowList[randNum] throw.
-                List<int> nowList = GetRandomList(tempList);
+                // already taken) makes shuffledPool[randNum] throw.
+                List<int> shuffledPool = GetRandomList(materialPool);
                 #region Toggle   
-                int randNum = UnityEngine.Random.Range(0, nowList.Count);
-                EProps randomMaterial = LBase.Get<EProps>(nowList[randNum]);
+                int randNum = UnityEngine.Random.Range(0, shuffledPool.Count);
+                EProps randomMaterial = LBase.Get<EProps>(shuffledPool[randNum]);
                 EFightRoleAttribute attAddition = new EFightRoleAttribute();
                 if (equipment.EquippedPart == EquipmentType.Weapon)
                 {
@@ -445,51 +445,51 @@ namespace Assets.Scripts.Model.Logic
                 SetAttachAttribute(equipment, randomAttributeInfo, ref attAddition);
 
                 //说明：attAddition该属性是随机属性基础属性，attibute该属性是装备最终的属性
-                float tValue = 0;
+                float labelValue = 0;
                 if (randomAttributeInfo != null)
                 {
-                    // tValue only labels the attrList entry. The amount actually added comes from
+                    // labelValue only labels the attrList entry. The amount actually added comes from
                     // SetAttachAttribute, which uses the quality of the definition
                     // (equipment.Quality), not of this instance.
                     if (isInBody)
                     {
                         if (roleEquipment.Quality == QualityType.Legend)
                         {
-                            tValue = randomAttributeInfo.LegendValue;
+                            labelValue = randomAttributeInfo.LegendValue;
                         }
                         else if (roleEquipment.Quality == QualityType.Ordinary)
                         {
-                            tValue = randomAttributeInfo.OrdinaryValue;
+                            labelValue = randomAttributeInfo.OrdinaryValue;
                         }
                         else
                         {
-                            tValue = randomAttributeInfo.RareValue;
+                            labelValue = randomAttributeInfo.RareValue;
                         }
                     }
                     else
                     {
                         if (roleProps.quality == QualityType.Legend)
                         {
-                            tValue = randomAttributeInfo.LegendValue;
+                            labelValue = randomAttributeInfo.LegendValue;
                         }
                         else if (roleProps.quality == QualityType.Ordinary)
                         {
-                            tValue = randomAttributeInfo.OrdinaryValue;
+                            labelValue = randomAttributeInfo.OrdinaryValue;
                         }
                         else
                         {
-                            tValue = randomAttributeInfo.RareValue;
+                            labelValue = randomAttributeInfo.RareValue;
                         }
                     }
                 }
                 //装备强化添加属性描述(【前提】装备表符合逻辑规范)
-                AddAttrList(attibute, equipment.EquippedPart, randomAttributeInfo.AttributeName.ToString(), tValue);
+                AddAttrList(attibute, equipment.EquippedPart, randomAttributeInfo.AttributeName.ToString(), labelValue);
 
-                List<string> tList = attibute.attrList;
+                List<string> savedAttrList = attibute.attrList;
                 // The conversion round trip rebuilds the attribute and drops attrList, so the list
                 // is saved before and restored after.
                 attibute = (attibute.ConvertToEntity(0) + attAddition).ConvertToStatus();
-                attibute.attrList = tList;
+                attibute.attrList = savedAttrList;
 
                 //更新装备信息中的属性值
                 if (isInBody)
@@ -558,9 +558,9 @@ namespace Assets.Scripts.Model.Logic
                  });
             }
             
-            CharInstanceModel instanceModel2 = LPlayerStatus.GetCurrentPlayer().GetComponent<CharInstanceModel>();
-            instanceModel2.RoleStatus.FightAttribute = LPlayerStatus.RecalculateRoleAttribute(instanceModel2.RoleStatus,
-                instanceModel2);
+            CharInstanceModel playerModel = LPlayerStatus.GetCurrentPlayer().GetComponent<CharInstanceModel>();
+            playerModel.RoleStatus.FightAttribute = LPlayerStatus.RecalculateRoleAttribute(playerModel.RoleStatus,
+                playerModel);
             Sound.PlaySoundEffect("confirm-window-yes", LWeather.GetGateCamera().transform.position + new Vector3(0, 0, 9));
         }
 
@@ -596,23 +596,23 @@ namespace Assets.Scripts.Model.Logic
         public static List<T> GetRandomList<T>(List<T> inputList)
         {
             // The input is copied so that the caller's list is left untouched.
-            T[] conS = new T[inputList.Count];
-            inputList.CopyTo(conS);
+            T[] inputArray = new T[inputList.Count];
+            inputList.CopyTo(inputArray);
             List<T> copyList = new List<T>();
-            copyList.AddRange(conS);
+            copyList.AddRange(inputArray);
             List<T> randomList = new List<T>();
             // Seeding with the current millisecond means two calls within the same millisecond
             // give the same order.
-            System.Random ran = new System.Random(DateTime.Now.Millisecond);
+            System.Random random = new System.Random(DateTime.Now.Millisecond);
 
             while (copyList.Count > 0)
             {
-                int randomIndex = ran.Next(0, copyList.Count);
-                T iTmpRes = copyList[randomIndex];
+                int randomIndex = random.Next(0, copyList.Count);
+                T pickedItem = copyList[randomIndex];
                 // Remove takes out the first equal element, not the one at randomIndex. With
                 // duplicate values this still yields a permutation of the same values.
-                copyList.Remove(iTmpRes);
-                randomList.Add(iTmpRes);
+                copyList.Remove(pickedItem);
+                randomList.Add(pickedItem);
             }
             return randomList;
         }
@@ -718,11 +718,11 @@ namespace Assets.Scripts.Model.Logic
 
             if (materialLog != null)
             {
-                foreach (IMIntensifyMaterial temp in materialLog)
+                foreach (IMIntensifyMaterial loggedMaterial in materialLog)
                 {
                     // Every logged upgrade refunds its full material count through the normal
                     // pickup path, so the refund also gets drop-free messaging.
-                    GetProps(temp.MaterialID, temp.Num);
+                    GetProps(loggedMaterial.MaterialID, loggedMaterial.Num);
                 }
             }
             if(isInBody)
@@ -744,9 +744,9 @@ namespace Assets.Scripts.Model.Logic
                 GetProps(roleProps.PropID);
             }
             
-            CharInstanceModel instanceModel2 = LPlayerStatus.GetCurrentPlayer().GetComponent<CharInstanceModel>();
-            instanceModel2.RoleStatus.FightAttribute = LPlayerStatus.RecalculateRoleAttribute(instanceModel2.RoleStatus,
-                instanceModel2);
+            CharInstanceModel playerModel = LPlayerStatus.GetCurrentPlayer().GetComponent<CharInstanceModel>();
+            playerModel.RoleStatus.FightAttribute = LPlayerStatus.RecalculateRoleAttribute(playerModel.RoleStatus,
+                playerModel);
             return true;
         }
 
@@ -763,45 +763,45 @@ namespace Assets.Scripts.Model.Logic
             List<KeyValuePair<IMRoleProps, bool>> propsList = new List<KeyValuePair<IMRoleProps, bool>>();
             for (int i = 0; i < roleStatus.PropsList.Count; i++)
             {
-                IMRoleProps tempRoleProps = roleStatus.PropsList[i];
-                EProps tempProps = LBase.Get<EProps>(tempRoleProps.PropID);
+                IMRoleProps materialRoleProps = roleStatus.PropsList[i];
+                EProps materialProps = LBase.Get<EProps>(materialRoleProps.PropID);
                 // Only materials are listed. The bool tells whether each one passes full
                 // validation right now (gold, count and unused attribute), so the UI can show it
                 // as disabled.
-                if (tempProps.Type == PropsType.Props && tempProps.UseType == PropUseType.Materials)
+                if (materialProps.Type == PropsType.Props && materialProps.UseType == PropUseType.Materials)
                 {
-                    bool tempResult = ValidateIntensifyParameter(isInBody, roleProps, roleEquipment, tempRoleProps.PropID);
+                    bool isValidMaterial = ValidateIntensifyParameter(isInBody, roleProps, roleEquipment, materialRoleProps.PropID);
                     if (isInBody)
                     {
                         // For worn gear the part is read from roleEquipment.Type. For bag items it
                         // comes from the item definition.
-                        if (roleEquipment.Type == EquipmentType.Weapon && tempProps.WeaponIntensify != 0)
+                        if (roleEquipment.Type == EquipmentType.Weapon && materialProps.WeaponIntensify != 0)
                         {
-                            propsList.Add(new KeyValuePair<IMRoleProps, bool>(tempRoleProps, tempResult));
+                            propsList.Add(new KeyValuePair<IMRoleProps, bool>(materialRoleProps, isValidMaterial));
                         }
-                        else if (roleEquipment.Type == EquipmentType.Body && tempProps.ClothesIntensify != 0)
+                        else if (roleEquipment.Type == EquipmentType.Body && materialProps.ClothesIntensify != 0)
                         {
-                            propsList.Add(new KeyValuePair<IMRoleProps, bool>(tempRoleProps, tempResult));
+                            propsList.Add(new KeyValuePair<IMRoleProps, bool>(materialRoleProps, isValidMaterial));
                         }
-                        else if (roleEquipment.Type == EquipmentType.Boots && tempProps.BootsIntensify != 0)
+                        else if (roleEquipment.Type == EquipmentType.Boots && materialProps.BootsIntensify != 0)
                         {
-                            propsList.Add(new KeyValuePair<IMRoleProps, bool>(tempRoleProps, tempResult));
+                            propsList.Add(new KeyValuePair<IMRoleProps, bool>(materialRoleProps, isValidMaterial));
                         }
                     }
                     else
                     {
                         EProps equipment = LBase.Get<EProps>(roleProps.PropID);
-                        if (equipment.EquippedPart == EquipmentType.Weapon && tempProps.WeaponIntensify != 0)
+                        if (equipment.EquippedPart == EquipmentType.Weapon && materialProps.WeaponIntensify != 0)
                         {
-                            propsList.Add(new KeyValuePair<IMRoleProps, bool>(tempRoleProps, tempResult));
+                            propsList.Add(new KeyValuePair<IMRoleProps, bool>(materialRoleProps, isValidMaterial));
                         }
-                        else if (equipment.EquippedPart == EquipmentType.Body && tempProps.ClothesIntensify != 0)
+                        else if (equipment.EquippedPart == EquipmentType.Body && materialProps.ClothesIntensify != 0)
                         {
-                            propsList.Add(new KeyValuePair<IMRoleProps, bool>(tempRoleProps, tempResult));
+                            propsList.Add(new KeyValuePair<IMRoleProps, bool>(materialRoleProps, isValidMaterial));
                         }
-                        else if (equipment.EquippedPart == EquipmentType.Boots && tempProps.BootsIntensify != 0)
+                        else if (equipment.EquippedPart == EquipmentType.Boots && materialProps.BootsIntensify != 0)
                         {
-                            propsList.Add(new KeyValuePair<IMRoleProps, bool>(tempRoleProps, tempResult));
+                            propsList.Add(new KeyValuePair<IMRoleProps, bool>(materialRoleProps, isValidMaterial));
                         } 
                     }
                 }
@@ -942,12 +942,12 @@ namespace Assets.Scripts.Model.Logic
                         return null;
                     }
                 }
-                IMRoleProps tempRoleProps = role.PropsList.FirstOrDefault(c => c.PropID == propsID);
-                if (tempRoleProps != null && (props.EquippedPart == EquipmentType.Fashion || props.EquippedPart == EquipmentType.Hair))
+                IMRoleProps existingRoleProps = role.PropsList.FirstOrDefault(c => c.PropID == propsID);
+                if (existingRoleProps != null && (props.EquippedPart == EquipmentType.Fashion || props.EquippedPart == EquipmentType.Hair))
                 {
                     // An outfit or hair piece already in the bag stays a single unit, so
                     // duplicates are never stacked.
-                    tempRoleProps.Num = 1;
+                    existingRoleProps.Num = 1;
                 }
                 else
                 {
@@ -1073,28 +1073,28 @@ namespace Assets.Scripts.Model.Logic
                 // decremented below.
                 if (isUseCYD)
                 {
-                    List<OneConditions> tempConditionList = new List<OneConditions>();
-                    foreach (var c in itemInfo.ConditionList)
+                    List<OneConditions> conditionList = new List<OneConditions>();
+                    foreach (var condition in itemInfo.ConditionList)
                     {
-                        tempConditionList.Add(new OneConditions()
+                        conditionList.Add(new OneConditions()
                         {
-                            Name = c.SystemVariable,
+                            Name = condition.SystemVariable,
                             CompareType =
-                                (CompareType)Enum.Parse(typeof(CompareType), c.CompareType, true),
-                            TargetValue = c.TargetValue,
-                            Parameters = c.Parameters
+                                (CompareType)Enum.Parse(typeof(CompareType), condition.CompareType, true),
+                            TargetValue = condition.TargetValue,
+                            Parameters = condition.Parameters
                         });
                     }
-                    if (!ConditionsManager.AllConditionsAgreed(tempConditionList))
+                    if (!ConditionsManager.AllConditionsAgreed(conditionList))
                     {
                         return false;
                     }
-                    foreach (var t in itemInfo.EventList)
+                    foreach (var itemEvent in itemInfo.EventList)
                     {
                         EventManager.ExcuteEvent(new OneEvent()
                         {
-                            Name = t.EventName,
-                            Params = t.GetAllParamet(),
+                            Name = itemEvent.EventName,
+                            Params = itemEvent.GetAllParamet(),
                             Sender = LPlayerStatus.GetCurrentPlayer()
                         });
                     }
@@ -1114,28 +1114,28 @@ namespace Assets.Scripts.Model.Logic
                 {
                     return false;
                 }
-                List<OneConditions> tempConditionList = new List<OneConditions>();
-                foreach (var c in itemInfo.ConditionList)
+                List<OneConditions> conditionList = new List<OneConditions>();
+                foreach (var condition in itemInfo.ConditionList)
                 {
-                    tempConditionList.Add(new OneConditions()
+                    conditionList.Add(new OneConditions()
                     {
-                        Name = c.SystemVariable,
+                        Name = condition.SystemVariable,
                         CompareType =
-                            (CompareType)Enum.Parse(typeof(CompareType), c.CompareType, true),
-                        TargetValue = c.TargetValue,
-                        Parameters = c.Parameters
+                            (CompareType)Enum.Parse(typeof(CompareType), condition.CompareType, true),
+                        TargetValue = condition.TargetValue,
+                        Parameters = condition.Parameters
                     });
                 }
-                if (!ConditionsManager.AllConditionsAgreed(tempConditionList))
+                if (!ConditionsManager.AllConditionsAgreed(conditionList))
                 {
                     return false;
                 }
-                foreach (var t in itemInfo.EventList)
+                foreach (var itemEvent in itemInfo.EventList)
                 {
                     EventManager.ExcuteEvent(new OneEvent()
                     {
-                        Name = t.EventName,
-                        Params = t.GetAllParamet(),
+                        Name = itemEvent.EventName,
+                        Params = itemEvent.GetAllParamet(),
                         Sender = LPlayerStatus.GetCurrentPlayer(),
                         isPropEvent = true,
                         MasterID = itemInfo.ID
@@ -1199,7 +1199,7 @@ namespace Assets.Scripts.Model.Logic
         /// <returns></returns>
         public static EFightRoleAttribute EquipmentRandomAttribute(IMRole imRole, IMRoleProps propsStatus)
         {
-            List<string> tList = new List<string>();
+            List<string> attrEntries = new List<string>();
             List<string> attrName = new List<string>();
             List<string> names = new List<string>();
             int attributeNum = 0;
@@ -1222,13 +1222,13 @@ namespace Assets.Scripts.Model.Logic
                 // A quality bonus of 15% per step above 1 scales the base stats. For example,
                 // quality 3 gives ×1.3, and an attack of 100 becomes 130. The int stats are
                 // truncated.
-                float tValue = 0.15f * ((int)propsStatus.quality - 1);
-                tFightAttributeInfo.Attack = (int)(tFightAttributeInfo.Attack * (1 + tValue));
-                tFightAttributeInfo.Defend = (int)(tFightAttributeInfo.Defend * (1 + tValue));
-                tFightAttributeInfo.LifeRevertSpeed = tFightAttributeInfo.LifeRevertSpeed * (1 + tValue);
-                tFightAttributeInfo.EnergyRevertSpeed = tFightAttributeInfo.EnergyRevertSpeed * (1 + tValue);
-                tFightAttributeInfo.LifeLimit = (int)(tFightAttributeInfo.LifeLimit * (1 + tValue));
-                tFightAttributeInfo.CriticalStrikeOdds = tFightAttributeInfo.CriticalStrikeOdds * (1 + tValue);
+                float qualityBonus = 0.15f * ((int)propsStatus.quality - 1);
+                tFightAttributeInfo.Attack = (int)(tFightAttributeInfo.Attack * (1 + qualityBonus));
+                tFightAttributeInfo.Defend = (int)(tFightAttributeInfo.Defend * (1 + qualityBonus));
+                tFightAttributeInfo.LifeRevertSpeed = tFightAttributeInfo.LifeRevertSpeed * (1 + qualityBonus);
+                tFightAttributeInfo.EnergyRevertSpeed = tFightAttributeInfo.EnergyRevertSpeed * (1 + qualityBonus);
+                tFightAttributeInfo.LifeLimit = (int)(tFightAttributeInfo.LifeLimit * (1 + qualityBonus));
+                tFightAttributeInfo.CriticalStrikeOdds = tFightAttributeInfo.CriticalStrikeOdds * (1 + qualityBonus);
             }
 
             //随机属性范围
@@ -1284,14 +1284,14 @@ namespace Assets.Scripts.Model.Logic
             }
 
             //特殊属性
-            string rate = props.SpeacialRanAttr.ToString();
+            string specialAttrName = props.SpeacialRanAttr.ToString();
             // A special attribute from the item definition is added first, and its name blocks a
             // duplicate roll.
-            if (!string.IsNullOrEmpty(rate) && names.Contains(rate))
+            if (!string.IsNullOrEmpty(specialAttrName) && names.Contains(specialAttrName))
             {
-                attrName.Add(rate);
-                tList.Add(rate + "_" + props.SpeacialRanAttrValue);
-                SetRandomAttributeValue(rate, props.SpeacialRanAttrValue, ref tFightAttributeInfo);
+                attrName.Add(specialAttrName);
+                attrEntries.Add(specialAttrName + "_" + props.SpeacialRanAttrValue);
+                SetRandomAttributeValue(specialAttrName, props.SpeacialRanAttrValue, ref tFightAttributeInfo);
             }
             
             //添加预设属性
@@ -1303,7 +1303,7 @@ namespace Assets.Scripts.Model.Logic
                     if (IsAddAttrList(props.EquippedPart, names[i]) && !attrName.Contains(names[i]))
                     {
                         attrName.Add(names[i]);
-                        tList.Add(names[i] + "_" + tFightAttributeInfo.GetAttrValue(names[i]));
+                        attrEntries.Add(names[i] + "_" + tFightAttributeInfo.GetAttrValue(names[i]));
                     }
                     
                     // Each base stat already present uses up the random roll, so attributeNum can
@@ -1318,8 +1318,8 @@ namespace Assets.Scripts.Model.Logic
             {
                 ERandomAttribute tThresholdInfo = null;
                 bool isContain = false;
-                int tRandNum = UnityEngine.Random.Range(0, names.Count);
-                string name = names[tRandNum];
+                int randomIndex = UnityEngine.Random.Range(0, names.Count);
+                string name = names[randomIndex];
                 foreach (string attrNameInfo in attrName)
                 {
                     if (attrNameInfo == name)
@@ -1338,26 +1338,26 @@ namespace Assets.Scripts.Model.Logic
                 {
                     if (IsAddAttrList(props.EquippedPart, name))
                     {
-                        float tValue = 0;
+                        float attrValue = 0;
                         if (props.Quality == QualityType.Ordinary)
                         {
-                            tValue = tThresholdInfo.OrdinaryValue;
+                            attrValue = tThresholdInfo.OrdinaryValue;
                         }
                         else if (props.Quality == QualityType.Rare)
                         {
-                            tValue = tThresholdInfo.RareValue;
+                            attrValue = tThresholdInfo.RareValue;
                         }
                         else if (props.Quality == QualityType.Legend)
                         {
-                            tValue = tThresholdInfo.LegendValue;
+                            attrValue = tThresholdInfo.LegendValue;
                         }
-                        tList.Add(name + "_" + tValue);
+                        attrEntries.Add(name + "_" + attrValue);
                     }
 
                     SetAttachAttribute(props, tThresholdInfo, ref tFightAttributeInfo);
                 }
             }
-            tFightAttributeInfo.attrList = tList;
+            tFightAttributeInfo.attrList = attrEntries;
             return tFightAttributeInfo;
         }
 
@@ -1779,9 +1779,9 @@ namespace Assets.Scripts.Model.Logic
         {
             // The list is iterated over a copy, because demounting and equipping change the
             // EquipmentList.
-            List<IMRoleEquipment> roleList =
+            List<IMRoleEquipment> equipmentListCopy =
                 new List<IMRoleEquipment>(LPlayerStatus.GetCurrentPlayerStatus().EquipmentList);
-            foreach (IMRoleEquipment roleEquipment in roleList)
+            foreach (IMRoleEquipment roleEquipment in equipmentListCopy)
             {
                 // Worn gear is matched to the upgrade by SignName, and each match is replaced by a
                 // new copy of the next item.

@@ -370,13 +370,13 @@ namespace Assets.Scripts.Model.Logic
 			{
 				// The colour tween and the start-distance tween run side by side with the same
 				// duration.
-				DG.Tweening.Core.DOGetter<Color> Getter = () => UnityEngine.RenderSettings.fogColor;
-				DG.Tweening.Core.DOSetter<Color> Setter = (Color x) => UnityEngine.RenderSettings.fogColor = x;
-				DOTween.To(Getter, Setter, fogColor, duration);
+				DG.Tweening.Core.DOGetter<Color> fogColorGetter = () => UnityEngine.RenderSettings.fogColor;
+				DG.Tweening.Core.DOSetter<Color> fogColorSetter = (Color x) => UnityEngine.RenderSettings.fogColor = x;
+				DOTween.To(fogColorGetter, fogColorSetter, fogColor, duration);
 				GlobalFog gFog = GetGateCamera().GetComponent<GlobalFog>();
-				DG.Tweening.Core.DOGetter<float> Getter2 = () => gFog.startDistance;
-				DG.Tweening.Core.DOSetter<float> Setter2 = (float x) => gFog.startDistance = x;
-				DOTween.To(Getter2, Setter2, showStartDistance, duration);
+				DG.Tweening.Core.DOGetter<float> startDistanceGetter = () => gFog.startDistance;
+				DG.Tweening.Core.DOSetter<float> startDistanceSetter = (float x) => gFog.startDistance = x;
+				DOTween.To(startDistanceGetter, startDistanceSetter, showStartDistance, duration);
 
 			}
 		}
