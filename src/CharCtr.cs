@@ -287,23 +287,9 @@ public partial class CharCtr : MonoBehaviour
             if (!(gameObject.activeSelf && charCtr.gameObject.activeSelf))
                 continue;
 
-            if (this.gameObject == LPlayerStatus.GetCurrentPlayer())
-            {
-                Assets.Scripts.Utility.PhysicsIgnoreCollosion(this.gameObject, charCtr.gameObject, false);
-            }
-            else
-            {
-                // When this is an NPC, the pair is restored whether the other is the current player
-                // or another NPC.
-                if (charCtr.gameObject == LPlayerStatus.GetCurrentPlayer())
-                {
-                    Assets.Scripts.Utility.PhysicsIgnoreCollosion(this.gameObject, charCtr.gameObject, false);
-                }
-                else
-                {
-                    Assets.Scripts.Utility.PhysicsIgnoreCollosion(this.gameObject, charCtr.gameObject, false);
-                }
-            }
+            // The pair is restored whether this is the player or an NPC, and whether the other is
+            // the current player or another NPC.
+            Assets.Scripts.Utility.PhysicsIgnoreCollosion(this.gameObject, charCtr.gameObject, false);
         }
 
         // ToList takes a snapshot of the keys; without it, removing from IgnoreCharColliderList

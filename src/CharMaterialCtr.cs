@@ -67,23 +67,13 @@ public class CharMaterialCtr : MonoBehaviour
         SkinnedMeshRenderer[] skinnedRenderers = this.GetComponentsInChildren<SkinnedMeshRenderer>();
         foreach (SkinnedMeshRenderer item in skinnedRenderers)
         {
-            CharDefaultMaterialData defaultData = new CharDefaultMaterialData();
-            defaultData.mts = item.materials;
-            defaultData.MeshObjName = item.gameObject.name;
-            defaultData.Object = item.gameObject;
-
-            defaultSkinnedMaterialsList.Add(defaultData);
+            SaveDefaultIfMissing(defaultSkinnedMaterialsList, item);
         }
 
         MeshRenderer[] meshRenderers = this.GetComponentsInChildren<MeshRenderer>();
         foreach (MeshRenderer item in meshRenderers)
         {
-            CharDefaultMaterialData defaultData = new CharDefaultMaterialData();
-            defaultData.mts = item.materials;
-            defaultData.MeshObjName = item.gameObject.name;
-            defaultData.Object = item.gameObject;
-
-            defaultMaterialsList.Add(defaultData);
+            SaveDefaultIfMissing(defaultMaterialsList, item);
         }
     }
 

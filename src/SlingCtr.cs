@@ -113,16 +113,26 @@ public class SlingCtr : MonoBehaviour
         CharCtr charCtr = Target.GetComponent<CharCtr>();
         if (State == SlingState.Back && CurrentTime > 0.0f)
         {
-            if (Target.GetComponent<AIContorller>() != null)
-            {
-                Target.GetComponent<AIContorller>().enabled = true;
-            }
-            if (Target.GetComponent<PlayerController>() != null)
-            {
-                Target.GetComponent<PlayerController>().enabled = true;
-            }
-            charCtr.CancelForceMove(true, true);
+            RestoreTarget(charCtr);
         }
+        else
+        {
+            charCtr.GetCharStateParams().m_IsSlingCatch = false;
+        }
+    }
+
+    /// <summary>Re-enables the target's controllers disabled at the start of Back, ends its drag and clears its catch flag.</summary>
+    private void RestoreTarget(CharCtr charCtr)
+    {
+        if (Target.GetComponent<AIContorller>() != null)
+        {
+            Target.GetComponent<AIContorller>().enabled = true;
+        }
+        if (Target.GetComponent<PlayerController>() != null)
+        {
+            Target.GetComponent<PlayerController>().enabled = true;
+        }
+        charCtr.CancelForceMove(true, true);
         charCtr.GetCharStateParams().m_IsSlingCatch = false;
     }
     public void CastSling(GameObject target)
@@ -291,18 +301,7 @@ public class SlingCtr : MonoBehaviour
 
 				// Re-enables the controllers disabled at the start of Back, and clears the catch
 				// flag before the hook goes away.
-				if (Target.GetComponent<AIContorller>() != null)
-				{
-					Target.GetComponent<AIContorller>().enabled = true;
-				}
-				if (Target.GetComponent<PlayerController>() != null)
-				{
-					Target.GetComponent<PlayerController>().enabled = true;
-				}
-
-				charCtr.CancelForceMove(true, true);
-
-				Target.GetComponent<CharCtr>().GetCharStateParams().m_IsSlingCatch = false;
+				RestoreTarget(charCtr);
 
                 Utility.Destroy(gameObject);
             }

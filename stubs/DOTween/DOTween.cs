@@ -131,7 +131,7 @@ namespace DG.Tweening
                 if (ReferenceEquals(tween.target, target))
                 {
                     tween.active = false;
-                    running.Remove(tween);
+                    Unregister(tween);
                     count++;
                 }
             }
