@@ -5,6 +5,7 @@ using Assets.Scripts.Model.Logic;
 using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
+using UnityEngine.UI;
 
 /// <summary>
 /// Debug readout attached to a character view; each frame it rebuilds a status label for charObj
@@ -136,6 +137,7 @@ public class CharAttributeCtr : MonoBehaviour
 
 
         }
+        lab.GetComponent<Text>().text = txt;
 
     }
 

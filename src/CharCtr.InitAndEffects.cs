@@ -434,11 +434,8 @@ public partial class CharCtr : MonoBehaviour
                             AudioPoolManager.DestroyAudio(info.effObj);
                         }
                     }
+                    DestoryObj.Add(info);
                 }
-
-                // This line is reached for every entry, including other casters, so the whole list
-                // is emptied even though only matching sounds are stopped.
-                DestoryObj.Add(info);
             }
         }
 

@@ -289,9 +289,9 @@ public class CharStatesParams
 
     public void UpdateJumping()
     {
-        // Jumping is kept only once more than 10 frames have passed since it started; within that
+        // Jumping is kept for 10 frames after it started, as SetJumping protects it; after that
         // window, this call clears it.
-        if (m_InJumpping && Time.frameCount - preJumppingFrame > 5 * 2)
+        if (m_InJumpping && Time.frameCount - preJumppingFrame < 5 * 2)
         {
             return;
         }

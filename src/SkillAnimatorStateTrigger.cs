@@ -18,8 +18,7 @@ public class SkillAnimatorStateTrigger : StateMachineBehaviour
 
     public override void OnStateExit(Animator animator, AnimatorStateInfo stateInfo, int layerIndex)
     {
-        // A stop during the state skips this, so the in-skill flag stays set.
-        if (LGame.IsStop) return;
+        // Runs even while the game is stopped, so the in-skill flag is always cleared.
         CharSkillCtr curCtrl = animator.gameObject.GetComponent<CharSkillCtr>();
         if (curCtrl != null)
         {

@@ -47,14 +47,14 @@ public static class UnityExtension
                 {
                     if (isdesc)
                     {
-                        if (Compare<TSource, TKey>(selected, remainingList[i], keySelector) > 0)
+                        if (Compare<TSource, TKey>(selected, remainingList[i], keySelector) < 0)
                         {
                             selected = remainingList[i];
                         }
                     }
                     else
                     {
-                        if (Compare<TSource, TKey>(selected, remainingList[i], keySelector) < 0)
+                        if (Compare<TSource, TKey>(selected, remainingList[i], keySelector) > 0)
                         {
                             selected = remainingList[i];
                         }

@@ -47,9 +47,8 @@ namespace Lemon
         /// <returns></returns>
         public void Save()
         {
-            // Saves in the background so the caller does not wait on disk IO. The lock keeps two
-            // saves from writing at the same time, but the data is serialized while other code may
-            // still be changing it.
+            // Saves at once on the calling thread, so the data cannot change while it is
+            // serialized. The lock keeps two saves from writing at the same time.
             Task t = new Task(() =>
             {
                 try
@@ -64,7 +63,7 @@ namespace Lemon
                     Debug.LogError("excute save achievement error:" + ex.Message);
                 }
             });
-            t.Start();
+            t.RunSynchronously();
         }
 
         /// <summary>

@@ -161,8 +161,10 @@ namespace Game.Tests
                 Assert.True(player.GetComponent<CharCtr>().GetCharStateParams().IsCharForword);
                 run.Do("key A 5");
                 Assert.False(player.GetComponent<CharCtr>().GetCharStateParams().IsCharForword);
-                run.Do("wait 10", "key Space 1");
+                run.Do("wait 10", "key Space 1", "wait 3");
                 Assert.True(IsIn("Jump1"));
+                // The jump state holds for its first frames (CharStatesParams.UpdateJumping).
+                Assert.True(player.GetComponent<CharCtr>().GetCharStateParams().m_InJumpping);
                 float top = HighestWhile(run, 60);
                 Assert.InRange(top, 1.5f, 3f);
                 Assert.Equal(0f, player.transform.position.y, 1);

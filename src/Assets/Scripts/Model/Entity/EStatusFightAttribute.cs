@@ -83,8 +83,7 @@ namespace Assets.Scripts.Model.Entity
         public EFightRoleAttribute ConvertToEntity(int addCount)
         {
             // CanJump2, ArmorType and SATK are copied, not multiplied, because a flag or a kind
-            // cannot be stacked. POW, PenetrateScale-free fields like ChaosDamage are multiplied.
-            // POW itself is not set here and stays at its default.
+            // cannot be stacked. POW has no field in the role attribute, so it is not carried.
             EFightRoleAttribute entity = new EFightRoleAttribute
             {
                 Attack = Attack * addCount,

@@ -716,9 +716,7 @@ namespace Assets.Scripts.Model.Logic
                         if (isInold)
                         {
                             var stage = GetCurrentStageStatus();
-                            // First throws if no such door exists, so the null check after it
-                            // never sees null.
-                            var door = LBase.ListAll<EGateObject>().First(c => c.GateID == gateController.MyGate.ID && c.Type == GateObjectType.Door && c.Paramet6 == "rest_2");
+                            var door = LBase.ListAll<EGateObject>().FirstOrDefault(c => c.GateID == gateController.MyGate.ID && c.Type == GateObjectType.Door && c.Paramet6 == "rest_2");
                             if (door != null && gateController.allObjList.ContainsKey(door.Name))
                             {
                                 var doorObj = gateController.allObjList[door.Name];
@@ -737,7 +735,7 @@ namespace Assets.Scripts.Model.Logic
                 {
                     Vector3 displayPos = Vector3.zero;
                     var stage = GetCurrentStageStatus();
-                    var door = LBase.ListAll<EGateObject>().First(c => c.GateID == gateController.MyGate.ID && c.Type == GateObjectType.Door && c.Paramet6 == "rest_2");
+                    var door = LBase.ListAll<EGateObject>().FirstOrDefault(c => c.GateID == gateController.MyGate.ID && c.Type == GateObjectType.Door && c.Paramet6 == "rest_2");
                     if (door != null && gateController.allObjList.ContainsKey(door.Name))
                     {
                         var doorObj = gateController.allObjList[door.Name];
@@ -1510,15 +1508,16 @@ namespace Assets.Scripts.Model.Logic
                 int processedCount = 0;
                 Vector3 cameraPosition = LWeather.GetGateCamera().transform.position;
                 cameraPosition = new Vector3(cameraPosition.x, cameraPosition.y, 0);
-                // These defaults are set once, outside the loops. After a character or door
-                // overrides them, the larger values carry over to every later object in the same
-                // pass. The non-coroutine version resets them for each object.
+                // The defaults are set again for each object, as in the non-coroutine version, so
+                // a character's or door's distances do not carry over to later objects.
                 float disableDisy = 13f;
                 float disableDis = 20f;
                 {
                     foreach (EGateObject gateObject in gateController.NoStateGateObjList)
                     {
                         processedCount++;
+                        disableDisy = 13f;
+                        disableDis = 20f;
                         if (processedCount%step == 0)
                         {
                             yield return new WaitForSeconds(0.006f);
@@ -1596,6 +1595,8 @@ namespace Assets.Scripts.Model.Logic
                     foreach (EGateObject gateObject in gateController.StateGateObjList)
                     {
                         processedCount++;
+                        disableDisy = 13f;
+                        disableDis = 20f;
                         if (processedCount%step == 0)
                         {
                             yield return new WaitForSeconds(0.006f);
@@ -2175,8 +2176,8 @@ namespace Assets.Scripts.Model.Logic
         ///</summary>
         public static void SaveGame(string id, string mapName = null)
         {
-            // The save runs on a thread-pool task, off the Unity main thread. Errors are only
-            // logged, and callers are not told whether it finished.
+            // The save runs at once on the calling thread, so the state cannot change while it is
+            // written. Errors are only logged, and callers are not told whether it finished.
             new Task(() =>
             {
                 try
@@ -2187,7 +2188,7 @@ namespace Assets.Scripts.Model.Logic
                 {
                     Debug.LogError("excute save game error:" + ex.Message);
                 }
-            }).Start();
+            }).RunSynchronously();
         }
 
         ///<summary>

@@ -58,11 +58,11 @@ namespace Assets.Scripts.Model.Logic
 		public static void LoadWeather(GameObject gateWeatherObj)
 		{
 			GateWeatherObj = gateWeatherObj;
-			Object.DontDestroyOnLoad(GateWeatherObj);
 			if (GateWeatherObj == null)
 			{
 				return;
 			}
+			Object.DontDestroyOnLoad(GateWeatherObj);
 			// Find(...).gameObject throws if a child is missing, so the weather prefab must
 			// contain "Sun", "SunShafts" and "Main Camera", and the camera must contain
 			// "SoundListener".

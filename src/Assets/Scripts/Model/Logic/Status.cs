@@ -566,7 +566,7 @@ namespace Assets.Scripts.Model.Logic
                 {
                     attrScaleResult = AddBufferScale(cRes.PassiveSkillID, cRes.SuccessScale, cRes.m_AddBufferCount, attrScaleResult, cRes.StatusScale);
                 }
-                else 
+                else if (string.IsNullOrEmpty(cRes.StatusScale.NextSkillID))
                 {
                     attrScaleResult = AddBufferScale(cRes.PassiveSkillID, cRes.SuccessScale, cRes.m_AddBufferCount, attrScaleResult, cRes.StatusScale);
                 }
