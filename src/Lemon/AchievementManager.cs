@@ -1,7 +1,6 @@
 using System;
 using System.IO;
 using System.Text;
-using System.Threading.Tasks;
 using Lemon.Security;
 using UnityEngine;
 using Newtonsoft.Json;
@@ -49,21 +48,17 @@ namespace Lemon
         {
             // Saves at once on the calling thread, so the data cannot change while it is
             // serialized. The lock keeps two saves from writing at the same time.
-            Task t = new Task(() =>
+            try
             {
-                try
+                lock (achievementLock)
                 {
-                    lock (achievementLock)
-                    {
-                        WriteAchievement(JsonConvert.SerializeObject(AchievementData));
-                    }
+                    WriteAchievement(JsonConvert.SerializeObject(AchievementData));
                 }
-                catch (Exception ex)
-                {
-                    Debug.LogError("excute save achievement error:" + ex.Message);
-                }
-            });
-            t.RunSynchronously();
+            }
+            catch (Exception ex)
+            {
+                Debug.LogError("excute save achievement error:" + ex.Message);
+            }
         }
 
         /// <summary>

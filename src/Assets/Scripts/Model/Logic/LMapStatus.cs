@@ -2,7 +2,6 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
-using System.Threading.Tasks;
 using UnityEngine;
 using Assets.Scripts.GameObjects;
 using Assets.Scripts.Model.DAL;
@@ -1508,16 +1507,14 @@ namespace Assets.Scripts.Model.Logic
                 int processedCount = 0;
                 Vector3 cameraPosition = LWeather.GetGateCamera().transform.position;
                 cameraPosition = new Vector3(cameraPosition.x, cameraPosition.y, 0);
-                // The defaults are set again for each object, as in the non-coroutine version, so
-                // a character's or door's distances do not carry over to later objects.
-                float disableDisy = 13f;
-                float disableDis = 20f;
                 {
                     foreach (EGateObject gateObject in gateController.NoStateGateObjList)
                     {
                         processedCount++;
-                        disableDisy = 13f;
-                        disableDis = 20f;
+                        // The defaults are set for each object, as in the non-coroutine version, so
+                        // a character's or door's distances do not carry over to later objects.
+                        float disableDisy = 13f;
+                        float disableDis = 20f;
                         if (processedCount%step == 0)
                         {
                             yield return new WaitForSeconds(0.006f);
@@ -1595,8 +1592,8 @@ namespace Assets.Scripts.Model.Logic
                     foreach (EGateObject gateObject in gateController.StateGateObjList)
                     {
                         processedCount++;
-                        disableDisy = 13f;
-                        disableDis = 20f;
+                        float disableDisy = 13f;
+                        float disableDis = 20f;
                         if (processedCount%step == 0)
                         {
                             yield return new WaitForSeconds(0.006f);
@@ -2178,17 +2175,14 @@ namespace Assets.Scripts.Model.Logic
         {
             // The save runs at once on the calling thread, so the state cannot change while it is
             // written. Errors are only logged, and callers are not told whether it finished.
-            new Task(() =>
+            try
             {
-                try
-                {
-                    SaveGameTask(id, mapName);
-                }
-                catch (Exception ex)
-                {
-                    Debug.LogError("excute save game error:" + ex.Message);
-                }
-            }).RunSynchronously();
+                SaveGameTask(id, mapName);
+            }
+            catch (Exception ex)
+            {
+                Debug.LogError("excute save game error:" + ex.Message);
+            }
         }
 
         ///<summary>
